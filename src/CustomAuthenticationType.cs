@@ -1,0 +1,17 @@
+/// <summary>
+/// Possible values for Custom Authentication, such as: Steam, Facebook and more.
+/// </summary>
+public enum CustomAuthenticationType : byte
+{
+    /// <summary>Use a custom authentification service.</summary>
+    Custom = 0,
+
+    /// <summary>Authenticates users by their Steam Account. Set auth values accordingly!</summary>
+    Steam = 1,
+
+    /// <summary>Authenticates users by their Facebook Account. Set auth values accordingly!</summary>
+    Facebook = 2,
+
+    /// <summary>Disables custom authentification.</summary>
+    None = 255
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using Holoville.HOTween;
+
+/// <summary>
+/// Marks a slot with its SLOTNUMBER.
+/// </summary>
+public class ReadyToBattleSlot : MonoBehaviour 
+{
+	public SLOTNUMBER slotnumber;
+}

@@ -1,0 +1,78 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using Model;
+
+/// <summary>
+/// Single random enemy from the line chosen by LineChoice, hit three times for a value1 percent of
+/// the caster's atk.
+/// </summary>
+public class SkilId_221001 : I_SkillInfo {
+
+    //대상 지정
+    public override List<GameObject> GetTarget(GameObject go){    
+        BattleUnitCtr battleUnitCtr = go.GetComponent<BattleUnitCtr>();
+        if(battleUnitCtr == null)
+        {
+            Debug.Log("battleUnitCtr == null");
+            return null;
+        }
+
+        List<GameObject> go_Target_List = new List<GameObject>();
+        GameObject go_Target = battleUnitCtr.RandomAttack(battleUnitCtr.LineChoice());
+        if(go_Target == null)
+        {
+            Debug.Log("battleUnitCtr == null");
+            return null;
+        }
+        go_Target_List.Add(go_Target);
+        return go_Target_List;
+    }
+    //발동
+    public override IEnumerator ActiveEffectA(GameObject go_Attacker, List<GameObject> go_Target_List, A_SkillInfo aSkillInfo){        
+        if(BattleDataManager.Ins.battleState != State.BATTLE_STATE.GAMEPLAY)
+        {
+            yield break;
+        }
+
+        if(go_Attacker == null || go_Target_List.Count == 0)
+            yield break;
+        
+        //스킬 정보<--> 스킬 레벨 참조
+        int skillLevel = aSkillInfo._skillInfo.skill_lv;
+
+        GameObject go_Target = go_Target_List[0];
+
+        AttackObjectInfo attackInfo = new AttackObjectInfo();
+
+        float atk = aSkillInfo._battleUnitCtr._cardInfo.atk;
+        // value1 percent of base atk: atk 1000 and value1 150 give 1500.
+        attackInfo.atk = atk * (aSkillInfo._skillInfo.skillLevelInfo[skillLevel - 1].value1 * 0.01f);
+        // The attack buff scales the already-scaled value: 1500 with bufAttackPercentage 0.2 gives
+        // 1800, so the buff is a fraction, not a percent.
+        attackInfo.atk += attackInfo.atk * aSkillInfo._battleUnitCtr.battleUnitBuff.bufAttackPercentage;
+        attackInfo.defencePierce = aSkillInfo._battleUnitCtr.battleUnitBuff.bufDeffencePierceRatio;
+        attackInfo.cri = aSkillInfo._battleUnitCtr._cardInfo.cri;
+        attackInfo.shot_cnt = 3;
+        attackInfo.attackType = State.ATTACK_TYPE.ATTACK_SKILL;
+        attackInfo.tfAttackRandPos = Vector3.zero; 
+        attackInfo.go_Attacker = go_Attacker;
+        attackInfo.go_Target = go_Target;
+        attackInfo.attributeType = (State.ATTRIBUTE_TYPE)aSkillInfo._battleUnitCtr._cardInfo.attribute;
+        attackInfo.skillInfo = aSkillInfo;
+
+        GameObject go = Instantiate(PrefabManager.Ins.PF_Skill_A_221001) as GameObject;
+
+        go.transform.parent = go_Attacker.transform;
+        go.transform.localPosition = Vector3.zero;
+        go.transform.localScale = Vector3.one;
+
+        Skill_A_221001 sa = go.AddComponent<Skill_A_221001>();
+        sa.attackObjectInfo = attackInfo;
+
+        // The coroutine holds the turn until the effect object destroys itself.
+        while(go != null)
+            yield return null;
+        //END
+    }
+}

@@ -1,0 +1,167 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Model;
+
+/// <summary>
+/// Skill that lowers the attack of living enemies of one element. Immune enemies show a cancel
+/// effect instead.
+/// </summary>
+public class SkilId_223027 : I_SkillInfo {
+
+    public SkilId_223027() {
+    }
+
+    /// <summary>
+    /// Collects every living unit outside the caster's team. Returns null when the caster has no
+    /// BattleUnitCtr.
+    /// </summary>
+    public override List<GameObject> GetTarget(GameObject go) {
+        BattleUnitCtr battleUnitCtr = go.GetComponent<BattleUnitCtr>();
+        if (battleUnitCtr == null) {
+            print("battleUnitCtr == null");
+            return null;
+        }
+
+        List<GameObject> goTargets = new List<GameObject>();
+        for (int i = 0; i < BattleDataManager.Ins.all_Unit_List.Count; i++) {
+            GameObject target = BattleDataManager.Ins.all_Unit_List[i];
+            BattleUnitCtr tempBUC = target.GetComponent<BattleUnitCtr>();
+            //~Enemy
+            if (tempBUC.unitTeam != battleUnitCtr.unitTeam && tempBUC.unitLife != State.UNIT_LIFE.DEAD) {
+                goTargets.Add(target);
+            }
+
+        }
+        return goTargets;
+    }
+
+    /// <summary>
+    /// Plays the cast effect parented to the caster and waits until that effect object is
+    /// destroyed.
+    /// </summary>
+    public override IEnumerator ActiveEffectA(GameObject go_Attacker, List<GameObject> go_Target_List, A_SkillInfo aSkillInfo) {
+        if(BattleDataManager.Ins.battleState != State.BATTLE_STATE.GAMEPLAY){
+            yield break;
+        }
+
+        if (go_Attacker == null || go_Target_List.Count == 0) {
+            yield break;
+        }
+
+        List<AttackObjectInfo> aoiList = new List<AttackObjectInfo>();
+        for (int i = 0; i < go_Target_List.Count; i++) {
+            GameObject go_Target = go_Target_List[i];
+            AttackObjectInfo aoi = new AttackObjectInfo();
+            aoi.go_Target = go_Target;
+            aoi.go_Attacker = go_Attacker;
+            aoi.attackType = State.ATTACK_TYPE.BUFF;
+            aoi.attributeType = State.ATTRIBUTE_TYPE.NEUTRAL;
+            aoi.heal = 0;
+            aoi.shot_cnt = 1;
+            aoi.tfAttackRandPos = Vector3.zero;
+            aoi.skillInfo = aSkillInfo;
+            aoiList.Add(aoi);
+
+        }
+
+        GameObject go = Instantiate(PrefabManager.Ins.PF_Skill_A_223027) as GameObject;
+        go.transform.parent = go_Attacker.transform;
+        go.transform.localPosition = Vector3.zero;
+        go.transform.localScale = Vector3.one;
+        Skill_A_223027 skill_A_223027 = go.AddComponent<Skill_A_223027>();
+        skill_A_223027.attackObjectInfoList = aoiList;
+
+        // Unity's null check becomes true after Destroy, which ends this wait.
+        while (go != null) {
+            yield return null;
+        }
+    }
+
+    /// <summary>
+    /// After half a second, this either fails with a message over the caster or debuffs every
+    /// matching target.
+    /// </summary>
+    public override IEnumerator ActiveEffectB(GameObject go_Attacker, List<GameObject> go_Target_List, A_SkillInfo aSkillInfo) {
+        if(BattleDataManager.Ins.battleState != State.BATTLE_STATE.GAMEPLAY){
+            yield break;
+        }
+
+        // An empty target list is not rejected here and leads to the fail message.
+        if (go_Attacker == null) {
+            yield break;
+        }
+
+        int skillLevel = aSkillInfo._skillInfo.skill_lv;
+
+        #region Skill Cancle
+        yield return new WaitForSeconds(0.5f);
+        // Targets are counted before the loop so the fail message and the debuffs never both
+        // happen.
+        int totalTarget = go_Target_List.Count( target => target.GetComponent<BattleUnitCtr>()._cardInfo.attribute == 130301 );
+
+        if(totalTarget == 0){
+            // 없는 상태
+            go_Attacker.GetComponent<BattleUnitCtr>().ShowBuffMessage(State.BUFF_TYPE.FAIL);
+            yield break;
+        }
+
+         // 스킬 타게팅 시작
+        for (int i = 0; i < go_Target_List.Count; i++) {
+            GameObject go_Target = go_Target_List[i];        
+            BattleUnitCtr buc = go_Target.GetComponent<BattleUnitCtr>();
+
+            // Only targets of this element are affected. The others are skipped without any
+            // message.
+            if( buc._cardInfo.attribute != 130301 )
+                continue;
+
+            // Immune targets start their cancel effect without waiting, so all targets resolve in
+            // the same frame.
+            if( buc.NotifyDebuffImunity() )
+                StartCoroutine(ShowBuffCancelEffect(go_Target));
+            else
+            {
+                //공격력 다운
+                BuffAndStaters bas = new BuffAndStaters();
+
+                bas.buffType = State.BUFF_TYPE.ATTACK_DOWN;
+                // The percent is negated so the value lowers attack. A value2 of 15 gives -0.15.
+                bas.attackPercentage = (float)-aSkillInfo._skillInfo.skillLevelInfo[skillLevel - 1].value2 * 0.01f;
+                // value1 sets how many counts the debuff lasts.
+                bas.buffCount = aSkillInfo._skillInfo.skillLevelInfo[skillLevel - 1].value1;
+                bas.originSkill = aSkillInfo._skillInfo;
+
+                buc.ShowBuffMessage( bas.buffType );
+                buc.GetBuff(bas);
+            }
+        
+        }
+        #endregion
+    }
+
+    /// <summary>
+    /// Shows the cancel effect on the target and then the shield message once the effect's "Sub"
+    /// child is gone.
+    /// </summary>
+    private IEnumerator ShowBuffCancelEffect(GameObject go_Target)
+    {
+        BattleUnitCtr targetBUC = go_Target.GetComponent<BattleUnitCtr>();
+
+        GameObject go = Instantiate(PrefabManager.Ins.PF_222012_BuffShow) as GameObject;
+        // The wait follows this child rather than the root, so the child's lifetime sets the
+        // message timing.
+        GameObject goExplosion = go.transform.FindChild("Sub").gameObject;
+        go.transform.parent = go_Target.transform;
+        go.transform.localScale = Vector3.one;
+        go.transform.localPosition = Vector3.zero;
+
+        while(goExplosion != null)
+            yield return null;
+        
+        // 글자연출
+        targetBUC.ShowBuffMessage(State.BUFF_TYPE.IRON_CURTAIN);
+
+    }
+}
