@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using CN.JUNGLE.CARDRPG.MODEL;
 
 /// <summary>
 /// Shows coins collected in battle by counting the label up in steps while it pulses in size, and

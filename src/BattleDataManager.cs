@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using JsonFx.Json;
 using System;
-using CN.JUNGLE.CARDRPG.MODEL;
 
 /// <summary>
 /// Holds battle state shared across scenes: friend helper, reinforcements, PvP enemy, raid boss,

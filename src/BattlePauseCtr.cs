@@ -1,5 +1,4 @@
 using UnityEngine;
-using Global;
 using System.Linq;
 using Holoville.HOTween;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Global;
 using System.Linq;
 using Model;
 using State;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Housing;
 using JsonFx.Json;
 using System.Collections.Generic;
 

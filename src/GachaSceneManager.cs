@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Ouroboros.Tables;
 using System.Linq;
 
 public class GachaSceneManager : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataBase;
 using Model;
 using System.Linq;
 

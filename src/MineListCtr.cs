@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using DataBase;
 using Model;
 using System.Collections.Generic;
 

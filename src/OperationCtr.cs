@@ -3,7 +3,6 @@ using System.Collections;
 using Model;
 using System.Collections.Generic;
 using System.Linq;
-using BestHTTP;
 
 /// <summary>
 /// Drives the operator's dialogue bubble: shows the first line, plays its voice, advances on tap

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Model;
-using SimpleDB;
 
 /// <summary>
 /// Confirm popup for buying an operator. It shows the name and price and reports the choice through

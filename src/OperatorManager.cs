@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Data.OleDb;
 using Model;
 using Mono.Data.SqliteClient;
 using JsonFx.Json;

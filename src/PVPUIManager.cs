@@ -5,8 +5,6 @@ using System.Diagnostics;
 using System.Linq;
 using Debug = UnityEngine.Debug;
 using UnityEngine;
-using Network;
-using Constants;
 using Model;
 
 /// <summary>

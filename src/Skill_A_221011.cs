@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using Holoville.HOTween.Plugins;
-using Core;
 using Model;
 using State;
 

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Holoville.HOTween;
-using BattleData = Data.BattleData;
 
 /// <summary>
 /// Fires four rounds of three projectiles, one per slot of the targeted row, then waits until every

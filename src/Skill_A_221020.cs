@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
-using BattleData = Data.BattleData;
 
 /// <summary>
 /// Five swords fan out from the centre, rise one after another, then one hit object is spawned on

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Holoville.HOTween;
 
-using Core.Json;
 /// <summary>
 /// Wind-up for effect 222008: after the ready child ends, spawns the prefab on the target and
 /// carries the same attackObjectInfo to it.

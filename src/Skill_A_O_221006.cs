@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Holoville.HOTween;
 using Holoville.HOTween.Plugins;
-using Core;
 using Model;
 using State;
 

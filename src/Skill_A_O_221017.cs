@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Holoville.HOTween;
-using BattleData = Data.BattleData;
 
 /// <summary>
 /// One projectile: it flies in a straight line to its target or to an empty point, shows its

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Holoville.HOTween;
-using BattleData = Data.BattleData;
 
 /// <summary>
 /// Falling shot: drops 500 local units in 0.1 seconds, then applies the hit, shakes the camera and

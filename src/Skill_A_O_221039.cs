@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Stats;
 using Model;
-using Manager;
 
 /// <summary>
 /// Skill effect: waits for attackObjectInfo to be assigned, plays explosion Sub1 at a jittered

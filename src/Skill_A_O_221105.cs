@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using Holoville.HOTween;
 
-using Core.Json;
 /// <summary>
 /// Projectile that flies to a slightly offset point on the target, explodes there and reports the
 /// hit, then waits for the explosion particles before removing itself.

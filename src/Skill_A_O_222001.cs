@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Holoville.HOTween;
 
-using Core.Json;
 /// <summary>
 /// Shield effect: fades the panel in, bobs the cap once, pulses the circuit, then fades out and
 /// destroys itself.

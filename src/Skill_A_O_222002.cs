@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Holoville.HOTween;
 
-using Core.Json;
 /// <summary>
 /// Moves to the target plus the stored random offset, plays the ready child, then the explosion,
 /// reporting the hit in between.

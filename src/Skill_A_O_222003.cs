@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Holoville.HOTween;
 
-using Core.Json;
 /// <summary>
 /// Moves to the offset hit point, shows the explosion, reports the hit at once, and waits for the
 /// explosion child to go away.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using Core.Json;
 /// <summary>
 /// Plays a child effect and reports the hit only after that child has destroyed itself.
 /// </summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Holoville.HOTween;
 
-using Core.Json;
 /// <summary>
 /// One shot of a multi-shot bullet; shootCnt picks the draw depth and which hit sprite to flash.
 /// </summary>

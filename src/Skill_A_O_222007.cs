@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using Core.Json;
 /// <summary>
 /// Appears on the target, waits for the explosion child to destroy itself, then reports the hit.
 /// </summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Holoville.HOTween;
-using BattleData = Data.BattleData;
 
 /// <summary>
 /// Skill cast animation: the ready sprite rises, three shocks with camera shakes play, then a beam

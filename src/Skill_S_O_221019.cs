@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Holoville.HOTween;
-using BattleData = Data.BattleData;
 
 /// <summary>
 /// Cast effect: fires the left and right barrels in turn, each with a 1000 unit upward bullet tween

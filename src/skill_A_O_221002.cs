@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Holoville.HOTween;
 using Model;
-using Model.BattleInfo;
 
 /// <summary>
 /// Projectile that flies to its target in 0.15 s, then shows the explosion child and tells the

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Holoville.HOTween;
 using Model;
-using Model.BattleInfo;
 
 /// <summary>
 /// Projectile with a smoke trail that eases in over 1 s, shakes the camera on impact and leaves its

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using Holoville.HOTween;
 using Model;
-using Model.BattleInfo;
 
 /// <summary>
 /// Spinning projectile: the sprite rotates endlessly while the root moves to the target in 0.4 s.
