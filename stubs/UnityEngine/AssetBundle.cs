@@ -1,0 +1,43 @@
+// Stand-in for Unity's UnityEngine.AssetBundle: there is no art here, so every asset in a bundle is a
+// blank placeholder named after the asset (as Resources.Load gives).
+using System;
+
+namespace UnityEngine
+{
+    public sealed class AssetBundle : Object
+    {
+        public Object mainAsset
+        {
+            get { return Engine.Placeholder(name); }
+        }
+
+        public Object Load(string name)
+        {
+            return Resources.Load(name);
+        }
+
+        public Object Load(string name, Type type)
+        {
+            return Resources.Load(name, type);
+        }
+
+        public Object LoadAsset(string name)
+        {
+            return Resources.Load(name);
+        }
+
+        public Object LoadAsset(string name, Type type)
+        {
+            return Resources.Load(name, type);
+        }
+
+        public T LoadAsset<T>(string name) where T : Object
+        {
+            return Resources.Load<T>(name);
+        }
+
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+        }
+    }
+}

@@ -1,0 +1,89 @@
+// Stand-in for Unity's audio: AudioClip (a blank asset), AudioSource (keeps its settings; playing is
+// silent and ends at once) and AudioListener.
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object
+    {
+        public float length
+        {
+            get { return 0f; }
+        }
+    }
+
+    public sealed class AudioSource : Behaviour
+    {
+        private AudioClip mClip;
+        private float mVolume = 1f;
+        private float mPitch = 1f;
+        private bool mLoop;
+        private bool mMute;
+        private bool mPlayOnAwake = true;
+
+        public AudioClip clip
+        {
+            get { return mClip; }
+            set { mClip = value; }
+        }
+
+        public float volume
+        {
+            get { return mVolume; }
+            set { mVolume = Mathf.Clamp01(value); }
+        }
+
+        public float pitch
+        {
+            get { return mPitch; }
+            set { mPitch = value; }
+        }
+
+        public bool loop
+        {
+            get { return mLoop; }
+            set { mLoop = value; }
+        }
+
+        public bool mute
+        {
+            get { return mMute; }
+            set { mMute = value; }
+        }
+
+        public bool playOnAwake
+        {
+            get { return mPlayOnAwake; }
+            set { mPlayOnAwake = value; }
+        }
+
+        public bool isPlaying
+        {
+            get { return false; }
+        }
+
+        public void Play()
+        {
+        }
+
+        public void Stop()
+        {
+        }
+
+        public void Pause()
+        {
+        }
+
+        public void PlayOneShot(AudioClip clip)
+        {
+        }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+        }
+    }
+
+    public sealed class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1f;
+        public static bool pause { get; set; }
+    }
+}

@@ -1,0 +1,172 @@
+// Stand-in for Unity's device facts and services: Input, Screen (1280x720), SystemInfo, Handheld,
+// Caching. Plain values; nothing is touched, vibrated or played.
+namespace UnityEngine
+{
+    public static class Input
+    {
+        public static bool multiTouchEnabled { get; set; } = true;
+    }
+
+    public static class Screen
+    {
+        public static int width
+        {
+            get { return 1280; }
+        }
+
+        public static int height
+        {
+            get { return 720; }
+        }
+
+        public static float dpi
+        {
+            get { return 160f; }
+        }
+
+        public static bool autorotateToLandscapeLeft { get; set; } = true;
+        public static bool autorotateToLandscapeRight { get; set; } = true;
+        public static bool autorotateToPortrait { get; set; }
+        public static bool autorotateToPortraitUpsideDown { get; set; }
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+        public static int sleepTimeout { get; set; }
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier
+        {
+            get { return "standin-device-0001"; }
+        }
+
+        public static string deviceModel
+        {
+            get { return "StandIn Device"; }
+        }
+
+        public static string operatingSystem
+        {
+            get { return "Android OS 4.4"; }
+        }
+    }
+
+    public static class Handheld
+    {
+        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode)
+        {
+            return true;
+        }
+
+        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
+        {
+            return true;
+        }
+
+        public static void Vibrate()
+        {
+        }
+    }
+
+    public static class Caching
+    {
+        public static bool ready
+        {
+            get { return true; }
+        }
+
+        public static bool CleanCache()
+        {
+            return true;
+        }
+    }
+
+    public struct LayerMask
+    {
+        private static readonly string[] names = new string[32];
+
+        static LayerMask()
+        {
+            names[0] = "Default";
+            names[1] = "TransparentFX";
+            names[2] = "Ignore Raycast";
+            names[4] = "Water";
+            names[5] = "UI";
+        }
+
+        private int mMask;
+
+        public int value
+        {
+            get { return mMask; }
+            set { mMask = value; }
+        }
+
+        public static implicit operator int(LayerMask mask)
+        {
+            return mask.mMask;
+        }
+
+        public static implicit operator LayerMask(int intVal)
+        {
+            LayerMask m;
+            m.mMask = intVal;
+            return m;
+        }
+
+        // Built-in layers keep Unity's numbers; any other name gets the next free user layer (8..31)
+        // the first time it is asked for.
+        public static int NameToLayer(string layerName)
+        {
+            for (int i = 0; i < 32; i++)
+            {
+                if (names[i] == layerName)
+                {
+                    return i;
+                }
+            }
+            for (int i = 8; i < 32; i++)
+            {
+                if (names[i] == null)
+                {
+                    names[i] = layerName;
+                    return i;
+                }
+            }
+            return -1;
+        }
+
+        public static string LayerToName(int layer)
+        {
+            return layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
+        }
+    }
+
+    public struct Ray
+    {
+        private Vector3 mOrigin;
+        private Vector3 mDirection;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            mOrigin = origin;
+            mDirection = direction.normalized;
+        }
+
+        public Vector3 origin
+        {
+            get { return mOrigin; }
+            set { mOrigin = value; }
+        }
+
+        public Vector3 direction
+        {
+            get { return mDirection; }
+            set { mDirection = value.normalized; }
+        }
+
+        public Vector3 GetPoint(float distance)
+        {
+            return mOrigin + mDirection * distance;
+        }
+    }
+}

@@ -1,0 +1,84 @@
+// Stand-in for Unity's particle components (ParticleSystem, ParticleEmitter): they keep their
+// settings; nothing is simulated or drawn.
+namespace UnityEngine
+{
+    public sealed class ParticleSystem : Component
+    {
+        private bool mPlaying;
+        private float mStartRotation;
+
+        public float startRotation
+        {
+            get { return mStartRotation; }
+            set { mStartRotation = value; }
+        }
+
+        public bool isPlaying
+        {
+            get { return mPlaying; }
+        }
+
+        public bool isStopped
+        {
+            get { return !mPlaying; }
+        }
+
+        public void Play()
+        {
+            mPlaying = true;
+        }
+
+        public void Play(bool withChildren)
+        {
+            mPlaying = true;
+        }
+
+        public void Stop()
+        {
+            mPlaying = false;
+        }
+
+        public void Stop(bool withChildren)
+        {
+            mPlaying = false;
+        }
+
+        public void Pause()
+        {
+            mPlaying = false;
+        }
+
+        public void Clear()
+        {
+        }
+    }
+
+    public class ParticleEmitter : Component
+    {
+        private bool mEmit = true;
+        private float mMaxEnergy = 1f;
+        private float mMinEnergy = 1f;
+
+        public bool emit
+        {
+            get { return mEmit; }
+            set { mEmit = value; }
+        }
+
+        public float maxEnergy
+        {
+            get { return mMaxEnergy; }
+            set { mMaxEnergy = value; }
+        }
+
+        public float minEnergy
+        {
+            get { return mMinEnergy; }
+            set { mMinEnergy = value; }
+        }
+
+        public void ClearParticles()
+        {
+        }
+    }
+}

@@ -1,0 +1,70 @@
+// Stand-in for Unity's UnityEngine.Random: seeded pseudo-random numbers (reseeded by Engine.Reset so
+// runs repeat).
+namespace UnityEngine
+{
+    public static class Random
+    {
+        private static System.Random rng = new System.Random(0);
+
+        public static int seed
+        {
+            set { rng = new System.Random(value); }
+        }
+
+        // Integer range: min inclusive, max exclusive (returns min when max <= min).
+        public static int Range(int min, int max)
+        {
+            if (max <= min)
+            {
+                return min;
+            }
+            return rng.Next(min, max);
+        }
+
+        // Float range: both ends inclusive.
+        public static float Range(float min, float max)
+        {
+            return min + (float)rng.NextDouble() * (max - min);
+        }
+
+        public static float value
+        {
+            get { return (float)rng.NextDouble(); }
+        }
+
+        public static Vector3 insideUnitSphere
+        {
+            get
+            {
+                while (true)
+                {
+                    Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
+                    if (v.sqrMagnitude <= 1f)
+                    {
+                        return v;
+                    }
+                }
+            }
+        }
+
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                while (true)
+                {
+                    Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
+                    if (v.sqrMagnitude <= 1f)
+                    {
+                        return v;
+                    }
+                }
+            }
+        }
+
+        internal static void Reseed()
+        {
+            rng = new System.Random(0);
+        }
+    }
+}

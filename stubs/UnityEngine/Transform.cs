@@ -1,0 +1,324 @@
+// Stand-in for Unity's UnityEngine.Transform: the hierarchy (parent, children, Find by "a/b" path)
+// and the local and world position, rotation and scale. On placeholders, Find/FindChild of a
+// missing path makes blank placeholder children along the path.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        [NonSerialized] internal Transform parentT;
+        [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
+        [NonSerialized] internal Vector3 lp = Vector3.zero;
+        [NonSerialized] internal Quaternion lr = Quaternion.identity;
+        [NonSerialized] internal Vector3 ls = Vector3.one;
+
+        internal Transform()
+        {
+        }
+
+        public Transform parent
+        {
+            get { return parentT; }
+            set { SetParent(value, true); }
+        }
+
+        public Transform root
+        {
+            get
+            {
+                Transform t = this;
+                while (t.parentT != null)
+                {
+                    t = t.parentT;
+                }
+                return t;
+            }
+        }
+
+        public int childCount
+        {
+            get { return children.Count; }
+        }
+
+        public Vector3 localPosition
+        {
+            get { return lp; }
+            set { lp = value; }
+        }
+
+        public Quaternion localRotation
+        {
+            get { return lr; }
+            set { lr = value; }
+        }
+
+        public Vector3 localScale
+        {
+            get { return ls; }
+            set { ls = value; }
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get { return lr.eulerAngles; }
+            set { lr = Quaternion.Euler(value); }
+        }
+
+        public Vector3 position
+        {
+            get { return parentT == null ? lp : parentT.TransformPoint(lp); }
+            set { lp = parentT == null ? value : parentT.InverseTransformPoint(value); }
+        }
+
+        public Quaternion rotation
+        {
+            get { return parentT == null ? lr : parentT.rotation * lr; }
+            set { lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
+        }
+
+        public Vector3 eulerAngles
+        {
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 lossyScale
+        {
+            get { return parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls); }
+        }
+
+        public Vector3 right
+        {
+            get { return rotation * Vector3.right; }
+        }
+
+        public Vector3 up
+        {
+            get { return rotation * Vector3.up; }
+        }
+
+        public Vector3 forward
+        {
+            get { return rotation * Vector3.forward; }
+        }
+
+        public void SetParent(Transform parent)
+        {
+            SetParent(parent, true);
+        }
+
+        public void SetParent(Transform parent, bool worldPositionStays)
+        {
+            if (parent == parentT)
+            {
+                return;
+            }
+            for (Transform t = parent; t != null; t = t.parentT)
+            {
+                if (t == this)
+                {
+                    Debug.LogError("Cannot make " + name + " a child of itself or of its own child.");
+                    return;
+                }
+            }
+            Vector3 wp = position;
+            Quaternion wr = rotation;
+            Vector3 ws = lossyScale;
+            if (parentT != null)
+            {
+                parentT.children.Remove(this);
+            }
+            parentT = parent;
+            if (parent != null)
+            {
+                parent.children.Add(this);
+            }
+            if (worldPositionStays)
+            {
+                position = wp;
+                rotation = wr;
+                Vector3 ps = parent == null ? Vector3.one : parent.lossyScale;
+                ls = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
+            }
+            Engine.ParentChanged(go);
+        }
+
+        public Transform GetChild(int index)
+        {
+            if (index < 0 || index >= children.Count)
+            {
+                throw new UnityException("Transform child out of bounds");
+            }
+            return children[index];
+        }
+
+        public Transform Find(string name)
+        {
+            if (name == null)
+            {
+                throw new ArgumentNullException(nameof(name));
+            }
+            Transform t = this;
+            bool makeMissing = Engine.IsPlaceholderContext(go);
+            foreach (string part in name.Split('/'))
+            {
+                if (part.Length == 0)
+                {
+                    continue;
+                }
+                Transform next = null;
+                foreach (Transform c in t.children)
+                {
+                    if (c.go.name == part && !c.destroyed)
+                    {
+                        next = c;
+                        break;
+                    }
+                }
+                if (next == null)
+                {
+                    if (!makeMissing)
+                    {
+                        return null;
+                    }
+                    next = Engine.MakePlaceholderChild(t, part);
+                }
+                t = next;
+            }
+            return t;
+        }
+
+        public Transform FindChild(string name)
+        {
+            return Find(name);
+        }
+
+        public bool IsChildOf(Transform parent)
+        {
+            for (Transform t = this; t != null; t = t.parentT)
+            {
+                if (t == parent)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public void DetachChildren()
+        {
+            foreach (Transform c in children.ToArray())
+            {
+                c.SetParent(null, true);
+            }
+        }
+
+        public Vector3 TransformPoint(Vector3 position)
+        {
+            Vector3 p = lr * Vector3.Scale(ls, position) + lp;
+            return parentT == null ? p : parentT.TransformPoint(p);
+        }
+
+        public Vector3 TransformPoint(float x, float y, float z)
+        {
+            return TransformPoint(new Vector3(x, y, z));
+        }
+
+        public Vector3 InverseTransformPoint(Vector3 position)
+        {
+            Vector3 p = parentT == null ? position : parentT.InverseTransformPoint(position);
+            p = Quaternion.Inverse(lr) * (p - lp);
+            return new Vector3(Div(p.x, ls.x), Div(p.y, ls.y), Div(p.z, ls.z));
+        }
+
+        public Vector3 TransformDirection(Vector3 direction)
+        {
+            return rotation * direction;
+        }
+
+        public Vector3 InverseTransformDirection(Vector3 direction)
+        {
+            return Quaternion.Inverse(rotation) * direction;
+        }
+
+        public void Translate(Vector3 translation)
+        {
+            Translate(translation, Space.Self);
+        }
+
+        public void Translate(Vector3 translation, Space relativeTo)
+        {
+            position += relativeTo == Space.World ? translation : TransformDirection(translation);
+        }
+
+        public void Translate(float x, float y, float z)
+        {
+            Translate(new Vector3(x, y, z), Space.Self);
+        }
+
+        public void Translate(float x, float y, float z, Space relativeTo)
+        {
+            Translate(new Vector3(x, y, z), relativeTo);
+        }
+
+        public void Rotate(Vector3 eulerAngles)
+        {
+            Rotate(eulerAngles, Space.Self);
+        }
+
+        public void Rotate(Vector3 eulerAngles, Space relativeTo)
+        {
+            Quaternion q = Quaternion.Euler(eulerAngles);
+            if (relativeTo == Space.Self)
+            {
+                lr = lr * q;
+            }
+            else
+            {
+                rotation = q * rotation;
+            }
+        }
+
+        public void Rotate(float xAngle, float yAngle, float zAngle)
+        {
+            Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
+        }
+
+        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
+        {
+            Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
+        }
+
+        public void LookAt(Transform target)
+        {
+            LookAt(target.position, Vector3.up);
+        }
+
+        public void LookAt(Vector3 worldPosition)
+        {
+            LookAt(worldPosition, Vector3.up);
+        }
+
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            Vector3 d = worldPosition - position;
+            if (d.sqrMagnitude > 1e-12f)
+            {
+                rotation = Quaternion.LookRotation(d, worldUp);
+            }
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return children.ToArray().GetEnumerator();
+        }
+
+        private static float Div(float a, float b)
+        {
+            return b == 0f ? 0f : a / b;
+        }
+    }
+}

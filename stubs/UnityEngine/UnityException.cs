@@ -1,0 +1,16 @@
+// Stand-in for Unity's UnityEngine.UnityException: what the engine throws for misuse.
+using System;
+
+namespace UnityEngine
+{
+    public class UnityException : Exception
+    {
+        public UnityException()
+        {
+        }
+
+        public UnityException(string message) : base(message)
+        {
+        }
+    }
+}
