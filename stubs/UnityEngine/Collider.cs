@@ -2,7 +2,7 @@
 // (NGUI uses them to receive touches); no physics runs here.
 namespace UnityEngine
 {
-    public class Collider : Component
+    public abstract class Collider : Component
     {
         private bool mEnabled = true;
 

@@ -36,7 +36,7 @@ namespace UnityEngine
     {
         public static string deviceUniqueIdentifier
         {
-            get { return "standin-device-0001"; }
+            get { return "5f3c9a0e1b7d4c2a8e6f0b1d3c5a7e9f"; }
         }
 
         public static string deviceModel

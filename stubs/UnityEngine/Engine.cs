@@ -21,6 +21,7 @@ namespace UnityEngine
         private static readonly List<string> sceneOrder = new List<string>();
         private static int suspendAwake;
         private static bool inStep;
+        private static bool loading;
         private static string pendingLevel;
         private static string dataPath;
 
@@ -189,7 +190,7 @@ namespace UnityEngine
                 Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
                 return;
             }
-            if (inStep)
+            if (inStep || loading)
             {
                 pendingLevel = name;
             }
@@ -223,6 +224,8 @@ namespace UnityEngine
             loadedLevelName = name;
             loadedLevel = sceneOrder.IndexOf(name);
             Time.LevelLoaded();
+            bool wasLoading = loading;
+            loading = true;
             suspendAwake++;
             try
             {
@@ -236,7 +239,14 @@ namespace UnityEngine
             {
                 suspendAwake--;
             }
-            RunPendingAwake();
+            try
+            {
+                RunPendingAwake();
+            }
+            finally
+            {
+                loading = wasLoading;
+            }
         }
 
         private static void RunPendingAwake()

@@ -438,7 +438,7 @@ namespace UnityEngine
                 bool standIn = t.Assembly == standInAssembly;
                 foreach (FieldInfo f in t.GetFields(flags))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral)
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.IsLiteral)
                     {
                         continue;
                     }
@@ -489,7 +489,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            return t.IsSerializable;
+            return t.IsDefined(typeof(SerializableAttribute), false);
         }
 
         private static bool IsList(Type t)

@@ -5,7 +5,21 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         private bool mPlaying;
+        private bool mEnableEmission = true;
         private float mStartRotation;
+        private float mStartLifetime = 5f;
+
+        public bool enableEmission
+        {
+            get { return mEnableEmission; }
+            set { mEnableEmission = value; }
+        }
+
+        public float startLifetime
+        {
+            get { return mStartLifetime; }
+            set { mStartLifetime = value; }
+        }
 
         public float startRotation
         {
@@ -51,6 +65,10 @@ namespace UnityEngine
         public void Clear()
         {
         }
+
+        public void Emit(int count)
+        {
+        }
     }
 
     public class ParticleEmitter : Component
@@ -75,6 +93,10 @@ namespace UnityEngine
         {
             get { return mMinEnergy; }
             set { mMinEnergy = value; }
+        }
+
+        public void Emit()
+        {
         }
 
         public void ClearParticles()

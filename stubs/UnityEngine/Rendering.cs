@@ -2,7 +2,7 @@
 // Texture2D, Camera): they keep their settings; nothing is drawn.
 namespace UnityEngine
 {
-    public class Renderer : Component
+    public abstract class Renderer : Component
     {
         private bool mEnabled = true;
         private Material mMaterial;
@@ -25,6 +25,12 @@ namespace UnityEngine
                 return mMaterial;
             }
             set { mMaterial = value; }
+        }
+
+        public Material[] materials
+        {
+            get { return new Material[] { material }; }
+            set { mMaterial = value != null && value.Length > 0 ? value[0] : null; }
         }
 
         public Material sharedMaterial
@@ -107,7 +113,7 @@ namespace UnityEngine
         }
     }
 
-    public class Texture : Object
+    public abstract class Texture : Object
     {
         public virtual int width
         {
