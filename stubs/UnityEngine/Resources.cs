@@ -1,7 +1,8 @@
 // Stand-in for Unity's UnityEngine.Resources: there is no art here, so Load gives a blank placeholder
 // named after the last segment of the path (a placeholder prefab for GameObject, the component on
-// one for a component type, a blank instance for other asset types). The same path and type give
-// the same asset each time.
+// one for a component type, a blank instance for other asset types). Load without a type gives a
+// placeholder prefab, or an AudioClip when a folder of the path names audio or sound. The same path
+// and type give the same asset each time.
 using System;
 using System.Collections.Generic;
 
@@ -13,7 +14,14 @@ namespace UnityEngine
 
         public static Object Load(string path)
         {
-            return Load(path, typeof(GameObject));
+            if (path == null)
+            {
+                return null;
+            }
+            int slash = path.LastIndexOf('/');
+            string folders = slash >= 0 ? path.Substring(0, slash).ToLowerInvariant() : "";
+            bool audio = folders.Contains("audio") || folders.Contains("sound");
+            return Load(path, audio ? typeof(AudioClip) : typeof(GameObject));
         }
 
         public static T Load<T>(string path) where T : Object
