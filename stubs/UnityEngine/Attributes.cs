@@ -1,6 +1,6 @@
 // Stand-in for Unity's script attributes (SerializeField, HideInInspector, RequireComponent,
 // ExecuteInEditMode, AddComponentMenu, Range, Header, Tooltip, ContextMenu...). Instantiate honours
-// SerializeField; the others are markers only.
+// SerializeField and AddComponent honours RequireComponent; the others are markers only.
 using System;
 
 namespace UnityEngine

@@ -155,6 +155,20 @@ namespace UnityEngine
                 Debug.LogError("Cannot add component of abstract type " + componentType.Name);
                 return null;
             }
+            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                {
+                    if (t != null && GetComponents(t).Length == 0)
+                    {
+                        Type concrete = Engine.ConcreteComponentType(t);
+                        if (concrete != null)
+                        {
+                            AddComponent(concrete);
+                        }
+                    }
+                }
+            }
             Component c = Engine.CreateComponent(componentType, this);
             Engine.ComponentAdded(c);
             return c;
