@@ -381,7 +381,7 @@ namespace UnityEngine
             bool active = g.inScene && !g.beingDestroyed && !g.destroyed && g.activeInHierarchy;
             if (active && suspendAwake > 0 && (!mb.awoken || (mb.enabled && !mb.live)))
             {
-                if (!pendingAwake.Contains(g))
+                if (!pendingAwake.Exists(x => ReferenceEquals(x, g)))
                 {
                     pendingAwake.Add(g);
                 }

@@ -233,7 +233,7 @@ namespace UnityEngine
                 c.destroyed = true;
                 if (c.go != null)
                 {
-                    c.go.components.Remove(c);
+                    c.go.components.RemoveAll(x => ReferenceEquals(x, c));
                 }
             }
             else
@@ -278,7 +278,7 @@ namespace UnityEngine
             Transform p = g.transform.parentT;
             if (p != null)
             {
-                p.children.Remove(g.transform);
+                p.children.RemoveAll(x => ReferenceEquals(x, g.transform));
                 g.transform.parentT = null;
             }
             foreach (GameObject o in all)

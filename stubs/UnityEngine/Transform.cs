@@ -129,7 +129,7 @@ namespace UnityEngine
             Vector3 ws = lossyScale;
             if (parentT != null)
             {
-                parentT.children.Remove(this);
+                parentT.children.RemoveAll(x => ReferenceEquals(x, this));
             }
             parentT = parent;
             if (parent != null)
