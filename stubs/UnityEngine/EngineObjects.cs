@@ -14,7 +14,7 @@ namespace UnityEngine
         private struct PendingDestroy
         {
             public Object target;
-            public float due;
+            public double due;
         }
 
         private static readonly List<PendingDestroy> pendingDestroys = new List<PendingDestroy>();
@@ -183,7 +183,7 @@ namespace UnityEngine
 
         internal static void ScheduleDestroy(Object obj, float delay)
         {
-            pendingDestroys.Add(new PendingDestroy { target = obj, due = Time.time + Math.Max(0f, delay) });
+            pendingDestroys.Add(new PendingDestroy { target = obj, due = Time.exactTime + Math.Max(0f, delay) - 1e-6 });
         }
 
         private static void RunDestroys()
@@ -192,8 +192,8 @@ namespace UnityEngine
             {
                 return;
             }
-            List<PendingDestroy> due = pendingDestroys.FindAll(p => p.due <= Time.time);
-            pendingDestroys.RemoveAll(p => p.due <= Time.time);
+            List<PendingDestroy> due = pendingDestroys.FindAll(p => p.due <= Time.exactTime);
+            pendingDestroys.RemoveAll(p => p.due <= Time.exactTime);
             foreach (PendingDestroy p in due)
             {
                 DestroyNow(p.target);

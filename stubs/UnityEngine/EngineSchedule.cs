@@ -12,7 +12,7 @@ namespace UnityEngine
         {
             public MonoBehaviour owner;
             public string method;
-            public float due;
+            public double due;
             public float repeat;
             public bool cancelled;
         }
@@ -135,7 +135,7 @@ namespace UnityEngine
             {
                 case WaitForSeconds w:
                     c.wait = Coroutine.Wait.Seconds;
-                    c.resumeAt = Time.time + w.seconds;
+                    c.resumeAt = Time.exactTime + w.seconds - 1e-6;
                     break;
                 case WaitForEndOfFrame _:
                     c.wait = Coroutine.Wait.EndOfFrame;
@@ -209,7 +209,7 @@ namespace UnityEngine
                 {
                     case Coroutine.Wait.NextFrame:
                         ready = (c.wait == Coroutine.Wait.NextFrame && c.yieldFrame < frame)
-                            || (c.wait == Coroutine.Wait.Seconds && c.yieldFrame < frame && Time.time >= c.resumeAt);
+                            || (c.wait == Coroutine.Wait.Seconds && c.yieldFrame < frame && Time.exactTime >= c.resumeAt);
                         break;
                     case Coroutine.Wait.EndOfFrame:
                         ready = c.wait == Coroutine.Wait.EndOfFrame;
@@ -233,7 +233,7 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
         {
-            invocations.Add(new Invocation { owner = owner, method = method, due = Time.time + Math.Max(0f, delay), repeat = repeat });
+            invocations.Add(new Invocation { owner = owner, method = method, due = Time.exactTime + Math.Max(0f, delay) - 1e-6, repeat = repeat });
         }
 
         internal static void CancelInvokes(MonoBehaviour owner, string method)
@@ -268,7 +268,7 @@ namespace UnityEngine
             }
             foreach (Invocation i in invocations.ToArray())
             {
-                if (i.cancelled || Time.time < i.due)
+                if (i.cancelled || Time.exactTime < i.due)
                 {
                     continue;
                 }

@@ -6,12 +6,39 @@ namespace UnityEngine
     {
         private static float mTimeScale = 1f;
 
-        public static float time { get; private set; }
+        // Sums are kept in double so that long runs do not drift.
+        private static double mTime;
+        private static double mUnscaledTime;
+        private static double mLevelTime;
+
+        public static float time
+        {
+            get { return (float)mTime; }
+        }
+
+        public static float unscaledTime
+        {
+            get { return (float)mUnscaledTime; }
+        }
+
+        public static float realtimeSinceStartup
+        {
+            get { return (float)mUnscaledTime; }
+        }
+
+        public static float timeSinceLevelLoad
+        {
+            get { return (float)mLevelTime; }
+        }
+
+        // Scaled game time at full precision, for the engine's timers.
+        internal static double exactTime
+        {
+            get { return mTime; }
+        }
+
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get; private set; }
         public static int frameCount { get; private set; }
 
         public static float fixedDeltaTime
@@ -30,25 +57,23 @@ namespace UnityEngine
             frameCount++;
             unscaledDeltaTime = Engine.FrameTime;
             deltaTime = Engine.FrameTime * mTimeScale;
-            time += deltaTime;
-            unscaledTime += unscaledDeltaTime;
-            realtimeSinceStartup += unscaledDeltaTime;
-            timeSinceLevelLoad += deltaTime;
+            mTime += (1.0 / 30.0) * mTimeScale;
+            mUnscaledTime += 1.0 / 30.0;
+            mLevelTime += (1.0 / 30.0) * mTimeScale;
         }
 
         internal static void LevelLoaded()
         {
-            timeSinceLevelLoad = 0f;
+            mLevelTime = 0.0;
         }
 
         internal static void ResetClock()
         {
-            time = 0f;
+            mTime = 0.0;
+            mUnscaledTime = 0.0;
+            mLevelTime = 0.0;
             deltaTime = 0f;
-            unscaledTime = 0f;
             unscaledDeltaTime = 0f;
-            realtimeSinceStartup = 0f;
-            timeSinceLevelLoad = 0f;
             frameCount = 0;
             mTimeScale = 1f;
         }

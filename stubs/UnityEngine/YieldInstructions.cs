@@ -65,7 +65,7 @@ namespace UnityEngine
         internal bool stopped;
         internal Wait wait;
         internal int yieldFrame;
-        internal float resumeAt;
+        internal double resumeAt;
         internal readonly List<Coroutine> waiters = new List<Coroutine>();
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
