@@ -99,6 +99,10 @@ namespace UnityEngine
         {
         }
 
+        public void Emit(int count)
+        {
+        }
+
         public void ClearParticles()
         {
         }
