@@ -20,6 +20,11 @@ namespace Holoville.HOTween
         private float position = -1f;
         private int lastLoop;
 
+        public Sequence()
+            : this(null)
+        {
+        }
+
         public Sequence(SequenceParms p_parms)
         {
             if (p_parms != null)
