@@ -13,9 +13,13 @@ namespace Holoville.HOTween
 
         private static readonly List<ABSTweenComponent> tweens = new List<ABSTweenComponent>();
         private static HOTweenRunner runner;
+        private static bool overwrite;
 
+        // With the overwrite manager on, a tween that starts takes its properties away from the
+        // other running tweens of the same target.
         public static void Init(bool p_permanentInstance, bool p_renameInstanceToCountTweens, bool p_allowOverwriteManager)
         {
+            overwrite = p_allowOverwriteManager;
             EnsureRunner();
         }
 
@@ -70,6 +74,22 @@ namespace Holoville.HOTween
             tweens.Add(tween);
         }
 
+        internal static void TakeOver(Tweener starting)
+        {
+            if (!overwrite)
+            {
+                return;
+            }
+            foreach (ABSTweenComponent tween in tweens.ToArray())
+            {
+                Tweener other = tween as Tweener;
+                if (other != null && other != starting && !other.IsKilled && other.Started)
+                {
+                    other.GiveUp(starting);
+                }
+            }
+        }
+
         internal static void Forget(ABSTweenComponent tween)
         {
             tweens.Remove(tween);
@@ -104,8 +124,10 @@ namespace Holoville.HOTween
             }
             if (!ReferenceEquals(runner, null))
             {
-                // The runner was destroyed (Engine.Reset): its tweens belonged to the old world.
+                // The runner was destroyed (Engine.Reset): its tweens and settings belonged to the
+                // old world.
                 tweens.Clear();
+                overwrite = false;
             }
             GameObject holder = new GameObject("HOTween");
             Object.DontDestroyOnLoad(holder);

@@ -40,6 +40,10 @@ namespace Holoville.HOTween
 
         internal override void Startup()
         {
+            if (!sequenced)
+            {
+                HOTween.TakeOver(this);
+            }
             if (isFrom)
             {
                 return;
@@ -47,6 +51,22 @@ namespace Holoville.HOTween
             foreach (PropertyTween property in properties)
             {
                 property.SetupTo(target);
+            }
+        }
+
+        // Drops the properties that the starting tween also tweens on the same target; a tween
+        // left with none is killed.
+        internal void GiveUp(Tweener starting)
+        {
+            if (!ReferenceEquals(target, starting.target))
+            {
+                return;
+            }
+            int before = properties.Count;
+            properties.RemoveAll(mine => starting.properties.Exists(theirs => theirs.Name == mine.Name));
+            if (properties.Count == 0 && before > 0)
+            {
+                Kill();
             }
         }
 

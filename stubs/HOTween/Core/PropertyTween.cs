@@ -21,6 +21,11 @@ namespace Holoville.HOTween.Core
         private float[] change;
         private Vector3[] pathPoints;
 
+        public string Name
+        {
+            get { return member.Name; }
+        }
+
         private PropertyTween(MemberInfo member, Type valueType, object given, bool relative)
         {
             this.member = member;
