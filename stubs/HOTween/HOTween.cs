@@ -19,8 +19,8 @@ namespace Holoville.HOTween
         // other running tweens of the same target.
         public static void Init(bool p_permanentInstance, bool p_renameInstanceToCountTweens, bool p_allowOverwriteManager)
         {
-            overwrite = p_allowOverwriteManager;
             EnsureRunner();
+            overwrite = p_allowOverwriteManager;
         }
 
         // Tweens the target's fields and properties from their values to the given ones.
