@@ -1,6 +1,6 @@
 // Stand-in for Google Play Games' GooglePlayGames.PlayGamesPlatform: the Play Games social
 // platform. Nothing is reachable here: nobody is signed in, sign-in and reports answer false at
-// once, and the store pages do not open.
+// once, and the leaderboard and achievement pages do not open.
 using System;
 using UnityEngine.SocialPlatforms;
 
