@@ -1032,7 +1032,7 @@ public class BattleBuffView : MonoBehaviour
 
         // The battle's leader skill icon goes only to units not on team P2, and only when a leader
         // skill type is set.
-        if (BattleDataManager.Ins.leaderSkillType == State.LEADERSKILL_TYPE.NONE || battleUnitBuff.battleUnitCtr.unitTeam == State.UNIT_TEAM.P2)
+        if (BattleDataManager.Ins.leaderSkillType == State.LEADER_SKILL_TYPE.NONE || battleUnitBuff.battleUnitCtr.unitTeam == State.UNIT_TEAM.P2)
         {
             buffIconCtr.ShowBuffIcon(battleUnitBuff.buffList, null);
         }

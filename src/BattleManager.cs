@@ -267,7 +267,7 @@ public class BattleManager : MonoBehaviour {
 		DisableSystemUI.DisableNavUI();
 		
 		// Raid boss skills are loaded only for raids whose area type is not BATTLE.
-		if(BattleDataManager.Ins.battleType == BATTLE_TYPE.RAID && BattleDataManager.Ins.raidAreaType != AREA_TYPE.BATTLE){
+		if(BattleDataManager.Ins.battleType == BATTLE_TYPE.RAID && BattleDataManager.Ins.raidAreaType != RAID_AREA_TYPE.NORMAL){
 			RaidBossSkillPrefabManager.Ins.LoadRaidBossSkill();
 		}
 		
@@ -516,7 +516,7 @@ public class BattleManager : MonoBehaviour {
 		
 		// Reward-box NPCs are picked only for BATTLE-type areas that are neither the tutorial demo
 		// nor PvP.
-		if(BattleDataManager.Ins.raidAreaType == AREA_TYPE.BATTLE && BattleDataManager.Ins.battleType != BATTLE_TYPE.TUTORIAL_DEMO && BattleDataManager.Ins.battleType != BATTLE_TYPE.PVP){
+		if(BattleDataManager.Ins.raidAreaType == RAID_AREA_TYPE.NORMAL && BattleDataManager.Ins.battleType != BATTLE_TYPE.TUTORIAL_DEMO && BattleDataManager.Ins.battleType != BATTLE_TYPE.PVP){
 			//보물 상자가 떨어지는 곳에 NPC를 넣는다.
 			//필드의 정보를 받는다.
 			List<ref_field> refFieldForRefArea = BattleDataManager.Ins.data_ref_field_list.Where(r => r.area_id == refArea.area_id).ToList();
@@ -574,7 +574,7 @@ public class BattleManager : MonoBehaviour {
 			StartCoroutine (SoundManager.Instance.PlayBGM(SoundManager.BGM_STATE.BGM_920509));
 		} else if(BattleDataManager.Ins.battleType != BATTLE_TYPE.RAID){
 			StartCoroutine(SoundManager.Instance.PlayBGM(refArea.sound_id));
-		} else if(BattleDataManager.Ins.raidAreaType == AREA_TYPE.BATTLE){
+		} else if(BattleDataManager.Ins.raidAreaType == RAID_AREA_TYPE.NORMAL){
 			StartCoroutine(SoundManager.Instance.PlayBGM(refArea.sound_id));
 		}
 		
@@ -1163,7 +1163,7 @@ public class BattleManager : MonoBehaviour {
 			BattleUnitCtr battleUnitCtr = BattleDataManager.Ins.all_Unit_List[i].GetComponent<BattleUnitCtr>();
 			// Only living TEAM1 units gain experience. Their reload gauge is stopped first so it
 			// freezes during the level-up display.
-			if(battleUnitCtr != null && battleUnitCtr.unitTeam == UNIT_TEAM.TEAM1 && battleUnitCtr.unitLife != UNIT_LIFE.DEAD){
+			if(battleUnitCtr != null && battleUnitCtr.unitTeam == UNIT_TEAM.P1 && battleUnitCtr.unitLife != UNIT_LIFE.DEAD){
 				battleUnitCtr.transform.FindChild("PF_CardMiniBottomInfo(Clone)").gameObject.GetComponent<BattleUnitBottomInfoCtr>().isReloadGaugeUpdate = false;
 				if(battleUnitCtr.GetExpAndIsLevelup()){
 					levelupUnit.Add(battleUnitCtr);
@@ -1354,7 +1354,7 @@ public class BattleManager : MonoBehaviour {
 		for (int i = 0; i < BattleDataManager.Ins.all_Unit_List.Count; i ++) { // 유닛 순서대로 정렬되는 것 같다.
 			GameObject go = (GameObject)BattleDataManager.Ins.all_Unit_List[i];
 			BattleUnitCtr buc = go.GetComponent<BattleUnitCtr>();
-			if (buc.unitTeam == UNIT_TEAM.TEAM1) {
+			if (buc.unitTeam == UNIT_TEAM.P1) {
 				// Cards are placed by their team position (0-5), so the indexes sent later match
 				// slots, not list order.
 				BattleResultUnitList[(int)buc.unitPosition] = (GameObject)go;

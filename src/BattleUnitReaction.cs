@@ -158,7 +158,7 @@ public class BattleUnitReaction : MonoBehaviour {
         // 기존 캐릭터 위치, 회전을 init 해준다.
         _goActionCard.transform.localPosition = Vector3.zero;
         _goActionCard.transform.localRotation = Quaternion.identity;
-        if (_battleUnitCtr.unitTeam == State.UNIT_TEAM.PLAYER)
+        if (_battleUnitCtr.unitTeam == State.UNIT_TEAM.P1)
         {
             // The true flag makes the offset relative to the position just zeroed. This gives a
             // 20-unit push in 0.02 s.
@@ -215,7 +215,7 @@ public class BattleUnitReaction : MonoBehaviour {
         if (_unitSequence != null || 
             _battleUnitCtr.isStun() ||
             _goActionCard == null  || 
-            _battleUnitCtr.unitBehaviorState != State.UNIT_BEHAVIOR_STATE.ACTIVE ||
+            _battleUnitCtr.unitBehaviorState != State.UNIT_BEHAVIOR_STATE.IDLE ||
             BattleDataManager.Ins.battleState != State.BATTLE_STATE.GAMEPLAY || isDamage)
             yield break;
                 
@@ -310,7 +310,7 @@ public class BattleUnitReaction : MonoBehaviour {
     /// </summary>
     public IEnumerator SkillReactionFor221017()
     {
-        if (_battleUnitCtr.unitTeam == State.UNIT_TEAM.PLAYER)
+        if (_battleUnitCtr.unitTeam == State.UNIT_TEAM.P1)
         {
             TweenParms parms = new TweenParms();
             TweenParms parms1 = new TweenParms();
@@ -385,7 +385,7 @@ public class BattleUnitReaction : MonoBehaviour {
         {
             yield break;
         }
-        if (_battleUnitCtr.unitTeam == State.UNIT_TEAM.PLAYER)
+        if (_battleUnitCtr.unitTeam == State.UNIT_TEAM.P1)
         {
             TweenParms parms = new TweenParms();
             TweenParms parms1 = new TweenParms();
@@ -449,7 +449,7 @@ public class BattleUnitReaction : MonoBehaviour {
     {
         // Delays the move by one frame before anything starts.
         yield return null;
-        if (_battleUnitCtr.unitTeam == State.UNIT_TEAM.PLAYER)
+        if (_battleUnitCtr.unitTeam == State.UNIT_TEAM.P1)
         {
             TweenParms parms = new TweenParms();
             TweenParms parms1 = new TweenParms();
@@ -538,7 +538,7 @@ public class BattleUnitReaction : MonoBehaviour {
             yield break;
         }
         yield return new WaitForSeconds(0.05f);
-        if (_battleUnitCtr.unitTeam == State.UNIT_TEAM.PLAYER)
+        if (_battleUnitCtr.unitTeam == State.UNIT_TEAM.P1)
         {
             HOTween.To(_goActionCard.transform, 0.025f, new TweenParms().Prop("localPosition", Vector3.left * 10.0f, true).Ease(EaseType.Linear));            
         }
@@ -572,7 +572,7 @@ public class BattleUnitReaction : MonoBehaviour {
         {
             yield break;
         }
-        if (_battleUnitCtr.unitTeam == State.UNIT_TEAM.PLAYER)
+        if (_battleUnitCtr.unitTeam == State.UNIT_TEAM.P1)
         {
             TweenParms parms = new TweenParms();
             TweenParms parms1 = new TweenParms();
@@ -653,7 +653,7 @@ public class BattleUnitReaction : MonoBehaviour {
         {
             yield break;
         }
-        if (_battleUnitCtr.unitTeam == State.UNIT_TEAM.PLAYER)
+        if (_battleUnitCtr.unitTeam == State.UNIT_TEAM.P1)
         {
             TweenParms parms = new TweenParms();
             TweenParms parms1 = new TweenParms();

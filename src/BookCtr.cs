@@ -102,7 +102,7 @@ public class BookCtr : MonoBehaviour
 		buttonCommando.GetComponent<UISprite>().spriteName = "card_book_tab_tab_menu_1";
 		buttonMulti.GetComponent<UISprite>().spriteName = "card_book_tab_tab_menu_1";
 		
-		yield return StartCoroutine(UpdateCardList(attribute, (int)State.CLASS.TANKER));
+		yield return StartCoroutine(UpdateCardList(attribute, (int)State.CLASS_TYPE.TANKER));
 	}
 	
 	private void ClickMedic(GameObject go)
@@ -112,7 +112,7 @@ public class BookCtr : MonoBehaviour
 		buttonCommando.GetComponent<UISprite>().spriteName = "card_book_tab_tab_menu_1";
 		buttonMulti.GetComponent<UISprite>().spriteName = "card_book_tab_tab_menu_1";
 		
-		StartCoroutine(UpdateCardList(attribute, (int)State.CLASS.MEDIC));
+		StartCoroutine(UpdateCardList(attribute, (int)State.CLASS_TYPE.MEDIC));
 	}
 	
 	private void ClickCommando(GameObject go)
@@ -122,7 +122,7 @@ public class BookCtr : MonoBehaviour
 		buttonCommando.GetComponent<UISprite>().spriteName = "card_book_tab_tab_menu";
 		buttonMulti.GetComponent<UISprite>().spriteName = "card_book_tab_tab_menu_1";
 
-		StartCoroutine(UpdateCardList(attribute, (int)State.CLASS.COMMANDO));
+		StartCoroutine(UpdateCardList(attribute, (int)State.CLASS_TYPE.COMANDO));
 	}
 	
 	private void ClickMulti(GameObject go)
@@ -132,7 +132,7 @@ public class BookCtr : MonoBehaviour
 		buttonCommando.GetComponent<UISprite>().spriteName = "card_book_tab_tab_menu_1";
 		buttonMulti.GetComponent<UISprite>().spriteName = "card_book_tab_tab_menu";
 
-		StartCoroutine(UpdateCardList(attribute, (int)State.CLASS.MULTI));
+		StartCoroutine(UpdateCardList(attribute, (int)State.CLASS_TYPE.MULTY));
 	}
 
 	private void ClickKnife(GameObject go)

@@ -42,7 +42,7 @@ public class FlatPackageConfirmPopup_Ctr : MonoBehaviour {
 		yield return null;
 
 
-		if(package_type == State.FLAT_PACKAGE_TYPE.Frugal_Flat)
+		if(package_type == State.FLAT_PACKAGE_TYPE.Frugal)
 		{
 			GoogleInAppManager.Instance.GetProductDataFromGooglePlay("frugal_flat_30_days");
 		}

@@ -41,7 +41,7 @@ public class HelpCommon : MonoBehaviour {
 
 		helpAssetBundle	= LoadAssetManager.Ins.assetInfoList.Where( r => r.assetbundle_no == 13 ).Where( r => r.assetbundle_name == "Help" ).SingleOrDefault();
 
-		if( aHelpType == HelpType.CARD_BASIC ) {
+		if( aHelpType == HelpType.CARD_INFO ) {
 			this.totalHelpPage	= 4;
 			strSpriteName		= "card_info";
 		} else if( aHelpType == HelpType.CARD_SELL ) {

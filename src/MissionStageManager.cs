@@ -339,7 +339,7 @@ public class MissionStageManager : MonoBehaviour
 
                     // This searches the full area table, not the areaList passed in, so sub
                     // stories that are not placed on this stage still count toward the badge.
-                    List<ref_area> subStoryList = InitGameManager.Ins.data_ref_area_list.Where(x => x.fortress_id == areaList[areaListIndex].fortress_id && x.area_type == (int)AREA_TYPE.SUB_STORY).ToList();  //<-- Sub 스토리 리스트.
+                    List<ref_area> subStoryList = InitGameManager.Ins.data_ref_area_list.Where(x => x.fortress_id == areaList[areaListIndex].fortress_id && x.area_type == (int)STORY_TYPE.SUB).ToList();  //<-- Sub 스토리 리스트.
                     if (subStoryList.Count > 0)
                     {
                         // The flag name reads backwards from its use: it stays true unless some

@@ -103,7 +103,7 @@ public class OpenCardStoryCtr : MonoBehaviour
         MissionAreaCtr missionAreaCtr = go.AddComponent<MissionAreaCtr>();
         // Single throws unless exactly one BASIC_STORY area with no quest exists for this
         // fortress.
-        ref_area refArea = InitGameManager.Ins.data_ref_area_list.Where(r => r.fortress_id == _refArea.fortress_id).Where(r => r.quest_id == 0).Where(r => r.area_type == (int)AREA_TYPE.BASIC_STORY).Single();
+        ref_area refArea = InitGameManager.Ins.data_ref_area_list.Where(r => r.fortress_id == _refArea.fortress_id).Where(r => r.quest_id == 0).Where(r => r.area_type == (int)STORY_TYPE.MAIN).Single();
         missionAreaCtr._areaInfo = refArea;
         missionAreaCtr.TopInfoAndStageInfoAnimation();
         //2) 스테이지 선택 UI 생성.

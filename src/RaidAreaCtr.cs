@@ -60,7 +60,7 @@ public class RaidAreaCtr : MonoBehaviour
 		// Empty areas skip the boss checks. For others, a live boss of the matching kind (main or
 		// sub) blocks entry if it is at another level or has 3 or more tries. SingleOrDefault
 		// throws if two bosses share the same is_main value.
-		if(raidAreaType != RAID_AREA_TYPE.EMPTY)
+		if(raidAreaType != RAID_AREA_TYPE.NORMAL)
 		{	
 			if(RaidMapDataManager.Ins.activeRaidBossData.Count>0)
 			{

@@ -60,7 +60,7 @@ public class RaidResultPanelCtr : MonoBehaviour {
 
     int getRP;
 
-    if (BattleDataManager.Ins.raidAreaType == State.RAID_AREA.NORMAL_PVE_AREA) {
+    if (BattleDataManager.Ins.raidAreaType == State.RAID_AREA_TYPE.NORMAL) {
       float tmpRp = UnityEngine.Random.Range(1.1f, 1.3f) * refArea.area_capsule;
       float levelBonusRP = (BattleDataManager.Ins.raidLevel * 0.1f) * tmpRp;
       getRP = (int)(levelBonusRP + tmpRp);
@@ -69,7 +69,7 @@ public class RaidResultPanelCtr : MonoBehaviour {
       getRP = 0;
     }
 
-    if (BattleDataManager.Ins.raidAreaType != State.RAID_AREA.NORMAL_PVE_AREA &&
+    if (BattleDataManager.Ins.raidAreaType != State.RAID_AREA_TYPE.NORMAL &&
         RaidBossDataManager.Ins.raidBossBattleResult == State.RAID_BOSS_BATTLE_RESULT.RAID_BOSS_ALREADY_DIED) {
       getRP = 0;
       PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.RAID_BOSS_AREADY_DIED);

@@ -526,7 +526,7 @@ public class SceneManager : MonoBehaviour
 		}
 
 
-		String send_url = Define.Ins.serverPath + "/page/Common/verifyNetworkState.aspx";
+		String send_url = Define.Ins.serverPath + "page/Common/verifyNetworkState.aspx";
 		WWW www = new WWW(send_url);
 
 		float waitingTime = 0f;

@@ -123,7 +123,7 @@ public class SkilId_221007 : I_SkillInfo {
         bas.originSkill = aSkillInfo._skillInfo;
 
         List<GameObject> skillList;
-        if(buc.unitTeam == UNIT_TEAM.PLAYER) {
+        if(buc.unitTeam == UNIT_TEAM.P1) {
             skillList = BattleDataManager.Ins.battleManager.battleSkillControl.goActiveSkillInfoListP1;
         }
         else {
@@ -140,7 +140,7 @@ public class SkilId_221007 : I_SkillInfo {
 							if(tagetASI.stateSkillCast != SKILL_STATE.STUN) {
 									tagetASI.SetStun();
 							}
-							if(tagetASI._battleUnitCtr.unitTeam == UNIT_TEAM.PLAYER) {
+							if(tagetASI._battleUnitCtr.unitTeam == UNIT_TEAM.P1) {
 									// Player skills play their icon animation, leave the stack and
 									// then the stack is rearranged; each step is awaited, so the
 									// loop spans frames.

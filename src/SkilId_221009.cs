@@ -124,7 +124,7 @@ public class SkilId_221009 : I_SkillInfo {
         bas.originSkill = aSkillInfo._skillInfo;
 
 				List<GameObject> skillList;
-        if(buc.unitTeam == UNIT_TEAM.PLAYER) {
+        if(buc.unitTeam == UNIT_TEAM.P1) {
             skillList = BattleDataManager.Ins.battleManager.battleSkillControl.goActiveSkillInfoListP1;
         }
         else {
@@ -143,7 +143,7 @@ public class SkilId_221009 : I_SkillInfo {
 									if(tagetASI.stateSkillCast != SKILL_STATE.STUN) {
 											tagetASI.SetStun();
 									}
-									if(tagetASI._battleUnitCtr.unitTeam == UNIT_TEAM.PLAYER) {
+									if(tagetASI._battleUnitCtr.unitTeam == UNIT_TEAM.P1) {
 											// Awaited per player skill, so several queued skills
 											// make this loop take several animations.
 											yield return StartCoroutine(tagetASI.skillIconBattleCtr.UseSkillIconAni());

@@ -115,7 +115,7 @@ public class SkilId_221010 : I_SkillInfo {
             bas.originSkill = aSkillInfo._skillInfo;
 
             List<GameObject> skillList;
-            if (buc.unitTeam == UNIT_TEAM.PLAYER) {
+            if (buc.unitTeam == UNIT_TEAM.P1) {
                 skillList = BattleDataManager.Ins.battleManager.battleSkillControl.goActiveSkillInfoListP1;
             }
             else {
@@ -134,7 +134,7 @@ public class SkilId_221010 : I_SkillInfo {
                     if (tagetASI.stateSkillCast != SKILL_STATE.STUN) {
                         tagetASI.SetStun();
                     }
-                    if (tagetASI._battleUnitCtr.unitTeam == UNIT_TEAM.PLAYER) {
+                    if (tagetASI._battleUnitCtr.unitTeam == UNIT_TEAM.P1) {
                         yield return StartCoroutine(tagetASI.skillIconBattleCtr.UseSkillIconAni());
                         BattleDataManager.Ins.battleManager.battleSkillControl.DestroyP1SkillInStack(tagetASI);
                         tagetASI.stateStackState = SKILL_STACK_STATE.IDLE;

@@ -66,7 +66,7 @@ public class SkilId_221029 : I_SkillInfo {
 		BattleBgManager bgm = BattleDataManager.Ins.battleManager.battleBgManager;
 
 		// A player 1 caster aims at the p2 slots and any other caster aims at the p1 slots.
-		if (go_Attacker.GetComponent<BattleUnitCtr> ().unitTeam == State.UNIT_TEAM.PLAYER_1) {
+		if (go_Attacker.GetComponent<BattleUnitCtr> ().unitTeam == State.UNIT_TEAM.P1) {
 			// L1_* positions map to background slots 0 to 2; any other position maps to slots 3 to
 			// 5 of the opposing side.
 			if (pos == State.UNIT_POSITION.L1_1 || pos == State.UNIT_POSITION.L1_2 || pos == State.UNIT_POSITION.L1_3) {
@@ -144,7 +144,7 @@ public class SkilId_221029 : I_SkillInfo {
 			bas.originSkill = aSkillInfo._skillInfo;
 
 			List<GameObject> skillList;
-			if (targetBuc.unitTeam == State.UNIT_TEAM.PLAYER_1) {
+			if (targetBuc.unitTeam == State.UNIT_TEAM.P1) {
 				skillList = BattleDataManager.Ins.battleManager.battleSkillControl.goActiveSkillInfoListP1;
 			} else {
 				skillList = BattleDataManager.Ins.battleManager.battleSkillControl.goActiveSkillInfoListP1;
@@ -160,7 +160,7 @@ public class SkilId_221029 : I_SkillInfo {
 					if(tagetASI.stateSkillCast != State.SKILL_STATE.STUN){
 						tagetASI.SetStun();
 					}
-					if(tagetASI._battleUnitCtr.unitTeam == State.UNIT_TEAM.PLAYER_1){
+					if(tagetASI._battleUnitCtr.unitTeam == State.UNIT_TEAM.P1){
 						// For player 1, the icon animation finishes before the stack is destroyed
 						// and refreshed, so the ordering of these yields matters for the UI.
 						yield return StartCoroutine(tagetASI.skillIconBattleCtr.UseSkillIconAni());

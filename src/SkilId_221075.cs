@@ -135,7 +135,7 @@ public class SkilId_221075 : I_SkillInfo {
 				GameObject[] skillList;
 				
 				// The stunned unit's queued skills live in its own team's stack.
-				if(buc.unitTeam == State.TEAM.P1)
+				if(buc.unitTeam == State.UNIT_TEAM.P1)
 					skillList = BattleDataManager.Ins.battleManager.battleSkillControl.goStackSkillListP1;
 				else
 					skillList = BattleDataManager.Ins.battleManager.battleSkillControl.goStackSkillListP2;
@@ -154,7 +154,7 @@ public class SkilId_221075 : I_SkillInfo {
 					{
 						tagetASI.SetStun();
 
-						if(tagetASI._battleUnitCtr.unitTeam == State.TEAM.P1)
+						if(tagetASI._battleUnitCtr.unitTeam == State.UNIT_TEAM.P1)
 						{
 							// For P1, the icon animation is awaited before removal, so this
 							// coroutine pauses per cancelled skill.

@@ -127,7 +127,7 @@ public class SkilId_221100 : I_SkillInfo
         // Every skill already queued by the stunned unit on its team's list is set to stunned and
         // taken off the stack.
         List<GameObject> skillList;
-        if (buc.unitTeam == State.TEAM_TYPE.USER) {
+        if (buc.unitTeam == State.UNIT_TEAM.P1) {
             skillList = BattleDataManager.Ins.battleManager.battleSkillControl.goActiveSkillInfoListP1;
         } else {
             skillList = BattleDataManager.Ins.battleManager.battleSkillControl.goActiveSkillInfoListP2;
@@ -139,7 +139,7 @@ public class SkilId_221100 : I_SkillInfo
                 // Prevents calling SetStun a second time on a skill that is already stunned.
                 if (tagetASI.stateSkillCast != State.SKILL_STATE.STUN) //기절 스킬 복사 방지
                     tagetASI.SetStun ();
-                if (tagetASI._battleUnitCtr.unitTeam == State.TEAM_TYPE.USER) {
+                if (tagetASI._battleUnitCtr.unitTeam == State.UNIT_TEAM.P1) {
                     // On the user side, the icon animation plays first, then the skill is removed
                     // and the stack is reflowed. The awaits keep the UI in order.
                     yield return StartCoroutine (tagetASI.skillIconBattleCtr.UseSkillIconAni ());

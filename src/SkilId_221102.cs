@@ -127,7 +127,7 @@ public class SkilId_221102 : I_SkillInfo
 
 
                 List<GameObject> skillList;
-                if (buc.unitTeam == State.TEAM_TYPE.USER) {
+                if (buc.unitTeam == State.UNIT_TEAM.P1) {
                     skillList = BattleDataManager.Ins.battleManager.battleSkillControl.goActiveSkillInfoListP1;
                 } else {
                     skillList = BattleDataManager.Ins.battleManager.battleSkillControl.goActiveSkillInfoListP2;
@@ -141,7 +141,7 @@ public class SkilId_221102 : I_SkillInfo
                     if (tagetASI._battleUnitCtr == buc) {
                         if (tagetASI.stateSkillCast != State.SKILL_STATE.STUN)
                             tagetASI.SetStun ();
-                        if (tagetASI._battleUnitCtr.unitTeam == State.TEAM_TYPE.USER) {
+                        if (tagetASI._battleUnitCtr.unitTeam == State.UNIT_TEAM.P1) {
                             // The awaited icon animation and stack update for each user skill
                             // delay the stuns on the targets that come after.
                             yield return StartCoroutine (tagetASI.skillIconBattleCtr.UseSkillIconAni ());

@@ -56,7 +56,7 @@ public class Skill_A_221017 : MonoBehaviour
 	        yield break;
         }
         // 발사 위치 세팅
-        if (goAttacker.GetComponent<BattleUnitCtr>().unitTeam == State.UNIT_TEAM.TEAM1)
+        if (goAttacker.GetComponent<BattleUnitCtr>().unitTeam == State.UNIT_TEAM.P1)
         {
         	// The firing team aims at the other team's anchor points, indices 0 to 2 for row L1
         	// and 3 to 5 otherwise; these are fallback destinations for slots with no target.

@@ -64,7 +64,7 @@ public class Skill_A_221032 : MonoBehaviour
         // 4; team A's enemies are in p2_Position, the other team's are in p1_Position.
         if (lineNumber == 1)
         {
-            if (team == State.UNIT_TEAM.A)
+            if (team == State.UNIT_TEAM.P1)
             {
                 targetPos = BattleDataManager.Ins.battleManager.battleBgManager.p2_Position[1].transform.position;
                 angle = Common.ContAngle2(this.transform.position, targetPos);
@@ -79,7 +79,7 @@ public class Skill_A_221032 : MonoBehaviour
         }
         else
         {
-            if (team == State.UNIT_TEAM.A)
+            if (team == State.UNIT_TEAM.P1)
             {
                 targetPos = BattleDataManager.Ins.battleManager.battleBgManager.p2_Position[4].transform.position;
                 angle = Common.ContAngle2(this.transform.position, targetPos);

@@ -59,7 +59,7 @@ public class Skill_A_221045 : MonoBehaviour
 		BattleBgManager bbm = BattleDataManager.Ins.battleManager.battleBgManager;
 		
 		for(int i = 0; i < 3; i ++ ) {
-			if(attackerBuc.unitTeam == State.UNIT_TEAM.TEAM1) {
+			if(attackerBuc.unitTeam == State.UNIT_TEAM.P1) {
 				goShooterArray[i].transform.position = bbm.p1_Position[i].transform.position;
 			} else {
 				goShooterArray[i].transform.position = bbm.p2_Position[i].transform.position;
@@ -85,7 +85,7 @@ public class Skill_A_221045 : MonoBehaviour
 		
 		Vector3 bulletDirection;
 		
-		if(attackerBuc.unitTeam == State.UNIT_TEAM.TEAM1) {
+		if(attackerBuc.unitTeam == State.UNIT_TEAM.P1) {
 			// Direction from own slot 1 toward enemy slot 4, shared by all three shooters.
 			bulletDirection = ( bbm.p2_Position[4].transform.position - bbm.p1_Position[1].transform.position ).normalized;
 		} else {
@@ -108,7 +108,7 @@ public class Skill_A_221045 : MonoBehaviour
 				List< AttackObjectInfo > tmpAoi = new List<AttackObjectInfo>();
 				switch(i) {
 				case 0 :
-					if(attackerBuc.unitTeam == State.UNIT_TEAM.TEAM1) {
+					if(attackerBuc.unitTeam == State.UNIT_TEAM.P1) {
 						sao.posExplotion[0] = bbm.p2_Position[0].transform.position;
 						sao.posExplotion[1] = bbm.p2_Position[3].transform.position;
 					} else {
@@ -129,7 +129,7 @@ public class Skill_A_221045 : MonoBehaviour
 					sao.attackObjectInfoList = tmpAoi;
 					break;
 				case 1 :
-					if(attackerBuc.unitTeam == State.UNIT_TEAM.TEAM1) {
+					if(attackerBuc.unitTeam == State.UNIT_TEAM.P1) {
 						sao.posExplotion[0] = bbm.p2_Position[1].transform.position;
 						sao.posExplotion[1] = bbm.p2_Position[4].transform.position;
 					} else {
@@ -148,7 +148,7 @@ public class Skill_A_221045 : MonoBehaviour
 					break;
 					
 				case 2 :
-					if(attackerBuc.unitTeam == State.UNIT_TEAM.TEAM1) {
+					if(attackerBuc.unitTeam == State.UNIT_TEAM.P1) {
 						sao.posExplotion[0] = bbm.p2_Position[2].transform.position;
 						sao.posExplotion[1] = bbm.p2_Position[5].transform.position;
 					} else {

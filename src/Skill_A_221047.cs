@@ -77,7 +77,7 @@ public class Skill_A_221047 : MonoBehaviour
 		goAttack1.transform.localScale = Vector3.one;
 		Skill_A_O_A_221047 sao = goAttack1.AddComponent<Skill_A_O_A_221047>();
 		sao.attackObjectInfoList = oneLineAttackObjectInfo;
-		if(attackerBuc.unitTeam == State.UNIT_TEAM.PLAYER)
+		if(attackerBuc.unitTeam == State.UNIT_TEAM.P1)
 		{
 			// Player attackers sweep the enemy rows from slot 0 to 2 and from 5 to 3; enemy
 			// attackers sweep the player rows in the mirrored order.
@@ -100,7 +100,7 @@ public class Skill_A_221047 : MonoBehaviour
 		goAttack2.transform.localScale = Vector3.one;
 		sao = goAttack2.AddComponent<Skill_A_O_A_221047>();
 		sao.attackObjectInfoList = twoLineAttackObejctInfo;
-		if(attackerBuc.unitTeam == State.UNIT_TEAM.PLAYER)
+		if(attackerBuc.unitTeam == State.UNIT_TEAM.P1)
 		{
 			tmpPos = (bgm.p2_Position[5].transform.position - bgm.p2_Position[3].transform.position).normalized;
 			sao.startPos = bgm.p2_Position[5].transform.position + tmpPos * 0.2f + Vector3.down * 0.3f;

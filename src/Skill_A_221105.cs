@@ -72,7 +72,7 @@ public class Skill_A_221105 : MonoBehaviour
 
                 // Team A spawns 100 units to the right and the other team to the left, so
                 // projectiles start on the attacker's own side.
-                if(attackerBuc.unitTeam == State.TEAM.TEAM_A)
+                if(attackerBuc.unitTeam == State.UNIT_TEAM.P1)
                     goAttack.transform.localPosition = Vector3.right * 100;
                 else
                     goAttack.transform.localPosition = Vector3.left * 100;

@@ -43,7 +43,7 @@ public class Skill_A_223023 : MonoBehaviour
         {
             AttackObjectInfo aoi = attackObjectInfoList[i];
             // Every go_Target must still exist at this point, or this line throws.
-            if (aoi.go_Target.GetComponent<BattleUnitCtr>()._cardInfo.attribute != UNIT_ATTRIBUTE.Tech)
+            if (aoi.go_Target.GetComponent<BattleUnitCtr>()._cardInfo.attribute != 130303)
             {
                 continue;
             }

@@ -40,7 +40,7 @@ public class Skill_A_O_221032 : MonoBehaviour
         {
             if (bulletNumber == 2)
             {
-                if (team == State.UNIT_TEAM.A)
+                if (team == State.UNIT_TEAM.P1)
                 {
                     targetPos = BattleDataManager.Ins.battleManager.battleBgManager.p2_Position[1].transform.position;
                 }
@@ -51,7 +51,7 @@ public class Skill_A_O_221032 : MonoBehaviour
             }
             else
             {
-                if (team == State.UNIT_TEAM.A)
+                if (team == State.UNIT_TEAM.P1)
                 {
                     if (bulletNumber == 1)
                     {
@@ -80,7 +80,7 @@ public class Skill_A_O_221032 : MonoBehaviour
         {
             if (bulletNumber == 2)
             {
-                if (team == State.UNIT_TEAM.A)
+                if (team == State.UNIT_TEAM.P1)
                 {
                     targetPos = BattleDataManager.Ins.battleManager.battleBgManager.p2_Position[4].transform.position;
                 }
@@ -91,7 +91,7 @@ public class Skill_A_O_221032 : MonoBehaviour
             }
             else
             {
-                if (team == State.UNIT_TEAM.A)
+                if (team == State.UNIT_TEAM.P1)
                 {
                     if (bulletNumber == 1)
                     {

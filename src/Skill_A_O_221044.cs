@@ -48,7 +48,7 @@ public class Skill_A_O_221044 : MonoBehaviour
 		}
 
 		BattleUnitCtr buc = attackObjectInfo.go_Target.GetComponent<BattleUnitCtr>();
-		if( buc.unitTeam == State.UNIT_TEAM.TEAM1 ) {
+		if( buc.unitTeam == State.UNIT_TEAM.P1 ) {
 			goBullet.transform.localRotation = Quaternion.Euler( new Vector3( 0f, 0f, -45f ) ); // 탄 방향 변경
 			goFire.transform.localRotation = Quaternion.Euler( new Vector3( 0f, 0f, 45f ) ); // 탄 방향 변경
 			// ParticleSystem.startRotation is in radians, so 45 degrees is about 0.785.
@@ -70,7 +70,7 @@ public class Skill_A_O_221044 : MonoBehaviour
 		parm.Prop("position", attackObjectInfo.go_Target.transform.position);
 		parm.Ease(EaseType.Linear);
 		
-		if( buc.unitTeam == State.UNIT_TEAM.TEAM1 ) {
+		if( buc.unitTeam == State.UNIT_TEAM.P1 ) {
 			parm2.Prop("localRotation",new Vector3(0f, 0f, 155f));
 		} else {
 			parm2.Prop("localRotation",new Vector3(0f, 0f, -155f));

@@ -57,7 +57,7 @@ public class Skill_A_O_221052 : MonoBehaviour
 		
 		var buc = attackObjectInfo.go_Target.GetComponent<BattleUnitCtr>();
 		
-		if(buc.unitTeam == State.UNIT_TEAM.ENEMY)
+		if(buc.unitTeam == State.UNIT_TEAM.P2)
 		{
 			sprBullet.transform.localRotation = Quaternion.Euler(new Vector3(0,0,-45));
 			goFire.transform.localRotation = Quaternion.Euler(new Vector3(0,0,45));
@@ -87,7 +87,7 @@ public class Skill_A_O_221052 : MonoBehaviour
 		parm.Prop("position", attackObjectInfo.go_Target.transform.position);
 		parm.Ease(EaseType.Linear);
 		
-		if(buc.unitTeam == State.UNIT_TEAM.ENEMY)
+		if(buc.unitTeam == State.UNIT_TEAM.P2)
 		{
 			parm2.Prop("localRotation", new Vector3(0,0,155));
 		}

@@ -48,7 +48,7 @@ public class Skill_A_O_223022 : MonoBehaviour
 
         // The attribute is checked again after the icon, so a target that changed attribute while
         // the icon played gets no buff.
-        if (targetBuc._cardInfo.attribute != UNIT_ATTRIBUTE.Bit)
+        if (targetBuc._cardInfo.attribute != 130302)
         {
             Destroy(gameObject);
             yield break;

@@ -47,7 +47,7 @@ public class Skill_A_O_223023 : MonoBehaviour
         }
 
         // The attribute is checked again after the icon, so a target no longer Tech gets no buff.
-        if (targetBuc._cardInfo.attribute != UNIT_ATTRIBUTE.Tech)
+        if (targetBuc._cardInfo.attribute != 130303)
         {
             Destroy(gameObject);
             yield break;

@@ -66,7 +66,7 @@ public class SummongachaNomalPanelCtr : MonoBehaviour
 	{
 		summonGachaType = aGachaType;
 		
-		if (aGachaType == SUMMONGACHA_TYPE.SUMMONGACHA_LEGEND)
+		if (aGachaType == SUMMONGACHA_TYPE.LEGEND)
 		{
 			int currentWeek = SummongachaDataManager.Ins.summongachaTimeInfo.current_legend_week;
 			
@@ -124,7 +124,7 @@ public class SummongachaNomalPanelCtr : MonoBehaviour
 		
 		StringBuilder sb = new StringBuilder();
 		
-		if (summonGachaType == SUMMONGACHA_TYPE.SUMMONGACHA_LEGEND)
+		if (summonGachaType == SUMMONGACHA_TYPE.LEGEND)
 		{
 			// The cost shown is fixed at 50 legend pieces or 100 hero pieces and must match the
 			// thresholds below.
@@ -138,7 +138,7 @@ public class SummongachaNomalPanelCtr : MonoBehaviour
 		
 		currentPieceCountLabel.text = sb.ToString();
 		
-		if (summonGachaType == SUMMONGACHA_TYPE.SUMMONGACHA_LEGEND)
+		if (summonGachaType == SUMMONGACHA_TYPE.LEGEND)
 		{
 			// This only disables the button; ReActiveGachaButton is what re-enables it once pieces
 			// suffice.
@@ -309,7 +309,7 @@ public class SummongachaNomalPanelCtr : MonoBehaviour
 		
 		int newWeek = 0;
 		
-		if (summonGachaType == SUMMONGACHA_TYPE.SUMMONGACHA_LEGEND)
+		if (summonGachaType == SUMMONGACHA_TYPE.LEGEND)
 		{
 			currentWeek = SummongachaDataManager.Ins.summongachaTimeInfo.current_legend_week;
 			
@@ -424,7 +424,7 @@ public class SummongachaNomalPanelCtr : MonoBehaviour
 		
 		List<ref_card> twoWeekCardList = new List<ref_card>();
 		
-		if (summonGachaType == SUMMONGACHA_TYPE.SUMMONGACHA_LEGEND)
+		if (summonGachaType == SUMMONGACHA_TYPE.LEGEND)
 		{
 			int currentWeek = SummongachaDataManager.Ins.summongachaTimeInfo.current_legend_week;
 			
@@ -536,7 +536,7 @@ public class SummongachaNomalPanelCtr : MonoBehaviour
 	/// </summary>
 	public void ReActiveGachaButton ()
 	{	
-		if (summonGachaType == SUMMONGACHA_TYPE.SUMMONGACHA_LEGEND)
+		if (summonGachaType == SUMMONGACHA_TYPE.LEGEND)
 		{
 			currentPiece = SummongachaDataManager.Ins.summongachaPlayerPiece.legend_piece_count;
 		}
@@ -548,7 +548,7 @@ public class SummongachaNomalPanelCtr : MonoBehaviour
 		
 		StringBuilder sb = new StringBuilder();
 		
-		if (summonGachaType == SUMMONGACHA_TYPE.SUMMONGACHA_LEGEND)
+		if (summonGachaType == SUMMONGACHA_TYPE.LEGEND)
 		{
 			sb.Append ("50");
 		}
@@ -560,7 +560,7 @@ public class SummongachaNomalPanelCtr : MonoBehaviour
 		
 		currentPieceCountLabel.text = sb.ToString ();
 		
-		if (summonGachaType == SUMMONGACHA_TYPE.SUMMONGACHA_LEGEND)
+		if (summonGachaType == SUMMONGACHA_TYPE.LEGEND)
 		{
 			if (currentPiece < 50)
 			{

@@ -256,6 +256,19 @@ public enum DDPACK_BONUS_BUTTON_TYPE
 	Able,			
 	Already_Receive, 
 }
+/// <summary>
+/// Places in a deck (leader 0, slots 1 to 6, count 7, matching ps_cardUid) and the deck numbers
+/// deck_1 to deck_3 (deck_no 1 to 3). The two groups share numbers on purpose.
+/// </summary>
+public enum DeckList
+{
+	leader = 0,
+	slot_1 = 1,
+	count = 7,
+	deck_1 = 1,
+	deck_2 = 2,
+	deck_3 = 3,
+}
 public enum DUNGEON_TYPE
 {
 	HISTORIC_SITE,
@@ -313,6 +326,7 @@ public enum EquNeoIconState{
 	OFFERING_SELECT,
 	IN_CARD_DETAIL,
 	BATTLE_REWARD,
+	EQU_NOT_IN_INVEN,
 }
 
 public enum FLAT_PACKAGE_TYPE{
@@ -344,6 +358,15 @@ public enum GROWUP_PACKAGE_TYPE
 	Begin_Lv,
 	Middle_Lv,
 	High_Lv,
+}
+
+/// <summary>
+/// Value of CardDeckDataManager.isPVPDeck: 0 for the normal deck, 1 for the PVP deck.
+/// </summary>
+public enum isPVP
+{
+	FALSE = 0,
+	TRUE = 1,
 }
 
 /// <summary>
