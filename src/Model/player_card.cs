@@ -12,6 +12,7 @@ namespace Model
         public int player_uid;              // 유저 uid
         public int card_id;                 // 카드 id
         public int origin_id;               // 오리진 id
+        public int res_id;                  // 이미지 리소스 id (sprite "card_" + res_id + "_s")
         public int rare_type;               // 레어 type
         public int attribute;               // 속성 Type
         public int card_level;              // 카드 레벨
@@ -84,6 +85,7 @@ namespace Model
             this.player_uid             = aCard.player_uid;
             this.card_id                = aCard.card_id;
             this.origin_id              = aCard.origin_id;
+            this.res_id                 = aCard.res_id;
             this.rare_type              = aCard.rare_type;
             this.attribute              = aCard.attribute;
             this.card_level             = aCard.card_level;
