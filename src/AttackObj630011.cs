@@ -38,7 +38,7 @@ public class AttackObj630011 : MonoBehaviour {
 		
 		// Our team fires with no rotation, the other side fires turned by PI radians (180
 		// degrees).
-		if( aoi.go_Attacker.GetComponent<BattleUnitCtr>().unitTeam == BattleUnitCtr.TEAM.TEAM_OUR )
+		if( aoi.go_Attacker.GetComponent<BattleUnitCtr>().unitTeam == State.UNIT_TEAM.P1 )
 		{
 			goFire.particleSystem.startRotation = 0.0f;
 		}

@@ -1,0 +1,55 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// The dialogue shown when the player's team falls (PF_BattleLoseDialogue). The player can call
+/// for support for 15 lon, which brings the whole team back (BattleDataManager.Rebirth), or give
+/// up. BattleFieldManager waits until this object is gone and then reads isRebirth.
+/// </summary>
+public class BattleLoseDialogue : MonoBehaviour
+{
+	/// <summary>Lon a support request costs, as NOT_ENOUGH_LON_FOR_REBIRTH tells the player.</summary>
+	private const int REBIRTH_LON = 15;
+
+	private GameObject goRebirthButton;
+	private GameObject goGiveUpButton;
+	private UILabel lonLabel;
+
+	private void Awake()
+	{
+		goRebirthButton = transform.FindChild("BtnRebirth").gameObject;
+		goGiveUpButton = transform.FindChild("BtnGiveUp").gameObject;
+		lonLabel = transform.FindChild("LabelLon").GetComponent<UILabel>();
+
+		UIEventListener.Get(goRebirthButton).onClick = OnClickRebirth;
+		UIEventListener.Get(goGiveUpButton).onClick = OnClickGiveUp;
+	}
+
+	private void Start()
+	{
+		lonLabel.text = UserDataManager.Ins.userData.lon.ToString("N0");
+	}
+
+	private void OnClickRebirth(GameObject go)
+	{
+		if (UserDataManager.Ins.userData.lon < REBIRTH_LON)
+		{
+			StartCoroutine(EffectManager.Ins.ClickCancelButton(go));
+			PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.NOT_ENOUGH_LON_FOR_REBIRTH, null);
+			return;
+		}
+		go.GetComponent<BoxCollider>().enabled = false;
+		StartCoroutine(EffectManager.Ins.ClickButton(go));
+
+		UserDataManager.Ins.userData.lon -= REBIRTH_LON;
+		BattleDataManager.Ins.Rebirth();
+		Destroy(gameObject);
+	}
+
+	private void OnClickGiveUp(GameObject go)
+	{
+		go.GetComponent<BoxCollider>().enabled = false;
+		StartCoroutine(EffectManager.Ins.ClickCancelButton(go));
+		Destroy(gameObject);
+	}
+}
