@@ -38,8 +38,8 @@ public class SkilId_221028 : I_SkillInfo
 		while (targetList.Count != 3)
 		{
 			int rand = Random.Range(0, targetList.Count);
-			GameObject go = targetList[rand];
-			targetList.Remove(go);
+			GameObject go2 = targetList[rand];
+			targetList.Remove(go2);
 		}
 		return targetList;
 	}
