@@ -14,7 +14,7 @@ namespace UnityEngine
         private struct PendingDestroy
         {
             public Object target;
-            public float due;
+            public double due;
         }
 
         private static readonly List<PendingDestroy> pendingDestroys = new List<PendingDestroy>();
@@ -183,7 +183,7 @@ namespace UnityEngine
 
         internal static void ScheduleDestroy(Object obj, float delay)
         {
-            pendingDestroys.Add(new PendingDestroy { target = obj, due = Time.time + Math.Max(0f, delay) });
+            pendingDestroys.Add(new PendingDestroy { target = obj, due = Time.exactTime + Math.Max(0f, delay) - 1e-6 });
         }
 
         private static void RunDestroys()
@@ -192,8 +192,8 @@ namespace UnityEngine
             {
                 return;
             }
-            List<PendingDestroy> due = pendingDestroys.FindAll(p => p.due <= Time.time);
-            pendingDestroys.RemoveAll(p => p.due <= Time.time);
+            List<PendingDestroy> due = pendingDestroys.FindAll(p => p.due <= Time.exactTime);
+            pendingDestroys.RemoveAll(p => p.due <= Time.exactTime);
             foreach (PendingDestroy p in due)
             {
                 DestroyNow(p.target);
@@ -233,7 +233,7 @@ namespace UnityEngine
                 c.destroyed = true;
                 if (c.go != null)
                 {
-                    c.go.components.Remove(c);
+                    c.go.components.RemoveAll(x => ReferenceEquals(x, c));
                 }
             }
             else
@@ -278,7 +278,7 @@ namespace UnityEngine
             Transform p = g.transform.parentT;
             if (p != null)
             {
-                p.children.Remove(g.transform);
+                p.children.RemoveAll(x => ReferenceEquals(x, g.transform));
                 g.transform.parentT = null;
             }
             foreach (GameObject o in all)
@@ -438,7 +438,7 @@ namespace UnityEngine
                 bool standIn = t.Assembly == standInAssembly;
                 foreach (FieldInfo f in t.GetFields(flags))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral)
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.IsLiteral)
                     {
                         continue;
                     }
@@ -489,7 +489,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            return t.IsSerializable;
+            return t.IsDefined(typeof(SerializableAttribute), false);
         }
 
         private static bool IsList(Type t)
