@@ -147,7 +147,7 @@ public class BattleBgManager : MonoBehaviour
 		if (isMove)
 		{
 			moveFieldEffect.SetActive(true);
-			HOTween.To(background, 1.0f, new TweenParms().Prop("localPosition", backgroundOrigin + Vector3.left * 60f).Ease(EaseType.EaseInOutQuad));
+			HOTween.To(background, 1.0f, new TweenParms().Prop("localPosition", backgroundOrigin + Vector3.left * 60f).Ease(EaseType.EaseOutQuad));
 			yield return new WaitForSeconds(0.2f);
 		}
 		else

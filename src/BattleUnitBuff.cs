@@ -313,6 +313,19 @@ public class BattleUnitBuff : MonoBehaviour
 			speed += buff.speedPercentage;
 			pierce += buff.deffencePierce;
 			reflection += buff.damageReflection;
+			// The skills raise the stun flag for freezes, shocks and silences alike.
+			if (buff.isStun)
+			{
+				stun = true;
+			}
+			if (buff.isTargetting)
+			{
+				targetting = true;
+			}
+			if ((buff.isTaunt || buff.buffType == BUFF_TYPE.TAUNT) && buff.tauntUnit != null)
+			{
+				taunt = buff.tauntUnit;
+			}
 			switch (buff.buffType)
 			{
 			case BUFF_TYPE.STUN:
@@ -329,12 +342,6 @@ public class BattleUnitBuff : MonoBehaviour
 				break;
 			case BUFF_TYPE.TARGETTING:
 				targetting = true;
-				break;
-			case BUFF_TYPE.TAUNT:
-				if (buff.tauntUnit != null)
-				{
-					taunt = buff.tauntUnit;
-				}
 				break;
 			}
 		}
