@@ -337,7 +337,9 @@ public class BattleUnitCtr : MonoBehaviour
 		List<Component> shots = new List<Component>();
 		for (int i = 0; i < shotCount; i++)
 		{
-			if (goTarget == null || BattleDataManager.Ins.battleState != BATTLE_STATE.GAMEPLAY || unitLife == UNIT_LIFE.DEAD)
+			// A salvo stops when its target has fallen.
+			if (goTarget == null || goTarget.GetComponent<BattleUnitCtr>().unitLife == UNIT_LIFE.DEAD
+			    || BattleDataManager.Ins.battleState != BATTLE_STATE.GAMEPLAY || unitLife == UNIT_LIFE.DEAD)
 			{
 				break;
 			}
