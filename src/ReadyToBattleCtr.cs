@@ -1,5 +1,122 @@
 using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Model;
 
+/// <summary>
+/// Battle ready screen (PF_ReadyToBattle2): the deck panel, then (Next) the helper list panel
+/// with a slot for the chosen helper's leader card, then Start. Helper list items call
+/// AllScrollViewItemHighlightOff, UpdateFriendLeaderPanel and SetFriendCardToSlot when one is
+/// chosen.
+/// </summary>
 public class ReadyToBattleCtr : MonoBehaviour
 {
+    public GameObject goNextButton { get; private set; }
+    public GameObject gobattleStartButton { get; private set; }
+
+    private GameObject goDeckInfo;
+    private GameObject goFriendListPanel;
+    private GameObject goFriendGrid;
+    private GameObject goFriendSlotCard;
+    private UILabel friendNameLabel;
+    private UILabel friendLevelLabel;
+
+    private player_card selectedFriendCard;
+    private int selectedFriendUid;
+
+    void Awake()
+    {
+        Transform root = transform.FindChild("ReadyToBattle");
+        goDeckInfo = root.FindChild("DeckInfo").gameObject;
+        goFriendListPanel = root.FindChild("FriendListPanel").gameObject;
+        goFriendGrid = goFriendListPanel.transform.FindChild("ScrollView").FindChild("Grid").gameObject;
+        goNextButton = goDeckInfo.transform.FindChild("NextButton").gameObject;
+        gobattleStartButton = goFriendListPanel.transform.FindChild("Button").FindChild("StartButton").gameObject;
+
+        Transform leader = goFriendListPanel.transform.FindChild("FriendLeaderPanel");
+        goFriendSlotCard = leader.FindChild("pf_CardMini").gameObject;
+        friendNameLabel = leader.FindChild("NickNameLabel").GetComponent<UILabel>();
+        friendLevelLabel = leader.FindChild("RankLabel").GetComponent<UILabel>();
+        goFriendSlotCard.AddComponent<CardMiniInfoCtr>();
+
+        UIEventListener.Get(goNextButton).onClick = NextButton;
+        UIEventListener.Get(gobattleStartButton).onClick = BattleStartButton;
+    }
+
+    /// <summary>
+    /// Moves the deck panel aside (to x -250) and brings the helper list in (to y -30).
+    /// </summary>
+    public void NextButton(GameObject go)
+    {
+        StartCoroutine(SoundManager.Instance.PlaySFX(SoundManager.SFX_STATE.SFX_EFFECT_BUTTON));
+        TweenPosition.Begin(goDeckInfo, 0.2f, new Vector3(-250f, goDeckInfo.transform.localPosition.y, 0f));
+        TweenPosition.Begin(goFriendListPanel, 0.2f, new Vector3(goFriendListPanel.transform.localPosition.x, -30f, 0f));
+    }
+
+    /// <summary>
+    /// Hands the chosen helper to the battle data and loads the battle.
+    /// </summary>
+    public void BattleStartButton(GameObject go)
+    {
+        go.GetComponent<BoxCollider>().enabled = false;
+        StartCoroutine(SoundManager.Instance.PlaySFX(SoundManager.SFX_STATE.SFX_EFFECT_BUTTON));
+        BattleDataManager.Ins.friendCard = selectedFriendCard;
+        SceneManager.Ins.LoadScene("BattleScene");
+    }
+
+    public void AllScrollViewItemHighlightOff()
+    {
+        foreach (ReadyToBattleFriendListItem item in goFriendGrid.GetComponentsInChildren<ReadyToBattleFriendListItem>())
+        {
+            item.SetHighlightOFF();
+        }
+    }
+
+    public void UpdateFriendLeaderPanel(Data_friendListForReadyToBattle friendInfo, Data_friendCardUid cardInfo)
+    {
+        SetLeader(friendInfo.player_uid, friendInfo.nick_name, friendInfo.player_level, cardInfo != null ? cardInfo.friend_card : null);
+    }
+
+    public void UpdateFriendLeaderPanel(Data_RecommendfriendListForReadyToBattle friendInfo, Data_friendCardUid cardInfo)
+    {
+        SetLeader(friendInfo.friend_uid, friendInfo.nick_name, friendInfo.player_level, cardInfo != null ? cardInfo.friend_card : null);
+    }
+
+    public void UpdateFriendLeaderPanel(Data_DummyFriendListForReadyToBattle friendInfo)
+    {
+        SetLeader(0, friendInfo.nick_name, friendInfo.rank, friendInfo.dummyCard);
+    }
+
+    public void UpdateFriendLeaderPanel(Data_DemoFriendCard demoCard, Data_friendCardUid cardInfo)
+    {
+        player_card card = cardInfo != null ? cardInfo.friend_card : null;
+        if (card == null)
+        {
+            ref_card refCard = InitGameManager.Ins.data_ref_card_list.SingleOrDefault(r => r.card_id == demoCard.card_id);
+            card = refCard != null ? CardDataManager.Ins.ConvertRefCardToPlCard(refCard) : null;
+            if (card != null)
+            {
+                card.card_level = demoCard.card_level;
+                card.enhance_cnt = demoCard.enhance_count;
+            }
+        }
+        SetLeader(0, string.Empty, 0, card);
+    }
+
+    private void SetLeader(int friendUid, string nickName, int level, player_card card)
+    {
+        selectedFriendUid = friendUid;
+        selectedFriendCard = card;
+        friendNameLabel.text = nickName;
+        friendLevelLabel.text = level > 0 ? level.ToString() : string.Empty;
+    }
+
+    /// <summary>
+    /// Shows the chosen helper's leader card in the helper slot.
+    /// </summary>
+    public void SetFriendCardToSlot()
+    {
+        goFriendSlotCard.GetComponent<CardMiniInfoCtr>().UpdateCardInfo(selectedFriendCard);
+    }
 }
