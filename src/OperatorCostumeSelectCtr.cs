@@ -118,6 +118,12 @@ public class OperatorCostumeSelectCtr : MonoBehaviour
 	{
 		OperatorDataManager.Ins.mainOperator = OperatorDataManager.Ins.playerOperator.SingleOrDefault(x => x.is_select == 1);
 
+		// A list never shown has not been built yet; its Start builds it from the fresh rows.
+		if (costumeGrid == null)
+		{
+			return;
+		}
+
 		List<player_operator> orderedOperatorList = OperatorDataManager.Ins.playerOperator.OrderBy(x => x.operator_id).ToList();
 		for (int i = 0; i < costumeItemList.Count && i < orderedOperatorList.Count; i++)
 		{
