@@ -299,12 +299,12 @@ public class OperatorMainSceneCtr : MonoBehaviour
 			yield break;
 		}
 
-		IList player_operator = reader["player_operator"] as IList;
+		IList operatorDataList = reader["player_operator"] as IList;
 		List<player_operator> playerOperatorList = new List<player_operator>();
 
-		for (int i = 0; i < player_operator.Count; i++)
+		for (int i = 0; i < operatorDataList.Count; i++)
 		{
-			IDictionary tempData = player_operator[i] as IDictionary;
+			IDictionary tempData = operatorDataList[i] as IDictionary;
 
 			player_operator po = new player_operator();
 			po.operator_uid = Convert.ToInt32(tempData["operator_uid"].ToString());
