@@ -1,0 +1,42 @@
+// Stand-in for NGUI's UICamera: the event source of the UI. Nothing is ray-cast here; the
+// stand-in's UICamera.Click delivers a click to a given object in NGUI's order.
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+    // Stand-in only: a click on go, as NGUI's camera delivers it. Ignored if go is inactive or its
+    // collider is disabled (the camera's ray would miss it). Order: the UIEventListener's onClick,
+    // the UIButton's onClick delegates (if the button is enabled), the UIToggle, then
+    // SendMessage("OnClick").
+    public static void Click(GameObject go)
+    {
+        if (go == null || !go.activeInHierarchy)
+        {
+            return;
+        }
+        Collider col = NGUITools.FindOn<Collider>(go);
+        if (col != null && !col.enabled)
+        {
+            return;
+        }
+        UIEventListener listener = NGUITools.FindOn<UIEventListener>(go);
+        if (listener != null && listener.enabled && listener.onClick != null)
+        {
+            listener.onClick(go);
+        }
+        UIButton button = NGUITools.FindOn<UIButton>(go);
+        if (button != null && button.enabled)
+        {
+            EventDelegate.Execute(button.onClick);
+        }
+        UIToggle toggle = NGUITools.FindOn<UIToggle>(go);
+        if (toggle != null && toggle.enabled)
+        {
+            toggle.Click();
+        }
+        if (go != null)
+        {
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
+    }
+}

@@ -1,0 +1,63 @@
+// Stand-in for NGUI's UIInput: a text field keeping its value (shown on its label, if it has one);
+// onChange runs when the value changes, onSubmit when it is submitted. UIInput.Type is the
+// stand-in's way of typing into it.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIInput : MonoBehaviour
+{
+    public UILabel label;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+    public List<EventDelegate> onSubmit = new List<EventDelegate>();
+
+    protected string mValue = "";
+
+    public string value
+    {
+        get { return mValue; }
+        set
+        {
+            string v = value ?? "";
+            if (mValue != v)
+            {
+                mValue = v;
+                UILabel l = label != null ? label : FindLabel();
+                if (l != null)
+                {
+                    l.text = v;
+                }
+                EventDelegate.Execute(onChange);
+            }
+        }
+    }
+
+    public string text
+    {
+        get { return value; }
+        set { this.value = value; }
+    }
+
+    UILabel FindLabel()
+    {
+        List<UILabel> labels = NGUITools.FindInChildren<UILabel>(gameObject, true);
+        return labels.Count > 0 ? labels[0] : null;
+    }
+
+    public void Submit()
+    {
+        EventDelegate.Execute(onSubmit);
+    }
+
+    // Stand-in only: types text into the object's input (onChange) and submits it (onSubmit).
+    public static void Type(GameObject go, string text)
+    {
+        UIInput input = NGUITools.FindOn<UIInput>(go);
+        if (input == null)
+        {
+            Debug.LogWarning("UIInput.Type: no UIInput on " + (go != null ? go.name : "null"));
+            return;
+        }
+        input.value = text;
+        input.Submit();
+    }
+}
