@@ -14,9 +14,6 @@ public class EventDelegate
     string mMethodName;
     Callback mCallback;
 
-    // Removed from its list after it has run once.
-    public bool oneShot;
-
     public EventDelegate(Callback call)
     {
         mCallback = call;
@@ -26,21 +23,6 @@ public class EventDelegate
     {
         mTarget = target;
         mMethodName = methodName;
-    }
-
-    public MonoBehaviour target
-    {
-        get { return mCallback != null ? mCallback.Target as MonoBehaviour : mTarget; }
-    }
-
-    public string methodName
-    {
-        get { return mCallback != null ? mCallback.Method.Name : mMethodName; }
-    }
-
-    public bool isValid
-    {
-        get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); }
     }
 
     // Calls the callback; false if there is nothing to call.
@@ -75,7 +57,7 @@ public class EventDelegate
         return call != null && ReferenceEquals(call.Target, mTarget) && call.Method.Name == mMethodName;
     }
 
-    // Runs every delegate of the list in order; one-shot delegates leave the list.
+    // Runs every delegate of the list in order.
     public static void Execute(List<EventDelegate> list)
     {
         if (list == null)
@@ -84,14 +66,9 @@ public class EventDelegate
         }
         foreach (EventDelegate del in list.ToArray())
         {
-            if (del == null)
+            if (del != null)
             {
-                continue;
-            }
-            del.Execute();
-            if (del.oneShot)
-            {
-                list.Remove(del);
+                del.Execute();
             }
         }
     }
@@ -109,13 +86,8 @@ public class EventDelegate
         return del;
     }
 
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
-    {
-        return Add(list, callback, false);
-    }
-
     // Adds callback unless the list already holds it.
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
         if (list == null)
         {
@@ -129,17 +101,8 @@ public class EventDelegate
             }
         }
         EventDelegate del = new EventDelegate(callback);
-        del.oneShot = oneShot;
         list.Add(del);
         return del;
-    }
-
-    public static void Add(List<EventDelegate> list, EventDelegate del)
-    {
-        if (list != null && del != null && !list.Contains(del))
-        {
-            list.Add(del);
-        }
     }
 
     public static bool Remove(List<EventDelegate> list, Callback callback)

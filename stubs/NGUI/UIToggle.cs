@@ -8,7 +8,6 @@ public class UIToggle : MonoBehaviour
     static readonly List<UIToggle> all = new List<UIToggle>();
 
     public int group = 0;
-    public bool optionCanBeNone = false;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     protected bool mValue = false;
@@ -56,11 +55,10 @@ public class UIToggle : MonoBehaviour
         EventDelegate.Execute(onChange);
     }
 
-    // What a click does: flips the value; a grouped toggle that is on stays on unless the group may
-    // have none on.
+    // What a click does: flips the value; a grouped toggle that is on stays on.
     internal void Click()
     {
-        if (mValue && group != 0 && !optionCanBeNone)
+        if (mValue && group != 0)
         {
             return;
         }

@@ -27,13 +27,6 @@ public abstract class UITweener : MonoBehaviour
     float mFactor;
     float mDirection = 1f;
 
-    // Progress of the tween from 0 (from) to 1 (to).
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
-
     float amountPerDelta
     {
         get { return (duration > 0f ? 1f / duration : 1000f) * mDirection; }
@@ -98,7 +91,7 @@ public abstract class UITweener : MonoBehaviour
     }
 
     // Applies the value at factor (0 = from, 1 = to).
-    public void Sample(float factor, bool isFinished)
+    internal void Sample(float factor, bool isFinished)
     {
         OnUpdate(Mathf.Clamp01(factor), isFinished);
     }
