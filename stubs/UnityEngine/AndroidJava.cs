@@ -1,5 +1,5 @@
 // Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass): there is no Java here;
-// calls do nothing and return default values.
+// calls do nothing and answer as a device on Wi-Fi would (see Answer).
 using System;
 
 namespace UnityEngine
@@ -16,7 +16,7 @@ namespace UnityEngine
 
         public ReturnType Call<ReturnType>(string methodName, params object[] args)
         {
-            return default(ReturnType);
+            return Answer<ReturnType>(methodName);
         }
 
         public void CallStatic(string methodName, params object[] args)
@@ -25,7 +25,7 @@ namespace UnityEngine
 
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
         {
-            return default(ReturnType);
+            return Answer<ReturnType>(methodName);
         }
 
         public FieldType Get<FieldType>(string fieldName)
@@ -35,7 +35,22 @@ namespace UnityEngine
 
         public FieldType GetStatic<FieldType>(string fieldName)
         {
-            return default(FieldType);
+            return Answer<FieldType>(fieldName);
+        }
+
+        // The device's Java side: objects (the activity, its window...) are blank objects, the
+        // connectivity status is 1 (on Wi-Fi: this machine has its loopback network), the rest default.
+        private static T Answer<T>(string name)
+        {
+            if (typeof(T) == typeof(AndroidJavaObject))
+            {
+                return (T)(object)new AndroidJavaObject(name);
+            }
+            if (name == "getConnectivityStatus" && typeof(T) == typeof(int))
+            {
+                return (T)(object)1;
+            }
+            return default(T);
         }
 
         public void Dispose()
