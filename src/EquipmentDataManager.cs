@@ -85,7 +85,7 @@ public class EquipmentDataManager : MonoBehaviour
 	/// <summary>
 	/// Equipment rows of a server answer, one per row.
 	/// </summary>
-	public static List<player_equipmentNeo> GetPlayerEquipmentNeoFromIList(IList aList)
+	private static List<player_equipmentNeo> GetPlayerEquipmentNeoFromIList(IList aList)
 	{
 		List<player_equipmentNeo> equipmentList = new List<player_equipmentNeo>();
 		foreach (IDictionary data in aList)
