@@ -165,7 +165,7 @@ public class CardSupportManager : MonoBehaviour
     {
         // Usable supports are cards that have never been enhanced and are in no deck. The base
         // card itself is not excluded by this filter.
-        List<Model.player_card> usableSupportCards = CardDataManager.Ins.player_card
+        List<Model.player_card> usableSupportCards = CardDataManager.Ins.cardInfoList
                                                     .Where(r => r.enhance_cnt == 0)
                                                     .Where(r => r.cardDeckInState == State.CARDDECK_LIST.NONE)
                                                     .ToList();
