@@ -351,9 +351,12 @@ public class MissionDataManager : MonoBehaviour
 		{
 		case "LabScene":
 			CardDeckDataManager.Ins.mainSceneType = State.MAIN_SCENE_TYPE.LAB_READY;
+			LabDataManager.Ins.lastLabArea = aRefArea;
 			break;
 		case "DungeonScene":
-			CardDeckDataManager.Ins.mainSceneType = State.MAIN_SCENE_TYPE.DUNGEON_READY;
+			CardDeckDataManager.Ins.mainSceneType = DungeonDataManager.Ins.dungeontype == State.DUNGEON_TYPE.MINE
+				? State.MAIN_SCENE_TYPE.MINE_READY : State.MAIN_SCENE_TYPE.DUNGEON_READY;
+			DungeonDataManager.Ins.lastDungeonArea = aRefArea;
 			break;
 		default:
 			CardDeckDataManager.Ins.mainSceneType = State.MAIN_SCENE_TYPE.MISSION_READY;
