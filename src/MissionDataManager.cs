@@ -352,6 +352,7 @@ public class MissionDataManager : MonoBehaviour
 		case "LabScene":
 			CardDeckDataManager.Ins.mainSceneType = State.MAIN_SCENE_TYPE.LAB_READY;
 			LabDataManager.Ins.lastLabArea = aRefArea;
+			LabDataManager.Ins.selectLabID = aRefArea.quest_id;
 			break;
 		case "DungeonScene":
 			CardDeckDataManager.Ins.mainSceneType = DungeonDataManager.Ins.dungeontype == State.DUNGEON_TYPE.MINE
