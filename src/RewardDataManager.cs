@@ -95,8 +95,8 @@ public class RewardDataManager : MonoBehaviour
 	public int mainEffectSecond;
 	public int gradeOfFirstRewardEquipment;
 	public int gradeOfSecondRewardEquipment;
-	public ref_equipmentNeo_sub_effect[] subEffectForFirstEquipment = new ref_equipmentNeo_sub_effect[5];
-	public ref_equipmentNeo_sub_effect[] subEffectForSecondEquipment = new ref_equipmentNeo_sub_effect[5];
+	public string[] subEffectForFirstEquipment = new string[5];
+	public string[] subEffectForSecondEquipment = new string[5];
 
 	#endregion
 
