@@ -85,7 +85,7 @@ public class EquipmentDataManager : MonoBehaviour
 	/// <summary>
 	/// Equipment rows of a server answer, one per row.
 	/// </summary>
-	private static List<player_equipmentNeo> GetPlayerEquipmentNeoFromIList(IList aList)
+	internal static List<player_equipmentNeo> GetPlayerEquipmentNeoFromIList(IList aList)
 	{
 		List<player_equipmentNeo> equipmentList = new List<player_equipmentNeo>();
 		foreach (IDictionary data in aList)
