@@ -91,8 +91,7 @@ public class SelectReinforce : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Orders the friends' rows: the rows are named by rank in the order (the grid lays them out by
-	/// name), most recent connection, highest closeness or highest level first.
+	/// Orders the friends' rows (named by their rank in the order): most recent connection, highest closeness or highest level first.
 	/// </summary>
 	public void AllScrollViewItemNameSet(ORDER_TYPE aOrderType)
 	{
@@ -120,10 +119,14 @@ public class SelectReinforce : MonoBehaviour
 				continue;
 			}
 			item.Key.name = rank.ToString("D4");
+			// Put back under the grid in the order, so that it follows whatever order the grid
+			// lays out by.
+			item.Key.transform.parent = null;
+			item.Key.transform.parent = grid.transform;
+			item.Key.transform.localScale = Vector3.one;
 			rank++;
 		}
 
-		grid.sorting = UIGrid.Sorting.Alphabetic;
 		grid.Reposition();
 		scrollView.ResetPosition();
 	}
