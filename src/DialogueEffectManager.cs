@@ -55,6 +55,15 @@ public class DialogueEffectManager : MonoBehaviour
 	/// </summary>
 	private int playingCount;
 
+	/// <summary>
+	/// 0 to 1 and back to 0 as aValue goes from 0 to 2, repeating.
+	/// </summary>
+	private static float PingPong01(float aValue)
+	{
+		float t = aValue % 2f;
+		return t <= 1f ? t : 2f - t;
+	}
+
 	private static readonly Color SEPIA = new Color(0.44f, 0.26f, 0.08f, 1f);
 
 	/// <summary>
@@ -120,7 +129,7 @@ public class DialogueEffectManager : MonoBehaviour
 			float time = 0f;
 			while (time < aDuration && aWidget != null)
 			{
-				float rate = Mathf.PingPong(time * 2f / aDuration, 1f);
+				float rate = PingPong01(time * 2f / aDuration);
 				aWidget.color = Color.Lerp(origin, aColor, rate);
 				time += Time.deltaTime;
 				yield return null;
@@ -291,7 +300,7 @@ public class DialogueEffectManager : MonoBehaviour
 		float time = 0f;
 		while (time < aDuration && aTarget != null)
 		{
-			float rate = Mathf.PingPong(time * 2f / aDuration, 1f);
+			float rate = PingPong01(time * 2f / aDuration);
 			aTarget.transform.localScale = origin * Mathf.Lerp(1f, aScale, rate);
 			time += Time.deltaTime;
 			yield return null;

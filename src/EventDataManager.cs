@@ -43,8 +43,8 @@ public class EventDataManager : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 	}
 
-	public List<ref_event> refEventList = new List<ref_event>();
-	public List<player_event> playerEventList = new List<player_event>();
+	public List<ref_event> ref_event_list = new List<ref_event>();
+	public List<player_event> player_event_list = new List<player_event>();
 
 	/// <summary>
 	/// On when an event quest is complete and its reward not yet received.
@@ -130,8 +130,8 @@ public class EventDataManager : MonoBehaviour
 			playerList.Add(pe);
 		}
 
-		refEventList = refList;
-		playerEventList = playerList;
+		ref_event_list = refList;
+		player_event_list = playerList;
 	}
 
 	/// <summary>
@@ -141,8 +141,8 @@ public class EventDataManager : MonoBehaviour
 	public void Event_N_Icon_OnOffCheck()
 	{
 		DateTime now = DateTime.Now;
-		event_NIcon_OnOff = playerEventList.Any(pe => pe.complete_event == 1 && pe.receive_reward == 0
-			&& refEventList.Any(re => re.event_quest_id == pe.event_quest_id && re.open_time <= now && now < re.close_time));
+		event_NIcon_OnOff = player_event_list.Any(pe => pe.complete_event == 1 && pe.receive_reward == 0
+			&& ref_event_list.Any(re => re.event_quest_id == pe.event_quest_id && re.open_time <= now && now < re.close_time));
 	}
 
 	/// <summary>
