@@ -92,6 +92,50 @@ public class CardDetailViewManager : MonoBehaviour
 		SetLabel(info, "Skill2Label", SkillText(aCard.skill2_id, aCard.skill2_level));
 
 		UIEventListener.Get(root.FindChild("CloseButton").gameObject).onClick = ClickClose;
+
+		// In the card deck scene, one of the player's cards can be enhanced, awaked or supported
+		// from here.
+		bool isDeckScene = SceneManager.Ins.s_currentScene == "CardDeckScene" && CardDeckDataManager.Ins.cardDeckManager != null
+			&& CardDataManager.Ins.cardInfoList.Contains(aCard);
+		Transform buttons = root.FindChild("Buttons");
+		buttons.gameObject.SetActive(isDeckScene);
+		detailCard = aCard;
+		UIEventListener.Get(buttons.FindChild("EnhanceButton").gameObject).onClick = ClickEnhance;
+		UIEventListener.Get(buttons.FindChild("AwakeButton").gameObject).onClick = ClickAwake;
+		UIEventListener.Get(buttons.FindChild("SupportButton").gameObject).onClick = ClickSupport;
+	}
+
+	/// <summary>
+	/// The card whose detail is shown.
+	/// </summary>
+	private player_card detailCard;
+
+	private void ClickEnhance(GameObject go)
+	{
+		player_card card = detailCard;
+		CloseDetail();
+		CardDeckDataManager.Ins.cardDeckManager.OpenEnhance(card);
+	}
+
+	private void ClickAwake(GameObject go)
+	{
+		player_card card = detailCard;
+		CloseDetail();
+		CardDeckDataManager.Ins.cardDeckManager.OpenAwake(card);
+	}
+
+	private void ClickSupport(GameObject go)
+	{
+		player_card card = detailCard;
+		CloseDetail();
+		CardDeckDataManager.Ins.cardDeckManager.OpenSupport(card);
+	}
+
+	private void CloseDetail()
+	{
+		StartCoroutine(SoundManager.Instance.PlaySFX(SoundManager.SFX_STATE.SFX_EFFECT_BUTTON));
+		Destroy(goCardDetail);
+		goCardDetail = null;
 	}
 
 	private static void SetLabel(Transform aParent, string aName, string aText)
