@@ -91,7 +91,8 @@ public class SelectReinforce : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Orders the friends' rows (named by their rank in the order): most recent connection, highest closeness or highest level first.
+	/// Orders the friends' rows (named by their rank in the order): most recent connection,
+	/// highest closeness or highest level first.
 	/// </summary>
 	public void AllScrollViewItemNameSet(ORDER_TYPE aOrderType)
 	{
