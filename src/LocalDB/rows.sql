@@ -1,0 +1,71 @@
+-- Rows of the local database (see schema.sql): the few that the start and the lobby read.
+-- ref_init_data's row is made from ref_init_data.json when the file is built.
+
+-- The version the server's page/Start/getSqliteVersion.aspx names; InstallDB downloads the file
+-- again whenever the two differ.
+INSERT INTO bl_sqlite_ver (sqlite_ver) VALUES (1);
+
+INSERT INTO ref_scene_info (scene_id, scene_name) VALUES
+    (0, 'BattleScene'),
+    (1, 'MainScene'),
+    (2, 'MissionSelectScene'),
+    (3, 'CardDeckScene');
+
+-- Loading pictures shown between scenes, from the asset bundle GameTip (number 15).
+INSERT INTO bl_loading_image (image_id, assetbundle_name, assetbundle_no, scene_id) VALUES
+    (1, 'GameTip', 15, 0),
+    (2, 'GameTip', 15, 0),
+    (3, 'GameTip', 15, 1),
+    (4, 'GameTip', 15, 2),
+    (5, 'GameTip', 15, 3);
+
+INSERT INTO ref_no_good_word (ng_word) VALUES
+    ('운영자'),
+    ('관리자'),
+    ('admin');
+
+INSERT INTO ref_field (field_id, field_npc1, field_npc1_level, field_npc2, field_npc2_level,
+    field_npc3, field_npc3_level, field_npc4, field_npc4_level, field_npc5, field_npc5_level,
+    field_npc6, field_npc6_level, reward_box_id, reward_box_probability, area_id, planet_id, stage_id) VALUES
+    (1101011, 510001, 1, 510002, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 1101, 110101),
+    (1101012, 510001, 2, 510002, 2, 510003, 1, 0, 0, 0, 0, 0, 0, 0, 0, 1, 1101, 110101);
+
+INSERT INTO ref_dialogue (dialogue_id, dialogue_chapter, dialogue_title, dialogue_background,
+    area_id, planet_id, stage_id) VALUES
+    (1, '1장', '출격', 1, 1, 1101, 110101);
+
+INSERT INTO ref_dialogueContent (dialogueContent_id, dialogue_id, background_id, bgm_id, effect_id,
+    sfx_id, dialogue_teller, character1_id, character1_state, character2_id, character2_state,
+    character3_id, character3_state, dialogue_content) VALUES
+    (1, 1, 1, 1, 0, 0, '오퍼레이터', 1, 1, 0, 0, 0, 0, '함장님, 출격 준비가 끝났습니다.'),
+    (2, 1, 1, 1, 0, 0, '함장', 0, 0, 0, 0, 0, 0, '좋아, 출발하자.');
+
+INSERT INTO ref_card_profile (origin_id, name, age, height, balloon_comment, card_profile) VALUES
+    (100001, '레나', 19, 162, '잘 부탁해!', '함선의 선봉을 맡은 검사.'),
+    (100002, '카이', 21, 178, '목표 확인.', '원거리 사격을 맡은 저격수.'),
+    (100003, '미오', 17, 155, '맡겨줘!', '중화기를 다루는 포격수.');
+
+INSERT INTO ref_tutorial (tutorial_id, tutorial_chapter, tutorial_title) VALUES
+    (1, '튜토리얼 1', '첫 출격');
+
+INSERT INTO ref_tutorial_dialogue (dialogue_id, tutorial_id, background_id, bgm_id, effect_id, sfx_id,
+    teller, character1_id, character1_state, character2_id, character2_state, character3_id,
+    character3_state, content) VALUES
+    (1, 1, 1, 1, 0, 0, '오퍼레이터', 1, 1, 0, 0, 0, 0, '함장님, 첫 출격입니다.');
+
+INSERT INTO ref_operator_comment (operator_comment_id, comment_type, operator_id, origin_id, image_id,
+    operator_name, sound_id, likability_up, comment) VALUES
+    (1, 1, 1, 900001, 1, '세라', 0, 0, '오늘도 힘내세요, 함장님.');
+
+INSERT INTO ref_operator_main_dialogue (operator_dialogue_id, dialogue_type, operator_id, origin_id,
+    likability_type, sound_id, operator_image_id, comment) VALUES
+    (1, 1, 1, 900001, 1, 0, 1, '어서 오세요, 함장님.');
+
+INSERT INTO ref_operator_messenger_dialogue (dialogueContent_id, dialogue_id, background_id, bgm_id,
+    effect_id, sfx_id, dialogue_teller, operator_id, character1_id, character1_state, character2_id,
+    character2_state, character3_id, character3_state, dialogue_content) VALUES
+    (1, 1, 1, 1, 0, 0, '세라', 1, 1, 1, 0, 0, 0, 0, '새 임무가 도착했습니다.');
+
+INSERT INTO ref_operator_dialogue_state (operator_id, name, normal, smile, serious, embarrassment, anger,
+    sadness, contempt, shyness, scare, disappointment, weariness, annoyingness, seduction_1, seduction_2) VALUES
+    (1, '세라', 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14);
