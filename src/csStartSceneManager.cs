@@ -305,14 +305,15 @@ public class csStartSceneManager : MonoBehaviour
         string accountID;
         if (loginType == LOGIN_TYPE_GOOGLE)
         {
+            // The account is the signed-in Google Play player; without one there is no ID.
             GooglePlayGameManager.Ins.LoginGPGS();
             yield return null;
-            if (!Social.localUser.authenticated)
+            accountID = GooglePlayGameManager.Ins.GetNameGPGS();
+            if (string.IsNullOrEmpty(accountID))
             {
                 LoginFailed(Message.Ins.NO_ACCOUNT_ID);
                 yield break;
             }
-            accountID = Social.localUser.id;
         }
         else
         {

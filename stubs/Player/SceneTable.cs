@@ -1,0 +1,95 @@
+// Stand-in for the Unity player's built scenes: the scene table. Each scene is its root objects and
+// the components on them, named as src/ finds them (GameObject.Find("..."), FindObjectOfType). The
+// roots are blank placeholders, so the children and widgets that the game's code looks up under
+// them are made as it finds them. A component is named by its class; one whose class is not in the
+// game's build yet is left out (and reported with --verbose).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Player
+{
+    public static class SceneTable
+    {
+        /// <summary>
+        /// Scene name, then each root object with the class names of its components.
+        /// </summary>
+        private static readonly Dictionary<string, (string root, string[] components)[]> scenes =
+            new Dictionary<string, (string root, string[] components)[]>
+        {
+            {
+                "StartScene", new[]
+                {
+                    ("StartSceneManager", new[] { "csStartSceneManager" }),
+                    ("UIRoot", new string[0]),
+                }
+            },
+            {
+                "MainScene", new[]
+                {
+                    ("mainPageManager", new[] { "csLoadMainPage" }),
+                    ("UIRoot", new string[0]),
+                }
+            },
+        };
+
+        /// <summary>
+        /// The classes named in the table that are not in the game's build.
+        /// </summary>
+        public static IList<string> Missing
+        {
+            get
+            {
+                List<string> missing = new List<string>();
+                foreach (var scene in scenes)
+                {
+                    foreach (var root in scene.Value)
+                    {
+                        foreach (string component in root.components)
+                        {
+                            if (GameType(component) == null)
+                            {
+                                missing.Add(scene.Key + "/" + root.root + ": " + component);
+                            }
+                        }
+                    }
+                }
+                return missing;
+            }
+        }
+
+        /// <summary>
+        /// Registers every scene of the table with the engine.
+        /// </summary>
+        public static void Register()
+        {
+            foreach (var scene in scenes)
+            {
+                var roots = scene.Value;
+                Engine.RegisterScene(scene.Key, () => Build(roots));
+            }
+        }
+
+        private static void Build((string root, string[] components)[] roots)
+        {
+            foreach (var root in roots)
+            {
+                GameObject go = (GameObject)UnityEngine.Object.Instantiate(Engine.Placeholder(root.root));
+                go.name = root.root;
+                foreach (string component in root.components)
+                {
+                    Type type = GameType(component);
+                    if (type != null)
+                    {
+                        go.AddComponent(type);
+                    }
+                }
+            }
+        }
+
+        private static Type GameType(string name)
+        {
+            return typeof(Common).Assembly.GetType(name);
+        }
+    }
+}
