@@ -91,7 +91,6 @@ public class csStartSceneManager : MonoBehaviour
     IEnumerator Start()
     {
         SceneManager.Ins.s_currentScene = SceneManager.S_START_SCENE;
-        StartCoroutine(SoundManager.Instance.PlayBGM(SoundManager.BGM_STATE.LOAD_ASSETBUNDLE_BGM));
 
         labelState.text = Message.Ins.DATA_VERIFYING;
         yield return StartCoroutine(SceneManager.Ins.VerifyNetworkState());
