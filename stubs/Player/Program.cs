@@ -11,6 +11,8 @@
 //   --dump              print the screen before each click or typing, once each new scene has
 //                       settled, and at the end
 //   --data DIR          the game's persistent data folder (default: a new empty one)
+//   --answer PAGE=FILE  the server answers PAGE (e.g. page/LoginPage/login.aspx) with the JSON of
+//                       FILE instead of its data file
 //   --verbose           the engine's log and every request the server answers
 using System;
 using System.Collections.Generic;
@@ -36,6 +38,7 @@ namespace Player
             bool dump = false;
             bool verbose = false;
             string data = null;
+            Dictionary<string, string> answers = new Dictionary<string, string>();
             try
             {
                 for (int i = 0; i < args.Length; i++)
@@ -69,6 +72,15 @@ namespace Player
                         case "--data":
                             data = args[++i];
                             break;
+                        case "--answer":
+                            string answer = args[++i];
+                            int at = answer.IndexOf('=');
+                            if (at <= 0)
+                            {
+                                throw new ArgumentException("--answer takes PAGE=FILE");
+                            }
+                            answers[answer.Substring(0, at)] = System.IO.File.ReadAllText(answer.Substring(at + 1));
+                            break;
                         case "--verbose":
                             verbose = true;
                             break;
@@ -81,7 +93,8 @@ namespace Player
                     }
                 }
             }
-            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException
+                || e is System.IO.IOException)
             {
                 Console.Error.WriteLine(e.Message);
                 Usage();
@@ -98,6 +111,10 @@ namespace Player
                     {
                         Console.WriteLine("scene table: not in the build: " + missing);
                     }
+                }
+                foreach (KeyValuePair<string, string> answer in answers)
+                {
+                    session.Server.SetAnswer(answer.Key, answer.Value);
                 }
                 Console.WriteLine("server stand-in at " + session.Server.Url);
                 Console.WriteLine("data folder " + Engine.DataPath);
@@ -200,6 +217,7 @@ namespace Player
             Console.WriteLine("  --settle N        frames to run once it is there, before the action (default 10)");
             Console.WriteLine("  --dump            print the screen before each action, once each scene has settled, and at the end");
             Console.WriteLine("  --data DIR        the game's persistent data folder (default: a new empty one)");
+            Console.WriteLine("  --answer PAGE=FILE  the server answers PAGE with the JSON of FILE instead of its data file");
             Console.WriteLine("  --verbose         the engine's log and the server's requests");
         }
     }
