@@ -31,6 +31,36 @@ namespace Player
                     ("UIRoot", new string[0]),
                 }
             },
+            {
+                "ShopScene", new[]
+                {
+                    ("ShopSceneManager", new[] { "ShopSceneManager" }),
+                    ("UIRoot", new string[0]),
+                }
+            },
+            {
+                "GachaScene", new[]
+                {
+                    // Its UI sits under the scene's own root: GachaScene/UIRoot/AnchorCenter.
+                    ("GachaScene", new string[0]),
+                    ("GachaSceneManager", new[] { "GachaSceneManager" }),
+                }
+            },
+            {
+                "DungeonScene", new[]
+                {
+                    ("DungeonSceneManager", new[] { "DungeonSceneManager" }),
+                    ("UIRoot", new string[0]),
+                }
+            },
+            {
+                "PVPScene", new[]
+                {
+                    ("PVPScene", new[] { "LoadPVPScene" }),
+                    ("PVPUIManager", new[] { "PVPUIManager" }),
+                    ("UIRoot", new string[0]),
+                }
+            },
         };
 
         /// <summary>
