@@ -29,11 +29,32 @@ public class DialogueLogCtr : MonoBehaviour
 		StringBuilder sb = new StringBuilder();
 		foreach (ref_dialogueContent line in dialogueLog)
 		{
-			sb.Append("[FFFE00]").Append(line.dialogue_teller).Append("[FFFFFF]\n");
-			sb.Append(line.dialogue_content).Append("\n\n");
+			AppendLine(sb, line.dialogue_teller, line.dialogue_content);
 		}
 		labelLog.text = sb.ToString();
 		scrollView.ResetPosition();
+	}
+
+	/// <summary>
+	/// The tutorial's dialogue log, shown the same way.
+	/// </summary>
+	public void ShowDialgoueLog(List<ref_tutorial_dialogue> dialogueLog, GameObject logButton)
+	{
+		goLogButton = logButton;
+
+		StringBuilder sb = new StringBuilder();
+		foreach (ref_tutorial_dialogue line in dialogueLog)
+		{
+			AppendLine(sb, line.teller, line.content);
+		}
+		labelLog.text = sb.ToString();
+		scrollView.ResetPosition();
+	}
+
+	static void AppendLine(StringBuilder sb, string teller, string content)
+	{
+		sb.Append("[FFFE00]").Append(teller).Append("[FFFFFF]\n");
+		sb.Append(content).Append("\n\n");
 	}
 
 	void ClickClose(GameObject go)

@@ -36,13 +36,13 @@ public class TopInfoCtr : MonoBehaviour {
 
     public void UpdateTopInfo()
     {
-        StartCoroutine(CrUpdateTopInfo());
+        StartCoroutine(CrUpdateTopinfo());
     }
 
     /// <summary>
     /// Fetches fresh user data first, so the labels never show values from before the change.
     /// </summary>
-    private IEnumerator CrUpdateTopInfo()
+    public IEnumerator CrUpdateTopinfo()
     {
         yield return StartCoroutine(UserDataManager.Ins.UpdateData());
 

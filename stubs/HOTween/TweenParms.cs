@@ -107,9 +107,14 @@ namespace Holoville.HOTween
             return this;
         }
 
-        public TweenParms OnComplete(TweenDelegate.TweenCallbackWParms p_function, params object[] p_funcParms)
+        // Every caller with parms passes at least one, so `OnComplete(delegate { ... })` takes the
+        // plain form instead of being ambiguous between the two.
+        public TweenParms OnComplete(TweenDelegate.TweenCallbackWParms p_function, object p_funcParm, params object[] p_funcParms)
         {
-            onComplete = new TweenCallbackEntry { WithParms = p_function, Parms = p_funcParms };
+            object[] parms = new object[p_funcParms.Length + 1];
+            parms[0] = p_funcParm;
+            p_funcParms.CopyTo(parms, 1);
+            onComplete = new TweenCallbackEntry { WithParms = p_function, Parms = parms };
             return this;
         }
 
