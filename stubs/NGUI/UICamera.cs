@@ -4,6 +4,9 @@ using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
+    // The last hit of the UI ray; nothing is ray-cast here, so it stays empty.
+    public static RaycastHit lastHit;
+
     // Stand-in only: a click on go, as NGUI's camera delivers it. Ignored if go is inactive or its
     // collider is disabled (the camera's ray would miss it). Order: the UIEventListener's onClick,
     // the UIButton's onClick delegates (if the button is enabled), the UIToggle, then

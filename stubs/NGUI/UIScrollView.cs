@@ -43,6 +43,18 @@ public class UIScrollView : MonoBehaviour
         get { return false; }
     }
 
+    // The area of the content (the widgets below this object) in this object's space.
+    public Bounds bounds
+    {
+        get
+        {
+            Vector3 min;
+            Vector3 max;
+            NGUITools.CalculateRelativeWidgetArea(transform, transform, out min, out max);
+            return new Bounds((min + max) * 0.5f, max - min);
+        }
+    }
+
     // Moves the content by relative, keeping the visible area in place.
     public void MoveRelative(Vector3 relative)
     {
