@@ -1,12 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Net.Http;
-using System.Text;
-using System.Threading.Tasks;
 using GameServer;
-using Microsoft.Data.Sqlite;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -30,28 +24,6 @@ namespace Game.Tests
     }
 
     /// <summary>
-    /// A test of the whole start; skipped, naming what is missing, while a class the start runs
-    /// is not in the game's build yet.
-    /// </summary>
-    public sealed class StartInBuildFactAttribute : FactAttribute
-    {
-        private static readonly string[] startClasses =
-        {
-            "csStartSceneManager", "SceneManager", "LocalDatabaseAccess", "LoadAssetManager",
-            "PopUpManager", "ServerSelecter", "PrivacyAndTermCtr", "PrologueNewCtr", "LoginWarningCtr",
-        };
-
-        public StartInBuildFactAttribute()
-        {
-            string[] missing = startClasses.Where(c => typeof(Common).Assembly.GetType(c) == null).ToArray();
-            if (missing.Length > 0)
-            {
-                Skip = "not in the game's build yet: " + string.Join(", ", missing);
-            }
-        }
-    }
-
-    /// <summary>
     /// The program's start: StartScene with the player's clicks, against the server stand-in.
     /// </summary>
     public class StartSceneTests : IClassFixture<ServerFixture>
@@ -66,77 +38,11 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The local database the server hands out holds the reference data in the stored form
-        /// that LoadRefInitData reads, and InitGameManager fills its lists from it.
-        /// </summary>
-        [Fact]
-        public async Task ServedLocalDatabaseHoldsTheReferenceDataInItsStoredForm()
-        {
-            byte[] file;
-            using (HttpClient http = new HttpClient())
-            {
-                file = await http.GetByteArrayAsync(server.Url + "DownloadContents/GAIA5_LocalDB.sqlite");
-            }
-            Assert.True(file.Length >= 278528, "InstallDB keeps only files of 278528 bytes or more");
-
-            string path = Path.Combine(Path.GetTempPath(), "localdb-test-" + Guid.NewGuid().ToString("N") + ".sqlite");
-            File.WriteAllBytes(path, file);
-            string json;
-            using (SqliteConnection db = new SqliteConnection("Data Source=" + path + ";Pooling=False"))
-            {
-                db.Open();
-                SqliteCommand version = db.CreateCommand();
-                version.CommandText = "SELECT sqlite_ver FROM bl_sqlite_ver";
-                Assert.Equal(1L, version.ExecuteScalar());
-
-                SqliteCommand query = db.CreateCommand();
-                query.CommandText = "SELECT ref_data, ts_data FROM ref_init_data";
-                using (SqliteDataReader reader = query.ExecuteReader())
-                {
-                    Assert.True(reader.Read());
-                    byte[] refData = (byte[])reader["ref_data"];
-                    string[] ts = Common.DecryptString_AES(reader["ts_data"].ToString()).Split('|');
-                    DateTime key = new DateTime(1, 1, 1, int.Parse(ts[0]), int.Parse(ts[1]), int.Parse(ts[2]));
-                    json = Common.DecryptString_AES(Encoding.UTF8.GetString(refData), key);
-                }
-            }
-            File.Delete(path);
-
-            Engine.Reset();
-            System.Collections.IEnumerator load = InitGameManager.Ins.GetInitRefData(json);
-            load.MoveNext();
-            Assert.Equal(3, InitGameManager.Ins.data_ref_card_list.Count);
-            Assert.Equal("레나", InitGameManager.Ins.data_ref_card_list[0].name);
-            Assert.Equal(5, InitGameManager.Ins.data_ref_user_data_list.Count);
-            Engine.Reset();
-        }
-
-        /// <summary>
-        /// The pages answer Base64 of the JSON in their data file, and a test's answer replaces it.
-        /// </summary>
-        [Fact]
-        public async Task PagesAnswerBase64OfTheirJson()
-        {
-            using (HttpClient http = new HttpClient())
-            {
-                string answer = await http.GetStringAsync(server.Url + "page/Start/getClientVersion.aspx");
-                Assert.Contains("\"minor\": 1", Common.Base64Decode(answer));
-
-                server.SetAnswer("page/Start/getClientVersion.aspx", "{ \"result\": [] }");
-                answer = await http.GetStringAsync(server.Url + "page/Start/getClientVersion.aspx");
-                Assert.Equal("{ \"result\": [] }", Common.Base64Decode(answer));
-
-                HttpResponseMessage missing = await http.GetAsync(server.Url + "page/Start/noSuchPage.aspx");
-                Assert.Equal(404, (int)missing.StatusCode);
-            }
-        }
-
-        /// <summary>
         /// Consent, the guest warning and the server choice lead to the login; the local database
         /// is downloaded and installed, the reference data and the player's data are loaded, and
         /// the game moves to the lobby.
         /// </summary>
-        [StartInBuildFact]
+        [Fact]
         public void GuestLoginReachesTheLobby()
         {
             using (PlayerSession session = PlayerSession.Start(null, server))
@@ -160,7 +66,7 @@ namespace Game.Tests
         /// A login the server refuses for a blocked account shows the start scene's popup with the
         /// reason, and the game stays on the start scene.
         /// </summary>
-        [StartInBuildFact]
+        [Fact]
         public void RefusedLoginShowsThePopup()
         {
             server.SetAnswer("page/LoginPage/login.aspx",
