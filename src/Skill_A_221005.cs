@@ -1,0 +1,32 @@
+using UnityEngine;
+using System.Collections;
+using Model;
+
+/// <summary>
+/// Three spinning shots on one enemy: one Skill_A_O_221005 a shot (shot_cnt of them, 0.15 s
+/// apart) flies from the caster and carries its hit; the skill ends when all are gone.
+/// </summary>
+public class Skill_A_221005 : MonoBehaviour
+{
+    public AttackObjectInfo attackObjectInfo { get; set; }
+
+    IEnumerator Start()
+    {
+        while (SkillAnimation.IsWaiting(attackObjectInfo))
+        {
+            yield return null;
+        }
+        if (!SkillAnimation.IsStopped(attackObjectInfo))
+        {
+            yield return StartCoroutine(SkillAnimation.HandOn(attackObjectInfo, true, 0.15f, MakeHit));
+        }
+        Destroy(gameObject);
+    }
+
+    GameObject MakeHit(AttackObjectInfo aoi)
+    {
+        GameObject go = SkillAnimation.Place(PrefabManager.Ins.PF_Skill_A_O_221005, transform);
+        go.AddComponent<Skill_A_O_221005>().attackObjectInfo = aoi;
+        return go;
+    }
+}
