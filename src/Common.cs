@@ -21,11 +21,6 @@ public class Common
     private const string KEY_SEED = "card-battle-client/protocol-key";
     private const string IV_SEED = "card-battle-client/protocol-iv";
 
-    public static string Base64Encode(string text)
-    {
-        return Convert.ToBase64String(Encoding.UTF8.GetBytes(text));
-    }
-
     public static string Base64Decode(string base64)
     {
         return Encoding.UTF8.GetString(Convert.FromBase64String(base64));
