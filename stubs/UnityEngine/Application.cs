@@ -9,11 +9,6 @@ namespace UnityEngine
             get { return Engine.DataPath; }
         }
 
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
         public static RuntimePlatform platform
         {
             get { return RuntimePlatform.Android; }

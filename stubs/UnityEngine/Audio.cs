@@ -14,9 +14,7 @@ namespace UnityEngine
     {
         private AudioClip mClip;
         private float mVolume = 1f;
-        private float mPitch = 1f;
         private bool mLoop;
-        private bool mMute;
         private bool mPlayOnAwake = true;
 
         public AudioClip clip
@@ -31,22 +29,10 @@ namespace UnityEngine
             set { mVolume = Mathf.Clamp01(value); }
         }
 
-        public float pitch
-        {
-            get { return mPitch; }
-            set { mPitch = value; }
-        }
-
         public bool loop
         {
             get { return mLoop; }
             set { mLoop = value; }
-        }
-
-        public bool mute
-        {
-            get { return mMute; }
-            set { mMute = value; }
         }
 
         public bool playOnAwake

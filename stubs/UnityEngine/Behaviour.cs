@@ -21,10 +21,5 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return mEnabled && go != null && go.activeInHierarchy; }
-        }
     }
 }

@@ -19,17 +19,9 @@ namespace UnityEngine
             get { return 720; }
         }
 
-        public static float dpi
-        {
-            get { return 160f; }
-        }
-
         public static bool autorotateToLandscapeLeft { get; set; } = true;
         public static bool autorotateToLandscapeRight { get; set; } = true;
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static int sleepTimeout { get; set; }
     }
 
     public static class SystemInfo
@@ -37,16 +29,6 @@ namespace UnityEngine
         public static string deviceUniqueIdentifier
         {
             get { return "5f3c9a0e1b7d4c2a8e6f0b1d3c5a7e9f"; }
-        }
-
-        public static string deviceModel
-        {
-            get { return "StandIn Device"; }
-        }
-
-        public static string operatingSystem
-        {
-            get { return "Android OS 4.4"; }
         }
     }
 
@@ -72,11 +54,6 @@ namespace UnityEngine
         public static bool ready
         {
             get { return true; }
-        }
-
-        public static bool CleanCache()
-        {
-            return true;
         }
     }
 
@@ -134,11 +111,6 @@ namespace UnityEngine
             }
             return -1;
         }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-        }
     }
 
     public struct Ray
@@ -162,11 +134,6 @@ namespace UnityEngine
         {
             get { return mDirection; }
             set { mDirection = value.normalized; }
-        }
-
-        public Vector3 GetPoint(float distance)
-        {
-            return mOrigin + mDirection * distance;
         }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public double due;
-            public float repeat;
             public bool cancelled;
         }
 
@@ -231,9 +230,9 @@ namespace UnityEngine
 
         // ----- Invoke -----
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
         {
-            invocations.Add(new Invocation { owner = owner, method = method, due = Time.exactTime + Math.Max(0f, delay) - 1e-6, repeat = repeat });
+            invocations.Add(new Invocation { owner = owner, method = method, due = Time.exactTime + Math.Max(0f, delay) - 1e-6 });
         }
 
         internal static void CancelInvokes(MonoBehaviour owner, string method)
@@ -277,14 +276,7 @@ namespace UnityEngine
                     i.cancelled = true;
                     continue;
                 }
-                if (i.repeat > 0f)
-                {
-                    i.due += i.repeat;
-                }
-                else
-                {
-                    i.cancelled = true;
-                }
+                i.cancelled = true;
                 MethodInfo m = FindMethod(i.owner.GetType(), i.method, 0);
                 if (m == null)
                 {

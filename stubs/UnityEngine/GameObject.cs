@@ -344,11 +344,6 @@ namespace UnityEngine
             return Engine.FindGameObject(name);
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (GameObject g in Engine.LiveSceneObjects())

@@ -75,7 +75,6 @@ namespace UnityEngine
     {
         private bool mEmit = true;
         private float mMaxEnergy = 1f;
-        private float mMinEnergy = 1f;
 
         public bool emit
         {
@@ -89,21 +88,11 @@ namespace UnityEngine
             set { mMaxEnergy = value; }
         }
 
-        public float minEnergy
-        {
-            get { return mMinEnergy; }
-            set { mMinEnergy = value; }
-        }
-
         public void Emit()
         {
         }
 
         public void Emit(int count)
-        {
-        }
-
-        public void ClearParticles()
         {
         }
     }

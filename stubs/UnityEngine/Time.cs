@@ -16,11 +16,6 @@ namespace UnityEngine
             get { return (float)mTime; }
         }
 
-        public static float unscaledTime
-        {
-            get { return (float)mUnscaledTime; }
-        }
-
         public static float realtimeSinceStartup
         {
             get { return (float)mUnscaledTime; }
@@ -40,11 +35,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
-
-        public static float fixedDeltaTime
-        {
-            get { return Engine.FrameTime; }
-        }
 
         public static float timeScale
         {
