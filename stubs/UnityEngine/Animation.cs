@@ -47,13 +47,5 @@ namespace UnityEngine
         public void Play(string stateName)
         {
         }
-
-        public void SetTrigger(string name)
-        {
-        }
-
-        public void SetBool(string name, bool value)
-        {
-        }
     }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
             get { return mEnabled; }
             set { mEnabled = value; }
         }
-
-        public bool isTrigger { get; set; }
     }
 
     public class BoxCollider : Collider

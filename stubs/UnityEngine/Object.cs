@@ -30,11 +30,6 @@ namespace UnityEngine
             objectName = value ?? "";
         }
 
-        public int GetInstanceID()
-        {
-            return instanceId;
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().FullName + ")";

@@ -87,36 +87,6 @@ namespace UnityEngine
             return LookRotation(forward, Vector3.up);
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
-            float cos = Dot(a, b);
-            if (cos < 0f)
-            {
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-                cos = -cos;
-            }
-            float ka;
-            float kb;
-            if (cos > 0.9995f)
-            {
-                ka = 1f - t;
-                kb = t;
-            }
-            else
-            {
-                double theta = Math.Acos(cos);
-                double sin = Math.Sin(theta);
-                ka = (float)(Math.Sin((1.0 - t) * theta) / sin);
-                kb = (float)(Math.Sin(t * theta) / sin);
-            }
-            return Normalized(new Quaternion(a.x * ka + b.x * kb, a.y * ka + b.y * kb, a.z * ka + b.z * kb, a.w * ka + b.w * kb));
-        }
-
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
             t = Mathf.Clamp01(t);

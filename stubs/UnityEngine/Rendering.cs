@@ -6,7 +6,6 @@ namespace UnityEngine
     {
         private bool mEnabled = true;
         private Material mMaterial;
-        private int mSortingOrder;
 
         public bool enabled
         {
@@ -32,18 +31,6 @@ namespace UnityEngine
             get { return new Material[] { material }; }
             set { mMaterial = value != null && value.Length > 0 ? value[0] : null; }
         }
-
-        public Material sharedMaterial
-        {
-            get { return mMaterial; }
-            set { mMaterial = value; }
-        }
-
-        public int sortingOrder
-        {
-            get { return mSortingOrder; }
-            set { mSortingOrder = value; }
-        }
     }
 
     public class MeshRenderer : Renderer
@@ -63,7 +50,6 @@ namespace UnityEngine
     public class Material : Object
     {
         private Shader mShader;
-        private Texture mMainTexture;
         private Color mColor = Color.white;
         private int mRenderQueue = -1;
 
@@ -77,7 +63,6 @@ namespace UnityEngine
             if (source != null)
             {
                 mShader = source.mShader;
-                mMainTexture = source.mMainTexture;
                 mColor = source.mColor;
                 mRenderQueue = source.mRenderQueue;
                 name = source.name;
@@ -92,12 +77,6 @@ namespace UnityEngine
         {
             get { return mShader; }
             set { mShader = value; }
-        }
-
-        public Texture mainTexture
-        {
-            get { return mMainTexture; }
-            set { mMainTexture = value; }
         }
 
         public Color color
@@ -155,11 +134,6 @@ namespace UnityEngine
             set { mHeight = value; }
         }
 
-        public bool LoadImage(byte[] data)
-        {
-            return data != null && data.Length > 0;
-        }
-
         public void Apply()
         {
         }
@@ -168,10 +142,8 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         private float mOrthographicSize = 1f;
-        private float mFieldOfView = 60f;
         private float mDepth;
         private bool mOrthographic;
-        private int mCullingMask = -1;
 
         public static Camera main
         {
@@ -201,22 +173,10 @@ namespace UnityEngine
             set { mOrthographic = value; }
         }
 
-        public float fieldOfView
-        {
-            get { return mFieldOfView; }
-            set { mFieldOfView = value; }
-        }
-
         public float depth
         {
             get { return mDepth; }
             set { mDepth = value; }
-        }
-
-        public int cullingMask
-        {
-            get { return mCullingMask; }
-            set { mCullingMask = value; }
         }
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
         private byte[] mBytes = new byte[0];
         private string mError;
         private AssetBundle mBundle;
-        private readonly Dictionary<string, string> mHeaders = new Dictionary<string, string>();
 
         public WWW(string url)
         {
@@ -80,11 +79,6 @@ namespace UnityEngine
             }
         }
 
-        public Dictionary<string, string> responseHeaders
-        {
-            get { return mHeaders; }
-        }
-
         public AssetBundle assetBundle
         {
             get
@@ -138,16 +132,7 @@ namespace UnityEngine
                         response.Content.ReadAsStream().CopyTo(ms);
                         mBytes = ms.ToArray();
                     }
-                    foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers)
-                    {
-                        mHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                    }
-                    foreach (KeyValuePair<string, IEnumerable<string>> h in response.Content.Headers)
-                    {
-                        mHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                    }
                     int code = (int)response.StatusCode;
-                    mHeaders["STATUS"] = "HTTP/1.1 " + code + " " + response.ReasonPhrase;
                     if (code < 200 || code > 299)
                     {
                         mError = code + " " + response.ReasonPhrase;
