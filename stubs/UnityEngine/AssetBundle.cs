@@ -6,11 +6,6 @@ namespace UnityEngine
 {
     public sealed class AssetBundle : Object
     {
-        public Object mainAsset
-        {
-            get { return Engine.Placeholder(name); }
-        }
-
         public Object Load(string name)
         {
             return Resources.Load(name);
@@ -19,21 +14,6 @@ namespace UnityEngine
         public Object Load(string name, Type type)
         {
             return Resources.Load(name, type);
-        }
-
-        public Object LoadAsset(string name)
-        {
-            return Resources.Load(name);
-        }
-
-        public Object LoadAsset(string name, Type type)
-        {
-            return Resources.Load(name, type);
-        }
-
-        public T LoadAsset<T>(string name) where T : Object
-        {
-            return Resources.Load<T>(name);
         }
 
         public void Unload(bool unloadAllLoadedObjects)

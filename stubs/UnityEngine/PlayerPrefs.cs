@@ -12,7 +12,6 @@ namespace UnityEngine
         private sealed class Store
         {
             public Dictionary<string, int> ints = new Dictionary<string, int>();
-            public Dictionary<string, float> floats = new Dictionary<string, float>();
             public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
 
@@ -69,13 +68,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            Remove(key);
-            Data.floats[key] = value;
-            Save();
-        }
-
         public static void SetString(string key, string value)
         {
             Remove(key);
@@ -93,16 +85,6 @@ namespace UnityEngine
             return Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
         }
 
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            return Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
-        }
-
         public static string GetString(string key)
         {
             return GetString(key, "");
@@ -113,27 +95,9 @@ namespace UnityEngine
             return Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
         }
 
-        public static bool HasKey(string key)
-        {
-            return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            store = new Store();
-            Save();
-        }
-
         private static void Remove(string key)
         {
             Data.ints.Remove(key);
-            Data.floats.Remove(key);
             Data.strings.Remove(key);
         }
     }

@@ -6,11 +6,6 @@ namespace UnityEngine
     {
         private static System.Random rng = new System.Random(0);
 
-        public static int seed
-        {
-            set { rng = new System.Random(value); }
-        }
-
         // Integer range: min inclusive, max exclusive (returns min when max <= min).
         public static int Range(int min, int max)
         {
@@ -39,21 +34,6 @@ namespace UnityEngine
                 while (true)
                 {
                     Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-                    if (v.sqrMagnitude <= 1f)
-                    {
-                        return v;
-                    }
-                }
-            }
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
                     if (v.sqrMagnitude <= 1f)
                     {
                         return v;

@@ -109,11 +109,6 @@ namespace UnityEngine
             return (a - b).magnitude;
         }
 
-        public static float Magnitude(Vector3 a)
-        {
-            return a.magnitude;
-        }
-
         public static float Angle(Vector3 from, Vector3 to)
         {
             float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);

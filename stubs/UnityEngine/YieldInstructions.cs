@@ -41,8 +41,6 @@ namespace UnityEngine
         {
             get { return 1f; }
         }
-
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     // A running coroutine: one IEnumerator driven by the frame loop (yielding an IEnumerator starts a
