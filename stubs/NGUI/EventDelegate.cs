@@ -1,28 +1,17 @@
 // Stand-in for NGUI's EventDelegate: a callback kept in the event lists of buttons, toggles,
-// popup lists, inputs, sliders and tweens; either a C# delegate or a method named on a
-// MonoBehaviour, called by reflection.
+// popup lists, inputs, sliders and tweens; a C# delegate.
 using System.Collections.Generic;
-using System.Reflection;
-using UnityEngine;
 
 [System.Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
-    MonoBehaviour mTarget;
-    string mMethodName;
     Callback mCallback;
 
     public EventDelegate(Callback call)
     {
         mCallback = call;
-    }
-
-    public EventDelegate(MonoBehaviour target, string methodName)
-    {
-        mTarget = target;
-        mMethodName = methodName;
     }
 
     // Calls the callback; false if there is nothing to call.
@@ -33,28 +22,7 @@ public class EventDelegate
             mCallback();
             return true;
         }
-        if (mTarget == null || string.IsNullOrEmpty(mMethodName))
-        {
-            return false;
-        }
-        MethodInfo method = mTarget.GetType().GetMethod(mMethodName,
-            BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
-        if (method == null)
-        {
-            Debug.LogError("EventDelegate: no method " + mMethodName + "() on " + mTarget.GetType().Name);
-            return false;
-        }
-        method.Invoke(mTarget, null);
-        return true;
-    }
-
-    bool Matches(Callback call)
-    {
-        if (mCallback != null)
-        {
-            return mCallback.Equals(call);
-        }
-        return call != null && ReferenceEquals(call.Target, mTarget) && call.Method.Name == mMethodName;
+        return false;
     }
 
     // Runs every delegate of the list in order.
@@ -84,41 +52,5 @@ public class EventDelegate
         EventDelegate del = new EventDelegate(callback);
         list.Add(del);
         return del;
-    }
-
-    // Adds callback unless the list already holds it.
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null)
-        {
-            return null;
-        }
-        foreach (EventDelegate existing in list)
-        {
-            if (existing != null && existing.Matches(callback))
-            {
-                return existing;
-            }
-        }
-        EventDelegate del = new EventDelegate(callback);
-        list.Add(del);
-        return del;
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null)
-        {
-            return false;
-        }
-        for (int i = 0; i < list.Count; i++)
-        {
-            if (list[i] != null && list[i].Matches(callback))
-            {
-                list.RemoveAt(i);
-                return true;
-            }
-        }
-        return false;
     }
 }

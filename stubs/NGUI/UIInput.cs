@@ -31,12 +31,6 @@ public class UIInput : MonoBehaviour
         }
     }
 
-    public string text
-    {
-        get { return value; }
-        set { this.value = value; }
-    }
-
     UILabel FindLabel()
     {
         List<UILabel> labels = NGUITools.FindInChildren<UILabel>(gameObject, true);

@@ -98,22 +98,6 @@ public abstract class UITweener : MonoBehaviour
 
     protected abstract void OnUpdate(float factor, bool isFinished);
 
-    public void Play(bool forward)
-    {
-        mDirection = forward ? 1f : -1f;
-        enabled = true;
-    }
-
-    public void PlayForward()
-    {
-        Play(true);
-    }
-
-    public void PlayReverse()
-    {
-        Play(false);
-    }
-
     // Back to the start of the current direction (and the delay counts again).
     public void ResetToBeginning()
     {
@@ -125,11 +109,6 @@ public abstract class UITweener : MonoBehaviour
     public void SetOnFinished(EventDelegate.Callback del)
     {
         EventDelegate.Set(onFinished, del);
-    }
-
-    public void AddOnFinished(EventDelegate.Callback del)
-    {
-        EventDelegate.Add(onFinished, del);
     }
 
     // The object's tween of kind T (added if missing), restarted forward from factor 0 over

@@ -142,7 +142,7 @@ namespace Holoville.HOTween.Core
                 Startup();
                 if (onStart != null)
                 {
-                    onStart.Invoke(this);
+                    onStart.Invoke();
                 }
                 if (killed)
                 {
@@ -171,7 +171,7 @@ namespace Holoville.HOTween.Core
             Apply(loopTime, loopIndex);
             if (onUpdate != null)
             {
-                onUpdate.Invoke(this);
+                onUpdate.Invoke();
             }
             if (reachedEnd)
             {
@@ -180,7 +180,7 @@ namespace Holoville.HOTween.Core
                     complete = true;
                     if (onComplete != null)
                     {
-                        onComplete.Invoke(this);
+                        onComplete.Invoke();
                     }
                     if (autoKill && !sequenced)
                     {

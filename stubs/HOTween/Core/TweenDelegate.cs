@@ -16,7 +16,7 @@ namespace Holoville.HOTween.Core
         public TweenDelegate.TweenCallbackWParms WithParms;
         public object[] Parms;
 
-        public void Invoke(ABSTweenComponent tween)
+        public void Invoke()
         {
             if (Plain != null)
             {
@@ -24,7 +24,7 @@ namespace Holoville.HOTween.Core
             }
             else if (WithParms != null)
             {
-                WithParms(new TweenEvent(tween, Parms));
+                WithParms(new TweenEvent(Parms));
             }
         }
     }
