@@ -2,7 +2,8 @@
 // the components on them, named as src/ finds them (GameObject.Find("..."), FindObjectOfType). The
 // roots are blank placeholders, so the children and widgets that the game's code looks up under
 // them are made as it finds them. A component is named by its class; one whose class is not in the
-// game's build yet is left out (and reported with --verbose).
+// game's build yet is left out (and reported with --verbose). A name with '/' ("MainScene/UIRoot")
+// puts the object under the parent named before it, made by an earlier entry or here.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,8 +28,9 @@ namespace Player
             {
                 "MainScene", new[]
                 {
-                    ("mainPageManager", new[] { "csLoadMainPage" }),
-                    ("UIRoot", new string[0]),
+                    // csLoadMainPage finds UIRoot beside it, under the scene's own root.
+                    ("MainScene/UIRoot", new string[0]),
+                    ("MainScene/mainPageManager", new[] { "csLoadMainPage" }),
                 }
             },
             {
@@ -104,8 +106,22 @@ namespace Player
         {
             foreach (var root in roots)
             {
-                GameObject go = (GameObject)UnityEngine.Object.Instantiate(Engine.Placeholder(root.root));
-                go.name = root.root;
+                string[] names = root.root.Split('/');
+                Transform parent = null;
+                for (int i = 0; i < names.Length - 1; i++)
+                {
+                    GameObject found = parent == null ? GameObject.Find("/" + names[i]) : parent.Find(names[i])?.gameObject;
+                    if (found == null)
+                    {
+                        found = (GameObject)UnityEngine.Object.Instantiate(Engine.Placeholder(names[i]));
+                        found.name = names[i];
+                        found.transform.parent = parent;
+                    }
+                    parent = found.transform;
+                }
+                GameObject go = (GameObject)UnityEngine.Object.Instantiate(Engine.Placeholder(names[names.Length - 1]));
+                go.name = names[names.Length - 1];
+                go.transform.parent = parent;
                 foreach (string component in root.components)
                 {
                     Type type = GameType(component);
