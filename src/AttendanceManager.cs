@@ -50,7 +50,8 @@ public class AttendanceManager : MonoBehaviour
 		labelCopy.text = "출석 보상은[FFFF00] 보급고[FFFFFF]로 지급됩니다.";
 		labelGetDate.text = rewardedDate+"일째 획득 가능";
 		
-		for(int i =0; i<InitGameManager.Ins.data_ref_event_attendance.Count(); i++)
+		var monthRows = InitGameManager.Ins.data_ref_event_attendance.Where(i => i.start_date.Month == System.DateTime.Now.Month).ToList();
+		for(int i =0; i<monthRows.Count(); i++)
 		{
 			GameObject check = Instantiate(PrefabManager.Ins.PF_AttendanceCheck) as GameObject;
 			check.transform.parent = table.transform;
@@ -58,7 +59,7 @@ public class AttendanceManager : MonoBehaviour
 			check.transform.localScale = Vector3.one;
 			// Every attendance row becomes a cell; checkCount is the 1-based day index, so the
 			// rows must be in day order.
-			check.AddComponent<AttendanceCheckCtr>().refEventAttendance = InitGameManager.Ins.data_ref_event_attendance[i];
+			check.AddComponent<AttendanceCheckCtr>().refEventAttendance = monthRows[i];
             check.GetComponent<AttendanceCheckCtr>().checkCount = i + 1;
 		}
 		table.GetComponent<UITable>().Reposition();

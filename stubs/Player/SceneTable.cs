@@ -31,6 +31,8 @@ namespace Player
                     // csLoadMainPage finds UIRoot beside it, under the scene's own root.
                     ("MainScene/UIRoot", new string[0]),
                     ("MainScene/mainPageManager", new[] { "csLoadMainPage" }),
+                    // The full-screen notice popup sits in the scene and fetches its notices itself.
+                    ("MainScene/UIRoot/AnchorCenter/NoticePopupFullScreen", new[] { "NoticePopupFullScreen" }),
                 }
             },
             {
