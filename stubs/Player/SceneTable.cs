@@ -68,6 +68,24 @@ namespace Player
         };
 
         /// <summary>
+        /// Numbered children of prefabs that the game's code takes by going through a prefab's
+        /// children (not by name), made on the prefab's placeholder (a PrefabManager field) when the
+        /// scene is built: "PF_Name/path/Base" and a count give Base1 to BaseN under the path.
+        /// </summary>
+        private static readonly Dictionary<string, (string path, int count)[]> prefabParts =
+            new Dictionary<string, (string path, int count)[]>
+        {
+            {
+                "MainScene", new[]
+                {
+                    // StationRewardCtr: six rows of the reward table and ten page buttons.
+                    ("PF_RewardStation/ItemTable/Row", 6),
+                    ("PF_RewardStation/PageControll/PageNumber/Page", 10),
+                }
+            },
+        };
+
+        /// <summary>
         /// The classes named in the table that are not in the game's build.
         /// </summary>
         public static IList<string> Missing
@@ -100,7 +118,12 @@ namespace Player
             foreach (var scene in scenes)
             {
                 var roots = scene.Value;
-                Engine.RegisterScene(scene.Key, () => Build(roots));
+                string name = scene.Key;
+                Engine.RegisterScene(scene.Key, () =>
+                {
+                    Build(roots);
+                    MakePrefabParts(name);
+                });
             }
         }
 
@@ -131,6 +154,24 @@ namespace Player
                     {
                         go.AddComponent(type);
                     }
+                }
+            }
+        }
+
+        private static void MakePrefabParts(string scene)
+        {
+            if (!prefabParts.TryGetValue(scene, out var parts))
+            {
+                return;
+            }
+            foreach (var part in parts)
+            {
+                int slash = part.path.IndexOf('/');
+                GameObject prefab = (GameObject)typeof(PrefabManager).GetField(part.path.Substring(0, slash)).GetValue(PrefabManager.Ins);
+                for (int i = 1; i <= part.count; i++)
+                {
+                    // Find on a placeholder makes the missing path.
+                    prefab.transform.Find(part.path.Substring(slash + 1) + i);
                 }
             }
         }
