@@ -88,7 +88,7 @@ namespace Game.Tests
 
         // StartScene with the clicks of a first launch: consent, guest login, its warning, and the
         // start button of the server select dialog.
-        private static void LogIn(PlayerSession session)
+        internal static void LogIn(PlayerSession session)
         {
             session.LoadScene("StartScene");
             Click(session, CENTER + "pfPrivacyAndTerm(Clone)/CheckBoxPrivacy");
