@@ -36,6 +36,29 @@ namespace Player
                 }
             },
             {
+                // The scenes that the lobby's friend, guild and raid buttons load.
+                "FriendScene", new[]
+                {
+                    ("FriendManager", new[] { "FriendManager" }),
+                    ("UIRoot", new string[0]),
+                }
+            },
+            {
+                "GuildScene", new[]
+                {
+                    // GuildManager finds "UI Root" beside it, under the scene's own root.
+                    ("GuildScene/UI Root", new string[0]),
+                    ("GuildScene/GuildManager", new[] { "GuildManager" }),
+                }
+            },
+            {
+                "RaidLobbyScene", new[]
+                {
+                    ("RaidLobbyManager", new[] { "RaidLobbyManager" }),
+                    ("UIRoot", new string[0]),
+                }
+            },
+            {
                 "ShopScene", new[]
                 {
                     ("ShopSceneManager", new[] { "ShopSceneManager" }),
