@@ -41,6 +41,8 @@ namespace Game.Tests
                 }
                 Click(session, MENU + "buttonBannerEvent");
                 Assert.NotNull(session.WaitFor(TOP + "PF_EventPopup(Clone)", 300, 1));
+                Click(session, MENU + "sideMenu/buttonFriend");
+                Assert.True(session.RunUntil(() => session.SceneName == "FriendScene", 600));
             }
         }
 
