@@ -47,6 +47,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MainPageShowsTheRaidButtonWhenTheSeasonIsOpen()
+        {
+            // The raid season is checked from rank 15.
+            server.SetAnswer("page/User/getUserData.aspx", Answer("user-rank16.json"));
+            server.SetAnswer("page/Main/getRaidSeasonCheckForMainScene.aspx", Answer("raid-season-open.json"));
+            using (PlayerSession session = EnterLobby())
+            {
+                Assert.True(BattleDataManager.Ins.isRaidOpen);
+                Assert.Equal("3", Text(MENU + "buttonRaid/LonfuelInfo/Label"));
+                Click(session, MENU + "buttonRaid");
+                Assert.True(session.RunUntil(() => session.SceneName == "RaidLobbyScene", 600));
+            }
+        }
+
+        [Fact]
         public void NoticePopupPagesThroughItsNotices()
         {
             using (PlayerSession session = EnterLobby())
@@ -155,8 +170,7 @@ namespace Game.Tests
         [Fact]
         public void StationRefusesTheClaimWithAFullCardInventory()
         {
-            server.SetAnswer("page/User/getUserData.aspx", System.IO.File.ReadAllText(
-                System.IO.Path.Combine(System.AppContext.BaseDirectory, "answers", "user-card-inventory-full.json")));
+            server.SetAnswer("page/User/getUserData.aspx", Answer("user-card-inventory-full.json"));
             using (PlayerSession session = EnterLobby())
             {
                 string station = TOP + "PF_RewardStation(Clone)/";
@@ -176,6 +190,12 @@ namespace Game.Tests
             StartSceneTests.LogIn(session);
             Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
             return session;
+        }
+
+        // Another answer of the server stand-in, from stubs/GameServer/answers/.
+        private static string Answer(string file)
+        {
+            return System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "answers", file));
         }
 
         private static void Click(PlayerSession session, string path)
