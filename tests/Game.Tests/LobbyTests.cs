@@ -118,6 +118,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AttendanceAlreadyCountedOpensOnlyFromItsButton()
+        {
+            server.SetAnswer("page/Event/getEventAttendance.aspx", Answer("attendance-already-counted.json"));
+            using (PlayerSession session = EnterLobby())
+            {
+                Assert.Null(PlayerSession.Find(TOP + "PF_Attendance(Clone)"));
+                Click(session, MENU + "buttonAttendance");
+                Assert.NotNull(session.WaitFor(TOP + "PF_Attendance(Clone)/BestReward/spriteLabelBG/labelGetDate", 300, 10));
+            }
+        }
+
+        [Fact]
         public void MessengerListsNotesAndClaimsAFinishedMission()
         {
             using (PlayerSession session = EnterLobby())
