@@ -109,6 +109,16 @@ namespace Player
         };
 
         /// <summary>
+        /// Objects of a scene that start hidden (the game's code shows them when they are due):
+        /// their path from the scene's first root.
+        /// </summary>
+        private static readonly Dictionary<string, string[]> hidden = new Dictionary<string, string[]>
+        {
+            // The raid button shows only once the raid season check finds a season open.
+            { "MainScene", new[] { "MainScene/UIRoot/AnchorBottomRight/buttonRaid" } },
+        };
+
+        /// <summary>
         /// The classes named in the table that are not in the game's build.
         /// </summary>
         public static IList<string> Missing
@@ -146,6 +156,7 @@ namespace Player
                 {
                     Build(roots);
                     MakePrefabParts(name);
+                    Hide(name);
                 });
             }
         }
@@ -178,6 +189,20 @@ namespace Player
                         go.AddComponent(type);
                     }
                 }
+            }
+        }
+
+        private static void Hide(string scene)
+        {
+            if (!hidden.TryGetValue(scene, out string[] paths))
+            {
+                return;
+            }
+            foreach (string path in paths)
+            {
+                int slash = path.IndexOf('/');
+                // Find on a placeholder makes the missing path.
+                GameObject.Find("/" + path.Substring(0, slash)).transform.Find(path.Substring(slash + 1)).gameObject.SetActive(false);
             }
         }
 

@@ -39,6 +39,7 @@ namespace Game.Tests
                 {
                     Assert.NotNull(PlayerSession.Find(MENU + badge + "/NoticeIcon"));
                 }
+                Assert.Null(PlayerSession.Find(MENU + "buttonRaid"));
                 Click(session, MENU + "buttonBannerEvent");
                 Assert.NotNull(session.WaitFor(TOP + "PF_EventPopup(Clone)", 300, 1));
                 Click(session, MENU + "sideMenu/buttonFriend");
