@@ -2,7 +2,8 @@
 // the components on them, named as src/ finds them (GameObject.Find("..."), FindObjectOfType). The
 // roots are blank placeholders, so the children and widgets that the game's code looks up under
 // them are made as it finds them. A component is named by its class; one whose class is not in the
-// game's build yet is left out (and reported with --verbose).
+// game's build yet is left out (and reported with --verbose). A name with '/' ("MainScene/UIRoot")
+// puts the object under the parent named before it, made by an earlier entry or here.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,7 +28,33 @@ namespace Player
             {
                 "MainScene", new[]
                 {
-                    ("mainPageManager", new[] { "csLoadMainPage" }),
+                    // csLoadMainPage finds UIRoot beside it, under the scene's own root.
+                    ("MainScene/UIRoot", new string[0]),
+                    ("MainScene/mainPageManager", new[] { "csLoadMainPage" }),
+                    // The full-screen notice popup sits in the scene and fetches its notices itself.
+                    ("MainScene/UIRoot/AnchorCenter/NoticePopupFullScreen", new[] { "NoticePopupFullScreen" }),
+                }
+            },
+            {
+                // The scenes that the lobby's friend, guild and raid buttons load.
+                "FriendScene", new[]
+                {
+                    ("FriendManager", new[] { "FriendManager" }),
+                    ("UIRoot", new string[0]),
+                }
+            },
+            {
+                "GuildScene", new[]
+                {
+                    // GuildManager finds "UI Root" beside it, under the scene's own root.
+                    ("GuildScene/UI Root", new string[0]),
+                    ("GuildScene/GuildManager", new[] { "GuildManager" }),
+                }
+            },
+            {
+                "RaidLobbyScene", new[]
+                {
+                    ("RaidLobbyManager", new[] { "RaidLobbyManager" }),
                     ("UIRoot", new string[0]),
                 }
             },
@@ -64,6 +91,34 @@ namespace Player
         };
 
         /// <summary>
+        /// Numbered children of prefabs that the game's code takes by going through a prefab's
+        /// children (not by name), made on the prefab's placeholder (a PrefabManager field) when the
+        /// scene is built: "PF_Name/path/Base" and a count give Base1 to BaseN under the path.
+        /// </summary>
+        private static readonly Dictionary<string, (string path, int count)[]> prefabParts =
+            new Dictionary<string, (string path, int count)[]>
+        {
+            {
+                "MainScene", new[]
+                {
+                    // StationRewardCtr: six rows of the reward table and ten page buttons.
+                    ("PF_RewardStation/ItemTable/Row", 6),
+                    ("PF_RewardStation/PageControll/PageNumber/Page", 10),
+                }
+            },
+        };
+
+        /// <summary>
+        /// Objects of a scene that start hidden (the game's code shows them when they are due):
+        /// their path from the scene's first root.
+        /// </summary>
+        private static readonly Dictionary<string, string[]> hidden = new Dictionary<string, string[]>
+        {
+            // The raid button shows only once the raid season check finds a season open.
+            { "MainScene", new[] { "MainScene/UIRoot/AnchorBottomRight/buttonRaid" } },
+        };
+
+        /// <summary>
         /// The classes named in the table that are not in the game's build.
         /// </summary>
         public static IList<string> Missing
@@ -96,7 +151,13 @@ namespace Player
             foreach (var scene in scenes)
             {
                 var roots = scene.Value;
-                Engine.RegisterScene(scene.Key, () => Build(roots));
+                string name = scene.Key;
+                Engine.RegisterScene(scene.Key, () =>
+                {
+                    Build(roots);
+                    MakePrefabParts(name);
+                    Hide(name);
+                });
             }
         }
 
@@ -104,8 +165,22 @@ namespace Player
         {
             foreach (var root in roots)
             {
-                GameObject go = (GameObject)UnityEngine.Object.Instantiate(Engine.Placeholder(root.root));
-                go.name = root.root;
+                string[] names = root.root.Split('/');
+                Transform parent = null;
+                for (int i = 0; i < names.Length - 1; i++)
+                {
+                    GameObject found = parent == null ? GameObject.Find("/" + names[i]) : parent.Find(names[i])?.gameObject;
+                    if (found == null)
+                    {
+                        found = (GameObject)UnityEngine.Object.Instantiate(Engine.Placeholder(names[i]));
+                        found.name = names[i];
+                        found.transform.parent = parent;
+                    }
+                    parent = found.transform;
+                }
+                GameObject go = (GameObject)UnityEngine.Object.Instantiate(Engine.Placeholder(names[names.Length - 1]));
+                go.name = names[names.Length - 1];
+                go.transform.parent = parent;
                 foreach (string component in root.components)
                 {
                     Type type = GameType(component);
@@ -113,6 +188,38 @@ namespace Player
                     {
                         go.AddComponent(type);
                     }
+                }
+            }
+        }
+
+        private static void Hide(string scene)
+        {
+            if (!hidden.TryGetValue(scene, out string[] paths))
+            {
+                return;
+            }
+            foreach (string path in paths)
+            {
+                int slash = path.IndexOf('/');
+                // Find on a placeholder makes the missing path.
+                GameObject.Find("/" + path.Substring(0, slash)).transform.Find(path.Substring(slash + 1)).gameObject.SetActive(false);
+            }
+        }
+
+        private static void MakePrefabParts(string scene)
+        {
+            if (!prefabParts.TryGetValue(scene, out var parts))
+            {
+                return;
+            }
+            foreach (var part in parts)
+            {
+                int slash = part.path.IndexOf('/');
+                GameObject prefab = (GameObject)typeof(PrefabManager).GetField(part.path.Substring(0, slash)).GetValue(PrefabManager.Ins);
+                for (int i = 1; i <= part.count; i++)
+                {
+                    // Find on a placeholder makes the missing path.
+                    prefab.transform.Find(part.path.Substring(slash + 1) + i);
                 }
             }
         }
