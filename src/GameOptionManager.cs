@@ -375,9 +375,9 @@ public class GameOptionManager : MonoBehaviour
 		// Button_Effect Sound
 		StartCoroutine(SoundManager.Instance.PlaySFX(SoundManager.SFX_STATE.SFX_EFFECT_BUTTON));
 		
-		// Writes the stored value for the state being left: true writes 0, false writes 1, then
+		// Writes the stored value for the state being entered: false writes 0, true writes 1, then
 		// the flag flips, matching how Start reads the key back.
-		if(indexBattleCutScene == true)
+		if(indexBattleCutScene == false)
 		{
 			goButtonBattleCutSceneToggleButton.transform.localPosition = Vector3.right * 32f;
 			PlayerPrefs.SetInt("Battle_CutScene", 0);

@@ -49,9 +49,10 @@ public class UIInput : MonoBehaviour
     }
 
     // Stand-in only: types text into the object's input (onChange) and submits it (onSubmit).
+    // A placeholder input (missing art) gets its UIInput as GetComponent adds it there.
     public static void Type(GameObject go, string text)
     {
-        UIInput input = NGUITools.FindOn<UIInput>(go);
+        UIInput input = go != null ? go.GetComponent<UIInput>() : null;
         if (input == null)
         {
             Debug.LogWarning("UIInput.Type: no UIInput on " + (go != null ? go.name : "null"));
