@@ -24,7 +24,7 @@ public class CouponCtr : MonoBehaviour
 
 	void ClickConfirm(GameObject go)
 	{
-		// The confirm collider stays disabled afterwards, including when the empty-code popup is
+		// The confirm collider stays disabled afterwards, except when the empty-code popup is
 		// shown.
 		go.GetComponent<BoxCollider>().enabled = false;
 		StartCoroutine(EffectManager.Ins.ClickButton(go));
@@ -38,6 +38,7 @@ public class CouponCtr : MonoBehaviour
 		{
 			//쿠폰번호를 입력하세요 팝업
 			PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.EVENT_COUPON_NO_NUMBER);
+			go.GetComponent<BoxCollider>().enabled = true;
 		}
 		else 
 		{			
