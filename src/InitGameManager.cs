@@ -73,6 +73,7 @@ public class InitGameManager : MonoBehaviour
 	public List<Model.ref_field> data_ref_field_list;
 	public List<Model.data_ref_stage_equipment_info> data_ref_stage_equipment_info;
 	public List<Model.ref_reward_add> data_ref_reward_add;
+	public List<Model.ref_reward_stage> data_ref_reward_stage;
 	public List<Model.ref_quest> data_ref_quest_list;
 	public List<Model.ref_dialogue> data_ref_dialogue_list;
 	public List<Model.ref_dialogueContent> data_ref_dialogueContent_list;
@@ -146,6 +147,7 @@ public class InitGameManager : MonoBehaviour
 		FillList(reader, "ref_field", ref data_ref_field_list);
 		FillList(reader, "ref_stage_equipment_info", ref data_ref_stage_equipment_info);
 		FillList(reader, "ref_reward_add", ref data_ref_reward_add);
+		FillList(reader, "ref_reward_stage", ref data_ref_reward_stage);
 		FillList(reader, "ref_quest", ref data_ref_quest_list);
 		FillList(reader, "ref_dialogue", ref data_ref_dialogue_list);
 		FillList(reader, "ref_dialogueContent", ref data_ref_dialogueContent_list);

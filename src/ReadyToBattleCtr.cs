@@ -1,8 +1,10 @@
 using UnityEngine;
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Model;
+using JsonFx.Json;
 
 /// <summary>
 /// Battle ready screen (PF_ReadyToBattle2): the deck panel, then (Next) the helper list panel
@@ -12,6 +14,8 @@ using Model;
 /// </summary>
 public class ReadyToBattleCtr : MonoBehaviour
 {
+    private const string FRIEND_ITEM_PATH = "Prefab/Mission/PF_ReadyToBattleFriendListItem";
+
     public GameObject goNextButton { get; private set; }
     public GameObject gobattleStartButton { get; private set; }
 
@@ -42,6 +46,55 @@ public class ReadyToBattleCtr : MonoBehaviour
 
         UIEventListener.Get(goNextButton).onClick = NextButton;
         UIEventListener.Get(gobattleStartButton).onClick = BattleStartButton;
+    }
+
+    /// <summary>
+    /// Lists the player's friends as helpers (page/Friend/getFriendList.aspx), each with the time it
+    /// last helped (combined_force_date), from which its item counts the helper's cooldown.
+    /// </summary>
+    IEnumerator Start()
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("player_uid", UserDataManager.Ins.player_uid.ToString());
+        WWW www = new WWW(Define.Ins.serverPath + "page/Friend/getFriendList.aspx", form);
+        yield return www;
+        if (www.error != null)
+        {
+            yield break;
+        }
+
+        Dictionary<string, object> reader = JsonReader.Deserialize<Dictionary<string, object>>(Common.Base64Decode(www.text));
+        foreach (IDictionary data in (IList)reader["FriendList"])
+        {
+            Data_friendListForReadyToBattle friend = new Data_friendListForReadyToBattle();
+            friend.player_uid = Convert.ToInt32(data["player_uid"].ToString());
+            friend.nick_name = Common.Base64Decode(data["nick_name"].ToString());
+            friend.player_level = Convert.ToInt32(data["player_level"].ToString());
+            friend.delegatecard = Convert.ToInt32(data["delegatecard"].ToString());
+            friend.card_level = Convert.ToInt32(data["card_level"].ToString());
+            friend.closeness = Convert.ToInt32(data["closeness"].ToString());
+            friend.combined_force_date = DateTime.Parse(data["combined_force_date"].ToString());
+
+            Data_friendCardUid cardInfo = new Data_friendCardUid();
+            cardInfo.friend_uid = friend.player_uid;
+            ref_card refCard = InitGameManager.Ins.data_ref_card_list.SingleOrDefault(r => r.card_id == friend.delegatecard);
+            if (refCard != null)
+            {
+                cardInfo.friend_card = CardDataManager.Ins.ConvertRefCardToPlCard(refCard);
+                cardInfo.friend_card.card_level = friend.card_level;
+            }
+
+            GameObject go = Instantiate(Resources.Load(FRIEND_ITEM_PATH) as GameObject) as GameObject;
+            go.name = "Friend" + friend.player_uid;
+            go.transform.parent = goFriendGrid.transform;
+            go.transform.localScale = Vector3.one;
+            ReadyToBattleFriendListItem item = go.AddComponent<ReadyToBattleFriendListItem>();
+            item.readyToBattleCtr = this;
+            item.friendInfo = friend;
+            item.cardInfo = cardInfo;
+            item.friendType = FRIEND_TYPE.CURRENT_FRIEND;
+        }
+        goFriendGrid.GetComponent<UIGrid>().Reposition();
     }
 
     /// <summary>

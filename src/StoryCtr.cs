@@ -181,7 +181,7 @@ public class StoryCtr : MonoBehaviour {
 			Debug.Log (send_url);
 			Debug.LogError ("Player DialogueData Lode sequence failded! " + www.error);
 		}
-		Dictionary<string, object> reader = JsonReader.Deserialize<Dictionary<string, object>>(www.text);
+		Dictionary<string, object> reader = JsonReader.Deserialize<Dictionary<string, object>>(Common.Base64Decode(www.text));
 		MissionDataManager.Ins.playerDialogueInfo = new List<pl_dialogue>();
 		// Expects a "data1" list whose items carry player_uid, dialogue_id and read_count as
 		// numbers or numeric strings.

@@ -56,6 +56,24 @@ namespace Player
                 }
             },
             {
+                "MissionSelectScene", new[]
+                {
+                    // The tutorial finds MissionSelectScene/UIRoot/AnchorCenter; the stage's map
+                    // goes under AnchorTop, its star rewards under StageInfo.
+                    ("MissionSelectScene/UIRoot", new string[0]),
+                    ("MissionSelectScene/UIRoot/AnchorTop", new string[0]),
+                    ("MissionSelectScene/UIRoot/AnchorBottom/StageInfo/StarReward", new[] { "StarRewardCtr" }),
+                    ("MissionSelectScene/MissionSelectSceneManager", new[] { "MissionSelectSceneManager" }),
+                }
+            },
+            {
+                // Only loaded yet: the battle itself is joined later.
+                "BattleScene", new[]
+                {
+                    ("BattleScene/UIRoot", new string[0]),
+                }
+            },
+            {
                 "PVPScene", new[]
                 {
                     ("PVPScene", new[] { "LoadPVPScene" }),
