@@ -55,6 +55,9 @@ public class MissionSelectSceneManager : MonoBehaviour
 		{
 			GameObject box = AddPrefab("PF_StageRewardAdd", areaPanel);
 			box.name = "RewardAdd" + rewardAdd.area_id;
+			// The ready and the opened box start hidden, as the box's Start shows the one that applies.
+			box.transform.FindChild("SpriteBoxReady").gameObject.SetActive(false);
+			box.transform.FindChild("SpriteBoxGot").gameObject.SetActive(false);
 			box.AddComponent<StageRewardAddCtr>().refRewardAdd = rewardAdd;
 		}
 

@@ -25,7 +25,7 @@ public class PlanetCtr : MonoBehaviour
         StartCoroutine(SoundManager.Instance.PlaySFX(SoundManager.SFX_STATE.SFX_EFFECT_BUTTON));
         MissionDataManager.Ins.currentPlanet = ARES_PLANET_ID;
         MissionDataManager.Ins.enterFromPlanet = true;
-        SceneManager.Ins.LoadScene("MissionSelectScene");
+        SceneManager.Ins.LoadSceneInPlanetSelect("MissionSelectScene", gameObject, true);
     }
 
     void ClickClose(GameObject go)

@@ -65,7 +65,8 @@ INSERT INTO ref_operator_comment (operator_comment_id, comment_type, operator_id
 
 INSERT INTO ref_operator_main_dialogue (operator_dialogue_id, dialogue_type, operator_id, origin_id,
     likability_type, sound_id, operator_image_id, comment) VALUES
-    (1, 1, 1, 900001, 1, 0, 1, '어서 오세요, 함장님.');
+    (1, 1, 1, 900001, 1, 0, 1, '어서 오세요, 함장님.'),
+    (2, 5, 1, 900001, 1, 0, 1, '출격 준비 완료입니다.');
 
 INSERT INTO ref_operator_messenger_dialogue (dialogueContent_id, dialogue_id, background_id, bgm_id,
     effect_id, sfx_id, dialogue_teller, operator_id, character1_id, character1_state, character2_id,
