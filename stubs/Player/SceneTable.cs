@@ -43,9 +43,9 @@ namespace Player
             {
                 "GachaScene", new[]
                 {
-                    // Its UI sits under the scene's own root: GachaScene/UIRoot/AnchorCenter.
-                    ("GachaScene", new string[0]),
-                    ("GachaSceneManager", new[] { "GachaSceneManager" }),
+                    // GachaSceneManager finds UIRoot beside it, under the scene's own root.
+                    ("GachaScene/UIRoot", new string[0]),
+                    ("GachaScene/GachaSceneManager", new[] { "GachaSceneManager" }),
                 }
             },
             {
