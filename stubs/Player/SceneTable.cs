@@ -45,6 +45,14 @@ namespace Player
                 {
                     // GachaSceneManager finds UIRoot beside it, under the scene's own root.
                     ("GachaScene/UIRoot", new string[0]),
+                    // The summon panels' rotation card slots (SummongachaNomalPanelCtr takes each
+                    // child of RotationCardList as one slot).
+                    ("GachaScene/UIRoot/AnchorCenter/GameObejctForSummonGacha/Normal_Legend/RotationCardList/Card1", new string[0]),
+                    ("GachaScene/UIRoot/AnchorCenter/GameObejctForSummonGacha/Normal_Legend/RotationCardList/Card2", new string[0]),
+                    ("GachaScene/UIRoot/AnchorCenter/GameObejctForSummonGacha/Normal_Legend/RotationCardList/Card3", new string[0]),
+                    ("GachaScene/UIRoot/AnchorCenter/GameObejctForSummonGacha/Normal_Hero/RotationCardList/Card1", new string[0]),
+                    ("GachaScene/UIRoot/AnchorCenter/GameObejctForSummonGacha/Normal_Hero/RotationCardList/Card2", new string[0]),
+                    ("GachaScene/UIRoot/AnchorCenter/GameObejctForSummonGacha/Normal_Hero/RotationCardList/Card3", new string[0]),
                     ("GachaScene/GachaSceneManager", new[] { "GachaSceneManager" }),
                 }
             },
