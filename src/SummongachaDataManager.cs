@@ -295,6 +295,10 @@ public class SummongachaDataManager : MonoBehaviour
 			}
 		}
 		ReActivePanels();
+		if (summongachaMemoryPanelCtr != null)
+		{
+			summongachaMemoryPanelCtr.UpdatePanel();
+		}
 
 		GameObject topInfo = GameObject.Find("PF_TopInfoGacha(Clone)");
 		if (topInfo != null)

@@ -44,7 +44,7 @@ public class SummongachaMemoryPanelCtr : MonoBehaviour
 		isReady = true;
 	}
 
-	void UpdatePanel()
+	public void UpdatePanel()
 	{
 		foreach (GameObject go in goPieceList)
 		{
