@@ -36,8 +36,9 @@ namespace Player
             {
                 "ShopScene", new[]
                 {
-                    ("ShopSceneManager", new[] { "ShopSceneManager" }),
-                    ("UIRoot", new string[0]),
+                    // ShopSceneManager finds UIRoot beside it, under the scene's own root.
+                    ("ShopScene/UIRoot", new string[0]),
+                    ("ShopScene/ShopSceneManager", new[] { "ShopSceneManager" }),
                 }
             },
             {
