@@ -1,0 +1,136 @@
+using System.IO;
+using GameServer;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The shop from the lobby: goods bought with game currency, the top-up offer when it is short,
+    /// and real-money goods that reach the billing stand-in and stop unpaid.
+    /// </summary>
+    public class ShopTests : IClassFixture<ServerFixture>
+    {
+        private const string CENTER = "UIRoot/AnchorCenter/";
+        private const string SHOP = "ShopScene/UIRoot/";
+        private const string ITEM = SHOP + "AnchorCenter/GameObjectForShop/Shop/Grid/PF_ShopItem(Clone)/buttonBuy";
+        private const string TOP = "_SceneManager/PF_SceneManagerRoot(Clone)/AnchorCenter/TopPanel/";
+        private readonly GameServerStandIn server;
+
+        public ShopTests(ServerFixture fixture)
+        {
+            server = fixture.Server;
+            server.ClearAnswers();
+            Services.Billing.ClearAnswers();
+        }
+
+        /// <summary>
+        /// The item tab's first goods (10 Lon) bought: the server's answer shows the success popup,
+        /// and the top bar reads the currency from the player's data the server then answers.
+        /// </summary>
+        [Fact]
+        public void BuyItemWithLon()
+        {
+            using (PlayerSession session = OpenShop())
+            {
+                Click(session, SHOP + "AnchorBottom/ShopMenu/buttonItem");
+                Click(session, ITEM);
+                Assert.Equal("10", Label(TOP + "PF_Confirm(Clone)/Confirm/labelAmount"));
+                server.SetAnswer("page/User/getUserData.aspx", UserData("\"lon\": 50", "\"lon\": 40"));
+                Click(session, TOP + "PF_Confirm(Clone)/Confirm/ButtonOk");
+
+                Assert.Equal(Message.Ins.ITEM_BUY_SUCCESS, Popup(session));
+                Assert.True(session.RunUntil(() => Label(SHOP + "AnchorTopLeft/PF_TopInfoShop(Clone)/Lon/Label") == "40", 300));
+                Assert.Contains(server.Requests, r => r.StartsWith("POST page/Shop/BuyItem.aspx 200"));
+            }
+        }
+
+        /// <summary>
+        /// Too little Lon for the goods: the code's own message offers a top-up, and nothing is bought.
+        /// </summary>
+        [Fact]
+        public void TooLittleLonOffersTopUp()
+        {
+            server.SetAnswer("page/User/getUserData.aspx", UserData("\"lon\": 50", "\"lon\": 3"));
+            using (PlayerSession session = OpenShop())
+            {
+                Click(session, SHOP + "AnchorBottom/ShopMenu/buttonItem");
+                Click(session, ITEM);
+                int requests = server.Requests.Count;
+                Click(session, TOP + "PF_Confirm(Clone)/Confirm/ButtonOk");
+
+                Assert.Equal(Message.Ins.AWAKE_NORON, Popup(session));
+                Assert.Equal(requests, server.Requests.Count);
+            }
+        }
+
+        /// <summary>
+        /// A Lon pack reaches the billing stand-in, which answers unpaid: the cancel message, no
+        /// receipt to the server, no Lon given. Paid by the test's own call, the receipt goes to the
+        /// server, whose data file does not verify it.
+        /// </summary>
+        [Fact]
+        public void LonPackStopsUnpaid()
+        {
+            using (PlayerSession session = OpenShop())
+            {
+                Assert.Equal("론 33", Label(SHOP + "AnchorCenter/GameObjectForShop/Shop/Grid/PF_ShopItem(Clone)/labelTitle"));
+                int requests = server.Requests.Count;
+                Click(session, ITEM);
+                Assert.Equal(Message.Ins.LON_BUY_CANCEL, Popup(session));
+                Assert.Equal(requests, server.Requests.Count);
+                Assert.Equal(50, UserDataManager.Ins.userData.lon);
+
+                Click(session, TOP + "pfCommonPopup(Clone)/TouchPanel");
+                session.Step(30);
+                Services.Billing.AnswerNextPurchasePaid("order1", "{}", "sign");
+                Click(session, ITEM);
+                Assert.Equal(Message.Ins.NOT_REAL_PURCHASE, Popup(session));
+                Assert.Contains(server.Requests, r => r.StartsWith("POST page/Shop/SetInAppDataAndVerify.aspx 200"));
+                Assert.Equal(50, UserDataManager.Ins.userData.lon);
+            }
+        }
+
+        // The guest login of StartSceneTests, then the lobby's shop button.
+        private PlayerSession OpenShop()
+        {
+            PlayerSession session = PlayerSession.Start(null, server);
+            session.LoadScene("StartScene");
+            foreach (string path in new[] { "pfPrivacyAndTerm(Clone)/CheckBoxPrivacy", "pfPrivacyAndTerm(Clone)/CheckBoxTerm",
+                "pfPrivacyAndTerm(Clone)/buttonConfirm", "buttonGuest", "pfLoginWarning(Clone)/buttonOK", "pfServerSelect(Clone)/StartButton" })
+            {
+                Click(session, CENTER + path);
+            }
+            Assert.True(session.RunUntil(() => session.SceneName == "MainScene", 3000), "moved to MainScene");
+            session.Step(60);
+            Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonShop");
+            Assert.True(session.RunUntil(() => session.SceneName == "ShopScene", 600), "moved to ShopScene");
+            Assert.True(session.WaitFor(ITEM, 600, 30) != null, "goods listed");
+            return session;
+        }
+
+        private static string UserData(string from, string to)
+        {
+            return File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "pages", "User", "getUserData.json")).Replace(from, to);
+        }
+
+        private static string Popup(PlayerSession session)
+        {
+            Assert.True(session.RunUntil(() => PlayerSession.Find(TOP + "pfCommonPopup(Clone)/Popup/Label_Message") != null, 600), "popup shown");
+            return Label(TOP + "pfCommonPopup(Clone)/Popup/Label_Message");
+        }
+
+        private static string Label(string path)
+        {
+            GameObject go = PlayerSession.Find(path);
+            return go == null ? null : go.GetComponent<UILabel>().text;
+        }
+
+        private static void Click(PlayerSession session, string path)
+        {
+            Assert.True(session.WaitFor(path, 3000, 10) != null, "shown: " + path);
+            session.Click(path);
+        }
+    }
+}
