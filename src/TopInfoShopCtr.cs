@@ -8,6 +8,8 @@ using System.Collections;
 /// </summary>
 public class TopInfoShopCtr : MonoBehaviour
 {
+	const string VIP_BENEFIT_PATH = "Prefab/Shop/PF_VIPBenefit";
+
 	GameObject backButton;
 	GameObject Gauge;
 	GameObject lonPlus;
@@ -42,6 +44,7 @@ public class TopInfoShopCtr : MonoBehaviour
 		label_VIP = spriteRemainVIP.transform.FindChild("Label").GetComponent<UILabel>();
 		// Shown only on the VIP tab; the shop scene switches it with the tabs.
 		spriteRemainVIP.SetActive(ShopDataManager.Ins.whatToBuy == "vip");
+		UIEventListener.Get(spriteRemainVIP).onClick = ClickVIPBenefit;
 
 		spriteFP = transform.FindChild("FP").FindChild("spriteFP").gameObject;
 		// As in the other top bars, the MC icon is the child named "spriteLon" of the MC node.
@@ -108,6 +111,18 @@ public class TopInfoShopCtr : MonoBehaviour
 		StartCoroutine(SoundManager.Instance.PlaySFX(SoundManager.SFX_STATE.SFX_EFFECT_CANCEL));
 
 		SceneManager.Ins.MoveBack();
+	}
+
+	/// <summary>
+	/// The VIP level badge opens the VIP benefits panel (each tier's spending and goods) over the shop.
+	/// </summary>
+	void ClickVIPBenefit(GameObject go)
+	{
+		GameObject panel = Instantiate(Resources.Load(VIP_BENEFIT_PATH) as GameObject) as GameObject;
+		panel.transform.parent = SceneManager.Ins.topPanel.transform;
+		panel.transform.localPosition = Vector3.zero;
+		panel.transform.localScale = Vector3.one;
+		panel.AddComponent<VIPBenefitManager>();
 	}
 
 	/// <summary>
