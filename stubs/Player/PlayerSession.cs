@@ -128,12 +128,21 @@ namespace Player
             return null;
         }
 
+        // "name#N" is the Nth active child of that name (from 1), where several share it.
         private static Transform ActiveChild(Transform aParent, string aName)
         {
+            int which = 1;
+            int mark = aName.LastIndexOf('#');
+            int nth;
+            if (mark > 0 && int.TryParse(aName.Substring(mark + 1), out nth))
+            {
+                aName = aName.Substring(0, mark);
+                which = nth;
+            }
             for (int i = 0; i < aParent.childCount; i++)
             {
                 Transform child = aParent.GetChild(i);
-                if (child.name == aName && child.gameObject.activeInHierarchy)
+                if (child.name == aName && child.gameObject.activeInHierarchy && --which == 0)
                 {
                     return child;
                 }
