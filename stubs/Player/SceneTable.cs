@@ -56,6 +56,13 @@ namespace Player
                 }
             },
             {
+                "CardInvenScene", new[]
+                {
+                    ("CardDeckManager", new[] { "CardDeckManager" }),
+                    ("UIRoot", new string[0]),
+                }
+            },
+            {
                 "PVPScene", new[]
                 {
                     ("PVPScene", new[] { "LoadPVPScene" }),
