@@ -18,6 +18,8 @@ public class CardDeckListCardCtr : MonoBehaviour
         if (isPressed)
         {
             valueXforCardDeckInfoCardCtr = 0f;
+            // The deck slot it is dropped on checks this origin against the deck's cards.
+            CardDeckDataManager.Ins.nowDraggedCard = GetComponent<CardMiniInfoCtr>()._cardInfo.origin_id;
         }
     }
 

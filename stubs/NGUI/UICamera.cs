@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
-    // The last hit of the UI ray; nothing is ray-cast here, so it stays empty.
+    // The last hit of the UI ray; nothing is ray-cast here, so it stays empty but for Drag.
     public static RaycastHit lastHit;
 
     // Stand-in only: a click on go, as NGUI's camera delivers it. Ignored if go is inactive or its
@@ -41,5 +41,23 @@ public class UICamera : MonoBehaviour
         {
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         }
+    }
+
+    // Stand-in only: a drag of from that is released over to, as NGUI's camera delivers it:
+    // OnPress(true), OnDragStart and OnDrag (a sideways move) to from; then, with to's collider as
+    // the last hit, OnPress(false) to from and OnDrop(from) to to. Ignored if either is inactive.
+    public static void Drag(GameObject from, GameObject to)
+    {
+        if (from == null || to == null || !from.activeInHierarchy || !to.activeInHierarchy)
+        {
+            return;
+        }
+        from.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        from.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+        from.SendMessage("OnDrag", new Vector2(100f, 0f), SendMessageOptions.DontRequireReceiver);
+        lastHit = new RaycastHit { collider = to.GetComponent<Collider>() };
+        from.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        to.SendMessage("OnDrop", from, SendMessageOptions.DontRequireReceiver);
+        lastHit = new RaycastHit();
     }
 }

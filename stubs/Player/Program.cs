@@ -5,6 +5,7 @@
 //   --click PATH        click the object at PATH (e.g. UIRoot/AnchorCenter/buttonGuest) once it is
 //                       active and the screen has settled
 //   --type PATH=TEXT    type TEXT into the UIInput at PATH and submit it
+//   --drag PATH=PATH2   drag the object at PATH and drop it on the object at PATH2 (UICamera.Drag)
 //   --frames N          frames to run after the last click or typing (default 300)
 //   --wait N            frames to wait at most for a click's object (default 3000)
 //   --settle N          frames to run once it is there, before the click (default 10)
@@ -49,13 +50,15 @@ namespace Player
                             actions.Add(new Action { kind = "click", path = args[++i] });
                             break;
                         case "--type":
+                        case "--drag":
+                            string kind = args[i].Substring(2);
                             string value = args[++i];
                             int eq = value.IndexOf('=');
                             if (eq <= 0)
                             {
-                                throw new ArgumentException("--type takes PATH=TEXT");
+                                throw new ArgumentException("--" + kind + " takes PATH=" + (kind == "type" ? "TEXT" : "PATH"));
                             }
-                            actions.Add(new Action { kind = "type", path = value.Substring(0, eq), text = value.Substring(eq + 1) });
+                            actions.Add(new Action { kind = kind, path = value.Substring(0, eq), text = value.Substring(eq + 1) });
                             break;
                         case "--frames":
                             frames = int.Parse(args[++i]);
@@ -177,6 +180,11 @@ namespace Player
                         Console.WriteLine("click " + action.path + " (frame " + session.Frame + ")");
                         session.Click(action.path);
                     }
+                    else if (action.kind == "drag")
+                    {
+                        Console.WriteLine("drag " + action.path + " to " + action.text + " (frame " + session.Frame + ")");
+                        UICamera.Drag(PlayerSession.Find(action.path), PlayerSession.Find(action.text));
+                    }
                     else
                     {
                         Console.WriteLine("type " + action.path + " \"" + action.text + "\" (frame " + session.Frame + ")");
@@ -212,6 +220,7 @@ namespace Player
             Console.WriteLine("usage: dotnet run --project stubs/Player -- [options]");
             Console.WriteLine("  --click PATH      click the object at PATH once it is active and settled");
             Console.WriteLine("  --type PATH=TEXT  type TEXT into the UIInput at PATH and submit it");
+            Console.WriteLine("  --drag PATH=PATH2 drag the object at PATH and drop it on the object at PATH2");
             Console.WriteLine("  --frames N        frames to run after the last action (default 300)");
             Console.WriteLine("  --wait N          frames to wait at most for an action's object (default 3000)");
             Console.WriteLine("  --settle N        frames to run once it is there, before the action (default 10)");

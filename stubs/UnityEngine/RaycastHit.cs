@@ -1,11 +1,9 @@
-// Stand-in for Unity's UnityEngine.RaycastHit: what a ray hit; no ray is cast here, so it stays empty.
+// Stand-in for Unity's UnityEngine.RaycastHit: what a ray hit; no ray is cast here, so it stays empty unless a
+// stand-in helper (NGUI's UICamera.Drag) says what is under the pointer.
 namespace UnityEngine
 {
     public struct RaycastHit
     {
-        public Collider collider
-        {
-            get { return null; }
-        }
+        public Collider collider { get; set; }
     }
 }
