@@ -52,7 +52,7 @@ public class CardDeckManager : MonoBehaviour
 
 	IEnumerator Start()
 	{
-		SceneManager.Ins.s_currentScene = "CardDeckScene";
+		SceneManager.Ins.s_currentScene = "CardInvenScene";
 
 		if (CardDataManager.Ins.cardInfoList.Count == 0)
 		{

@@ -95,7 +95,7 @@ public class CardDetailViewManager : MonoBehaviour
 
 		// In the card deck scene, one of the player's cards can be enhanced, awaked or supported
 		// from here.
-		bool isDeckScene = SceneManager.Ins.s_currentScene == "CardDeckScene" && CardDeckDataManager.Ins.cardDeckManager != null
+		bool isDeckScene = SceneManager.Ins.s_currentScene == "CardInvenScene" && CardDeckDataManager.Ins.cardDeckManager != null
 			&& CardDataManager.Ins.cardInfoList.Contains(aCard);
 		Transform buttons = root.FindChild("Buttons");
 		buttons.gameObject.SetActive(isDeckScene);
