@@ -102,6 +102,9 @@ public class AwakeManager : MonoBehaviour
         // The price depends on the base card's rarity and has to be recomputed every time the base
         // card changes.
         UpdateAwakePrice();
+        // With a base card set, the card awake can be asked for (its checks follow the click).
+        awakeCardBackground.SetActive(false);
+        awakeCardButton.GetComponent<BoxCollider>().enabled = true;
 
         yield return null;
     }

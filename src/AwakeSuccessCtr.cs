@@ -46,6 +46,8 @@ public class AwakeSuccessCtr : MonoBehaviour
 	{
 		go.GetComponent<BoxCollider>().enabled = false;
 		StartCoroutine(EffectManager.Ins.ClickButton(go));
+		// The card used up by the awake leaves the list.
+		CardDeckDataManager.Ins.cardDeckManager.cardDeckListManager.UpdateCardList();
 		Destroy(gameObject);
 	}
 }

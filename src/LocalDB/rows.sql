@@ -41,9 +41,9 @@ INSERT INTO ref_dialogueContent (dialogueContent_id, dialogue_id, background_id,
     (2, 1, 1, 1, 0, 0, '함장', 0, 0, 0, 0, 0, 0, '좋아, 출발하자.');
 
 INSERT INTO ref_card_profile (origin_id, name, age, height, balloon_comment, card_profile) VALUES
-    (100001, '레나', 19, 162, '잘 부탁해!', '함선의 선봉을 맡은 검사.'),
-    (100002, '카이', 21, 178, '목표 확인.', '원거리 사격을 맡은 저격수.'),
-    (100003, '미오', 17, 155, '맡겨줘!', '중화기를 다루는 포격수.');
+    (1000011, '레나', 19, 162, '잘 부탁해!', '함선의 선봉을 맡은 검사.'),
+    (1000021, '카이', 21, 178, '목표 확인.', '원거리 사격을 맡은 저격수.'),
+    (1000031, '미오', 17, 155, '맡겨줘!', '중화기를 다루는 포격수.');
 
 INSERT INTO ref_tutorial (tutorial_id, tutorial_chapter, tutorial_title) VALUES
     (1, '튜토리얼 1', '첫 출격');
