@@ -6,7 +6,7 @@ using Model;
 /// <summary>
 /// The card deck scene (CardDeckScene): the deck shown (CardDeckInfoManager), the player's cards
 /// (CardDeckListManager), and the panels that replace the deck for one card: enhance, awake,
-/// support, and selling cards. Registers itself as CardDeckDataManager.cardDeckManager, through
+/// evolution, support, and selling cards. Registers itself as CardDeckDataManager.cardDeckManager, through
 /// which the panels and popups reach each other.
 /// </summary>
 public class CardDeckManager : MonoBehaviour
@@ -25,6 +25,7 @@ public class CardDeckManager : MonoBehaviour
 	private GameObject goSell;
 	private GameObject goEnhance;
 	private GameObject goAwake;
+	private GameObject goEvolution;
 	private GameObject goSellButton;
 
 	void Awake()
@@ -40,6 +41,7 @@ public class CardDeckManager : MonoBehaviour
 		goEnhance = anchorCenter.FindChild("EnhanceCard").gameObject;
 		goAwake = anchorCenter.FindChild("Awake").gameObject;
 		goSellButton = anchorCenter.FindChild("ButtonSell").gameObject;
+		goEvolution = anchorCenter.FindChild("PF_FixedEvolution").gameObject;
 
 		cardDeckInfoManager = goDeckInfo.AddComponent<CardDeckInfoManager>();
 		cardDeckListManager = goCardList.AddComponent<CardDeckListManager>();
@@ -101,6 +103,7 @@ public class CardDeckManager : MonoBehaviour
 			goSell.SetActive(false);
 			goEnhance.SetActive(false);
 			goAwake.SetActive(false);
+			goEvolution.SetActive(false);
 			CardDeckDataManager.Ins.selectedCardListInfoState = State.CARDDECK_INFO_LIST_TYPE.CARDDECK;
 			cardDeckInfoManager._cardDeckSetState = State.CARDDECK_IN_SET_TYPE.IDLE;
 			cardDeckListManager.InitCardStateForSell();
@@ -131,6 +134,18 @@ public class CardDeckManager : MonoBehaviour
 		goAwake.SetActive(true);
 		CardDeckDataManager.Ins.selectedCardListInfoState = State.CARDDECK_INFO_LIST_TYPE.AWAKE;
 		StartCoroutine(awakeManager.UpdateBaseCardInfo(aCard));
+	}
+
+	/// <summary>
+	/// Opens the evolution panel (the scene's PF_FixedEvolution) with aCard as the base card; its
+	/// other tab synthesizes materials.
+	/// </summary>
+	public void OpenEvolution(player_card aCard)
+	{
+		MainDeckOn(false);
+		goEvolution.SetActive(true);
+		CardDeckDataManager.Ins.selectedCardListInfoState = State.CARDDECK_INFO_LIST_TYPE.EVOLUTION;
+		goEvolution.GetComponent<FixedEvolutionManager>().UpdateBaseCardInfo(aCard);
 	}
 
 	/// <summary>

@@ -93,7 +93,7 @@ public class CardDetailViewManager : MonoBehaviour
 
 		UIEventListener.Get(root.FindChild("CloseButton").gameObject).onClick = ClickClose;
 
-		// In the card deck scene, one of the player's cards can be enhanced, awaked or supported
+		// In the card deck scene, one of the player's cards can be enhanced, awaked, evolved or supported
 		// from here.
 		bool isDeckScene = SceneManager.Ins.s_currentScene == "CardInvenScene" && CardDeckDataManager.Ins.cardDeckManager != null
 			&& CardDataManager.Ins.cardInfoList.Contains(aCard);
@@ -103,6 +103,7 @@ public class CardDetailViewManager : MonoBehaviour
 		UIEventListener.Get(buttons.FindChild("EnhanceButton").gameObject).onClick = ClickEnhance;
 		UIEventListener.Get(buttons.FindChild("AwakeButton").gameObject).onClick = ClickAwake;
 		UIEventListener.Get(buttons.FindChild("SupportButton").gameObject).onClick = ClickSupport;
+		UIEventListener.Get(buttons.FindChild("EvolutionButton").gameObject).onClick = ClickEvolution;
 	}
 
 	/// <summary>
@@ -122,6 +123,13 @@ public class CardDetailViewManager : MonoBehaviour
 		player_card card = detailCard;
 		CloseDetail();
 		CardDeckDataManager.Ins.cardDeckManager.OpenAwake(card);
+	}
+
+	private void ClickEvolution(GameObject go)
+	{
+		player_card card = detailCard;
+		CloseDetail();
+		CardDeckDataManager.Ins.cardDeckManager.OpenEvolution(card);
 	}
 
 	private void ClickSupport(GameObject go)

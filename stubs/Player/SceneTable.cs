@@ -1,8 +1,8 @@
 // Stand-in for the Unity player's built scenes: the scene table. Each scene is its root objects and
 // the components on them, named as src/ finds them (GameObject.Find("..."), FindObjectOfType). The
 // roots are blank placeholders, so the children and widgets that the game's code looks up under
-// them are made as it finds them. A component is named by its class; one whose class is not in the
-// game's build yet is left out (and reported with --verbose). A name with '/' ("MainScene/UIRoot")
+// them are made as it finds them. A component is named by its class (the game's, or a stand-in's
+// such as UILabel); one whose class is not in the build yet is left out (and reported with --verbose). A name with '/' ("MainScene/UIRoot")
 // puts the object under the parent named before it, made by an earlier entry or here.
 using System;
 using System.Collections.Generic;
@@ -60,6 +60,11 @@ namespace Player
                 {
                     ("CardDeckManager", new[] { "CardDeckManager" }),
                     ("UIRoot", new string[0]),
+                    // The evolution panel, found by name; its material grid's count labels are
+                    // gathered when it wakes, so they stand in the scene (two of them here).
+                    ("UIRoot/AnchorCenter/PF_FixedEvolution", new[] { "FixedEvolutionManager" }),
+                    ("UIRoot/AnchorCenter/PF_FixedEvolution/RecipeList/spriteBG/List/Grid/KnifeCube/spriteSlot1/knife1_labelCount", new[] { "UILabel" }),
+                    ("UIRoot/AnchorCenter/PF_FixedEvolution/RecipeList/spriteBG/List/Grid/KnifeCube/spriteSlot2/knife2_labelCount", new[] { "UILabel" }),
                 }
             },
             {
@@ -142,7 +147,7 @@ namespace Player
 
         private static Type GameType(string name)
         {
-            return typeof(Common).Assembly.GetType(name);
+            return typeof(Common).Assembly.GetType(name) ?? typeof(UILabel).Assembly.GetType(name);
         }
     }
 }
