@@ -69,3 +69,7 @@ INSERT INTO ref_operator_messenger_dialogue (dialogueContent_id, dialogue_id, ba
 INSERT INTO ref_operator_dialogue_state (operator_id, name, normal, smile, serious, embarrassment, anger,
     sadness, contempt, shyness, scare, disappointment, weariness, annoyingness, seduction_1, seduction_2) VALUES
     (1, '세라', 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14);
+
+INSERT INTO ref_cardSell (rare_type, luna, mc) VALUES
+    (1, 500, 1),
+    (2, 1500, 3);

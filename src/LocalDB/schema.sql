@@ -197,3 +197,9 @@ CREATE TABLE ref_operator_dialogue_state (
     seduction_1 INTEGER NOT NULL,
     seduction_2 INTEGER NOT NULL
 );
+
+CREATE TABLE ref_cardSell (
+    rare_type INTEGER PRIMARY KEY,
+    luna INTEGER NOT NULL,
+    mc INTEGER NOT NULL
+);
