@@ -156,7 +156,7 @@ public class CardDeckManager : MonoBehaviour
 		MainDeckOn(false);
 		CardDeckDataManager.Ins.selectedCardListInfoState = State.CARDDECK_INFO_LIST_TYPE.SUPPORT;
 
-		GameObject goSupport = Instantiate(PrefabManager.Ins.PF_SupportEquip) as GameObject;
+		GameObject goSupport = Instantiate(Resources.Load("Prefab/CardDeck/PF_CardSupport") as GameObject) as GameObject;
 		goSupport.transform.parent = SceneManager.Ins.topPanel.transform;
 		goSupport.transform.localPosition = Vector3.zero;
 		goSupport.transform.localScale = Vector3.one;

@@ -177,7 +177,7 @@ public class CardSupportManager : MonoBehaviour
             bool isInclude = false;
             foreach (var card2 in usableSupportCards)
             {
-                if (card1.GetComponent<CardMiniInfoCtr>()._cardInfo.card_uid == card2.card_uid)
+                if (card1.GetComponentInChildren<CardMiniInfoCtr>(true)._cardInfo.card_uid == card2.card_uid)
                 {
                     isInclude = true;
                     break;
@@ -205,7 +205,7 @@ public class CardSupportManager : MonoBehaviour
 
             // New objects are made only for cards that have no list entry yet, so calling this
             // again after an equip does not duplicate entries.
-            if (!go_SupportCardList.Exists(r => r.GetComponent<CardMiniInfoCtr>()._cardInfo.card_uid == usableSupportCards[i].card_uid))
+            if (!go_SupportCardList.Exists(r => r.GetComponentInChildren<CardMiniInfoCtr>(true)._cardInfo.card_uid == usableSupportCards[i].card_uid))
             {
                 // One card is created per frame to spread instantiation cost over several frames.
                 yield return null;
