@@ -179,6 +179,7 @@ public class AwakeManager : MonoBehaviour
         if (baseCardInfo == null || materialCardInfo == null)
         {
             PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.CARDDECK_EXCEPTION_NOCARD, null);
+            go.GetComponent<BoxCollider>().enabled = true;
             yield break;
         }
 
