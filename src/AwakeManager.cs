@@ -73,6 +73,7 @@ public class AwakeManager : MonoBehaviour
         awakePointBackground = awakePointButton.transform.FindChild("Background2").gameObject;
         awakePointBackground.SetActive(true);
         awakePointButton.GetComponent<BoxCollider>().enabled = false;
+        UIEventListener.Get(awakePointButton).onClick = ClickAwakePoint;
 
         awakeInstantlyButton = transform.FindChild("AwakePoint/buttonInstantlyAwake").gameObject;
         awakeInstantlyBackground = awakeInstantlyButton.transform.FindChild("Background2").gameObject;
@@ -105,6 +106,16 @@ public class AwakeManager : MonoBehaviour
         // With a base card set, the card awake can be asked for (its checks follow the click).
         awakeCardBackground.SetActive(false);
         awakeCardButton.GetComponent<BoxCollider>().enabled = true;
+        // The point awake opens once the card's wait (the rarity's points, in hours) has passed.
+        refAwakePoint = InitGameManager.Ins.ref_awake_pointList.FirstOrDefault(r => r.rare_type == cardInfo.rare_type);
+        if (refAwakePoint != null)
+        {
+            currentAwakePoint.text = cardInfo.awake_point.ToString();
+            needAwakePoint.text = refAwakePoint.point.ToString();
+            UpdateAwakeTime();
+            awakePointBackground.SetActive(enableTime > 0);
+            awakePointButton.GetComponent<BoxCollider>().enabled = enableTime <= 0;
+        }
 
         yield return null;
     }

@@ -67,6 +67,7 @@ public class InitGameManager : MonoBehaviour
 	public List<Model.ref_enhanceproba> data_Ref_enhanceProbability;
 	public List<Model.ref_evolutionprice> data_Ref_evolutionPrice;
 	public List<Model.ref_awakeprice> ref_awakepriceList;
+	public List<Model.ref_awake_point> ref_awake_pointList;
 	public List<Model.ref_area> data_ref_area_list;
 	public List<Model.ref_stage> data_ref_stage_list;
 	public List<Model.ref_fortress> data_ref_fortress_list;
@@ -140,6 +141,7 @@ public class InitGameManager : MonoBehaviour
 		FillList(reader, "ref_enhanceproba", ref data_Ref_enhanceProbability);
 		FillList(reader, "ref_evolutionprice", ref data_Ref_evolutionPrice);
 		FillList(reader, "ref_awakeprice", ref ref_awakepriceList);
+		FillList(reader, "ref_awake_point", ref ref_awake_pointList);
 		FillList(reader, "ref_area", ref data_ref_area_list);
 		FillList(reader, "ref_stage", ref data_ref_stage_list);
 		FillList(reader, "ref_fortress", ref data_ref_fortress_list);

@@ -84,6 +84,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AwakeByPointsOnceTheWaitHasPassed()
+        {
+            using (PlayerSession session = OpenCards())
+            {
+                OpenFromDetail(session, "CardSlot_1", "AwakeButton");
+                Assert.Equal("3", Label(session, "UIRoot/AnchorCenter/Awake/AwakePoint/labelNeedPoint"));
+                Click(session, "UIRoot/AnchorCenter/Awake/ConfirmPointButton");
+                Click(session, TOP + "PF_AwakeConfirm(Clone)/Bottom/ConfirmButton");
+                Assert.Equal("Lv.2", Label(session, TOP + "PF_AwakeSuccess(Clone)/AwakeSuccess/Bottom/Skill/Label_SkillLevel"));
+                Assert.Contains(server.Requests, r => r.Contains("page/Awake/GetAwakePoint.aspx"));
+            }
+        }
+
+        [Fact]
         public void AwakeAsksToShopWhenLunaIsShort()
         {
             string user = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "pages", "User", "getUserData.json"));
