@@ -9,7 +9,7 @@ using Model;
 /// <summary>
 /// The player's card list of the card deck scene (rows under CardListTable, named by card_uid).
 /// A tap does what the panel shown asks: a card's detail (deck), a material of the enhance, the
-/// material card of the awake, or a card chosen for selling (its price from ref_cardSell of the
+/// material card of the awake or of the evolution, or a card chosen for selling (its price from ref_cardSell of the
 /// local database). Cards are dragged from it into the deck.
 /// </summary>
 public class CardDeckListManager : MonoBehaviour
@@ -18,6 +18,7 @@ public class CardDeckListManager : MonoBehaviour
 	private const int SELL_SLOT_COUNT = 20;
 	private const string DB_NAME = "GAIA5_LocalDB.sqlite";
 	private const string SELECT_MARK = "select";
+	private const string CARD_SELECT_TAG = "CARD_SELECT";
 
 	/// <summary>
 	/// The player's info bar over the list; it slides away while a card's detail is shown.
@@ -84,12 +85,13 @@ public class CardDeckListManager : MonoBehaviour
 		scrollView.ResetPosition();
 	}
 
-	private void AddSelectMark(GameObject aItem)
+	private GameObject AddSelectMark(GameObject aItem)
 	{
 		GameObject mark = new GameObject(aItem.name + SELECT_MARK);
 		mark.transform.parent = aItem.transform;
 		mark.transform.localPosition = Vector3.zero;
 		mark.transform.localScale = Vector3.one;
+		return mark;
 	}
 
 	private void RemoveSelectMark(int aCardUid)
@@ -134,6 +136,9 @@ public class CardDeckListManager : MonoBehaviour
 			break;
 		case State.CARDDECK_INFO_LIST_TYPE.CARD_SELL:
 			SelectSellCard(go, card);
+			break;
+		case State.CARDDECK_INFO_LIST_TYPE.EVOLUTION:
+			SelectEvolutionMaterial(go, card);
 			break;
 		default:
 			CardDeckDataManager.Ins.isInDeck = false;
@@ -183,6 +188,21 @@ public class CardDeckListManager : MonoBehaviour
 
 		enhanceManager.UpdateEnhancePrice();
 		enhanceManager.UpdateEnhanceProbability();
+	}
+
+	/// <summary>
+	/// A card other than the base becomes the material card of the evolution; its row's mark is
+	/// tagged CARD_SELECT, which the evolution clears once it has checked the cards.
+	/// </summary>
+	private void SelectEvolutionMaterial(GameObject aItem, player_card aCard)
+	{
+		FixedEvolutionManager evolution = GameObject.Find("PF_FixedEvolution").GetComponent<FixedEvolutionManager>();
+		if (aCard == evolution._plCard || GameObject.FindGameObjectWithTag(CARD_SELECT_TAG) != null)
+		{
+			return;
+		}
+		AddSelectMark(aItem).tag = CARD_SELECT_TAG;
+		evolution.UpdateMaterialCardInfo(aCard);
 	}
 
 	/// <summary>

@@ -108,6 +108,7 @@ public class EvolutionConfirmCtr : MonoBehaviour {
 		CardDataManager.Ins.RemoveCardInfo(_materialCardInfo.card_uid);
 		CardDataManager.Ins.RemoveCardInfo(_baseCardInfo.card_uid);
 		CardDataManager.Ins.AddCardInfoData(afterCardInfo);
+		CardDeckDataManager.Ins.cardDeckManager.cardDeckListManager.UpdateCardList();
 		CardDeckDataManager.Ins.SaveCardDeck(0);
 		CardDeckDataManager.Ins.cardDeckManager.topInfoCtr.UpdateTopInfo();
 

@@ -134,6 +134,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EvolutionRaisesTheBaseCardsRarityWithAMaterialCard()
+        {
+            using (PlayerSession session = OpenCards())
+            {
+                OpenFromDetail(session, "CardSlot_2", "EvolutionButton");
+                Assert.Equal("6/5", Label(session, EVOLUTION + "EvolutionRecipe/labelRecipe2"));
+                Click(session, LIST + "5007");
+                Click(session, EVOLUTION + "EvolutionConfirm_Button");
+                Click(session, TOP + "PF_EvolutionConfirm(Clone)/OKButton");
+                session.Step(30);
+
+                Assert.Equal(2, CardDataManager.Ins.cardInfoList.Single(c => c.card_uid == 5002).rare_type);
+                Assert.DoesNotContain(CardDataManager.Ins.cardInfoList, c => c.card_uid == 5007);
+                Assert.NotNull(PlayerSession.Find(EVOLUTION + "EvolutionCard/BaseCard/PF_CardMini(Clone)/CardMini/Star/Star1"));
+            }
+        }
+
+        [Fact]
         public void SellRemovesTheChosenCardsButNotADeckCard()
         {
             using (PlayerSession session = OpenCards())
@@ -147,7 +165,7 @@ namespace Game.Tests
                 Click(session, TOP + "PF_CardSellConfirm(Clone)/buttonConfirm");
                 session.Step(60);
 
-                Assert.Equal(new[] { 5001, 5002, 5003, 5005 }, CardDataManager.Ins.cardInfoList.Select(c => c.card_uid).OrderBy(u => u));
+                Assert.Equal(new[] { 5001, 5002, 5003, 5005, 5007 }, CardDataManager.Ins.cardInfoList.Select(c => c.card_uid).OrderBy(u => u));
                 Assert.Null(PlayerSession.Find(LIST + "5004"));
                 Assert.Contains(Message.Ins.PVP_DECK_USE, PlayerSession.Dump());
             }
