@@ -73,6 +73,7 @@ public class AwakeManager : MonoBehaviour
         awakePointBackground = awakePointButton.transform.FindChild("Background2").gameObject;
         awakePointBackground.SetActive(true);
         awakePointButton.GetComponent<BoxCollider>().enabled = false;
+        UIEventListener.Get(awakePointButton).onClick = ClickAwakePoint;
 
         awakeInstantlyButton = transform.FindChild("AwakePoint/buttonInstantlyAwake").gameObject;
         awakeInstantlyBackground = awakeInstantlyButton.transform.FindChild("Background2").gameObject;
@@ -102,6 +103,19 @@ public class AwakeManager : MonoBehaviour
         // The price depends on the base card's rarity and has to be recomputed every time the base
         // card changes.
         UpdateAwakePrice();
+        // With a base card set, the card awake can be asked for (its checks follow the click).
+        awakeCardBackground.SetActive(false);
+        awakeCardButton.GetComponent<BoxCollider>().enabled = true;
+        // The point awake opens once the card's wait (the rarity's points, in hours) has passed.
+        refAwakePoint = InitGameManager.Ins.ref_awake_pointList.FirstOrDefault(r => r.rare_type == cardInfo.rare_type);
+        if (refAwakePoint != null)
+        {
+            currentAwakePoint.text = cardInfo.awake_point.ToString();
+            needAwakePoint.text = refAwakePoint.point.ToString();
+            UpdateAwakeTime();
+            awakePointBackground.SetActive(enableTime > 0);
+            awakePointButton.GetComponent<BoxCollider>().enabled = enableTime <= 0;
+        }
 
         yield return null;
     }
@@ -176,6 +190,7 @@ public class AwakeManager : MonoBehaviour
         if (baseCardInfo == null || materialCardInfo == null)
         {
             PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.CARDDECK_EXCEPTION_NOCARD, null);
+            go.GetComponent<BoxCollider>().enabled = true;
             yield break;
         }
 

@@ -6,7 +6,7 @@ using Model;
 /// <summary>
 /// The card deck scene (CardDeckScene): the deck shown (CardDeckInfoManager), the player's cards
 /// (CardDeckListManager), and the panels that replace the deck for one card: enhance, awake,
-/// support, and selling cards. Registers itself as CardDeckDataManager.cardDeckManager, through
+/// evolution, support, and selling cards. Registers itself as CardDeckDataManager.cardDeckManager, through
 /// which the panels and popups reach each other.
 /// </summary>
 public class CardDeckManager : MonoBehaviour
@@ -25,6 +25,7 @@ public class CardDeckManager : MonoBehaviour
 	private GameObject goSell;
 	private GameObject goEnhance;
 	private GameObject goAwake;
+	private GameObject goEvolution;
 	private GameObject goSellButton;
 
 	void Awake()
@@ -40,6 +41,7 @@ public class CardDeckManager : MonoBehaviour
 		goEnhance = anchorCenter.FindChild("EnhanceCard").gameObject;
 		goAwake = anchorCenter.FindChild("Awake").gameObject;
 		goSellButton = anchorCenter.FindChild("ButtonSell").gameObject;
+		goEvolution = anchorCenter.FindChild("PF_FixedEvolution").gameObject;
 
 		cardDeckInfoManager = goDeckInfo.AddComponent<CardDeckInfoManager>();
 		cardDeckListManager = goCardList.AddComponent<CardDeckListManager>();
@@ -52,7 +54,7 @@ public class CardDeckManager : MonoBehaviour
 
 	IEnumerator Start()
 	{
-		SceneManager.Ins.s_currentScene = "CardDeckScene";
+		SceneManager.Ins.s_currentScene = "CardInvenScene";
 
 		if (CardDataManager.Ins.cardInfoList.Count == 0)
 		{
@@ -101,6 +103,7 @@ public class CardDeckManager : MonoBehaviour
 			goSell.SetActive(false);
 			goEnhance.SetActive(false);
 			goAwake.SetActive(false);
+			goEvolution.SetActive(false);
 			CardDeckDataManager.Ins.selectedCardListInfoState = State.CARDDECK_INFO_LIST_TYPE.CARDDECK;
 			cardDeckInfoManager._cardDeckSetState = State.CARDDECK_IN_SET_TYPE.IDLE;
 			cardDeckListManager.InitCardStateForSell();
@@ -134,6 +137,18 @@ public class CardDeckManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Opens the evolution panel (the scene's PF_FixedEvolution) with aCard as the base card; its
+	/// other tab synthesizes materials.
+	/// </summary>
+	public void OpenEvolution(player_card aCard)
+	{
+		MainDeckOn(false);
+		goEvolution.SetActive(true);
+		CardDeckDataManager.Ins.selectedCardListInfoState = State.CARDDECK_INFO_LIST_TYPE.EVOLUTION;
+		goEvolution.GetComponent<FixedEvolutionManager>().UpdateBaseCardInfo(aCard);
+	}
+
+	/// <summary>
 	/// Opens the support panel of aCard (a popup of its own, which closes itself).
 	/// </summary>
 	public void OpenSupport(player_card aCard)
@@ -141,7 +156,7 @@ public class CardDeckManager : MonoBehaviour
 		MainDeckOn(false);
 		CardDeckDataManager.Ins.selectedCardListInfoState = State.CARDDECK_INFO_LIST_TYPE.SUPPORT;
 
-		GameObject goSupport = Instantiate(PrefabManager.Ins.PF_SupportEquip) as GameObject;
+		GameObject goSupport = Instantiate(Resources.Load("Prefab/CardDeck/PF_CardSupport") as GameObject) as GameObject;
 		goSupport.transform.parent = SceneManager.Ins.topPanel.transform;
 		goSupport.transform.localPosition = Vector3.zero;
 		goSupport.transform.localScale = Vector3.one;

@@ -47,9 +47,9 @@ INSERT INTO ref_dialogueContent (dialogueContent_id, dialogue_id, background_id,
     (4, 102, 1, 1, 0, 0, '함장', 0, 0, 0, 0, 0, 0, '보급 기지를 되찾는다.');
 
 INSERT INTO ref_card_profile (origin_id, name, age, height, balloon_comment, card_profile) VALUES
-    (100001, '레나', 19, 162, '잘 부탁해!', '함선의 선봉을 맡은 검사.'),
-    (100002, '카이', 21, 178, '목표 확인.', '원거리 사격을 맡은 저격수.'),
-    (100003, '미오', 17, 155, '맡겨줘!', '중화기를 다루는 포격수.');
+    (1000011, '레나', 19, 162, '잘 부탁해!', '함선의 선봉을 맡은 검사.'),
+    (1000021, '카이', 21, 178, '목표 확인.', '원거리 사격을 맡은 저격수.'),
+    (1000031, '미오', 17, 155, '맡겨줘!', '중화기를 다루는 포격수.');
 
 INSERT INTO ref_tutorial (tutorial_id, tutorial_chapter, tutorial_title) VALUES
     (1, '튜토리얼 1', '첫 출격');
@@ -76,3 +76,7 @@ INSERT INTO ref_operator_messenger_dialogue (dialogueContent_id, dialogue_id, ba
 INSERT INTO ref_operator_dialogue_state (operator_id, name, normal, smile, serious, embarrassment, anger,
     sadness, contempt, shyness, scare, disappointment, weariness, annoyingness, seduction_1, seduction_2) VALUES
     (1, '세라', 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14);
+
+INSERT INTO ref_cardSell (rare_type, luna, mc) VALUES
+    (1, 500, 1),
+    (2, 1500, 3);
