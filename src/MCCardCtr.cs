@@ -63,7 +63,7 @@ public class MCCardCtr : MonoBehaviour
         // exactly once in the card table.
         refCard = InitGameManager.Ins.data_ref_card_list.Where(r => r.card_id == refMC.sell_id).Single();
         // The profile is matched by origin_id rather than card_id, and it must also be unique.
-        refCardProfile = InitGameManager.Ins.data_ref_card_profile_list.Where(r => r.origin_id == refCard.origin_id).Single();
+        refCardProfile = InitGameManager.Ins.data_ref_card_profile_list.Where(r => r.origin_id == refMC.sell_id).Single();
 
         UIEventListener.Get(buttonBuy).onClick = ClickButtonBuy;
 		
