@@ -175,7 +175,7 @@ public class CardDeckInfoCardCtr : MonoBehaviour
         // it can be replaced.
         if (UserDataManager.Ins.userData.tutorial2 > 6 )
         {
-            if ( (dropped.name != "pf_CardMini") &&  (targetSlotNumber != string.Empty) && (targetSlotNumber != swapTargetCardSlotNumber) )
+            if ( (dropped.GetComponent<CardDeckListCardCtr>() != null) &&  (targetSlotNumber != string.Empty) && (targetSlotNumber != swapTargetCardSlotNumber) )
             {
                 PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.CARDDECK_EXCEPTION_SAME_ORIGIN );
                 CardDeckDataManager.Ins.nowDraggedCard = 0;
@@ -188,7 +188,7 @@ public class CardDeckInfoCardCtr : MonoBehaviour
         // A drop from another deck slot takes the card saved in OnPress on release. A drop from
         // the list counts only when valueXforCardDeckInfoCardCtr is over 40. Otherwise nothing
         // changes. A dropped object with neither component throws here.
-        if (dropped.name == "pf_CardMini")
+        if (dropped.GetComponent<CardDeckInfoCardCtr>() != null)
         {
             droppedCard = CardDeckDataManager.Ins.droppedCard;
 

@@ -8,6 +8,9 @@ namespace UnityEngine
     {
         [NonSerialized] internal GameObject go;
 
+        // Added by GetComponent on a placeholder, as the missing art would have carried it.
+        internal bool madeForArt;
+
         public GameObject gameObject
         {
             get { return go; }

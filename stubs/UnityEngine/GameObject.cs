@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.GameObject: a named node of the scene hierarchy holding
 // components; activation, component lookup, tags and layers, Find and SendMessage.
-// Placeholders (missing art, see Engine.Placeholder): GetComponent of a missing component adds it.
+// Placeholders (missing art, see Engine.Placeholder): GetComponent of a missing component adds it,
+// but for a script of the game's only where the game's code has put none of its own on the object.
 using System;
 using System.Collections.Generic;
 
@@ -189,15 +190,35 @@ namespace UnityEngine
                     return c;
                 }
             }
-            if (Engine.IsPlaceholderContext(this))
+            if (Engine.IsPlaceholderContext(this) && !AssembledByGame(type))
             {
                 Type concrete = Engine.ConcreteComponentType(type);
                 if (concrete != null)
                 {
-                    return AddComponent(concrete);
+                    Component made = AddComponent(concrete);
+                    made.madeForArt = true;
+                    return made;
                 }
             }
             return null;
+        }
+
+        // An object that the game's code put one of its own scripts on is one the game assembled
+        // itself: a script of the game's that it lacks is not part of missing art.
+        private bool AssembledByGame(Type type)
+        {
+            if (type.Assembly == typeof(GameObject).Assembly)
+            {
+                return false;
+            }
+            foreach (Component c in components)
+            {
+                if (!c.madeForArt && !c.destroyed && c.GetType().Assembly != typeof(GameObject).Assembly)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         public Component GetComponent(string type)
