@@ -57,6 +57,7 @@ public class FriendManager : MonoBehaviour
 		}
 
 		goDialoguePanel.SetActive(false);
+		ShowTab(0);
 	}
 
 	IEnumerator Start()
@@ -75,8 +76,6 @@ public class FriendManager : MonoBehaviour
 		yield return StartCoroutine(FriendDataManager.Ins.CountNotice());
 		SetNoticeIcon(goTabButtons[1], FriendDataManager.Ins.friendRequestCnt > 0);
 		SetNoticeIcon(goTabButtons[4], FriendDataManager.Ins.unreadMessageCnt > 0);
-
-		ShowTab(0);
 
 		SceneManager.Ins.SetScaleScreenSize(tranUIRoot.FindChild("AnchorCenter").gameObject);
 		SceneManager.Ins.SetScaleScreenSize(tranUIRoot.FindChild("AnchorTopLeft").gameObject);
