@@ -21,6 +21,27 @@ public class MessageTab : MonoBehaviour {
 	{
 		messageScrollView = transform.FindChild("MainPanel").FindChild("ScrollView").GetComponent<UIScrollView>();
 		grid = messageScrollView.transform.FindChild("Grid").gameObject;
+		UIEventListener.Get(transform.FindChild("AllDeleteButton").gameObject).onClick = ClickAllDelete;
+	}
+
+	/// <summary>
+	/// Asks before deleting every message (DeleteMessageDlg with isAllMessageDelete).
+	/// </summary>
+	void ClickAllDelete(GameObject go)
+	{
+		go.GetComponent<BoxCollider>().enabled = false;
+		StartCoroutine(EffectManager.Ins.ClickButton(go));
+
+		FriendDataManager.Ins.friendManager.goDialoguePanel.SetActive(true);
+		GameObject tmpObj = Instantiate(PrefabManager.Ins.PF_Dialogue_Common2) as GameObject;
+		tmpObj.transform.parent = SceneManager.Ins.topPanel.transform;
+		tmpObj.transform.localScale = Vector3.one;
+		tmpObj.transform.localPosition = Vector3.zero;
+
+		DeleteMessageDlg dlg = tmpObj.AddComponent<DeleteMessageDlg>();
+		dlg.isAllMessageDelete = true;
+		dlg.sendGameObject = gameObject;
+		dlg.buttonGameObject = go;
 	}
 
 	IEnumerator Start()
