@@ -110,9 +110,11 @@ namespace Player
             {
                 "PVPScene", new[]
                 {
+                    // LoadPVPScene finds UIRoot/PVPUIManager under it; PVPUIManager finds
+                    // AnchorTop by name.
+                    ("PVPScene/UIRoot/AnchorTop", new string[0]),
+                    ("PVPScene/UIRoot/PVPUIManager", new[] { "PVPUIManager" }),
                     ("PVPScene", new[] { "LoadPVPScene" }),
-                    ("PVPUIManager", new[] { "PVPUIManager" }),
-                    ("UIRoot", new string[0]),
                 }
             },
         };
