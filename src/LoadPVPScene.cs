@@ -38,7 +38,7 @@ public class LoadPVPScene : MonoBehaviour
         SceneManager.Ins.SetScaleScreenSize(uiRoot_Transfrom.FindChild("AnchorBottomRight").gameObject);
         SceneManager.Ins.SetScaleScreenSize(uiRoot_Transfrom.FindChild("PVPUIManager").gameObject);
         _sceneManager = GameObject.Find("_SceneManager").transform;
-        Transform topPanel = _sceneManager.FindChild("pf_SceneManagerRoot(Clone)").FindChild("AnchorCenter").FindChild("TopPanel");
+        Transform topPanel = _sceneManager.FindChild("PF_SceneManagerRoot(Clone)").FindChild("AnchorCenter").FindChild("TopPanel");
 
         // Lets the enemy-attack update check run again while this scene is active.
         PVPDataManager.Ins.pvpEnemyAttack_UpdateCheck = true;
