@@ -110,10 +110,9 @@ namespace Player
             {
                 "PVPScene", new[]
                 {
-                    // LoadPVPScene finds UIRoot/PVPUIManager under it; PVPUIManager finds
-                    // AnchorTop by name.
+                    // PVPUIManager finds AnchorTop by name. LoadPVPScene's Awake takes PVPUIManager
+                    // from UIRoot/PVPUIManager under it (made there), whose Awake takes LoadPVPScene back.
                     ("PVPScene/UIRoot/AnchorTop", new string[0]),
-                    ("PVPScene/UIRoot/PVPUIManager", new[] { "PVPUIManager" }),
                     ("PVPScene", new[] { "LoadPVPScene" }),
                 }
             },
@@ -192,6 +191,7 @@ namespace Player
 
         private static void Build((string root, string[] components)[] roots)
         {
+            var made = new List<GameObject>();
             foreach (var root in roots)
             {
                 string[] names = root.root.Split('/');
@@ -204,12 +204,21 @@ namespace Player
                         found = (GameObject)UnityEngine.Object.Instantiate(Engine.Placeholder(names[i]));
                         found.name = names[i];
                         found.transform.parent = parent;
+                        if (parent == null)
+                        {
+                            made.Add(found);
+                        }
                     }
                     parent = found.transform;
                 }
-                GameObject go = (GameObject)UnityEngine.Object.Instantiate(Engine.Placeholder(names[names.Length - 1]));
-                go.name = names[names.Length - 1];
-                go.transform.parent = parent;
+                // A root that an earlier entry's path already made (PVPScene) takes the components.
+                GameObject go = names.Length == 1 ? made.Find(g => g != null && g.name == names[0]) : null;
+                if (go == null)
+                {
+                    go = (GameObject)UnityEngine.Object.Instantiate(Engine.Placeholder(names[names.Length - 1]));
+                    go.name = names[names.Length - 1];
+                    go.transform.parent = parent;
+                }
                 foreach (string component in root.components)
                 {
                     Type type = GameType(component);
