@@ -46,8 +46,20 @@ namespace Player
             {
                 "GuildScene", new[]
                 {
-                    // GuildManager finds "UI Root" beside it, under the scene's own root.
+                    // GuildManager finds "UI Root" beside it, under the scene's own root; its panels
+                    // (its inspector fields, below) sit under AnchorCenter: the player without a
+                    // guild sees NormalUserPanel, a member GuildMemberPanel.
                     ("GuildScene/UI Root", new string[0]),
+                    ("GuildScene/UI Root/AnchorCenter/NormalUserPanel/GuildSearch", new string[0]),
+                    ("GuildScene/UI Root/AnchorCenter/NormalUserPanel/GuildCreate", new string[0]),
+                    ("GuildScene/UI Root/AnchorCenter/NormalUserPanel/GuildRequest", new string[0]),
+                    ("GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildInfo", new string[0]),
+                    ("GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildReciveRequest", new string[0]),
+                    ("GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildHistory", new string[0]),
+                    ("GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildSearch", new string[0]),
+                    ("GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildShop", new string[0]),
+                    ("GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildLuna", new[] { "GuildLunaPopupList" }),
+                    ("GuildScene/UI Root/AnchorTopLeft/NoticeIcon", new string[0]),
                     ("GuildScene/GuildManager", new[] { "GuildManager" }),
                 }
             },
@@ -136,6 +148,35 @@ namespace Player
         };
 
         /// <summary>
+        /// Inspector fields of a scene's components, as the scene's file sets them: the object's
+        /// path from the scene's first root, its component's class, the field, and the path of the
+        /// object (or of the object whose component of the field's type) it holds.
+        /// </summary>
+        private static readonly Dictionary<string, (string path, string component, string field, string target)[]> fields =
+            new Dictionary<string, (string path, string component, string field, string target)[]>
+        {
+            {
+                "GuildScene", new[]
+                {
+                    ("GuildScene/GuildManager", "GuildManager", "guildUIRoot", "GuildScene/UI Root"),
+                    ("GuildScene/GuildManager", "GuildManager", "goNormalUserPanel", "GuildScene/UI Root/AnchorCenter/NormalUserPanel"),
+                    ("GuildScene/GuildManager", "GuildManager", "goGuildSearch", "GuildScene/UI Root/AnchorCenter/NormalUserPanel/GuildSearch"),
+                    ("GuildScene/GuildManager", "GuildManager", "goGuildCreate", "GuildScene/UI Root/AnchorCenter/NormalUserPanel/GuildCreate"),
+                    ("GuildScene/GuildManager", "GuildManager", "goGuildRequest", "GuildScene/UI Root/AnchorCenter/NormalUserPanel/GuildRequest"),
+                    ("GuildScene/GuildManager", "GuildManager", "goGuildMemberPanel", "GuildScene/UI Root/AnchorCenter/GuildMemberPanel"),
+                    ("GuildScene/GuildManager", "GuildManager", "goGuildInfo", "GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildInfo"),
+                    ("GuildScene/GuildManager", "GuildManager", "goGuildReciveRequest", "GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildReciveRequest"),
+                    ("GuildScene/GuildManager", "GuildManager", "goGuildHistory", "GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildHistory"),
+                    ("GuildScene/GuildManager", "GuildManager", "goGuildSearchForGuild", "GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildSearch"),
+                    ("GuildScene/GuildManager", "GuildManager", "goGuildShop", "GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildShop"),
+                    ("GuildScene/GuildManager", "GuildManager", "goNoticeIcon", "GuildScene/UI Root/AnchorTopLeft/NoticeIcon"),
+                    ("GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildLuna", "GuildLunaPopupList", "popupList", "GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildLuna/PopupList"),
+                    ("GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildLuna", "GuildLunaPopupList", "lunaShowLabel", "GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildLuna/PopupList/Label"),
+                }
+            },
+        };
+
+        /// <summary>
         /// Objects of a scene that start hidden (the game's code shows them when they are due):
         /// their path from the scene's first root.
         /// </summary>
@@ -183,6 +224,7 @@ namespace Player
                 {
                     Build(roots);
                     MakePrefabParts(name);
+                    SetFields(name);
                     Hide(name);
                 });
             }
@@ -231,6 +273,28 @@ namespace Player
                 // Find on a placeholder makes the missing path.
                 GameObject.Find("/" + path.Substring(0, slash)).transform.Find(path.Substring(slash + 1)).gameObject.SetActive(false);
             }
+        }
+
+        private static void SetFields(string scene)
+        {
+            if (!fields.TryGetValue(scene, out var set))
+            {
+                return;
+            }
+            foreach (var f in set)
+            {
+                Component component = Find(f.path).GetComponent(GameType(f.component));
+                System.Reflection.FieldInfo field = component.GetType().GetField(f.field);
+                GameObject target = Find(f.target);
+                field.SetValue(component, field.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(field.FieldType));
+            }
+        }
+
+        private static GameObject Find(string path)
+        {
+            int slash = path.IndexOf('/');
+            // Find on a placeholder makes the missing path.
+            return GameObject.Find("/" + path.Substring(0, slash)).transform.Find(path.Substring(slash + 1)).gameObject;
         }
 
         private static void MakePrefabParts(string scene)
