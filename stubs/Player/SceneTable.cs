@@ -143,6 +143,27 @@ namespace Player
         {
             // The raid button shows only once the raid season check finds a season open.
             { "MainScene", new[] { "MainScene/UIRoot/AnchorBottomRight/buttonRaid" } },
+            // The raid lobby's sub pages show when the main page's buttons open them.
+            { "RaidLobbyScene", new[] { "UIRoot/RaidBossList", "UIRoot/JoinRaidBoss", "UIRoot/BattleUserRecord", "UIRoot/RaidRewardAndRanking" } },
+        };
+
+        /// <summary>
+        /// Inspector references of a scene's scripts (kept in the scene file in Unity): the path of
+        /// the script's object and its class, the field, and the path of the object it names.
+        /// </summary>
+        private static readonly Dictionary<string, (string path, string component, string field, string target)[]> links =
+            new Dictionary<string, (string path, string component, string field, string target)[]>
+        {
+            {
+                "RaidLobbyScene", new[]
+                {
+                    ("RaidLobbyManager", "RaidLobbyManager", "goRaidLobbyMain", "UIRoot/RaidLobbyMain"),
+                    ("RaidLobbyManager", "RaidLobbyManager", "goRaidBossList", "UIRoot/RaidBossList"),
+                    ("RaidLobbyManager", "RaidLobbyManager", "goJoinRaidBoss", "UIRoot/JoinRaidBoss"),
+                    ("RaidLobbyManager", "RaidLobbyManager", "goBattleUserRecord", "UIRoot/BattleUserRecord"),
+                    ("RaidLobbyManager", "RaidLobbyManager", "goRaidRewardAndRanking", "UIRoot/RaidRewardAndRanking"),
+                }
+            },
         };
 
         /// <summary>
@@ -182,6 +203,7 @@ namespace Player
                 Engine.RegisterScene(scene.Key, () =>
                 {
                     Build(roots);
+                    Link(name);
                     MakePrefabParts(name);
                     Hide(name);
                 });
@@ -231,6 +253,32 @@ namespace Player
                 // Find on a placeholder makes the missing path.
                 GameObject.Find("/" + path.Substring(0, slash)).transform.Find(path.Substring(slash + 1)).gameObject.SetActive(false);
             }
+        }
+
+        private static void Link(string scene)
+        {
+            if (!links.TryGetValue(scene, out var list))
+            {
+                return;
+            }
+            foreach (var link in list)
+            {
+                Component script = Find(link.path).GetComponent(GameType(link.component));
+                var field = script.GetType().GetField(link.field);
+                GameObject target = Find(link.target);
+                field.SetValue(script, field.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(field.FieldType));
+            }
+        }
+
+        private static GameObject Find(string path)
+        {
+            int slash = path.IndexOf('/');
+            if (slash < 0)
+            {
+                return GameObject.Find("/" + path);
+            }
+            // Find on a placeholder makes the missing path.
+            return GameObject.Find("/" + path.Substring(0, slash)).transform.Find(path.Substring(slash + 1)).gameObject;
         }
 
         private static void MakePrefabParts(string scene)
