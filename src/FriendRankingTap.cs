@@ -125,7 +125,7 @@ public class FriendRankingTap : MonoBehaviour
         {
         }
 
-        Dictionary<string, object> reader = JsonReader.Deserialize<Dictionary<string, object>>(www.text);
+        Dictionary<string, object> reader = JsonReader.Deserialize<Dictionary<string, object>>(Common.Base64Decode(www.text));
 
         var data1 = (IList)reader["RT"];
         // Only rt == 1 carries rows; any other value leaves an empty list.

@@ -154,8 +154,8 @@ public class RaidMapDataManager : MonoBehaviour {
 
         }
 
-        // Unlike the other replies, this one is parsed as plain JSON without a Base64 decode.
-        Dictionary<string, object> reader = JsonReader.Deserialize<Dictionary<string, object>>(www.text);
+        // Base64 encoded JSON, as every other reply.
+        Dictionary<string, object> reader = JsonReader.Deserialize<Dictionary<string, object>>(Common.Base64Decode(www.text));
         IList activeRaidBoss = (IList)reader["ActiveBossData"];
 
         // Entries are appended without clearing activeRaidBossData first, so calling this again

@@ -655,7 +655,7 @@ public class RaidMapManager : MonoBehaviour {
         {
         }
 
-        Dictionary<string, object> reader2 = JsonReader.Deserialize<Dictionary<string, object>>(www2.text);
+        Dictionary<string, object> reader2 = JsonReader.Deserialize<Dictionary<string, object>>(Common.Base64Decode(www2.text));
 
         MissionDataManager.Ins.playerDialogueInfo = new List<pl_dialogue>();
         IList DataList3;

@@ -177,7 +177,7 @@ public class RaidRankingTap : MonoBehaviour
 			yield break;
 		}
 
-		Dictionary<string, object> reader = JsonReader.Deserialize<Dictionary<string, object>>(www.text);
+		Dictionary<string, object> reader = JsonReader.Deserialize<Dictionary<string, object>>(Common.Base64Decode(www.text));
 
 		var data1 = (IList)reader["RT"];
 		int rt = Convert.ToInt32(((IDictionary)data1[0])["rt"].ToString());

@@ -59,6 +59,19 @@ namespace Player
                 }
             },
             {
+                "RaidMapScene", new[]
+                {
+                    // RaidMapManager's Awake takes each child of Area as one area (RaidAreaCtr), the
+                    // main boss's fortress and the level selecter.
+                    ("UIRoot", new string[0]),
+                    ("UIRoot/Area/Area1", new[] { "RaidAreaCtr" }),
+                    ("UIRoot/Area/Area2", new[] { "RaidAreaCtr" }),
+                    ("UIRoot/Fortress/MainRaidBoss", new[] { "RaidAreaCtr" }),
+                    ("UIRoot/AnchorTopLeft/RaidLevelSelecter3", new[] { "RaidLevelSelecter" }),
+                    ("RaidMapManager", new[] { "RaidMapManager" }),
+                }
+            },
+            {
                 "ShopScene", new[]
                 {
                     // ShopSceneManager finds UIRoot beside it, under the scene's own root.
@@ -164,7 +177,45 @@ namespace Player
                     ("RaidLobbyManager", "RaidLobbyManager", "goRaidRewardAndRanking", "UIRoot/RaidRewardAndRanking"),
                 }
             },
+            {
+                "RaidMapScene", new[]
+                {
+                    ("RaidMapManager", "RaidMapManager", "tranUIRoot", "UIRoot"),
+                }
+            },
         };
+
+        /// <summary>
+        /// Inspector values of a scene's scripts (kept in the scene file in Unity): the path of the
+        /// script's object and its class, the field and its value.
+        /// </summary>
+        private static readonly Dictionary<string, (string path, string component, string field, object value)[]> values =
+            new Dictionary<string, (string path, string component, string field, object value)[]>
+        {
+            {
+                // The raid map's areas: one area id for each raid level (3401NN is level 1's area
+                // NN, 3402NN level 2's...), the area's kind.
+                "RaidMapScene", new[]
+                {
+                    ("UIRoot/Area/Area1", "RaidAreaCtr", "raidAreaId", (object)LevelIds(1)),
+                    ("UIRoot/Area/Area1", "RaidAreaCtr", "raidAreaType", State.RAID_AREA_TYPE.NORMAL),
+                    ("UIRoot/Area/Area2", "RaidAreaCtr", "raidAreaId", LevelIds(5)),
+                    ("UIRoot/Area/Area2", "RaidAreaCtr", "raidAreaType", State.RAID_AREA_TYPE.SUB_BOSS),
+                    ("UIRoot/Fortress/MainRaidBoss", "RaidAreaCtr", "raidAreaId", LevelIds(10)),
+                    ("UIRoot/Fortress/MainRaidBoss", "RaidAreaCtr", "raidAreaType", State.RAID_AREA_TYPE.MAIN_BOSS),
+                }
+            },
+        };
+
+        private static int[] LevelIds(int area)
+        {
+            int[] ids = new int[9];
+            for (int level = 1; level <= 9; level++)
+            {
+                ids[level - 1] = 340000 + level * 100 + area;
+            }
+            return ids;
+        }
 
         /// <summary>
         /// The classes named in the table that are not in the game's build.
@@ -257,16 +308,21 @@ namespace Player
 
         private static void Link(string scene)
         {
-            if (!links.TryGetValue(scene, out var list))
-            {
-                return;
-            }
-            foreach (var link in list)
+            links.TryGetValue(scene, out var list);
+            foreach (var link in list ?? new (string, string, string, string)[0])
             {
                 Component script = Find(link.path).GetComponent(GameType(link.component));
                 var field = script.GetType().GetField(link.field);
                 GameObject target = Find(link.target);
                 field.SetValue(script, field.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(field.FieldType));
+            }
+            if (values.TryGetValue(scene, out var set))
+            {
+                foreach (var value in set)
+                {
+                    Component script = Find(value.path).GetComponent(GameType(value.component));
+                    script.GetType().GetField(value.field).SetValue(script, value.value);
+                }
             }
         }
 
