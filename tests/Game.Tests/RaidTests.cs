@@ -14,6 +14,7 @@ namespace Game.Tests
         private const string TOP = "_SceneManager/PF_SceneManagerRoot(Clone)/AnchorCenter/TopPanel/";
         private const string MAIN = "UIRoot/RaidLobbyMain/AnchorCentor/";
         private const string REWARD = MAIN + "PersonalReward/";
+        private const string POPUP = TOP + "pfCommonPopup(Clone)/Popup/Label_Message";
         private readonly GameServerStandIn server;
 
         public RaidTests(ServerFixture fixture)
@@ -44,11 +45,88 @@ namespace Game.Tests
             server.SetAnswer("page/Raid/setPlayerRaidSeason.aspx", Answer("raid-lobby-season-closed.json"));
             using (PlayerSession session = EnterRaidLobby())
             {
-                Assert.NotNull(session.WaitFor(TOP + "pfCommonPopup(Clone)/Popup/Label_Message", 300, 1));
-                Assert.Equal("이미 종료된 레이드입니다.", Text(TOP + "pfCommonPopup(Clone)/Popup/Label_Message"));
+                Assert.NotNull(session.WaitFor(POPUP, 300, 1));
+                Assert.Equal("이미 종료된 레이드입니다.", Text(POPUP));
                 Assert.False(BattleDataManager.Ins.isRaidOpen);
                 Assert.False(PlayerSession.Find(MAIN + "RaidLobbyMainButton/EnterRaidMapButton").GetComponent<BoxCollider>().enabled);
                 Assert.False(PlayerSession.Find(MAIN + "RaidLobbyMainButton/RaidBossListButton").GetComponent<BoxCollider>().enabled);
+            }
+        }
+
+        [Fact]
+        public void RaidMapOpensTheReadyWindowAndChecksTheLiveBoss()
+        {
+            using (PlayerSession session = EnterRaidLobby())
+            {
+                Click(session, MAIN + "RaidLobbyMainButton/EnterRaidMapButton");
+                Assert.True(session.RunUntil(() => session.SceneName == "RaidMapScene", 600));
+                // Twelve area clears: the map opens on level 2, where the live boss is.
+                Click(session, "UIRoot/Area/Area2");
+                Assert.NotNull(session.WaitFor(TOP + "PF_ReadyToRaid(Clone)/Title/AreaName", 300, 10));
+                Assert.Equal("기억의 요새", Text(TOP + "PF_ReadyToRaid(Clone)/Title/AreaName"));
+                Assert.Equal("Lv.2", Text(TOP + "PF_ReadyToRaid(Clone)/Title/RaidLevel"));
+            }
+            using (PlayerSession session = EnterRaidLobby())
+            {
+                string selecter = "UIRoot/AnchorTopLeft/RaidLevelSelecter3/";
+                Click(session, MAIN + "RaidLobbyMainButton/EnterRaidMapButton");
+                Assert.True(session.RunUntil(() => session.SceneName == "RaidMapScene", 600));
+                Click(session, selecter + "PopupButton");
+                Click(session, selecter + "LevelSelectList/Button_Level_1");
+                Assert.True(session.RunUntil(() => Text(selecter + "PopupButton/LevelCounterLabel") == "Lv 1", 300));
+                Click(session, "UIRoot/Area/Area2");
+                Assert.NotNull(session.WaitFor(POPUP, 300, 1));
+                Assert.Equal("동일한 레이드 보스가 출현 중입니다.", Text(POPUP));
+                Assert.Null(PlayerSession.Find(TOP + "PF_ReadyToRaid(Clone)"));
+            }
+        }
+
+        [Fact]
+        public void FoundBossIsJoinedWithItsFighters()
+        {
+            // The bosses were found just now: the list keeps those found less than 90 minutes ago.
+            string bosses = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "pages", "Raid", "getRaidBossData.json"));
+            server.SetAnswer("page/Raid/getRaidBossData.aspx", bosses.Replace("2025-01-01 09:00:00", System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")).Replace("2025-01-01 09:30:00", System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
+            using (PlayerSession session = EnterRaidLobby())
+            {
+                string list = "UIRoot/RaidBossList/AnchorCentor/FindRaidBossPage/FindRaidBossScrollView/ScrollView/Grid/";
+                string join = "UIRoot/JoinRaidBoss/AnchorCenter/";
+                Assert.True(session.RunUntil(() => PlayerSession.Find(MAIN + "RaidLobbyMainButton/RaidBossListButton").GetComponent<BoxCollider>().enabled, 300));
+                Assert.True(session.RunUntil(() => PlayerSession.Find(MAIN + "RaidLobbyMainButton/RaidBossListButton/Notice") != null, 300));
+                Assert.Equal("2", Text(MAIN + "RaidLobbyMainButton/RaidBossListButton/Notice/Label"));
+                Click(session, MAIN + "RaidLobbyMainButton/RaidBossListButton");
+                Click(session, list + "PF_Item_FindRaidBoss(Clone)/JoinButton");
+                Assert.True(session.RunUntil(() => PlayerSession.Find(join + "PF_RaidJoinUserListPanel/JoinUserCounter/JoinCounter/CurrentUser") != null
+                    && Text(join + "PF_RaidJoinUserListPanel/JoinUserCounter/JoinCounter/CurrentUser") == "2", 300));
+                Assert.Equal("엘리먼트 가디언", Text(join + "RaidBossInfoPanel/RaidBossName/Name"));
+                Click(session, join + "RaidBossInfoPanel/JoinButton");
+                Assert.NotNull(session.WaitFor(TOP + "PF_ReadyToRaid(Clone)/BossInfo/BossName", 300, 10));
+                Assert.Equal("엘리먼트 가디언", Text(TOP + "PF_ReadyToRaid(Clone)/BossInfo/BossName"));
+                Assert.Equal("5,000 / 8,000", Text(TOP + "PF_ReadyToRaid(Clone)/BossInfo/BossLifeBar/HitPoint"));
+            }
+        }
+
+        [Fact]
+        public void RankingListsTheRankersAndTellsAnUnrankedPlayer()
+        {
+            string page = "UIRoot/RaidRewardAndRanking/AnchorCentor/";
+            using (PlayerSession session = EnterRaidLobby())
+            {
+                Click(session, MAIN + "RaidLobbyMainButton/RankingAndRewardButton");
+                Click(session, page + "RewardPage/TabButton/Tab_RaidRanking");
+                string row = page + "RankingPage/PanelScrollView/ScrollView/Grid/PF_Item_RaidRanking(Clone)";
+                Assert.True(session.RunUntil(() => GameObject.Find(row + "/UserRankAndNickName/NickName") != null, 300));
+                Transform grid = GameObject.Find(page + "RankingPage/PanelScrollView/ScrollView/Grid").transform;
+                Assert.Equal(3, grid.childCount);
+                Assert.Equal("Kai", grid.GetChild(0).Find("UserRankAndNickName/NickName").GetComponent<UILabel>().text);
+                Assert.Equal("12", grid.GetChild(1).Find("RankShow/NormalRankerShow/RankLabel").GetComponent<UILabel>().text);
+            }
+            server.SetAnswer("page/Raid/getRaidRanking.aspx", Answer("raid-ranking-not-ranked.json"));
+            using (PlayerSession session = EnterRaidLobby())
+            {
+                Click(session, MAIN + "RaidLobbyMainButton/RankingAndRewardButton");
+                Assert.NotNull(session.WaitFor(POPUP, 300, 1));
+                Assert.Equal("현재 플레이어는 랭킹에 들지 못했습니다.", Text(POPUP));
             }
         }
 
