@@ -71,6 +71,19 @@ namespace Player
                 }
             },
             {
+                "RaidMapScene", new[]
+                {
+                    // RaidMapManager's Awake takes each child of Area as one area (RaidAreaCtr), the
+                    // main boss's fortress and the level selecter.
+                    ("UIRoot", new string[0]),
+                    ("UIRoot/Area/Area1", new[] { "RaidAreaCtr" }),
+                    ("UIRoot/Area/Area2", new[] { "RaidAreaCtr" }),
+                    ("UIRoot/Fortress/MainRaidBoss", new[] { "RaidAreaCtr" }),
+                    ("UIRoot/AnchorTopLeft/RaidLevelSelecter3", new[] { "RaidLevelSelecter" }),
+                    ("RaidMapManager", new[] { "RaidMapManager" }),
+                }
+            },
+            {
                 "ShopScene", new[]
                 {
                     // ShopSceneManager finds UIRoot beside it, under the scene's own root.
@@ -161,11 +174,22 @@ namespace Player
         };
 
         /// <summary>
-        /// Inspector fields of a scene's components, as the scene's file sets them: the object's
-        /// path from the scene's first root, its component's class, the field, and the path of the
-        /// object (or of the object whose component of the field's type) it holds.
+        /// Objects of a scene that start hidden (the game's code shows them when they are due):
+        /// their path from the scene's first root.
         /// </summary>
-        private static readonly Dictionary<string, (string path, string component, string field, string target)[]> fields =
+        private static readonly Dictionary<string, string[]> hidden = new Dictionary<string, string[]>
+        {
+            // The raid button shows only once the raid season check finds a season open.
+            { "MainScene", new[] { "MainScene/UIRoot/AnchorBottomRight/buttonRaid" } },
+            // The raid lobby's sub pages show when the main page's buttons open them.
+            { "RaidLobbyScene", new[] { "UIRoot/RaidBossList", "UIRoot/JoinRaidBoss", "UIRoot/BattleUserRecord", "UIRoot/RaidRewardAndRanking" } },
+        };
+
+        /// <summary>
+        /// Inspector references of a scene's scripts (kept in the scene file in Unity): the path of
+        /// the script's object and its class, the field, and the path of the object it names.
+        /// </summary>
+        private static readonly Dictionary<string, (string path, string component, string field, string target)[]> links =
             new Dictionary<string, (string path, string component, string field, string target)[]>
         {
             {
@@ -187,17 +211,55 @@ namespace Player
                     ("GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildLuna", "GuildLunaPopupList", "lunaShowLabel", "GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildLuna/PopupList/Label"),
                 }
             },
+            {
+                "RaidLobbyScene", new[]
+                {
+                    ("RaidLobbyManager", "RaidLobbyManager", "goRaidLobbyMain", "UIRoot/RaidLobbyMain"),
+                    ("RaidLobbyManager", "RaidLobbyManager", "goRaidBossList", "UIRoot/RaidBossList"),
+                    ("RaidLobbyManager", "RaidLobbyManager", "goJoinRaidBoss", "UIRoot/JoinRaidBoss"),
+                    ("RaidLobbyManager", "RaidLobbyManager", "goBattleUserRecord", "UIRoot/BattleUserRecord"),
+                    ("RaidLobbyManager", "RaidLobbyManager", "goRaidRewardAndRanking", "UIRoot/RaidRewardAndRanking"),
+                }
+            },
+            {
+                "RaidMapScene", new[]
+                {
+                    ("RaidMapManager", "RaidMapManager", "tranUIRoot", "UIRoot"),
+                }
+            },
         };
 
         /// <summary>
-        /// Objects of a scene that start hidden (the game's code shows them when they are due):
-        /// their path from the scene's first root.
+        /// Inspector values of a scene's scripts (kept in the scene file in Unity): the path of the
+        /// script's object and its class, the field and its value.
         /// </summary>
-        private static readonly Dictionary<string, string[]> hidden = new Dictionary<string, string[]>
+        private static readonly Dictionary<string, (string path, string component, string field, object value)[]> values =
+            new Dictionary<string, (string path, string component, string field, object value)[]>
         {
-            // The raid button shows only once the raid season check finds a season open.
-            { "MainScene", new[] { "MainScene/UIRoot/AnchorBottomRight/buttonRaid" } },
+            {
+                // The raid map's areas: one area id for each raid level (3401NN is level 1's area
+                // NN, 3402NN level 2's...), the area's kind.
+                "RaidMapScene", new[]
+                {
+                    ("UIRoot/Area/Area1", "RaidAreaCtr", "raidAreaId", (object)LevelIds(1)),
+                    ("UIRoot/Area/Area1", "RaidAreaCtr", "raidAreaType", State.RAID_AREA_TYPE.NORMAL),
+                    ("UIRoot/Area/Area2", "RaidAreaCtr", "raidAreaId", LevelIds(5)),
+                    ("UIRoot/Area/Area2", "RaidAreaCtr", "raidAreaType", State.RAID_AREA_TYPE.SUB_BOSS),
+                    ("UIRoot/Fortress/MainRaidBoss", "RaidAreaCtr", "raidAreaId", LevelIds(10)),
+                    ("UIRoot/Fortress/MainRaidBoss", "RaidAreaCtr", "raidAreaType", State.RAID_AREA_TYPE.MAIN_BOSS),
+                }
+            },
         };
+
+        private static int[] LevelIds(int area)
+        {
+            int[] ids = new int[9];
+            for (int level = 1; level <= 9; level++)
+            {
+                ids[level - 1] = 340000 + level * 100 + area;
+            }
+            return ids;
+        }
 
         /// <summary>
         /// The classes named in the table that are not in the game's build.
@@ -236,8 +298,8 @@ namespace Player
                 Engine.RegisterScene(scene.Key, () =>
                 {
                     Build(roots);
+                    Link(name);
                     MakePrefabParts(name);
-                    SetFields(name);
                     Hide(name);
                 });
             }
@@ -298,24 +360,33 @@ namespace Player
             }
         }
 
-        private static void SetFields(string scene)
+        private static void Link(string scene)
         {
-            if (!fields.TryGetValue(scene, out var set))
+            links.TryGetValue(scene, out var list);
+            foreach (var link in list ?? new (string, string, string, string)[0])
             {
-                return;
+                Component script = Find(link.path).GetComponent(GameType(link.component));
+                var field = script.GetType().GetField(link.field);
+                GameObject target = Find(link.target);
+                field.SetValue(script, field.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(field.FieldType));
             }
-            foreach (var f in set)
+            if (values.TryGetValue(scene, out var set))
             {
-                Component component = Find(f.path).GetComponent(GameType(f.component));
-                System.Reflection.FieldInfo field = component.GetType().GetField(f.field);
-                GameObject target = Find(f.target);
-                field.SetValue(component, field.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(field.FieldType));
+                foreach (var value in set)
+                {
+                    Component script = Find(value.path).GetComponent(GameType(value.component));
+                    script.GetType().GetField(value.field).SetValue(script, value.value);
+                }
             }
         }
 
         private static GameObject Find(string path)
         {
             int slash = path.IndexOf('/');
+            if (slash < 0)
+            {
+                return GameObject.Find("/" + path);
+            }
             // Find on a placeholder makes the missing path.
             return GameObject.Find("/" + path.Substring(0, slash)).transform.Find(path.Substring(slash + 1)).gameObject;
         }

@@ -1,0 +1,163 @@
+using GameServer;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The raid's jobs: a rank 16 player with an open season goes from the lobby's raid button to
+    /// RaidLobbyScene, on the server stand-in's data.
+    /// </summary>
+    public class RaidTests : IClassFixture<ServerFixture>
+    {
+        private const string TOP = "_SceneManager/PF_SceneManagerRoot(Clone)/AnchorCenter/TopPanel/";
+        private const string MAIN = "UIRoot/RaidLobbyMain/AnchorCentor/";
+        private const string REWARD = MAIN + "PersonalReward/";
+        private const string POPUP = TOP + "pfCommonPopup(Clone)/Popup/Label_Message";
+        private readonly GameServerStandIn server;
+
+        public RaidTests(ServerFixture fixture)
+        {
+            server = fixture.Server;
+            server.ClearAnswers();
+            server.SetAnswer("page/User/getUserData.aspx", Answer("user-rank16.json"));
+            server.SetAnswer("page/Main/getRaidSeasonCheckForMainScene.aspx", Answer("raid-season-open.json"));
+        }
+
+        [Fact]
+        public void RaidLobbyShowsTheSeasonRankingAndNextReward()
+        {
+            using (PlayerSession session = EnterRaidLobby())
+            {
+                Assert.True(session.RunUntil(() => Text(REWARD + "RaidRewardInfo/CurrentRanking/Rank_Info/Label") == "12", 300));
+                Assert.Equal("루나 X 5,000", Text(REWARD + "RaidRewardItem/RewardItemNameLabel/ItemName"));
+                Assert.Equal("0/100", Text(REWARD + "RaidRewardInfo/NextRewardRPInfo/RP_Info/Label"));
+                // The season's answer opens the map button.
+                Assert.True(session.RunUntil(() => PlayerSession.Find(MAIN + "RaidLobbyMainButton/EnterRaidMapButton").GetComponent<BoxCollider>().enabled, 300));
+                Assert.True(BattleDataManager.Ins.isRaidOpen);
+            }
+        }
+
+        [Fact]
+        public void RaidLobbyStaysLockedOutsideTheSeason()
+        {
+            server.SetAnswer("page/Raid/setPlayerRaidSeason.aspx", Answer("raid-lobby-season-closed.json"));
+            using (PlayerSession session = EnterRaidLobby())
+            {
+                Assert.NotNull(session.WaitFor(POPUP, 300, 1));
+                Assert.Equal("이미 종료된 레이드입니다.", Text(POPUP));
+                Assert.False(BattleDataManager.Ins.isRaidOpen);
+                Assert.False(PlayerSession.Find(MAIN + "RaidLobbyMainButton/EnterRaidMapButton").GetComponent<BoxCollider>().enabled);
+                Assert.False(PlayerSession.Find(MAIN + "RaidLobbyMainButton/RaidBossListButton").GetComponent<BoxCollider>().enabled);
+            }
+        }
+
+        [Fact]
+        public void RaidMapOpensTheReadyWindowAndChecksTheLiveBoss()
+        {
+            using (PlayerSession session = EnterRaidLobby())
+            {
+                Click(session, MAIN + "RaidLobbyMainButton/EnterRaidMapButton");
+                Assert.True(session.RunUntil(() => session.SceneName == "RaidMapScene", 600));
+                // Twelve area clears: the map opens on level 2, where the live boss is.
+                Click(session, "UIRoot/Area/Area2");
+                Assert.NotNull(session.WaitFor(TOP + "PF_ReadyToRaid(Clone)/Title/AreaName", 300, 10));
+                Assert.Equal("기억의 요새", Text(TOP + "PF_ReadyToRaid(Clone)/Title/AreaName"));
+                Assert.Equal("Lv.2", Text(TOP + "PF_ReadyToRaid(Clone)/Title/RaidLevel"));
+            }
+            using (PlayerSession session = EnterRaidLobby())
+            {
+                string selecter = "UIRoot/AnchorTopLeft/RaidLevelSelecter3/";
+                Click(session, MAIN + "RaidLobbyMainButton/EnterRaidMapButton");
+                Assert.True(session.RunUntil(() => session.SceneName == "RaidMapScene", 600));
+                Click(session, selecter + "PopupButton");
+                Click(session, selecter + "LevelSelectList/Button_Level_1");
+                Assert.True(session.RunUntil(() => Text(selecter + "PopupButton/LevelCounterLabel") == "Lv 1", 300));
+                Click(session, "UIRoot/Area/Area2");
+                Assert.NotNull(session.WaitFor(POPUP, 300, 1));
+                Assert.Equal("동일한 레이드 보스가 출현 중입니다.", Text(POPUP));
+                Assert.Null(PlayerSession.Find(TOP + "PF_ReadyToRaid(Clone)"));
+            }
+        }
+
+        [Fact]
+        public void FoundBossIsJoinedWithItsFighters()
+        {
+            // The bosses were found just now: the list keeps those found less than 90 minutes ago.
+            string bosses = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "pages", "Raid", "getRaidBossData.json"));
+            server.SetAnswer("page/Raid/getRaidBossData.aspx", bosses.Replace("2025-01-01 09:00:00", System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")).Replace("2025-01-01 09:30:00", System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
+            using (PlayerSession session = EnterRaidLobby())
+            {
+                string list = "UIRoot/RaidBossList/AnchorCentor/FindRaidBossPage/FindRaidBossScrollView/ScrollView/Grid/";
+                string join = "UIRoot/JoinRaidBoss/AnchorCenter/";
+                Assert.True(session.RunUntil(() => PlayerSession.Find(MAIN + "RaidLobbyMainButton/RaidBossListButton").GetComponent<BoxCollider>().enabled, 300));
+                Assert.True(session.RunUntil(() => PlayerSession.Find(MAIN + "RaidLobbyMainButton/RaidBossListButton/Notice") != null, 300));
+                Assert.Equal("2", Text(MAIN + "RaidLobbyMainButton/RaidBossListButton/Notice/Label"));
+                Click(session, MAIN + "RaidLobbyMainButton/RaidBossListButton");
+                Click(session, list + "PF_Item_FindRaidBoss(Clone)/JoinButton");
+                Assert.True(session.RunUntil(() => PlayerSession.Find(join + "PF_RaidJoinUserListPanel/JoinUserCounter/JoinCounter/CurrentUser") != null
+                    && Text(join + "PF_RaidJoinUserListPanel/JoinUserCounter/JoinCounter/CurrentUser") == "2", 300));
+                Assert.Equal("엘리먼트 가디언", Text(join + "RaidBossInfoPanel/RaidBossName/Name"));
+                Click(session, join + "RaidBossInfoPanel/JoinButton");
+                Assert.NotNull(session.WaitFor(TOP + "PF_ReadyToRaid(Clone)/BossInfo/BossName", 300, 10));
+                Assert.Equal("엘리먼트 가디언", Text(TOP + "PF_ReadyToRaid(Clone)/BossInfo/BossName"));
+                Assert.Equal("5,000 / 8,000", Text(TOP + "PF_ReadyToRaid(Clone)/BossInfo/BossLifeBar/HitPoint"));
+            }
+        }
+
+        [Fact]
+        public void RankingListsTheRankersAndTellsAnUnrankedPlayer()
+        {
+            string page = "UIRoot/RaidRewardAndRanking/AnchorCentor/";
+            using (PlayerSession session = EnterRaidLobby())
+            {
+                Click(session, MAIN + "RaidLobbyMainButton/RankingAndRewardButton");
+                Click(session, page + "RewardPage/TabButton/Tab_RaidRanking");
+                string row = page + "RankingPage/PanelScrollView/ScrollView/Grid/PF_Item_RaidRanking(Clone)";
+                Assert.True(session.RunUntil(() => GameObject.Find(row + "/UserRankAndNickName/NickName") != null, 300));
+                Transform grid = GameObject.Find(page + "RankingPage/PanelScrollView/ScrollView/Grid").transform;
+                Assert.Equal(3, grid.childCount);
+                Assert.Equal("Kai", grid.GetChild(0).Find("UserRankAndNickName/NickName").GetComponent<UILabel>().text);
+                Assert.Equal("12", grid.GetChild(1).Find("RankShow/NormalRankerShow/RankLabel").GetComponent<UILabel>().text);
+            }
+            server.SetAnswer("page/Raid/getRaidRanking.aspx", Answer("raid-ranking-not-ranked.json"));
+            using (PlayerSession session = EnterRaidLobby())
+            {
+                Click(session, MAIN + "RaidLobbyMainButton/RankingAndRewardButton");
+                Assert.NotNull(session.WaitFor(POPUP, 300, 1));
+                Assert.Equal("현재 플레이어는 랭킹에 들지 못했습니다.", Text(POPUP));
+            }
+        }
+
+        // Logs in, closes the lobby's last popup and takes the raid button.
+        private PlayerSession EnterRaidLobby()
+        {
+            PlayerSession session = PlayerSession.Start(null, server);
+            StartSceneTests.LogIn(session);
+            Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
+            Click(session, "MainScene/UIRoot/AnchorBottomRight/buttonRaid");
+            Assert.True(session.RunUntil(() => session.SceneName == "RaidLobbyScene", 600));
+            return session;
+        }
+
+        // Another answer of the server stand-in, from stubs/GameServer/answers/.
+        private static string Answer(string file)
+        {
+            return System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "answers", file));
+        }
+
+        private static void Click(PlayerSession session, string path)
+        {
+            Assert.True(session.WaitFor(path, 3000, 10) != null, "shown: " + path);
+            session.Click(path);
+        }
+
+        private static string Text(string path)
+        {
+            GameObject go = PlayerSession.Find(path);
+            Assert.True(go != null, "shown: " + path);
+            return go.GetComponent<UILabel>().text;
+        }
+    }
+}
