@@ -250,6 +250,7 @@ public class CardCollectionStoryBox_Ctr : MonoBehaviour {
 		// the clear list.
 		Init_StoryBox (collection_Story);
 		CardCollectionDataManager.Ins.CollectionRewardReceiveAble_Check ();
+		transform.parent.parent.parent.GetComponent<CardCollectionPopup_Ctr>().Init_CompleteCollectionButton_Label();
 	}
 
 	void Click_pfCard(GameObject go)

@@ -36,7 +36,9 @@ INSERT INTO ref_dialogue (dialogue_id, dialogue_chapter, dialogue_title, dialogu
     (101, 'Main Story', '1장 관측소', 1, 341101, 130101, 310101),
     (102, 'Main Story', '2장 보급 기지', 1, 341102, 130101, 310101),
     (103, 'Main Story', '3장 폐허 도시', 1, 341103, 130101, 310101),
-    (151, 'Sub Story', '잃어버린 신호', 1, 341151, 130101, 310101);
+    (151, 'Sub Story', '잃어버린 신호', 1, 341151, 130101, 310101),
+    (301, '카드 스토리', '세라의 맹세', 1, 341301, 130101, 0),
+    (305, '카드 스토리', '기사의 무덤', 1, 341305, 130101, 0);
 
 INSERT INTO ref_dialogueContent (dialogueContent_id, dialogue_id, background_id, bgm_id, effect_id,
     sfx_id, dialogue_teller, character1_id, character1_state, character2_id, character2_state,
@@ -44,7 +46,10 @@ INSERT INTO ref_dialogueContent (dialogueContent_id, dialogue_id, background_id,
     (1, 1, 1, 1, 0, 0, '오퍼레이터', 1, 1, 0, 0, 0, 0, '함장님, 출격 준비가 끝났습니다.'),
     (2, 1, 1, 1, 0, 0, '함장', 0, 0, 0, 0, 0, 0, '좋아, 출발하자.'),
     (3, 101, 1, 1, 0, 0, '오퍼레이터', 1, 1, 0, 0, 0, 0, '관측소에 적 신호가 잡혔습니다.'),
-    (4, 102, 1, 1, 0, 0, '함장', 0, 0, 0, 0, 0, 0, '보급 기지를 되찾는다.');
+    (4, 102, 1, 1, 0, 0, '함장', 0, 0, 0, 0, 0, 0, '보급 기지를 되찾는다.'),
+    (301, 301, 1, 1, 0, 0, '세라', 1, 1, 0, 0, 0, 0, '이 방패에 맹세했어. 아무도 잃지 않겠다고.'),
+    (302, 301, 1, 1, 0, 0, '함장', 0, 0, 0, 0, 0, 0, '그 맹세, 나도 함께 지키지.'),
+    (303, 305, 1, 1, 0, 0, '세라', 1, 1, 0, 0, 0, 0, '스승님, 이제 편히 쉬세요.');
 
 INSERT INTO ref_card_profile (origin_id, name, age, height, balloon_comment, card_profile) VALUES
     (100001, '레나', 19, 162, '잘 부탁해!', '함선의 선봉을 맡은 검사.'),

@@ -1,0 +1,79 @@
+using System.Linq;
+using GameServer;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The lobby's card collection on the server stand-in's data: a completed card box and a
+    /// completed story box claimed, and a box short of a card that keeps its button off.
+    /// </summary>
+    public class BookTests : IClassFixture<ServerFixture>
+    {
+        private const string CENTER = "UIRoot/AnchorCenter/";
+        private const string TOP = "_SceneManager/PF_SceneManagerRoot(Clone)/AnchorCenter/TopPanel/";
+        private const string COLLECTION = TOP + "PF_CardCollection_Popup(Clone)/Main/";
+        private readonly GameServerStandIn server;
+
+        public BookTests(ServerFixture fixture)
+        {
+            server = fixture.Server;
+            server.ClearAnswers();
+        }
+
+        [Fact]
+        public void CollectionClaimsTheCompletedBoxes()
+        {
+            using (PlayerSession session = OpenLobby())
+            {
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/sideMenu/buttonCardCollection");
+                Assert.Equal("철벽", Label(session, COLLECTION + "CardSection/CardBox1/CardName_Label"));
+                Assert.Equal("달성 [06FF00]1[FFFFFF]/2", Label(session, COLLECTION + "CardSection/CardBox1/Collect_Label"));
+                Assert.False(PlayerSession.Find(COLLECTION + "CardSection/CardBox1/Reward_Button").GetComponent<BoxCollider>().enabled);
+
+                Click(session, COLLECTION + "CardSection/CardBox2/Reward_Button");
+                Assert.Equal("x 10", Label(session, TOP + "PF_RewardGet(Clone)/spriteLabel/labelReward"));
+                Assert.Contains(2, CardCollectionDataManager.Ins.CardClear_List);
+                Assert.Equal("완성한 컬렉션    [FFFE00]1[FFFFFF]/3", Label(session, COLLECTION + "CompleteCollection_Button/CompleteCollection_Label"));
+                Click(session, TOP + "PF_RewardGet(Clone)/buttonOK");
+
+                Click(session, COLLECTION + "Story_Button");
+                Assert.False(PlayerSession.Find(COLLECTION + "StorySection/StoryBox1/RewardCard_Button").GetComponent<BoxCollider>().enabled);
+                Click(session, COLLECTION + "StorySection/StoryBox2/RewardCard_Button");
+                Assert.Equal("바론", Label(session, TOP + "PF_RewardGet(Clone)/spriteLabel/labelReward"));
+                Assert.Equal(new[] { 3 }, CardCollectionDataManager.Ins.StoryClear_List.ToArray());
+                Assert.Equal(1, server.Requests.Count(r => r.Contains("Set_CardCollection_CardClear")));
+            }
+        }
+
+        // The start's clicks, then the lobby's last popup closed.
+        private PlayerSession OpenLobby()
+        {
+            PlayerSession session = PlayerSession.Start(null, server);
+            session.LoadScene("StartScene");
+            Click(session, CENTER + "pfPrivacyAndTerm(Clone)/CheckBoxPrivacy");
+            Click(session, CENTER + "pfPrivacyAndTerm(Clone)/CheckBoxTerm");
+            Click(session, CENTER + "pfPrivacyAndTerm(Clone)/buttonConfirm");
+            Click(session, CENTER + "buttonGuest");
+            Click(session, CENTER + "pfLoginWarning(Clone)/buttonOK");
+            Click(session, CENTER + "pfServerSelect(Clone)/StartButton");
+            Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
+            return session;
+        }
+
+        private static string Label(PlayerSession session, string aPath)
+        {
+            GameObject go = session.WaitFor(aPath, 600, 10);
+            Assert.True(go != null, "shown: " + aPath);
+            return go.GetComponent<UILabel>().text;
+        }
+
+        private static void Click(PlayerSession session, string aPath)
+        {
+            Assert.True(session.WaitFor(aPath, 3000, 10) != null, "shown: " + aPath);
+            session.Click(aPath);
+        }
+    }
+}
