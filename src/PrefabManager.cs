@@ -69,6 +69,7 @@ public class PrefabManager : MonoBehaviour
     public GameObject PF_BattleStart;
     public GameObject PF_BattleWin;
     public GameObject PF_BloodPrison_BuffShow;
+    public GameObject PF_Book;
     public GameObject PF_BookDetail;
     public GameObject PF_BuffIcon;
     public GameObject PF_BuffMessage;

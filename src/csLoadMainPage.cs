@@ -265,6 +265,7 @@ public class csLoadMainPage : MonoBehaviour {
 		UIEventListener.Get (buttonBanner).onClick = ClickBanner;
 		
 		UIEventListener.Get (buttonCardCollection).onClick = ClickCardCollection;
+		UIEventListener.Get (sideMenu.transform.FindChild("buttonBook").gameObject).onClick = ClickBook;
 		
 		UIEventListener.Get (buttonStory).onClick = ClickStory;
 		
@@ -1600,6 +1601,12 @@ public class csLoadMainPage : MonoBehaviour {
 		PF_CardCollection_Popup.AddComponent<CardCollectionPopup_Ctr>().csLoadMainPage = this;
 		
 		go.collider.enabled = true;
+	}
+	
+	// The card book: the lobby's menus give way to it; its back button brings them back.
+	private void ClickBook(GameObject go) {
+		MainSceneOnOff(false);
+		NGUITools.AddChild (anchorCenter, PrefabManager.Ins.PF_Book).AddComponent<BookCtr> ().mainPage = this;
 	}
 	
 	private void ClickCardMix(GameObject go) {

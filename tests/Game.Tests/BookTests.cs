@@ -7,8 +7,10 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The lobby's card collection on the server stand-in's data: a completed card box and a
-    /// completed story box claimed, and a box short of a card that keeps its button off.
+    /// The lobby's card book, card collection and card stories on the server stand-in's data: the
+    /// book's class filter and an owned card's details (an unopened story shows the tooltip), a
+    /// completed card box and story box claimed (a box short of a card keeps its button off), and
+    /// a card story read with next, log and skip.
     /// </summary>
     public class BookTests : IClassFixture<ServerFixture>
     {
@@ -45,6 +47,32 @@ namespace Game.Tests
                 Assert.Equal("바론", Label(session, TOP + "PF_RewardGet(Clone)/spriteLabel/labelReward"));
                 Assert.Equal(new[] { 3 }, CardCollectionDataManager.Ins.StoryClear_List.ToArray());
                 Assert.Equal(1, server.Requests.Count(r => r.Contains("Set_CardCollection_CardClear")));
+            }
+        }
+
+        [Fact]
+        public void BookFiltersAndOpensAnOwnedCard()
+        {
+            using (PlayerSession session = OpenLobby())
+            {
+                string book = "MainScene/UIRoot/AnchorCenter/PF_Book(Clone)/";
+                string list = book + "spriteCardListBG/CardList/CardListTable/";
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/sideMenu/buttonBook");
+                Assert.NotNull(session.WaitFor(list + "1100011", 300, 5));
+                Assert.Equal(new Color32(85, 85, 85, 255), (Color32)PlayerSession.Find(list + "1100021/CardMini/Spr_Frame").GetComponent<UISprite>().color);
+                Click(session, book + "buttonMedic");
+                Assert.True(session.RunUntil(() => PlayerSession.Find(list + "1100031") != null && PlayerSession.Find(list + "1100011") == null, 60));
+
+                Click(session, book + "buttonTanker");
+                Click(session, list + "1100021");
+                session.Step(10);
+                Assert.Null(PlayerSession.Find(TOP + "PF_BookDetail(Clone)"));
+                Click(session, list + "1100011");
+                string detail = TOP + "PF_BookDetail(Clone)/";
+                Assert.Equal("세라", Label(session, detail + "Left/PF_Card(Clone)/Label/Label_Name"));
+                Assert.Equal("1500", Label(session, detail + "Right/cardStat/Hp/Label_Hp"));
+                Click(session, detail + "Right/Story/spriteCardStory1/ButtonStoryGo");
+                Assert.True(session.RunUntil(() => PlayerSession.Dump().Contains(Message.Ins.CARD_STORY_NOT_OPEN), 60), "tooltip shown");
             }
         }
 
