@@ -76,6 +76,34 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void CardStoryReadsWithNextLogAndSkip()
+        {
+            string answer = System.IO.Path.Combine(System.AppContext.BaseDirectory, "answers", "quest-card-story-clear.json");
+            server.SetAnswer("page/Quest/getPlayerQuestData.aspx", System.IO.File.ReadAllText(answer));
+            using (PlayerSession session = OpenLobby())
+            {
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/sideMenu/buttonBook");
+                Click(session, "MainScene/UIRoot/AnchorCenter/PF_Book(Clone)/spriteCardListBG/CardList/CardListTable/1100011");
+                Click(session, TOP + "PF_BookDetail(Clone)/Right/Story/spriteCardStory1/ButtonStoryGo");
+                string dialogue = TOP + "PF_Dialogue(Clone)/";
+                Assert.Equal("세라의 맹세", Label(session, dialogue + "Title/TitleData/ChapterTitleLabel"));
+
+                string content = dialogue + "Content/";
+                Assert.Equal("세라", Label(session, content + "ContentData/Label/ChNameLabel"));
+                Click(session, dialogue + "Content");
+                Click(session, dialogue + "Content");
+                Assert.Equal("함장", Label(session, content + "ContentData/Label/ChNameLabel"));
+                Click(session, content + "ContentData/ShowLogButton");
+                Assert.Contains("그 맹세, 나도 함께 지키지.", Label(session, TOP + "PF_Dialogue_Log(Clone)/ScrollView/Label"));
+                Click(session, TOP + "PF_Dialogue_Log(Clone)/ButtonClose");
+                Click(session, content + "ContentData/SkipButton");
+                session.Step(5);
+                Assert.Null(PlayerSession.Find(TOP + "PF_Dialogue(Clone)"));
+            }
+            server.ClearAnswers();
+        }
+
         // The start's clicks, then the lobby's last popup closed.
         private PlayerSession OpenLobby()
         {
