@@ -115,6 +115,8 @@ public class ReadyToBattleCtr : MonoBehaviour
         go.GetComponent<BoxCollider>().enabled = false;
         StartCoroutine(SoundManager.Instance.PlaySFX(SoundManager.SFX_STATE.SFX_EFFECT_BUTTON));
         BattleDataManager.Ins.friendCard = selectedFriendCard;
+        BattleDataManager.Ins.isFriendWith = selectedFriendCard != null ? FRIEND_TYPE.CURRENT_FRIEND : FRIEND_TYPE.NONE;
+        BattleDataManager.Ins.carddeckWithFriend = CardDeckDataManager.Ins.cardDeckInfoList.Single(r => r.deck_no == CardDeckDataManager.Ins.selectedCardDeckNo);
         SceneManager.Ins.LoadScene("BattleScene");
     }
 

@@ -101,10 +101,21 @@ namespace Player
                 }
             },
             {
-                // Only loaded yet: the battle itself is joined later.
                 "BattleScene", new[]
                 {
+                    // BattleManager finds UIRoot beside it; the camera, the skill cut-in and the box
+                    // slots are found by name.
                     ("BattleScene/UIRoot", new string[0]),
+                    ("BattleScene/UIRoot/AnchorLeft", new string[0]),
+                    ("BattleScene/UIRoot/AnchorRight", new string[0]),
+                    ("BattleScene/UIRoot/AnchorBottomRight/SkillControl", new string[0]),
+                    ("BattleScene/UIRoot/AnchorCenter/SprBattleBackGround", new string[0]),
+                    ("BattleScene/UIRoot/AnchorTop/BoxSlot1", new string[0]),
+                    ("BattleScene/UIRoot/AnchorTop/BoxSlot2", new string[0]),
+                    ("BattleScene/UIRoot/AnchorTop/BoxSlot3", new string[0]),
+                    ("BattleScene/GameCamera/MainCamera", new[] { "ShakeCamera", "CameraLookAndScaleControll" }),
+                    ("BattleScene/PF_SkillActiveAnimation", new string[0]),
+                    ("BattleScene/BattleManager", new[] { "BattleManager" }),
                 }
             },
             {
