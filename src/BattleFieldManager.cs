@@ -1439,7 +1439,7 @@ public class BattleFieldManager : MonoBehaviour
 		}
 		
 		// get deck data
-		if(BattleDataManager.Ins.isFriendWith == FRIEND_TYPE.CURRENT_FRIEND)
+		if(BattleDataManager.Ins.isFriendWith == FRIEND_TYPE.NONE)
 		{
 			cardDeckInfo = CardDeckDataManager.Ins.cardDeckInfoList.Where(r => r.deck_no == CardDeckDataManager.Ins.selectedCardDeckNo).Single();
 		}

@@ -353,14 +353,17 @@ public class MissionDataManager : MonoBehaviour
 			CardDeckDataManager.Ins.mainSceneType = State.MAIN_SCENE_TYPE.LAB_READY;
 			LabDataManager.Ins.lastLabArea = aRefArea;
 			LabDataManager.Ins.selectLabID = aRefArea.quest_id;
+			BattleDataManager.Ins.battleType = State.BATTLE_TYPE.LAB;
 			break;
 		case "DungeonScene":
 			CardDeckDataManager.Ins.mainSceneType = DungeonDataManager.Ins.dungeontype == State.DUNGEON_TYPE.MINE
 				? State.MAIN_SCENE_TYPE.MINE_READY : State.MAIN_SCENE_TYPE.DUNGEON_READY;
 			DungeonDataManager.Ins.lastDungeonArea = aRefArea;
+			BattleDataManager.Ins.battleType = DungeonDataManager.Ins.dungeontype == State.DUNGEON_TYPE.MINE ? State.BATTLE_TYPE.MINE : State.BATTLE_TYPE.DUNGEON;
 			break;
 		default:
 			CardDeckDataManager.Ins.mainSceneType = State.MAIN_SCENE_TYPE.MISSION_READY;
+			BattleDataManager.Ins.battleType = State.BATTLE_TYPE.PVE;
 			break;
 		}
 

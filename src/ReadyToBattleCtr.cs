@@ -28,6 +28,7 @@ public class ReadyToBattleCtr : MonoBehaviour
 
     private player_card selectedFriendCard;
     private int selectedFriendUid;
+    private FRIEND_TYPE selectedFriendType;
 
     void Awake()
     {
@@ -115,8 +116,18 @@ public class ReadyToBattleCtr : MonoBehaviour
         go.GetComponent<BoxCollider>().enabled = false;
         StartCoroutine(SoundManager.Instance.PlaySFX(SoundManager.SFX_STATE.SFX_EFFECT_BUTTON));
         BattleDataManager.Ins.friendCard = selectedFriendCard;
-        BattleDataManager.Ins.isFriendWith = selectedFriendCard != null ? FRIEND_TYPE.CURRENT_FRIEND : FRIEND_TYPE.NONE;
-        BattleDataManager.Ins.carddeckWithFriend = CardDeckDataManager.Ins.cardDeckInfoList.Single(r => r.deck_no == CardDeckDataManager.Ins.selectedCardDeckNo);
+        // The helper's card takes the deck's helper slot (3) in a copy of the chosen deck; its uid
+        // (not one of the player's cards) is the helper's uid made negative.
+        pl_carddeck deck = CardDeckDataManager.Ins.cardDeckInfoList.Single(r => r.deck_no == CardDeckDataManager.Ins.selectedCardDeckNo);
+        BattleDataManager.Ins.carddeckWithFriend = deck;
+        BattleDataManager.Ins.isFriendWith = selectedFriendCard != null ? selectedFriendType : FRIEND_TYPE.NONE;
+        if (selectedFriendCard != null)
+        {
+            BattleDataManager.Ins.carddeckWithFriend = new pl_carddeck(deck);
+            selectedFriendCard.card_uid = -Math.Max(1, selectedFriendUid);
+            BattleDataManager.Ins.carddeckWithFriend.ps_cardUid[3] = selectedFriendCard.card_uid;
+            BattleDataManager.Ins.friendSlotNumber = 3;
+        }
         SceneManager.Ins.LoadScene("BattleScene");
     }
 
@@ -131,16 +142,19 @@ public class ReadyToBattleCtr : MonoBehaviour
     public void UpdateFriendLeaderPanel(Data_friendListForReadyToBattle friendInfo, Data_friendCardUid cardInfo)
     {
         SetLeader(friendInfo.player_uid, friendInfo.nick_name, friendInfo.player_level, cardInfo != null ? cardInfo.friend_card : null);
+        selectedFriendType = FRIEND_TYPE.CURRENT_FRIEND;
     }
 
     public void UpdateFriendLeaderPanel(Data_RecommendfriendListForReadyToBattle friendInfo, Data_friendCardUid cardInfo)
     {
         SetLeader(friendInfo.friend_uid, friendInfo.nick_name, friendInfo.player_level, cardInfo != null ? cardInfo.friend_card : null);
+        selectedFriendType = FRIEND_TYPE.RECOMMEND_FRIEND;
     }
 
     public void UpdateFriendLeaderPanel(Data_DummyFriendListForReadyToBattle friendInfo)
     {
         SetLeader(0, friendInfo.nick_name, friendInfo.rank, friendInfo.dummyCard);
+        selectedFriendType = FRIEND_TYPE.DUMMY_FRIEND;
     }
 
     public void UpdateFriendLeaderPanel(Data_DemoFriendCard demoCard, Data_friendCardUid cardInfo)
@@ -157,6 +171,7 @@ public class ReadyToBattleCtr : MonoBehaviour
             }
         }
         SetLeader(0, string.Empty, 0, card);
+        selectedFriendType = FRIEND_TYPE.DEMO_CARD;
     }
 
     private void SetLeader(int friendUid, string nickName, int level, player_card card)

@@ -107,7 +107,13 @@ namespace Player
                     // slots are found by name.
                     ("BattleScene/UIRoot", new string[0]),
                     ("BattleScene/UIRoot/AnchorLeft", new string[0]),
-                    ("BattleScene/UIRoot/AnchorRight", new string[0]),
+                    // The enemy side's six death effects, taken by slot (GetChild) before its units.
+                    ("BattleScene/UIRoot/AnchorRight/CardRight/NpcDeadEffect1", new[] { "BattleNpcUnitDeadEffect" }),
+                    ("BattleScene/UIRoot/AnchorRight/CardRight/NpcDeadEffect2", new[] { "BattleNpcUnitDeadEffect" }),
+                    ("BattleScene/UIRoot/AnchorRight/CardRight/NpcDeadEffect3", new[] { "BattleNpcUnitDeadEffect" }),
+                    ("BattleScene/UIRoot/AnchorRight/CardRight/NpcDeadEffect4", new[] { "BattleNpcUnitDeadEffect" }),
+                    ("BattleScene/UIRoot/AnchorRight/CardRight/NpcDeadEffect5", new[] { "BattleNpcUnitDeadEffect" }),
+                    ("BattleScene/UIRoot/AnchorRight/CardRight/NpcDeadEffect6", new[] { "BattleNpcUnitDeadEffect" }),
                     ("BattleScene/UIRoot/AnchorBottomRight/SkillControl", new string[0]),
                     ("BattleScene/UIRoot/AnchorCenter/SprBattleBackGround", new string[0]),
                     ("BattleScene/UIRoot/AnchorTop/BoxSlot1", new string[0]),
