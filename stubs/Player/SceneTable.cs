@@ -121,7 +121,7 @@ namespace Player
                     ("BattleScene/UIRoot/AnchorTop/BoxSlot3", new string[0]),
                     ("BattleScene/GameCamera/MainCamera", new[] { "ShakeCamera", "CameraLookAndScaleControll" }),
                     ("BattleScene/PF_SkillActiveAnimation", new string[0]),
-                    ("BattleScene/BattleManager", new[] { "BattleManager" }),
+                    ("BattleScene/BattleManager", new[] { "BattleManager", "BattleTimeManager" }),
                 }
             },
             {

@@ -1,0 +1,62 @@
+using System.Linq;
+using GameServer;
+using Player;
+using State;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// A stage battle from the ready screen: the deck, the helper and the stage's enemies fight on
+    /// the frame loop until one side is dead; the result screen, then back to the map.
+    /// </summary>
+    public class BattleRunTests : IClassFixture<ServerFixture>
+    {
+        private const string TOP = "_SceneManager/PF_SceneManagerRoot(Clone)/AnchorCenter/TopPanel/";
+        private const string MAP = "MissionSelectScene/UIRoot/";
+        private const string READY = MAP + "AnchorCenter/PF_ReadyToBattle2(Clone)/ReadyToBattle/";
+        private readonly GameServerStandIn server;
+
+        public BattleRunTests(ServerFixture fixture)
+        {
+            server = fixture.Server;
+            server.ClearAnswers();
+        }
+
+        [Fact]
+        public void AStageBattleIsFoughtToTheEndAndWonBackToTheMap()
+        {
+            using (PlayerSession session = PlayerSession.Start(null, server))
+            {
+                StartSceneTests.LogIn(session);
+                Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
+                Click(session, TOP + "PF_Planet(Clone)/Ares");
+                Click(session, MAP + "AnchorTop/NORMAL310101/341104");
+                Click(session, READY + "DeckInfo/NextButton");
+                Click(session, READY + "FriendListPanel/ScrollView/Grid/Friend2");
+                Click(session, READY + "FriendListPanel/Button/StartButton");
+
+                Assert.NotNull(session.WaitFor(TOP + "PF_BattleResult(Clone)/spriteBG/Btn_Confirm", 3000, 10));
+                BattleUnitCtr[] units = BattleDataManager.Ins.all_Unit_List.Select(go => go.GetComponent<BattleUnitCtr>()).ToArray();
+                BattleUnitCtr[] enemies = units.Where(u => u.unitTeam == UNIT_TEAM.P2).ToArray();
+                BattleUnitCtr[] players = units.Where(u => u.unitTeam == UNIT_TEAM.P1).ToArray();
+                Assert.Equal(new[] { 193001, 193002 }, enemies.Select(u => u._cardInfo.card_id));
+                Assert.All(enemies, u => Assert.Equal(UNIT_LIFE.DEAD, u.unitLife));
+                Assert.Equal(3, players.Length); // two deck cards and the helper in slot 3
+                Assert.Contains(players, u => u._cardInfo.curhp < u._cardInfo.hp); // the enemies hit back
+                Assert.Equal("북쪽 관문", PlayerSession.Find(TOP + "PF_BattleResult(Clone)/spriteBG/labelAreaName").GetComponent<UILabel>().text);
+
+                Click(session, TOP + "PF_BattleResult(Clone)/spriteBG/Btn_Confirm");
+                Assert.True(session.RunUntil(() => session.SceneName == "MissionSelectScene", 600), "back to the map");
+            }
+        }
+
+        private static void Click(PlayerSession session, string path)
+        {
+            Assert.True(session.WaitFor(path, 600, 10) != null, "shown: " + path);
+            session.Click(path);
+        }
+    }
+}
