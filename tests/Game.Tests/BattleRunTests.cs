@@ -42,7 +42,7 @@ namespace Game.Tests
                 BattleUnitCtr[] units = BattleDataManager.Ins.all_Unit_List.Select(go => go.GetComponent<BattleUnitCtr>()).ToArray();
                 BattleUnitCtr[] enemies = units.Where(u => u.unitTeam == UNIT_TEAM.P2).ToArray();
                 BattleUnitCtr[] players = units.Where(u => u.unitTeam == UNIT_TEAM.P1).ToArray();
-                Assert.Equal(new[] { 193001, 193002 }, enemies.Select(u => u._cardInfo.card_id));
+                Assert.Equal(new[] { 1000011, 1000021 }, enemies.Select(u => u._cardInfo.card_id));
                 Assert.All(enemies, u => Assert.Equal(UNIT_LIFE.DEAD, u.unitLife));
                 Assert.Equal(3, players.Length); // two deck cards and the helper in slot 3
                 Assert.Contains(players, u => u._cardInfo.curhp < u._cardInfo.hp); // the enemies hit back
