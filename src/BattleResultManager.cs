@@ -18,6 +18,7 @@ public class BattleResultManager : MonoBehaviour
 	/// The rank-up popup's prefab, under Resources.
 	/// </summary>
 	private const string USER_LEVEL_UP_PATH = "Prefab/Battle/PF_UserLevelUp";
+	private const string RESULT_FRIEND_PATH = "Prefab/Battle/PF_BattleResultFriend";
 
 	/// <summary>
 	/// 1 when the player's rank rose with this battle (from the server's answer).
@@ -108,6 +109,16 @@ public class BattleResultManager : MonoBehaviour
 		goReplayButton.SetActive(canGoOn && refArea != null);
 		goNextButton.SetActive(canGoOn && GetNextArea() != null);
 		SetButtonsEnabled(true);
+
+		// A helper who is not a friend yet is offered as a friend.
+		if (BattleDataManager.Ins.isFriendWith == FRIEND_TYPE.RECOMMEND_FRIEND && BattleDataManager.Ins.recoFriendInfo != null && BattleDataManager.Ins.friendCard != null)
+		{
+			GameObject recommend = Instantiate(Resources.Load(RESULT_FRIEND_PATH) as GameObject) as GameObject;
+			recommend.transform.parent = SceneManager.Ins.topPanel.transform;
+			recommend.transform.localPosition = Vector3.zero;
+			recommend.transform.localScale = Vector3.one;
+			recommend.AddComponent<BattleResultFriend>().InitPanel(gameObject, FRIEND_TYPE.RECOMMEND_FRIEND, BattleDataManager.Ins.friendCard, BattleDataManager.Ins.recoFriendInfo, refArea);
+		}
 	}
 
 	private void SetButtonsEnabled(bool aEnabled)

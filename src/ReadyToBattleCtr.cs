@@ -95,6 +95,44 @@ public class ReadyToBattleCtr : MonoBehaviour
             item.cardInfo = cardInfo;
             item.friendType = FRIEND_TYPE.CURRENT_FRIEND;
         }
+
+        // Players who are not friends yet, offered as helpers too.
+        www = new WWW(Define.Ins.serverPath + "page/Friend/getRecommendFriend.aspx", form);
+        yield return www;
+        if (www.error == null)
+        {
+            reader = JsonReader.Deserialize<Dictionary<string, object>>(Common.Base64Decode(www.text));
+            foreach (IDictionary data in (IList)reader["RecommendFriend"])
+            {
+                Data_RecommendfriendListForReadyToBattle reco = new Data_RecommendfriendListForReadyToBattle();
+                reco.friend_uid = Convert.ToInt32(data["player_uid"].ToString());
+                reco.nick_name = Common.Base64Decode(data["nick_name"].ToString());
+                reco.player_level = Convert.ToInt32(data["player_level"].ToString());
+                reco.delegateCard = Convert.ToInt32(data["delegatecard"].ToString());
+                reco.card_level = Convert.ToInt32(data["card_level"].ToString());
+                reco.curFriend = Convert.ToInt32(data["curFriend"].ToString());
+                reco.connect_date_time = Convert.ToDateTime(data["login_time"].ToString());
+
+                Data_friendCardUid cardInfo = new Data_friendCardUid();
+                cardInfo.friend_uid = reco.friend_uid;
+                ref_card refCard = InitGameManager.Ins.data_ref_card_list.SingleOrDefault(r => r.card_id == reco.delegateCard);
+                if (refCard != null)
+                {
+                    cardInfo.friend_card = CardDataManager.Ins.ConvertRefCardToPlCard(refCard);
+                    cardInfo.friend_card.card_level = reco.card_level;
+                }
+
+                GameObject go = Instantiate(Resources.Load(FRIEND_ITEM_PATH) as GameObject) as GameObject;
+                go.name = "Recommend" + reco.friend_uid;
+                go.transform.parent = goFriendGrid.transform;
+                go.transform.localScale = Vector3.one;
+                ReadyToBattleFriendListItem item = go.AddComponent<ReadyToBattleFriendListItem>();
+                item.readyToBattleCtr = this;
+                item.recoFriendInfo = reco;
+                item.cardInfo = cardInfo;
+                item.friendType = FRIEND_TYPE.RECOMMEND_FRIEND;
+            }
+        }
         goFriendGrid.GetComponent<UIGrid>().Reposition();
     }
 
@@ -149,6 +187,7 @@ public class ReadyToBattleCtr : MonoBehaviour
     {
         SetLeader(friendInfo.friend_uid, friendInfo.nick_name, friendInfo.player_level, cardInfo != null ? cardInfo.friend_card : null);
         selectedFriendType = FRIEND_TYPE.RECOMMEND_FRIEND;
+        BattleDataManager.Ins.recoFriendInfo = friendInfo;
     }
 
     public void UpdateFriendLeaderPanel(Data_DummyFriendListForReadyToBattle friendInfo)
