@@ -53,6 +53,29 @@ namespace Game.Tests
             }
         }
 
+        // A helper who is not a friend yet is offered as a friend after the battle; Confirm sends the request.
+        [Fact]
+        public void ARecommendedHelperIsOfferedAsAFriendAfterTheBattle()
+        {
+            using (PlayerSession session = PlayerSession.Start(null, server))
+            {
+                StartSceneTests.LogIn(session);
+                Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
+                Click(session, TOP + "PF_Planet(Clone)/Ares");
+                Click(session, MAP + "AnchorTop/NORMAL310101/341104");
+                Click(session, READY + "DeckInfo/NextButton");
+                Click(session, READY + "FriendListPanel/ScrollView/Grid/Recommend7");
+                Click(session, READY + "FriendListPanel/Button/StartButton");
+
+                string offer = TOP + "PF_BattleResultFriend(Clone)/RightPanel/";
+                Assert.NotNull(session.WaitFor(offer + "Buttons/ConfirmButton", 3000, 10));
+                Assert.Equal("Rank.14", PlayerSession.Find(offer + "PlayerInfo/RankLabel").GetComponent<UILabel>().text);
+                Click(session, offer + "Buttons/ConfirmButton");
+                Assert.True(session.RunUntil(() => server.Requests.Any(r => r.StartsWith("POST page/Friend/requestFriend.aspx 200")), 100), "request sent");
+            }
+        }
+
         private static void Click(PlayerSession session, string path)
         {
             Assert.True(session.WaitFor(path, 600, 10) != null, "shown: " + path);
