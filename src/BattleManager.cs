@@ -1271,6 +1271,7 @@ public class BattleManager : MonoBehaviour {
 	public void GameOverWIN(){
 		
 		// The demo shows no result screen and goes straight back to the tutorial.
+		GetComponent<BattleTimeManager>().UpdateTime();
 		if(BattleDataManager.Ins.battleType != BATTLE_TYPE.TUTORIAL_DEMO) {
 			ShowBattleResult();
 		}
