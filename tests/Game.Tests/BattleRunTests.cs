@@ -38,7 +38,12 @@ namespace Game.Tests
                 Click(session, READY + "FriendListPanel/ScrollView/Grid/Friend2");
                 Click(session, READY + "FriendListPanel/Button/StartButton");
 
-                Assert.NotNull(session.WaitFor(TOP + "PF_BattleResult(Clone)/spriteBG/Btn_Confirm", 3000, 10));
+                // The area's two rewards drop as boxes; a touch on them opens the result.
+                Assert.NotNull(session.WaitFor("BattleScene/UIRoot/PF_ShowRewardBox(Clone)", 3000, 10));
+                Assert.Equal(2, RewardDataManager.Ins.boxCount);
+                Assert.Equal(new[] { 100, 5 }, RewardDataManager.Ins.battleResultRewardCount.Take(2));
+                Click(session, "BattleScene/UIRoot/PF_ShowRewardBox(Clone)");
+                Assert.NotNull(session.WaitFor(TOP + "PF_BattleResult(Clone)/spriteBG/Btn_Confirm", 600, 10));
                 BattleUnitCtr[] units = BattleDataManager.Ins.all_Unit_List.Select(go => go.GetComponent<BattleUnitCtr>()).ToArray();
                 BattleUnitCtr[] enemies = units.Where(u => u.unitTeam == UNIT_TEAM.P2).ToArray();
                 BattleUnitCtr[] players = units.Where(u => u.unitTeam == UNIT_TEAM.P1).ToArray();
@@ -68,17 +73,18 @@ namespace Game.Tests
                 Click(session, READY + "FriendListPanel/ScrollView/Grid/Recommend7");
                 Click(session, READY + "FriendListPanel/Button/StartButton");
 
+                Click(session, "BattleScene/UIRoot/PF_ShowRewardBox(Clone)", 3000);
                 string offer = TOP + "PF_BattleResultFriend(Clone)/RightPanel/";
-                Assert.NotNull(session.WaitFor(offer + "Buttons/ConfirmButton", 3000, 10));
+                Assert.NotNull(session.WaitFor(offer + "Buttons/ConfirmButton", 600, 10));
                 Assert.Equal("Rank.14", PlayerSession.Find(offer + "PlayerInfo/RankLabel").GetComponent<UILabel>().text);
                 Click(session, offer + "Buttons/ConfirmButton");
                 Assert.True(session.RunUntil(() => server.Requests.Any(r => r.StartsWith("POST page/Friend/requestFriend.aspx 200")), 100), "request sent");
             }
         }
 
-        private static void Click(PlayerSession session, string path)
+        private static void Click(PlayerSession session, string path, int wait = 600)
         {
-            Assert.True(session.WaitFor(path, 600, 10) != null, "shown: " + path);
+            Assert.True(session.WaitFor(path, wait, 10) != null, "shown: " + path);
             session.Click(path);
         }
     }
