@@ -42,6 +42,7 @@ namespace Game.Tests
                 Assert.NotNull(session.WaitFor("BattleScene/UIRoot/PF_ShowRewardBox(Clone)", 3000, 10));
                 Assert.Equal(2, RewardDataManager.Ins.boxCount);
                 Assert.Equal(new[] { 100, 5 }, RewardDataManager.Ins.battleResultRewardCount.Take(2));
+                session.Step(60); // the boxes finish opening
                 Click(session, "BattleScene/UIRoot/PF_ShowRewardBox(Clone)");
                 Assert.NotNull(session.WaitFor(TOP + "PF_BattleResult(Clone)/spriteBG/Btn_Confirm", 600, 10));
                 BattleUnitCtr[] units = BattleDataManager.Ins.all_Unit_List.Select(go => go.GetComponent<BattleUnitCtr>()).ToArray();
@@ -73,7 +74,8 @@ namespace Game.Tests
                 Click(session, READY + "FriendListPanel/ScrollView/Grid/Recommend7");
                 Click(session, READY + "FriendListPanel/Button/StartButton");
 
-                Click(session, "BattleScene/UIRoot/PF_ShowRewardBox(Clone)", 3000);
+                Assert.NotNull(session.WaitFor("BattleScene/UIRoot/PF_ShowRewardBox(Clone)", 3000, 60));
+                Click(session, "BattleScene/UIRoot/PF_ShowRewardBox(Clone)");
                 string offer = TOP + "PF_BattleResultFriend(Clone)/RightPanel/";
                 Assert.NotNull(session.WaitFor(offer + "Buttons/ConfirmButton", 600, 10));
                 Assert.Equal("Rank.14", PlayerSession.Find(offer + "PlayerInfo/RankLabel").GetComponent<UILabel>().text);
@@ -82,9 +84,9 @@ namespace Game.Tests
             }
         }
 
-        private static void Click(PlayerSession session, string path, int wait = 600)
+        private static void Click(PlayerSession session, string path)
         {
-            Assert.True(session.WaitFor(path, wait, 10) != null, "shown: " + path);
+            Assert.True(session.WaitFor(path, 600, 10) != null, "shown: " + path);
             session.Click(path);
         }
     }
