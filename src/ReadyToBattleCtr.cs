@@ -28,6 +28,7 @@ public class ReadyToBattleCtr : MonoBehaviour
 
     private player_card selectedFriendCard;
     private int selectedFriendUid;
+    private FRIEND_TYPE selectedFriendType;
 
     void Awake()
     {
@@ -94,6 +95,44 @@ public class ReadyToBattleCtr : MonoBehaviour
             item.cardInfo = cardInfo;
             item.friendType = FRIEND_TYPE.CURRENT_FRIEND;
         }
+
+        // Players who are not friends yet, offered as helpers too.
+        www = new WWW(Define.Ins.serverPath + "page/Friend/getRecommendFriend.aspx", form);
+        yield return www;
+        if (www.error == null)
+        {
+            reader = JsonReader.Deserialize<Dictionary<string, object>>(Common.Base64Decode(www.text));
+            foreach (IDictionary data in (IList)reader["RecommendFriend"])
+            {
+                Data_RecommendfriendListForReadyToBattle reco = new Data_RecommendfriendListForReadyToBattle();
+                reco.friend_uid = Convert.ToInt32(data["player_uid"].ToString());
+                reco.nick_name = Common.Base64Decode(data["nick_name"].ToString());
+                reco.player_level = Convert.ToInt32(data["player_level"].ToString());
+                reco.delegateCard = Convert.ToInt32(data["delegatecard"].ToString());
+                reco.card_level = Convert.ToInt32(data["card_level"].ToString());
+                reco.curFriend = Convert.ToInt32(data["curFriend"].ToString());
+                reco.connect_date_time = Convert.ToDateTime(data["login_time"].ToString());
+
+                Data_friendCardUid cardInfo = new Data_friendCardUid();
+                cardInfo.friend_uid = reco.friend_uid;
+                ref_card refCard = InitGameManager.Ins.data_ref_card_list.SingleOrDefault(r => r.card_id == reco.delegateCard);
+                if (refCard != null)
+                {
+                    cardInfo.friend_card = CardDataManager.Ins.ConvertRefCardToPlCard(refCard);
+                    cardInfo.friend_card.card_level = reco.card_level;
+                }
+
+                GameObject go = Instantiate(Resources.Load(FRIEND_ITEM_PATH) as GameObject) as GameObject;
+                go.name = "Recommend" + reco.friend_uid;
+                go.transform.parent = goFriendGrid.transform;
+                go.transform.localScale = Vector3.one;
+                ReadyToBattleFriendListItem item = go.AddComponent<ReadyToBattleFriendListItem>();
+                item.readyToBattleCtr = this;
+                item.recoFriendInfo = reco;
+                item.cardInfo = cardInfo;
+                item.friendType = FRIEND_TYPE.RECOMMEND_FRIEND;
+            }
+        }
         goFriendGrid.GetComponent<UIGrid>().Reposition();
     }
 
@@ -115,6 +154,18 @@ public class ReadyToBattleCtr : MonoBehaviour
         go.GetComponent<BoxCollider>().enabled = false;
         StartCoroutine(SoundManager.Instance.PlaySFX(SoundManager.SFX_STATE.SFX_EFFECT_BUTTON));
         BattleDataManager.Ins.friendCard = selectedFriendCard;
+        // The helper's card takes the deck's helper slot (3) in a copy of the chosen deck; its uid
+        // (not one of the player's cards) is the helper's uid made negative.
+        pl_carddeck deck = CardDeckDataManager.Ins.cardDeckInfoList.Single(r => r.deck_no == CardDeckDataManager.Ins.selectedCardDeckNo);
+        BattleDataManager.Ins.carddeckWithFriend = deck;
+        BattleDataManager.Ins.isFriendWith = selectedFriendCard != null ? selectedFriendType : FRIEND_TYPE.NONE;
+        if (selectedFriendCard != null)
+        {
+            BattleDataManager.Ins.carddeckWithFriend = new pl_carddeck(deck);
+            selectedFriendCard.card_uid = -Math.Max(1, selectedFriendUid);
+            BattleDataManager.Ins.carddeckWithFriend.ps_cardUid[3] = selectedFriendCard.card_uid;
+            BattleDataManager.Ins.friendSlotNumber = 3;
+        }
         SceneManager.Ins.LoadScene("BattleScene");
     }
 
@@ -129,16 +180,20 @@ public class ReadyToBattleCtr : MonoBehaviour
     public void UpdateFriendLeaderPanel(Data_friendListForReadyToBattle friendInfo, Data_friendCardUid cardInfo)
     {
         SetLeader(friendInfo.player_uid, friendInfo.nick_name, friendInfo.player_level, cardInfo != null ? cardInfo.friend_card : null);
+        selectedFriendType = FRIEND_TYPE.CURRENT_FRIEND;
     }
 
     public void UpdateFriendLeaderPanel(Data_RecommendfriendListForReadyToBattle friendInfo, Data_friendCardUid cardInfo)
     {
         SetLeader(friendInfo.friend_uid, friendInfo.nick_name, friendInfo.player_level, cardInfo != null ? cardInfo.friend_card : null);
+        selectedFriendType = FRIEND_TYPE.RECOMMEND_FRIEND;
+        BattleDataManager.Ins.recoFriendInfo = friendInfo;
     }
 
     public void UpdateFriendLeaderPanel(Data_DummyFriendListForReadyToBattle friendInfo)
     {
         SetLeader(0, friendInfo.nick_name, friendInfo.rank, friendInfo.dummyCard);
+        selectedFriendType = FRIEND_TYPE.DUMMY_FRIEND;
     }
 
     public void UpdateFriendLeaderPanel(Data_DemoFriendCard demoCard, Data_friendCardUid cardInfo)
@@ -155,6 +210,7 @@ public class ReadyToBattleCtr : MonoBehaviour
             }
         }
         SetLeader(0, string.Empty, 0, card);
+        selectedFriendType = FRIEND_TYPE.DEMO_CARD;
     }
 
     private void SetLeader(int friendUid, string nickName, int level, player_card card)

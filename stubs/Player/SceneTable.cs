@@ -126,10 +126,27 @@ namespace Player
                 }
             },
             {
-                // Only loaded yet: the battle itself is joined later.
                 "BattleScene", new[]
                 {
+                    // BattleManager finds UIRoot beside it; the camera, the skill cut-in and the box
+                    // slots are found by name.
                     ("BattleScene/UIRoot", new string[0]),
+                    ("BattleScene/UIRoot/AnchorLeft", new string[0]),
+                    // The enemy side's six death effects, taken by slot (GetChild) before its units.
+                    ("BattleScene/UIRoot/AnchorRight/CardRight/NpcDeadEffect1", new[] { "BattleNpcUnitDeadEffect" }),
+                    ("BattleScene/UIRoot/AnchorRight/CardRight/NpcDeadEffect2", new[] { "BattleNpcUnitDeadEffect" }),
+                    ("BattleScene/UIRoot/AnchorRight/CardRight/NpcDeadEffect3", new[] { "BattleNpcUnitDeadEffect" }),
+                    ("BattleScene/UIRoot/AnchorRight/CardRight/NpcDeadEffect4", new[] { "BattleNpcUnitDeadEffect" }),
+                    ("BattleScene/UIRoot/AnchorRight/CardRight/NpcDeadEffect5", new[] { "BattleNpcUnitDeadEffect" }),
+                    ("BattleScene/UIRoot/AnchorRight/CardRight/NpcDeadEffect6", new[] { "BattleNpcUnitDeadEffect" }),
+                    ("BattleScene/UIRoot/AnchorBottomRight/SkillControl", new string[0]),
+                    ("BattleScene/UIRoot/AnchorCenter/SprBattleBackGround", new string[0]),
+                    ("BattleScene/UIRoot/AnchorTop/BoxSlot1", new string[0]),
+                    ("BattleScene/UIRoot/AnchorTop/BoxSlot2", new string[0]),
+                    ("BattleScene/UIRoot/AnchorTop/BoxSlot3", new string[0]),
+                    ("BattleScene/GameCamera/MainCamera", new[] { "ShakeCamera", "CameraLookAndScaleControll" }),
+                    ("BattleScene/PF_SkillActiveAnimation", new string[0]),
+                    ("BattleScene/BattleManager", new[] { "BattleManager", "BattleTimeManager" }),
                 }
             },
             {
