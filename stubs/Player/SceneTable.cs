@@ -90,6 +90,14 @@ namespace Player
                 }
             },
             {
+                // LabSceneManager finds UIRoot beside it; the lab list finds the root LabScene.
+                "LabScene", new[]
+                {
+                    ("LabScene/UIRoot", new string[0]),
+                    ("LabScene/LabSceneManager", new[] { "LabSceneManager" }),
+                }
+            },
+            {
                 "MissionSelectScene", new[]
                 {
                     // The tutorial finds MissionSelectScene/UIRoot/AnchorCenter; the stage's map
