@@ -524,6 +524,14 @@ namespace UnityEngine
         internal static bool SendMessageTo(GameObject g, string methodName, object value, bool hasValue)
         {
             bool received = false;
+            // As in Unity, a message whose method returns IEnumerator runs as a coroutine.
+            void Invoke(MonoBehaviour mb, MethodInfo m, object[] args)
+            {
+                if (Engine.Invoke(mb, m, args) is System.Collections.IEnumerator routine)
+                {
+                    mb.StartCoroutine(routine);
+                }
+            }
             foreach (Component c in g.components.ToArray())
             {
                 if (!(c is MonoBehaviour mb) || mb.destroyed)
