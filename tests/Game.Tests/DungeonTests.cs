@@ -1,0 +1,168 @@
+using System.IO;
+using GameServer;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The mines and the lab from the lobby's gate, and the shape dungeon shop from the lobby, for a
+    /// rank 16 player: each job up to the battle ready screen or the purchase, and each one's check.
+    /// </summary>
+    public class DungeonTests : IClassFixture<ServerFixture>
+    {
+        private const string CENTER = "UIRoot/AnchorCenter/";
+        private const string TOP = "_SceneManager/PF_SceneManagerRoot(Clone)/AnchorCenter/TopPanel/";
+        private const string GATE = TOP + "PF_Gate(Clone)/";
+        private const string MINES = "UIRoot/AnchorCenter/MineList/ScrollView/Grid/";
+        private const string AREAS = "UIRoot/AnchorCenter/MineAreaList/ScrollView/Grid/";
+        private const string LAB = "LabScene/UIRoot/AnchorCenter/";
+        private const string SHAPE = TOP + "PF_ShapeDungenPopup(Clone)/";
+        private const string SHAPE_ITEM = SHAPE + "ItemList/ScrollView/Grid/PF_ShapeDungenItem(Clone)";
+        private readonly GameServerStandIn server;
+
+        public DungeonTests(ServerFixture fixture)
+        {
+            server = fixture.Server;
+            server.ClearAnswers();
+        }
+
+        /// <summary>
+        /// Two mines listed with their used shovels; the first mine's areas, the one above the
+        /// player's rank locked with the code's message; an open area leads to the battle ready screen.
+        /// </summary>
+        [Fact]
+        public void MineAreaOpensBattleReady()
+        {
+            using (PlayerSession session = OpenLobby())
+            {
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMission");
+                Click(session, GATE + "buttonMine");
+                Assert.True(session.RunUntil(() => session.SceneName == "DungeonScene", 600), "moved to DungeonScene");
+                Assert.True(session.WaitFor(AREAS + "551103", 600, 10) != null, "areas listed");
+
+                Assert.Equal("해저 광산 채굴장", Label(MINES + "352211/LabelMineTitle"));
+                Assert.Equal("변경의 원시림", Label(MINES + "352212/LabelMineTitle"));
+                Assert.Equal("게시판", Label(AREAS + "551102/spriteTitleBG/labelTitle"));
+                Assert.Equal("랭크.30달성 시 오픈", Label(AREAS + "551103/Lock/labelLock"));
+
+                Click(session, AREAS + "551102");
+                Assert.True(session.WaitFor(CENTER + "PF_ReadyToBattle2(Clone)/ReadyToBattle", 600, 10) != null, "battle ready shown");
+            }
+        }
+
+        /// <summary>
+        /// The second mine's shovels are all used today: its area shows the code's message and no
+        /// battle ready screen.
+        /// </summary>
+        [Fact]
+        public void NoShovelLeftShowsMessage()
+        {
+            using (PlayerSession session = OpenLobby())
+            {
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMission");
+                Click(session, GATE + "buttonMine");
+                Click(session, MINES + "352212");
+                Click(session, AREAS + "551201");
+
+                Assert.Equal(Message.Ins.NO_SHOVEL, Popup(session));
+                Assert.Null(PlayerSession.Find(CENTER + "PF_ReadyToBattle2(Clone)"));
+            }
+        }
+
+        /// <summary>
+        /// The shape dungeon shop: a reward dearer than the pieces held gives the code's message and
+        /// no request; a cheaper one, confirmed, is bought and the pieces shown are the server's.
+        /// </summary>
+        [Fact]
+        public void ShapeDungeonBuysWithPieces()
+        {
+            using (PlayerSession session = OpenLobby())
+            {
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/buttonShapeDungeon");
+                Assert.True(session.WaitFor(SHAPE_ITEM + "#2", 600, 10) != null, "rewards listed");
+                Assert.Equal("X12", Label(SHAPE + "ItemList/PieceCount/CountLabel"));
+
+                int requests = server.Requests.Count;
+                Click(session, SHAPE_ITEM + "#2/BuyButton/BuyEnableState");
+                Assert.Equal(Message.Ins.SHAPE_DUNGEON_ITEM_BUY_FAIL4, Popup(session));
+                Assert.Equal(requests, server.Requests.Count);
+                Click(session, TOP + "pfCommonPopup(Clone)/TouchPanel");
+
+                Click(session, SHAPE_ITEM + "/BuyButton/BuyEnableState");
+                Assert.True(session.RunUntil(() => Label(TOP + "PF_ShapeDungeonItemBuyPopup(Clone)/Confirm/Title/Label") == "루나 10,000", 300));
+                Click(session, TOP + "PF_ShapeDungeonItemBuyPopup(Clone)/Confirm/ButtonOk");
+                Assert.Equal(Message.Ins.SHAPE_DUNGEON_ITEM_BUY_SUCCESS, Popup(session));
+                Assert.Equal("X7", Label(SHAPE + "ItemList/PieceCount/CountLabel"));
+            }
+        }
+
+        /// <summary>
+        /// The lab: the second lab is locked (every sector locked, start greyed); the first lab's
+        /// third sector is open after two cleared, and start leads to the battle ready screen.
+        /// </summary>
+        [Fact]
+        public void LabSectorStartsAndLockedLabStays()
+        {
+            using (PlayerSession session = OpenLobby())
+            {
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMission");
+                Click(session, GATE + "buttonLab");
+                Click(session, LAB + "GameObjectForLabList/List/Grid/353002");
+                Assert.True(session.RunUntil(() => Label(LAB + "GameObjectForLabSector/labelLabTitle") == "제2 연구실", 300));
+                Assert.True(Shown(LAB + "GameObjectForLabSector/sector1/spriteLockKey"));
+                Assert.True(Shown(LAB + "GameObjectForReward/buttonStart/SpriteBlackBG"));
+
+                Click(session, LAB + "GameObjectForLabList/List/Grid/353001");
+                Assert.True(session.RunUntil(() => Label(LAB + "GameObjectForLabSector/labelLabTitle") == "제1 연구실", 300));
+                Assert.True(Shown(LAB + "GameObjectForLabSector/sector2/spriteClear"));
+                Assert.True(Shown(LAB + "GameObjectForLabSector/sector3/spriteOpen"));
+                Assert.False(Shown(LAB + "GameObjectForReward/buttonStart/SpriteBlackBG"));
+
+                Click(session, LAB + "GameObjectForReward/buttonStart");
+                Assert.True(session.WaitFor(LAB + "PF_ReadyToBattle2(Clone)/ReadyToBattle", 600, 10) != null, "battle ready shown");
+            }
+        }
+
+        private PlayerSession OpenLobby()
+        {
+            server.SetAnswer("page/User/getUserData.aspx", File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory,
+                "pages", "User", "getUserData.json")).Replace("\"player_level\": 4", "\"player_level\": 16"));
+            PlayerSession session = PlayerSession.Start(null, server);
+            session.LoadScene("StartScene");
+            foreach (string path in new[] { "pfPrivacyAndTerm(Clone)/CheckBoxPrivacy", "pfPrivacyAndTerm(Clone)/CheckBoxTerm",
+                "pfPrivacyAndTerm(Clone)/buttonConfirm", "buttonGuest", "pfLoginWarning(Clone)/buttonOK", "pfServerSelect(Clone)/StartButton" })
+            {
+                Click(session, CENTER + path);
+            }
+            Assert.True(session.RunUntil(() => session.SceneName == "MainScene", 3000), "moved to MainScene");
+            Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
+            return session;
+        }
+
+        private static string Popup(PlayerSession session)
+        {
+            Assert.True(session.RunUntil(() => PlayerSession.Find(TOP + "pfCommonPopup(Clone)/Popup/Label_Message") != null, 600), "popup shown");
+            return Label(TOP + "pfCommonPopup(Clone)/Popup/Label_Message");
+        }
+
+        private static bool Shown(string path)
+        {
+            GameObject go = PlayerSession.Find(path);
+            return go != null && go.activeInHierarchy;
+        }
+
+        private static string Label(string path)
+        {
+            GameObject go = PlayerSession.Find(path);
+            return go == null ? null : go.GetComponent<UILabel>().text;
+        }
+
+        private static void Click(PlayerSession session, string path)
+        {
+            Assert.True(session.WaitFor(path, 3000, 10) != null, "shown: " + path);
+            session.Click(path);
+        }
+    }
+}
