@@ -224,6 +224,8 @@ namespace GameServer
 
             HttpListenerResponse response = context.Response;
             response.StatusCode = content == null ? 404 : 200;
+            // Recorded before the answer is written, so that a client that has its answer finds it recorded.
+            Record(context.Request.HttpMethod + " " + path + " " + response.StatusCode);
             if (content != null)
             {
                 response.ContentType = contentType;
@@ -231,7 +233,6 @@ namespace GameServer
                 response.OutputStream.Write(content, 0, content.Length);
             }
             response.Close();
-            Record(context.Request.HttpMethod + " " + path + " " + response.StatusCode);
         }
 
         private string PageJson(string key)

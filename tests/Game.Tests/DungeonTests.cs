@@ -84,10 +84,9 @@ namespace Game.Tests
                 Assert.True(session.WaitFor(SHAPE_ITEM + "#2", 600, 10) != null, "rewards listed");
                 Assert.Equal("X12", Label(SHAPE + "ItemList/PieceCount/CountLabel"));
 
-                int requests = server.Requests.Count;
                 Click(session, SHAPE_ITEM + "#2/BuyButton/BuyEnableState");
                 Assert.Equal(Message.Ins.SHAPE_DUNGEON_ITEM_BUY_FAIL4, Popup(session));
-                Assert.Equal(requests, server.Requests.Count);
+                Assert.DoesNotContain(server.Requests, r => r.Contains("getShapeDungeonItemBuy"));
                 Click(session, TOP + "pfCommonPopup(Clone)/TouchPanel");
 
                 Click(session, SHAPE_ITEM + "/BuyButton/BuyEnableState");
