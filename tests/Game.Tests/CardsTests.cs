@@ -187,6 +187,34 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The PVP lobby's deck button opens the deck editor on PVP deck 1; taking out its last
+        /// card gives the code's own message.
+        /// </summary>
+        [Fact]
+        public void PvpDeckKeepsALastCard()
+        {
+            server.SetAnswer("page/User/getUserData.aspx", File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "answers", "user-rank16.json")));
+            using (PlayerSession session = PlayerSession.Start(null, server))
+            {
+                StartSceneTests.LogIn(session);
+                Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
+                session.Step(60);
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMission");
+                Click(session, TOP + "PF_Gate(Clone)/buttonPvP");
+                Click(session, "PVPScene/UIRoot/PVPUIManager/Main_Screen/Button_Set/PVPDeckSetting_Button");
+                Assert.True(session.WaitFor(LIST + "5001", 600, 30) != null, "card list shown");
+                Assert.Equal(State.CARDDECK_TYPE.PVP, CardDeckDataManager.Ins.cardDeckType);
+
+                Drag(session, DECK + "CardSlot_3/pf_CardMini", LIST.TrimEnd('/'));
+                Drag(session, DECK + "CardSlot_2/pf_CardMini", LIST.TrimEnd('/'));
+                Assert.DoesNotContain(Message.Ins.PVP_LASTONECARD.Replace("\n", "\\n"), PlayerSession.Dump());
+                Drag(session, DECK + "CardSlot_1/pf_CardMini", LIST.TrimEnd('/'));
+                Assert.Contains(Message.Ins.PVP_LASTONECARD.Replace("\n", "\\n"), PlayerSession.Dump());
+            }
+            server.ClearAnswers();
+        }
+
         private void EquipFirstSupport(PlayerSession session, string slot)
         {
             OpenFromDetail(session, slot, "SupportButton");
