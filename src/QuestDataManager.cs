@@ -81,8 +81,7 @@ public class QuestDataManager : MonoBehaviour {
 			myQuestList.Clear();
 		}
 		
-		// This reply is Base64-decoded before JSON parsing, while the reply in setQuestData is
-		// parsed directly.
+		// This reply is Base64-decoded before JSON parsing, as is the reply in setQuestData.
 		string serializeString = Common.Base64Decode( www.text );
 		var reader = JsonReader.Deserialize<Dictionary<string, object>>( serializeString );
 		var DataList = (System.Collections.IList)reader["data1"];
@@ -193,7 +192,7 @@ public class QuestDataManager : MonoBehaviour {
 				myQuestList.Clear();
 			}
 			
-			var reader = JsonReader.Deserialize<Dictionary<string, object>>( www.text );
+			var reader = JsonReader.Deserialize<Dictionary<string, object>>( Common.Base64Decode( www.text ) );
 			var DataList = (System.Collections.IList)reader["data1"];
 			
 			for(int i = 0; i < DataList.Count; i++) {

@@ -1,5 +1,6 @@
 using System.Linq;
 using GameServer;
+using Model;
 using Player;
 using State;
 using UnityEngine;
@@ -81,6 +82,33 @@ namespace Game.Tests
                 Assert.Equal("Rank.14", PlayerSession.Find(offer + "PlayerInfo/RankLabel").GetComponent<UILabel>().text);
                 Click(session, offer + "Buttons/ConfirmButton");
                 Assert.True(session.RunUntil(() => server.Requests.Any(r => r.StartsWith("POST page/Friend/requestFriend.aspx 200")), 100), "request sent");
+            }
+        }
+
+        // A won card-story area records the quest's progress (GameOverWIN -> setPlayerQuestData); a map area has no quest.
+        [Fact]
+        public void AWonCardStoryAreaRecordsTheQuestProgress()
+        {
+            using (PlayerSession session = PlayerSession.Start(null, server))
+            {
+                StartSceneTests.LogIn(session);
+                Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
+                Click(session, TOP + "PF_Planet(Clone)/Ares");
+                Assert.NotNull(session.WaitFor(MAP + "AnchorTop/NORMAL310101/341104", 600, 10));
+                // The card story's area select, as CardStoryCtr (not joined) opens it: quest 3's first area.
+                ref_area area = InitGameManager.Ins.data_ref_area_list.Single(r => r.area_id == 341301);
+                MissionDataManager.Ins.StartCoroutine(MissionDataManager.Ins.CreateAreaSelect(area));
+                Click(session, MAP + "AnchorCenter/PF_AreaSelect(Clone)/buttonReady");
+                Click(session, READY + "DeckInfo/NextButton");
+                Click(session, READY + "FriendListPanel/ScrollView/Grid/Friend2");
+                Click(session, READY + "FriendListPanel/Button/StartButton");
+
+                Assert.NotNull(session.WaitFor("BattleScene/UIRoot/PF_ShowRewardBox(Clone)", 3000, 60));
+                int sent = server.Requests.Count(r => r.StartsWith("POST page/Quest/setPlayerQuestData.aspx 200"));
+                Click(session, "BattleScene/UIRoot/PF_ShowRewardBox(Clone)");
+                Assert.True(session.RunUntil(() => QuestDataManager.Ins.myQuestList.Any(q => q.quest_id == 3 && q.area_id == 341301 && q.clear_count == 1), 300), "quest progress");
+                Assert.Equal(sent + 1, server.Requests.Count(r => r.StartsWith("POST page/Quest/setPlayerQuestData.aspx 200")));
             }
         }
 
