@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using GameServer;
 using Player;
 using UnityEngine;
@@ -97,6 +98,28 @@ namespace Game.Tests
                 Click(session, STORE + "/Buy_Button");
                 Click(session, TOP + "PF_PVPShopConfirm(Clone)/OK_Button");
                 Assert.Equal(Message.Ins.PVP_PPOINT_SHORTAGE, Popup(session));
+            }
+        }
+
+        /// <summary>
+        /// A fight: the ready screen's start loads BattleScene with deck 1 against Orion's deck, the
+        /// battle runs to its end, the PVP result reads Send_PVPBattleResult and leads back.
+        /// </summary>
+        [Fact]
+        public void FightToResultAndBack()
+        {
+            using (PlayerSession session = OpenPvp())
+            {
+                Click(session, ENEMY + "/BattleStart_Button");
+                Click(session, TOP + "PF_PVPBattleReady_Screen(Clone)/Main/BattleStart_Button");
+                Assert.True(session.RunUntil(() => session.SceneName == "BattleScene", 600), "moved to BattleScene");
+                string result = TOP + "PF_PVPBattleResult(Clone)/";
+                Assert.NotNull(session.WaitFor(result + "ButtonSet/Confirm_Button", 6000, 10));
+                Assert.Equal(State.BATTLE_TYPE.PVP, BattleDataManager.Ins.battleType);
+                Assert.Equal(new[] { "1000021_S", "1000031_S" }, new[] { 0, 1 }.Select(i => PlayerSession.Find("BattleScene/UIRoot/AnchorRight/CardRight/Unit_p2_" + i + "/CardMini/Spr_Card").GetComponent<UISprite>().spriteName));
+                Assert.True(session.RunUntil(() => Label(result + "ResultInfo/Score_dynLabel") == "1,270점 (+20점 상승)", 600), "score counted up");
+                Click(session, result + "ButtonSet/Confirm_Button");
+                Assert.True(session.RunUntil(() => session.SceneName == "PVPScene", 600), "back to PVPScene");
             }
         }
 
