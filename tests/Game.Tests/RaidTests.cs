@@ -130,6 +130,48 @@ namespace Game.Tests
             }
         }
 
+        // The raid battle from the map's ready window: an area won gives raid points (a reward passed
+        // opens its panel); a boss that the server says is already dead gives none.
+        [Fact]
+        public void RaidBattleGivesRaidPointsAndNoneForADeadBoss()
+        {
+            string result = TOP + "PF_BattleResult(Clone)/spriteBG/";
+            server.SetAnswer("page/User/getUserData.aspx", Answer("user-rank16-rp90.json"));
+            using (PlayerSession session = EnterRaidLobby())
+            {
+                StartRaidBattle(session, "UIRoot/Area/Area1");
+                Assert.NotNull(session.WaitFor(result + "PF_RaidRewardGetPanel(Clone)/ItemName/Label", 4000, 60));
+                Assert.Equal("루나 획득!!", Text(result + "PF_RaidRewardGetPanel(Clone)/ItemName/Label"));
+                Assert.InRange(int.Parse(Text(result + "RaidResultPanel/CurrentRP_Panel/RP_Show/RP_Count")), 103, 105); // 90 + 1.1-1.3 x 10 x 1.2
+                Assert.Contains(server.Requests, r => r.StartsWith("POST page/Raid/updateRaidPoint.aspx 200"));
+                Click(session, result + "PF_RaidRewardGetPanel(Clone)/BlackBg");
+                session.Step(10);
+                Click(session, result + "PF_RaidRewardGetPanel(Clone)/BlackBg"); // the next reward's panel
+                Click(session, result + "Btn_Confirm");
+                Assert.True(session.RunUntil(() => session.SceneName == "RaidMapScene", 600));
+            }
+            server.SetAnswer("page/User/getUserData.aspx", Answer("user-rank16.json"));
+            server.SetAnswer("page/Raid/getRaidBossData.aspx", Answer("raid-boss-low-hp.json"));
+            server.SetAnswer("page/Raid/updateRaidBossDamage.aspx", Answer("raid-boss-already-died.json"));
+            using (PlayerSession session = EnterRaidLobby())
+            {
+                StartRaidBattle(session, "UIRoot/Area/Area2");
+                Assert.NotNull(session.WaitFor(POPUP, 4000, 60));
+                Assert.Equal("이미 종료된 전투입니다. 사용된 론 연료만큼 재지급됩니다.", Text(POPUP));
+                Assert.Equal("0", Text(result + "RaidResultPanel/GetRP_Panel/RP_Show/RP_Count"));
+                Assert.Equal("0", Text(result + "RaidResultPanel/CurrentRP_Panel/RP_Show/RP_Count"));
+            }
+        }
+
+        private static void StartRaidBattle(PlayerSession session, string area)
+        {
+            Click(session, MAIN + "RaidLobbyMainButton/EnterRaidMapButton");
+            Assert.True(session.RunUntil(() => session.SceneName == "RaidMapScene", 600));
+            Click(session, area);
+            Click(session, TOP + "PF_ReadyToRaid(Clone)/Buttons/StartButton");
+            Assert.True(session.RunUntil(() => session.SceneName == "BattleScene", 600));
+        }
+
         // Logs in, closes the lobby's last popup and takes the raid button.
         private PlayerSession EnterRaidLobby()
         {
