@@ -510,6 +510,7 @@ public class csLoadMainPage : MonoBehaviour {
 					PF_TutorialButton.transform.localScale = Vector3.one;
 					PF_TutorialButton.transform.position = Vector3.zero;
 					
+					PF_TutorialButton.AddComponent<TutorialDialogueCtr> ();
 					PF_TutorialButton.AddComponent<TutorialCtr> ().UpdateTutorial();
 				}
 				else

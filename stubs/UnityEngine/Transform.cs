@@ -180,7 +180,7 @@ namespace UnityEngine
                 }
                 if (next == null)
                 {
-                    if (!makeMissing)
+                    if (!makeMissing || part.EndsWith("(Clone)"))
                     {
                         return null;
                     }
