@@ -1,0 +1,144 @@
+using System.IO;
+using System.Linq;
+using GameServer;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The prologue at the first start, the tutorial of a new player (its gacha chapter, the skip and
+    /// the pointer's guard against a second tap) and the help pages, on the server stand-in's data.
+    /// </summary>
+    public class TutorialTests : IClassFixture<ServerFixture>
+    {
+        private const string CENTER = "UIRoot/AnchorCenter/";
+        private const string TOP = "_SceneManager/PF_SceneManagerRoot(Clone)/AnchorCenter/TopPanel/";
+        private const string GACHA = "GachaScene/UIRoot/";
+        private const string POINTER = "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonGacha/spriteClick";
+        private readonly GameServerStandIn server;
+
+        public TutorialTests(ServerFixture fixture)
+        {
+            server = fixture.Server;
+            server.ClearAnswers();
+        }
+
+        /// <summary>
+        /// The prologue plays while the asset bundles load, then keeps its version so that it is
+        /// not played again.
+        /// </summary>
+        [Fact]
+        public void ProloguePlaysAtTheFirstStart()
+        {
+            using (PlayerSession session = PlayerSession.Start(null, server))
+            {
+                session.LoadScene("StartScene");
+                Click(session, CENTER + "pfPrivacyAndTerm(Clone)/CheckBoxPrivacy");
+                Click(session, CENTER + "pfPrivacyAndTerm(Clone)/CheckBoxTerm");
+                Click(session, CENTER + "pfPrivacyAndTerm(Clone)/buttonConfirm");
+                Assert.NotNull(session.WaitFor(CENTER + "pfPrologueNew(Clone)", 600, 1));
+                Assert.False(SceneManager.Ins.isPrologueDone);
+                Assert.True(session.RunUntil(() => SceneManager.Ins.isPrologueDone, 3000), "prologue done");
+                Assert.Equal(1, PlayerPrefs.GetInt("prologue_version"));
+            }
+        }
+
+        /// <summary>
+        /// Chapter 2: the dialogue, then the pointer leads to the gacha, the tutorial's three card
+        /// draw and saves chapter 3; a second tap on the pointer during a step is refused.
+        /// </summary>
+        [Fact]
+        public void TutorialLeadsThroughTheGachaChapter()
+        {
+            using (PlayerSession session = OpenTutorial())
+            {
+                Assert.Equal("카드를 뽑아 전력을 보강하세요.", Label(session, TOP + "tutorial_dialogue/Content/ContentData/Label/ContentLabel"));
+                Click(session, TOP + "tutorial_dialogue/Content");
+                Click(session, TOP + "tutorial_dialogue/Content");
+                GameObject pointer = session.WaitFor(POINTER, 600, 60);
+                Assert.NotNull(pointer);
+                UICamera.Click(pointer);
+                UICamera.Click(pointer);
+                Assert.Equal(1, TutorialDataManager.Ins.subIndex);
+                Assert.True(session.RunUntil(() => session.SceneName == "GachaScene", 600), "moved to GachaScene");
+                Click(session, GACHA + "AnchorCenter/GameObjectForSideMenu/SideMenu/Grid/PF_SideMenu(Clone)#3/spriteClick");
+                Assert.Equal("튜토리얼 3회", Label(session, TOP + "PF_GachaConfirm(Clone)/Confirm/labelTitle"));
+                Click(session, TOP + "PF_GachaConfirm(Clone)/Confirm/ButtonOk/spriteClick");
+                Assert.Equal("1 / 3", Label(session, TOP + "PF_GaChaResult(Clone)/Gacha/labelCardCount"));
+                Assert.NotNull(session.WaitFor(TOP + "PF_GaChaResult(Clone)/Gacha/Button_Ok/spriteClick", 600, 10));
+                Assert.Equal(3, TutorialDataManager.Ins._tutorialID);
+                Assert.Contains(server.Requests, r => r.StartsWith("POST page/Tutorial/setTutorial.aspx 200"));
+            }
+        }
+
+        /// <summary>
+        /// The tutorial's close button saves the tutorial as done (7) and removes it.
+        /// </summary>
+        [Fact]
+        public void TutorialSkipSavesItDone()
+        {
+            using (PlayerSession session = OpenTutorial())
+            {
+                Click(session, TOP + "PF_TutorialButton(Clone)/buttonClose");
+                Assert.True(session.RunUntil(() => PlayerSession.Find(TOP + "PF_TutorialButton(Clone)") == null, 600), "tutorial removed");
+                Assert.Equal(7, TutorialDataManager.Ins._tutorialID);
+            }
+        }
+
+        /// <summary>
+        /// The gacha's help button opens the help pages; its one page closes on the tap.
+        /// </summary>
+        [Fact]
+        public void HelpPagesOpenAndClose()
+        {
+            using (PlayerSession session = PlayerSession.Start(null, server))
+            {
+                LogIn(session);
+                Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonGacha");
+                Click(session, GACHA + "AnchorCenter/GameObjectForSummonGachaSideMenu/buttonCommonHelp");
+                GameObject page = session.WaitFor(TOP + "PF_HelpCommon(Clone)/HelpPage1", 600, 10);
+                Assert.Equal("piece1", page.GetComponent<UISprite>().spriteName);
+                Click(session, TOP + "PF_HelpCommon(Clone)/InfoButton");
+                Assert.True(session.RunUntil(() => PlayerSession.Find(TOP + "PF_HelpCommon(Clone)") == null, 60), "help closed");
+            }
+        }
+
+        // A new player in the tutorial's gacha chapter, in the lobby.
+        private PlayerSession OpenTutorial()
+        {
+            string answer = Path.Combine(System.AppContext.BaseDirectory, "answers", "user-tutorial-gacha.json");
+            server.SetAnswer("page/User/getUserData.aspx", File.ReadAllText(answer));
+            PlayerSession session = PlayerSession.Start(null, server);
+            LogIn(session);
+            Assert.NotNull(session.WaitFor(TOP + "PF_TutorialButton(Clone)/buttonClose", 600, 60));
+            return session;
+        }
+
+        private static void LogIn(PlayerSession session)
+        {
+            session.LoadScene("StartScene");
+            Click(session, CENTER + "pfPrivacyAndTerm(Clone)/CheckBoxPrivacy");
+            Click(session, CENTER + "pfPrivacyAndTerm(Clone)/CheckBoxTerm");
+            Click(session, CENTER + "pfPrivacyAndTerm(Clone)/buttonConfirm");
+            Click(session, CENTER + "buttonGuest");
+            Click(session, CENTER + "pfLoginWarning(Clone)/buttonOK");
+            Click(session, CENTER + "pfServerSelect(Clone)/StartButton");
+        }
+
+        private static string Label(PlayerSession session, string aPath)
+        {
+            GameObject go = session.WaitFor(aPath, 600, 10);
+            Assert.True(go != null, "shown: " + aPath);
+            return go.GetComponent<UILabel>().text;
+        }
+
+        private static void Click(PlayerSession session, string aPath)
+        {
+            Assert.True(session.WaitFor(aPath, 3000, 60) != null, "shown: " + aPath);
+            session.Click(aPath);
+        }
+    }
+}
