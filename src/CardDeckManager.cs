@@ -149,6 +149,18 @@ public class CardDeckManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Opens the equipment screen (CardDeck/PF_EquipmentNeo) with aCard's slots and the inventory.
+	/// </summary>
+	public void OpenEquipment(player_card aCard)
+	{
+		MainDeckOn(false);
+		goCardList.SetActive(false);
+		GameObject goEquipment = GameObject.Find("CardDeck").transform.FindChild("PF_EquipmentNeo").gameObject;
+		goEquipment.SetActive(true);
+		goEquipment.GetComponent<EquipmentNeoUIManager>().Init_EnterEquipmentNeoInven(aCard);
+	}
+
+	/// <summary>
 	/// Opens the support panel of aCard (a popup of its own, which closes itself).
 	/// </summary>
 	public void OpenSupport(player_card aCard)

@@ -104,6 +104,7 @@ public class CardDetailViewManager : MonoBehaviour
 		UIEventListener.Get(buttons.FindChild("AwakeButton").gameObject).onClick = ClickAwake;
 		UIEventListener.Get(buttons.FindChild("SupportButton").gameObject).onClick = ClickSupport;
 		UIEventListener.Get(buttons.FindChild("EvolutionButton").gameObject).onClick = ClickEvolution;
+		UIEventListener.Get(buttons.FindChild("EquipmentButton").gameObject).onClick = ClickEquipment;
 	}
 
 	/// <summary>
@@ -130,6 +131,13 @@ public class CardDetailViewManager : MonoBehaviour
 		player_card card = detailCard;
 		CloseDetail();
 		CardDeckDataManager.Ins.cardDeckManager.OpenEvolution(card);
+	}
+
+	private void ClickEquipment(GameObject go)
+	{
+		player_card card = detailCard;
+		CloseDetail();
+		CardDeckDataManager.Ins.cardDeckManager.OpenEquipment(card);
 	}
 
 	private void ClickSupport(GameObject go)

@@ -159,6 +159,8 @@ namespace Player
                     ("UIRoot/AnchorCenter/PF_FixedEvolution", new[] { "FixedEvolutionManager" }),
                     ("UIRoot/AnchorCenter/PF_FixedEvolution/RecipeList/spriteBG/List/Grid/KnifeCube/spriteSlot1/knife1_labelCount", new[] { "UILabel" }),
                     ("UIRoot/AnchorCenter/PF_FixedEvolution/RecipeList/spriteBG/List/Grid/KnifeCube/spriteSlot2/knife2_labelCount", new[] { "UILabel" }),
+                    // The equipment screen, found as CardDeck/PF_EquipmentNeo; a card's detail opens it.
+                    ("CardDeck/PF_EquipmentNeo", new[] { "EquipmentNeoUIManager" }),
                 }
             },
             {
@@ -200,6 +202,8 @@ namespace Player
             { "MainScene", new[] { "MainScene/UIRoot/AnchorBottomRight/buttonRaid" } },
             // The raid lobby's sub pages show when the main page's buttons open them.
             { "RaidLobbyScene", new[] { "UIRoot/RaidBossList", "UIRoot/JoinRaidBoss", "UIRoot/BattleUserRecord", "UIRoot/RaidRewardAndRanking" } },
+            // The equipment screen shows when a card's detail opens it.
+            { "CardInvenScene", new[] { "CardDeck/PF_EquipmentNeo" } },
         };
 
         /// <summary>
@@ -264,6 +268,17 @@ namespace Player
                     ("UIRoot/Area/Area2", "RaidAreaCtr", "raidAreaType", State.RAID_AREA_TYPE.SUB_BOSS),
                     ("UIRoot/Fortress/MainRaidBoss", "RaidAreaCtr", "raidAreaId", LevelIds(10)),
                     ("UIRoot/Fortress/MainRaidBoss", "RaidAreaCtr", "raidAreaType", State.RAID_AREA_TYPE.MAIN_BOSS),
+                }
+            },
+            {
+                // The equipment screen's sort list: its items in the order its control reads them.
+                "CardInvenScene", new[]
+                {
+                    ("CardDeck/PF_EquipmentNeo/EquipmentNeoInvenPanel/GameObjectForSort/SortEquNeoList", "UIPopupList", "items", (object)new List<string>
+                    {
+                        "레어도 ▲", "레어도 ▼", "등급 ▲", "등급 ▼", "무기 순", "의복 순", "헬멧 순", "장갑 순", "반지 순", "목걸이 순",
+                        "세트-광폭", "세트-의지", "세트-철벽", "세트-바람", "세트-노림수",
+                    }),
                 }
             },
         };
