@@ -1154,7 +1154,7 @@ public class EquipmentNeoUIManager : MonoBehaviour {
     //장비 아이콘 클릭 - 일반 클릭일때 장비 정보창 열기
     void Click_EquNeoIcon_NomalMode(State.EquNeoIconState checkState_N, GameObject go) {
         #region 해당 칸의 장비정보를 갖고온다.
-        if (checkState_N == State.EquNeoIconState.EQU_IN_INVEN || checkState_N == State.EquNeoIconState.EMPTY) {
+        if (checkState_N == State.EquNeoIconState.EQU_IN_INVEN || checkState_N == State.EquNeoIconState.EMPTY || checkState_N == State.EquNeoIconState.REINFORCE) {
             StartCoroutine(SoundManager.Instance.PlaySFX(SoundManager.SFX_STATE.SFX_EFFECT_BUTTON));
 
 
@@ -1164,7 +1164,7 @@ public class EquipmentNeoUIManager : MonoBehaviour {
             equNeoInfoPopUp.transform.parent = SceneManager.Ins.topPanel.transform;
             EquipmentNeoInfoPopupCtr equNeoInfoPopupCtr = equNeoInfoPopUp.AddComponent<EquipmentNeoInfoPopupCtr>();
             equNeoInfoPopupCtr.oriCardStat = saveCardStat;
-            equNeoInfoPopupCtr.InfoPopupOn_Init(equNeoIcon_Ctr.nowequNeo, checkState_N, base_card);
+            equNeoInfoPopupCtr.InfoPopupOn_Init(equNeoIcon_Ctr.nowequNeo, checkState_N == State.EquNeoIconState.REINFORCE ? State.EquNeoIconState.EQU_NOT_IN_INVEN : checkState_N, base_card);
             equNeoInfoPopupCtr.equNeoUIManager = gameObject;    //이 스크립트 넘겨줌.
 
             if (checkState_N == State.EquNeoIconState.EQU_IN_INVEN) {
