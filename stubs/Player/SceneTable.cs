@@ -170,6 +170,19 @@ namespace Player
                     ("PVPScene", new[] { "LoadPVPScene" }),
                 }
             },
+            {
+                "OperatorScene", new[]
+                {
+                    // OperatorManager finds "UI Root" beside it; its panels (its inspector fields,
+                    // linked below) start hidden and it shows the one the player's state calls for.
+                    ("OperatorScene/UI Root/OperatorFirstSelect", new string[0]),
+                    ("OperatorScene/UI Root/OperatorFirstInfo", new string[0]),
+                    ("OperatorScene/UI Root/OperatorSelectShow", new string[0]),
+                    ("OperatorScene/UI Root/OperatorCostumeSelect", new string[0]),
+                    ("OperatorScene/UI Root/OperatorDetailInfo", new string[0]),
+                    ("OperatorScene/OperatorManager", new[] { "OperatorManager" }),
+                }
+            },
         };
 
         /// <summary>
@@ -200,6 +213,7 @@ namespace Player
             { "MainScene", new[] { "MainScene/UIRoot/AnchorBottomRight/buttonRaid" } },
             // The raid lobby's sub pages show when the main page's buttons open them.
             { "RaidLobbyScene", new[] { "UIRoot/RaidBossList", "UIRoot/JoinRaidBoss", "UIRoot/BattleUserRecord", "UIRoot/RaidRewardAndRanking" } },
+            { "OperatorScene", new[] { "OperatorScene/UI Root/OperatorFirstSelect", "OperatorScene/UI Root/OperatorFirstInfo", "OperatorScene/UI Root/OperatorCostumeSelect", "OperatorScene/UI Root/OperatorDetailInfo" } },
         };
 
         /// <summary>
@@ -242,6 +256,16 @@ namespace Player
                 "RaidMapScene", new[]
                 {
                     ("RaidMapManager", "RaidMapManager", "tranUIRoot", "UIRoot"),
+                }
+            },
+            {
+                "OperatorScene", new[]
+                {
+                    ("OperatorScene/OperatorManager", "OperatorManager", "goOperatorFirstSelectPanel", "OperatorScene/UI Root/OperatorFirstSelect"),
+                    ("OperatorScene/OperatorManager", "OperatorManager", "goOperatorFirstInfoPanel", "OperatorScene/UI Root/OperatorFirstInfo"),
+                    ("OperatorScene/OperatorManager", "OperatorManager", "goOperatorSelectShow", "OperatorScene/UI Root/OperatorSelectShow"),
+                    ("OperatorScene/OperatorManager", "OperatorManager", "goOperatorCostumeSelectPanel", "OperatorScene/UI Root/OperatorCostumeSelect"),
+                    ("OperatorScene/OperatorManager", "OperatorManager", "goOperatorDetailInfo", "OperatorScene/UI Root/OperatorDetailInfo"),
                 }
             },
         };
