@@ -8,7 +8,9 @@ namespace Game.Tests
 {
     /// <summary>
     /// The operators on the server stand-in's data: the first choice of an operator (the list, an
-    /// operator's info, the choice sent and the lobby again).
+    /// operator's info, the choice sent and the lobby again), the main
+    /// operator changed, a locked one bought (and refused over the player's lon), the active skill
+    /// used from the lobby (and refused during its cool time).
     /// </summary>
     public class OperatorTests : IClassFixture<ServerFixture>
     {
@@ -39,7 +41,62 @@ namespace Game.Tests
                 Click(session, TOP + "pfCommonPopup(Clone)/Popup/ButtonYes");
                 Assert.True(session.RunUntil(() => session.SceneName == "MainScene", 600), "MainScene loaded");
                 Assert.Equal(1, server.Requests.Count(r => r.Contains("operatorSelectUpdate")));
-                Assert.Equal(1, OperatorDataManager.Ins.playerOperator.Single(x => x.is_select == 1).operator_uid);
+                Assert.Equal(2, OperatorDataManager.Ins.playerOperator.Single(x => x.is_select == 1).operator_uid);
+            }
+        }
+
+        [Fact]
+        public void MainOperatorChangesAndALockedOneIsBought()
+        {
+            using (PlayerSession session = OpenLobby())
+            {
+                string grid = OPERATOR + "OperatorCostumeSelect/CostumeList/ScrollView/Grid/PF_OperatorCostumeItem(Clone)";
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonOperator");
+                Assert.Equal("세라", Label(session, OPERATOR + "OperatorCostumeSelect/OperatorShow/NameLabel"));
+                Click(session, grid + "#2");
+                Click(session, TOP + "pfCommonPopup(Clone)/Popup/ButtonYes");
+                Assert.True(session.RunUntil(() => OperatorDataManager.Ins.mainOperator.operator_uid == 2, 300), "main operator changed");
+                Assert.Equal("리나", Label(session, OPERATOR + "OperatorCostumeSelect/OperatorShow/NameLabel"));
+
+                Click(session, grid + "#3");
+                Assert.Equal("유나", Label(session, OPERATOR + "OperatorDetailInfo/InfoPanel/NameLabel"));
+                Click(session, OPERATOR + "OperatorDetailInfo/Buttons/UnlockButton");
+                Assert.Equal("30", Label(session, TOP + "PF_OperatorBuyPopup(Clone)/Notice/Price/Label"));
+                Click(session, TOP + "PF_OperatorBuyPopup(Clone)/Buttons/ConfirmButton");
+                Assert.Equal(Message.Ins.OPERATOR_BUY_SUCCESS, Label(session, TOP + "pfCommonPopup(Clone)/Popup/Label_Message"));
+                Assert.Equal(0, OperatorDataManager.Ins.playerOperator.Single(x => x.operator_uid == 3).is_lock);
+            }
+        }
+
+        [Fact]
+        public void PriceOverLonAsksToCharge()
+        {
+            server.SetAnswer("page/Operator/operatorFirstDataLoad.aspx", Answer("operator-price-over-lon.json"));
+            using (PlayerSession session = OpenLobby())
+            {
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonOperator");
+                Click(session, OPERATOR + "OperatorCostumeSelect/CostumeList/ScrollView/Grid/PF_OperatorCostumeItem(Clone)#3");
+                Click(session, OPERATOR + "OperatorDetailInfo/Buttons/UnlockButton");
+                Assert.Equal(Message.Ins.OPERATOR_BUY_NOT_ENOUGH_LON, Label(session, TOP + "pfCommonPopup(Clone)/Popup/Label_Message"));
+                Assert.Equal(0, server.Requests.Count(r => r.Contains("operatorUnlock")));
+            }
+        }
+
+        [Fact]
+        public void ActiveSkillIsUsedOnceThenWaits()
+        {
+            using (PlayerSession session = OpenLobby())
+            {
+                string skill = "MainScene/UIRoot/AnchorBottomRight/buttonOperatorSkill";
+                Click(session, skill);
+                Assert.Equal("긴급 보급", Label(session, TOP + "PF_OperatorActiveSkillUsePopup(Clone)/Title/Label"));
+                Click(session, TOP + "PF_OperatorActiveSkillUsePopup(Clone)/Buttons/ConfirmButton");
+                Assert.True(session.RunUntil(() => PlayerSession.Dump().Contains(Message.Ins.OPERATOR_ITEM_GET_MENT), 300), "skill used");
+                Click(session, TOP + "pfCommonPopup(Clone)/TouchPanel");
+                session.Step(10);
+                Click(session, skill);
+                Assert.True(session.RunUntil(() => PlayerSession.Dump().Contains(Message.Ins.OPERATOR_SKILL_USE_IMPASSBLE), 300), "cool time refused");
+                Assert.Equal(1, server.Requests.Count(r => r.Contains("operatorActiveSkillUse")));
             }
         }
 
