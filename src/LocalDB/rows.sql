@@ -66,7 +66,8 @@ INSERT INTO ref_tutorial_dialogue (dialogue_id, tutorial_id, background_id, bgm_
 
 INSERT INTO ref_operator_comment (operator_comment_id, comment_type, operator_id, origin_id, image_id,
     operator_name, sound_id, likability_up, comment) VALUES
-    (1, 1, 1, 900001, 1, '세라', 0, 0, '오늘도 힘내세요, 함장님.');
+    (1, 1, 1, 900001, 1, '세라', 0, 0, '오늘도 힘내세요, 함장님.'),
+    (2, 3, 1, 900001, 1, '세라', 0, 0, '축하드려요, 함장님!');
 
 INSERT INTO ref_operator_main_dialogue (operator_dialogue_id, dialogue_type, operator_id, origin_id,
     likability_type, sound_id, operator_image_id, comment) VALUES
