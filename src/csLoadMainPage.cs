@@ -590,6 +590,7 @@ public class csLoadMainPage : MonoBehaviour {
 		GameObject anchorBottomLeft = GameObject.Find("UIRoot").transform.FindChild("AnchorBottomLeft").gameObject;
 		SceneManager.Ins.SetScaleScreenSize(anchorBottomLeft);
 
+		if(!OperatorDataManager.Ins.isFirstDataLoad) yield return StartCoroutine(OperatorDataManager.Ins.CoLoadOperatorFirstData());
 		operatorMainSceneCtr.ShowOperator ();
 		// Slide-in tweens for the second site and the top bar. The top bar returns to y -25, which
 		// ShowPlanet reverses.
