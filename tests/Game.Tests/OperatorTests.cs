@@ -10,7 +10,7 @@ namespace Game.Tests
     /// The operators on the server stand-in's data: the first choice of an operator (the list, an
     /// operator's info, the choice sent and the lobby again), the main
     /// operator changed, a locked one bought (and refused over the player's lon), the active skill
-    /// used from the lobby (and refused during its cool time).
+    /// used from the lobby (and refused during its cool time), the mission notices.
     /// </summary>
     public class OperatorTests : IClassFixture<ServerFixture>
     {
@@ -97,6 +97,22 @@ namespace Game.Tests
                 Click(session, skill);
                 Assert.True(session.RunUntil(() => PlayerSession.Dump().Contains(Message.Ins.OPERATOR_SKILL_USE_IMPASSBLE), 300), "cool time refused");
                 Assert.Equal(1, server.Requests.Count(r => r.Contains("operatorActiveSkillUse")));
+            }
+        }
+
+        [Fact]
+        public void MissionNoticesAreAnnouncedInTurn()
+        {
+            server.SetAnswer("page/Operator/getOperatorRecordMission.aspx", Answer("operator-notices.json"));
+            using (PlayerSession session = OpenLobby())
+            {
+                string panel = TOP + "PF_OperatorNoticePopup(Clone)/OperatorPanel/";
+                Assert.Equal("어서 오세요, 함장님.", Label(session, "MainScene/UIRoot/AnchorBottomLeft/PF_MainOperatorInfo/Task/Label_Text"));
+                Assert.Equal("[FFFF00]첫 출격 달성![-]\n축하드려요, 함장님!", Label(session, panel + "Text"));
+                Click(session, panel + "Buttons/ConfirmButton");
+                Assert.True(session.RunUntil(() => Label(session, panel + "Text").Contains("카드 10장 수집"), 120), "second notice");
+                Click(session, panel + "Buttons/ConfirmButton");
+                Assert.True(session.RunUntil(() => PlayerSession.Find(TOP + "PF_OperatorNoticePopup(Clone)") == null, 120), "popup closed");
             }
         }
 
