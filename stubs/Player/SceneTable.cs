@@ -180,6 +180,19 @@ namespace Player
                     ("PVPScene", new[] { "LoadPVPScene" }),
                 }
             },
+            {
+                "OperatorScene", new[]
+                {
+                    // OperatorManager finds "UI Root" beside it; its panels (its inspector fields,
+                    // linked below) start hidden and it shows the one the player's state calls for.
+                    ("OperatorScene/UI Root/OperatorFirstSelect", new string[0]),
+                    ("OperatorScene/UI Root/OperatorFirstInfo", new string[0]),
+                    ("OperatorScene/UI Root/OperatorSelectShow", new string[0]),
+                    ("OperatorScene/UI Root/OperatorCostumeSelect", new string[0]),
+                    ("OperatorScene/UI Root/OperatorDetailInfo", new string[0]),
+                    ("OperatorScene/OperatorManager", new[] { "OperatorManager" }),
+                }
+            },
         };
 
         /// <summary>
@@ -210,8 +223,12 @@ namespace Player
             { "MainScene", new[] { "MainScene/UIRoot/AnchorBottomRight/buttonRaid" } },
             // The raid lobby's sub pages show when the main page's buttons open them.
             { "RaidLobbyScene", new[] { "UIRoot/RaidBossList", "UIRoot/JoinRaidBoss", "UIRoot/BattleUserRecord", "UIRoot/RaidRewardAndRanking" } },
+<<<<<<< HEAD
             // The equipment screen shows when a card's detail opens it.
             { "CardInvenScene", new[] { "CardDeck/PF_EquipmentNeo" } },
+=======
+            { "OperatorScene", new[] { "OperatorScene/UI Root/OperatorFirstSelect", "OperatorScene/UI Root/OperatorFirstInfo", "OperatorScene/UI Root/OperatorCostumeSelect", "OperatorScene/UI Root/OperatorDetailInfo" } },
+>>>>>>> operator
         };
 
         /// <summary>
@@ -254,6 +271,16 @@ namespace Player
                 "RaidMapScene", new[]
                 {
                     ("RaidMapManager", "RaidMapManager", "tranUIRoot", "UIRoot"),
+                }
+            },
+            {
+                "OperatorScene", new[]
+                {
+                    ("OperatorScene/OperatorManager", "OperatorManager", "goOperatorFirstSelectPanel", "OperatorScene/UI Root/OperatorFirstSelect"),
+                    ("OperatorScene/OperatorManager", "OperatorManager", "goOperatorFirstInfoPanel", "OperatorScene/UI Root/OperatorFirstInfo"),
+                    ("OperatorScene/OperatorManager", "OperatorManager", "goOperatorSelectShow", "OperatorScene/UI Root/OperatorSelectShow"),
+                    ("OperatorScene/OperatorManager", "OperatorManager", "goOperatorCostumeSelectPanel", "OperatorScene/UI Root/OperatorCostumeSelect"),
+                    ("OperatorScene/OperatorManager", "OperatorManager", "goOperatorDetailInfo", "OperatorScene/UI Root/OperatorDetailInfo"),
                 }
             },
         };
