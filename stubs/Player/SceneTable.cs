@@ -223,12 +223,9 @@ namespace Player
             { "MainScene", new[] { "MainScene/UIRoot/AnchorBottomRight/buttonRaid" } },
             // The raid lobby's sub pages show when the main page's buttons open them.
             { "RaidLobbyScene", new[] { "UIRoot/RaidBossList", "UIRoot/JoinRaidBoss", "UIRoot/BattleUserRecord", "UIRoot/RaidRewardAndRanking" } },
-<<<<<<< HEAD
             // The equipment screen shows when a card's detail opens it.
             { "CardInvenScene", new[] { "CardDeck/PF_EquipmentNeo" } },
-=======
             { "OperatorScene", new[] { "OperatorScene/UI Root/OperatorFirstSelect", "OperatorScene/UI Root/OperatorFirstInfo", "OperatorScene/UI Root/OperatorCostumeSelect", "OperatorScene/UI Root/OperatorDetailInfo" } },
->>>>>>> operator
         };
 
         /// <summary>
