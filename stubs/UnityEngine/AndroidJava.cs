@@ -19,18 +19,9 @@ namespace UnityEngine
             return Answer<ReturnType>(methodName);
         }
 
-        public void CallStatic(string methodName, params object[] args)
-        {
-        }
-
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
         {
             return Answer<ReturnType>(methodName);
-        }
-
-        public FieldType Get<FieldType>(string fieldName)
-        {
-            return default(FieldType);
         }
 
         public FieldType GetStatic<FieldType>(string fieldName)

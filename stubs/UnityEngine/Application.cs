@@ -19,19 +19,9 @@ namespace UnityEngine
             get { return Engine.loadedLevelName; }
         }
 
-        public static int loadedLevel
-        {
-            get { return Engine.loadedLevel; }
-        }
-
         public static void LoadLevel(string name)
         {
             Engine.LoadLevel(name);
-        }
-
-        public static void LoadLevel(int index)
-        {
-            Engine.LoadLevel(index);
         }
 
         public static void Quit()

@@ -6,11 +6,6 @@ namespace UnityEngine
 {
     public sealed class AssetBundle : Object
     {
-        public Object Load(string name)
-        {
-            return Resources.Load(name);
-        }
-
         public Object Load(string name, Type type)
         {
             return Resources.Load(name, type);

@@ -50,26 +50,12 @@ namespace UnityEngine
         {
         }
 
-        public void Stop()
-        {
-        }
-
-        public void Pause()
-        {
-        }
-
         public void PlayOneShot(AudioClip clip)
-        {
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
         {
         }
     }
 
     public sealed class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

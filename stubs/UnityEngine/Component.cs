@@ -21,12 +21,6 @@ namespace UnityEngine
             get { return go != null ? go.transform : null; }
         }
 
-        public string tag
-        {
-            get { return go.tag; }
-            set { go.tag = value; }
-        }
-
         // Unity 4 shortcut properties (first component of the kind, or null).
         public Collider collider
         {
@@ -65,34 +59,9 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return go.CompareTag(tag);
-        }
-
         public T GetComponent<T>()
         {
             return go.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return go.GetComponent(type);
-        }
-
-        public Component GetComponent(string type)
-        {
-            return go.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return go.GetComponents<T>();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return go.GetComponents(type);
         }
 
         public T GetComponentInChildren<T>()
@@ -100,79 +69,9 @@ namespace UnityEngine
             return go.GetComponentInChildren<T>();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return go.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return go.GetComponentInChildren(type);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return go.GetComponentsInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return go.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return go.GetComponentsInChildren(type, includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return go.GetComponentInParent<T>();
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return go.GetComponentInParent(type);
-        }
-
-        public void SendMessage(string methodName)
-        {
-            go.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            go.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            go.SendMessage(methodName, options);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            go.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            go.BroadcastMessage(methodName);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            go.BroadcastMessage(methodName, parameter);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            go.BroadcastMessage(methodName, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            go.BroadcastMessage(methodName, parameter, options);
         }
     }
 }

@@ -14,11 +14,6 @@ namespace UnityEngine
             }
         }
 
-        public static void Log(object message, Object context)
-        {
-            Log(message);
-        }
-
         public static void LogWarning(object message)
         {
             if (Engine.Verbose)
@@ -27,29 +22,14 @@ namespace UnityEngine
             }
         }
 
-        public static void LogWarning(object message, Object context)
-        {
-            LogWarning(message);
-        }
-
         public static void LogError(object message)
         {
             Console.Error.WriteLine("Error: " + Format(message));
         }
 
-        public static void LogError(object message, Object context)
-        {
-            LogError(message);
-        }
-
         public static void LogException(Exception exception)
         {
             Console.Error.WriteLine("Exception: " + exception);
-        }
-
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
         }
 
         private static string Format(object message)

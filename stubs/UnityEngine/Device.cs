@@ -39,11 +39,6 @@ namespace UnityEngine
             return true;
         }
 
-        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
-        {
-            return true;
-        }
-
         public static void Vibrate()
         {
         }
@@ -78,18 +73,6 @@ namespace UnityEngine
             set { mMask = value; }
         }
 
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.mMask;
-        }
-
-        public static implicit operator LayerMask(int intVal)
-        {
-            LayerMask m;
-            m.mMask = intVal;
-            return m;
-        }
-
         // Built-in layers keep Unity's numbers; any other name gets the next free user layer (8..31)
         // the first time it is asked for.
         public static int NameToLayer(string layerName)
@@ -117,23 +100,5 @@ namespace UnityEngine
     {
         private Vector3 mOrigin;
         private Vector3 mDirection;
-
-        public Ray(Vector3 origin, Vector3 direction)
-        {
-            mOrigin = origin;
-            mDirection = direction.normalized;
-        }
-
-        public Vector3 origin
-        {
-            get { return mOrigin; }
-            set { mOrigin = value; }
-        }
-
-        public Vector3 direction
-        {
-            get { return mDirection; }
-            set { mDirection = value.normalized; }
-        }
     }
 }

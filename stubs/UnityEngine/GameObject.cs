@@ -31,14 +31,6 @@ namespace UnityEngine
             Engine.Register(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         // Engine-internal: an object not yet registered in the scene (clones, placeholders).
         internal GameObject(string name, bool scene)
         {

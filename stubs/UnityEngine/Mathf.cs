@@ -6,51 +6,8 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = 3.14159274f;
-        public const float NegativeInfinity = float.NegativeInfinity;
         public const float Deg2Rad = 0.0174532924f;
         public const float Rad2Deg = 57.29578f;
-        public static readonly float Epsilon = float.Epsilon;
-
-        public static float Sin(float f)
-        {
-            return (float)Math.Sin(f);
-        }
-
-        public static float Cos(float f)
-        {
-            return (float)Math.Cos(f);
-        }
-
-        public static float Tan(float f)
-        {
-            return (float)Math.Tan(f);
-        }
-
-        public static float Asin(float f)
-        {
-            return (float)Math.Asin(f);
-        }
-
-        public static float Acos(float f)
-        {
-            return (float)Math.Acos(f);
-        }
-
-        public static float Atan(float f)
-        {
-            return (float)Math.Atan(f);
-        }
-
-        public static float Atan2(float y, float x)
-        {
-            return (float)Math.Atan2(y, x);
-        }
-
-        public static float Sqrt(float f)
-        {
-            return (float)Math.Sqrt(f);
-        }
-
         public static float Abs(float f)
         {
             return Math.Abs(f);
@@ -89,16 +46,6 @@ namespace UnityEngine
         public static float Exp(float power)
         {
             return (float)Math.Exp(power);
-        }
-
-        public static float Log(float f)
-        {
-            return (float)Math.Log(f);
-        }
-
-        public static float Log10(float f)
-        {
-            return (float)Math.Log10(f);
         }
 
         public static float Ceil(float f)
@@ -157,20 +104,6 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t)
         {
             return a + (b - a) * Clamp01(t);
-        }
-
-        public static float LerpUnclamped(float a, float b, float t)
-        {
-            return a + (b - a) * t;
-        }
-
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            if (Math.Abs(target - current) <= maxDelta)
-            {
-                return target;
-            }
-            return current + Sign(target - current) * maxDelta;
         }
     }
 }

@@ -24,19 +24,9 @@ namespace UnityEngine
             return Engine.StartCoroutineByName(this, methodName, null, false);
         }
 
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            return Engine.StartCoroutineByName(this, methodName, value, true);
-        }
-
         public void StopCoroutine(string methodName)
         {
             Engine.StopCoroutines(this, c => c.methodName == methodName);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Engine.StopCoroutines(this, c => ReferenceEquals(c.routine, routine));
         }
 
         public void StopCoroutine(Coroutine routine)
@@ -47,16 +37,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             Engine.AddInvoke(this, methodName, time);
-        }
-
-        public bool IsInvoking()
-        {
-            return Engine.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.IsInvoking(this, methodName);
         }
 
         public static void print(object message)

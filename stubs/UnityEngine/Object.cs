@@ -102,11 +102,6 @@ namespace UnityEngine
             Engine.DestroyNow(obj);
         }
 
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            DestroyImmediate(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject;
@@ -130,16 +125,6 @@ namespace UnityEngine
             return Engine.Instantiate(original, null, false, position, rotation);
         }
 
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Engine.Instantiate(original, parent, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Engine.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Engine.Instantiate(original, null, false, null, null);
@@ -157,21 +142,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object
         {
             return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return new List<Object>(Engine.FindObjects(type)).ToArray();
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (Object o in Engine.FindObjects(typeof(T)))
-            {
-                list.Add((T)o);
-            }
-            return list.ToArray();
         }
     }
 }

@@ -42,22 +42,7 @@ namespace UnityEngine
             mPlaying = true;
         }
 
-        public void Play(bool withChildren)
-        {
-            mPlaying = true;
-        }
-
         public void Stop()
-        {
-            mPlaying = false;
-        }
-
-        public void Stop(bool withChildren)
-        {
-            mPlaying = false;
-        }
-
-        public void Pause()
         {
             mPlaying = false;
         }
@@ -86,10 +71,6 @@ namespace UnityEngine
         {
             get { return mMaxEnergy; }
             set { mMaxEnergy = value; }
-        }
-
-        public void Emit()
-        {
         }
 
         public void Emit(int count)

@@ -11,16 +11,7 @@ namespace UnityEngine
         private float mWidth;
         private float mHeight;
 
-        public Rect(float x, float y, float width, float height)
-        {
-            mX = x;
-            mY = y;
-            mWidth = width;
-            mHeight = height;
-        }
-
         public float x { get { return mX; } set { mX = value; } }
-        public float y { get { return mY; } set { mY = value; } }
         public float width { get { return mWidth; } set { mWidth = value; } }
         public float height { get { return mHeight; } set { mHeight = value; } }
 
@@ -28,18 +19,6 @@ namespace UnityEngine
         {
             get { return new Vector2(mX, mY); }
             set { mX = value.x; mY = value.y; }
-        }
-
-        public Vector2 size
-        {
-            get { return new Vector2(mWidth, mHeight); }
-            set { mWidth = value.x; mHeight = value.y; }
-        }
-
-        public Vector2 center
-        {
-            get { return new Vector2(mX + mWidth / 2f, mY + mHeight / 2f); }
-            set { mX = value.x - mWidth / 2f; mY = value.y - mHeight / 2f; }
         }
 
         public float xMin
@@ -69,11 +48,6 @@ namespace UnityEngine
         public bool Contains(Vector2 point)
         {
             return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            return Contains(new Vector2(point.x, point.y));
         }
 
         public static bool operator ==(Rect a, Rect b)

@@ -7,12 +7,6 @@ namespace UnityEngine
         private bool mEnabled = true;
         private Material mMaterial;
 
-        public bool enabled
-        {
-            get { return mEnabled; }
-            set { mEnabled = value; }
-        }
-
         public Material material
         {
             get
@@ -39,12 +33,6 @@ namespace UnityEngine
 
     public sealed class Shader : Object
     {
-        public static Shader Find(string name)
-        {
-            Shader s = new Shader();
-            s.name = name;
-            return s;
-        }
     }
 
     public class Material : Object
@@ -58,25 +46,8 @@ namespace UnityEngine
             mShader = shader;
         }
 
-        public Material(Material source)
-        {
-            if (source != null)
-            {
-                mShader = source.mShader;
-                mColor = source.mColor;
-                mRenderQueue = source.mRenderQueue;
-                name = source.name;
-            }
-        }
-
         private Material()
         {
-        }
-
-        public Shader shader
-        {
-            get { return mShader; }
-            set { mShader = value; }
         }
 
         public Color color
@@ -112,12 +83,6 @@ namespace UnityEngine
         private int mWidth;
         private int mHeight;
 
-        public Texture2D(int width, int height)
-        {
-            mWidth = width;
-            mHeight = height;
-        }
-
         private Texture2D()
         {
         }
@@ -133,10 +98,6 @@ namespace UnityEngine
             get { return mHeight; }
             set { mHeight = value; }
         }
-
-        public void Apply()
-        {
-        }
     }
 
     public sealed class Camera : Behaviour
@@ -145,38 +106,10 @@ namespace UnityEngine
         private float mDepth;
         private bool mOrthographic;
 
-        public static Camera main
-        {
-            get
-            {
-                foreach (Object o in Engine.FindObjects(typeof(Camera)))
-                {
-                    Camera c = (Camera)o;
-                    if (c.enabled && c.gameObject.CompareTag("MainCamera"))
-                    {
-                        return c;
-                    }
-                }
-                return null;
-            }
-        }
-
         public float orthographicSize
         {
             get { return mOrthographicSize; }
             set { mOrthographicSize = value; }
-        }
-
-        public bool orthographic
-        {
-            get { return mOrthographic; }
-            set { mOrthographic = value; }
-        }
-
-        public float depth
-        {
-            get { return mDepth; }
-            set { mDepth = value; }
         }
     }
 }

@@ -30,18 +30,6 @@ namespace UnityEngine
             Fetch(form.data, form.headers);
         }
 
-        public WWW(string url, byte[] postData)
-        {
-            this.url = url;
-            Fetch(postData, new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } });
-        }
-
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
-        {
-            this.url = url;
-            Fetch(postData, headers);
-        }
-
         private WWW(string url, AssetBundle bundle)
         {
             this.url = url;

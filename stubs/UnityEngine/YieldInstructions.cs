@@ -32,15 +32,6 @@ namespace UnityEngine
     // A finished load or unload (loads here complete at once).
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone
-        {
-            get { return true; }
-        }
-
-        public float progress
-        {
-            get { return 1f; }
-        }
     }
 
     // A running coroutine: one IEnumerator driven by the frame loop (yielding an IEnumerator starts a
