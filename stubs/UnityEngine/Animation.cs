@@ -8,7 +8,6 @@ namespace UnityEngine
 
     public sealed class Animation : Behaviour
     {
-        private AnimationClip mClip;
     }
 
     public sealed class Animator : Behaviour

@@ -98,7 +98,5 @@ namespace UnityEngine
 
     public struct Ray
     {
-        private Vector3 mOrigin;
-        private Vector3 mDirection;
     }
 }

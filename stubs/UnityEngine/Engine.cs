@@ -200,16 +200,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void LoadLevel(int index)
-        {
-            if (index < 0 || index >= sceneOrder.Count)
-            {
-                Debug.LogError("Level " + index + " couldn't be loaded because it has not been added to the build settings.");
-                return;
-            }
-            LoadLevel(sceneOrder[index]);
-        }
-
         private static void LoadLevelNow(string name)
         {
             foreach (GameObject g in sceneObjects.ToArray())

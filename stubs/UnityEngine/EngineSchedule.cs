@@ -247,18 +247,6 @@ namespace UnityEngine
             invocations.RemoveAll(i => i.cancelled);
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            foreach (Invocation i in invocations)
-            {
-                if (ReferenceEquals(i.owner, owner) && !i.cancelled && (method == null || i.method == method))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         private static void RunInvokes()
         {
             if (invocations.Count == 0)

@@ -101,11 +101,6 @@ namespace UnityEngine
             Engine.RefreshTree(this);
         }
 
-        public bool CompareTag(string tag)
-        {
-            return mTag == tag;
-        }
-
         // Unity 4 shortcut properties.
         public Collider collider
         {
@@ -213,18 +208,6 @@ namespace UnityEngine
             return false;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (c.GetType().Name == type && !c.destroyed)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -262,11 +245,6 @@ namespace UnityEngine
             return c == null ? default(T) : (T)(object)c;
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            return FindInChildren(this, type, false);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return GetComponentsInChildren<T>(false);
@@ -280,17 +258,6 @@ namespace UnityEngine
                 list.Add((T)(object)c);
             }
             return list.ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return CollectInChildren(type, includeInactive).ToArray();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            Component c = GetComponentInParent(typeof(T));
-            return c == null ? default(T) : (T)(object)c;
         }
 
         public Component GetComponentInParent(Type type)
@@ -312,16 +279,6 @@ namespace UnityEngine
             return null;
         }
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver, false);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver, true);
-        }
-
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             SendMessage(methodName, null, options, false);
@@ -330,26 +287,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             SendMessage(methodName, value, options, true);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver, false);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver, true);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options, false);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, parameter, options, true);
         }
 
         public static GameObject Find(string name)

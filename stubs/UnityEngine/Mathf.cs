@@ -73,11 +73,6 @@ namespace UnityEngine
             return (int)Math.Round(f, MidpointRounding.ToEven);
         }
 
-        public static float Sign(float f)
-        {
-            return f >= 0f ? 1f : -1f;
-        }
-
         public static float Clamp(float value, float min, float max)
         {
             if (value < min)

@@ -45,11 +45,6 @@ namespace UnityEngine
             set { mHeight = value - mY; }
         }
 
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
         public static bool operator ==(Rect a, Rect b)
         {
             return a.mX == b.mX && a.mY == b.mY && a.mWidth == b.mWidth && a.mHeight == b.mHeight;

@@ -4,7 +4,6 @@ namespace UnityEngine
 {
     public abstract class Renderer : Component
     {
-        private bool mEnabled = true;
         private Material mMaterial;
 
         public Material material
@@ -103,9 +102,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         private float mOrthographicSize = 1f;
-        private float mDepth;
-        private bool mOrthographic;
-
         public float orthographicSize
         {
             get { return mOrthographicSize; }

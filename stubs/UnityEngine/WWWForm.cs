@@ -31,11 +31,6 @@ namespace UnityEngine
             AddField(fieldName, i.ToString());
         }
 
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-        {
-            fields.Add(new Field { name = fieldName, data = contents ?? new byte[0], fileName = fileName ?? fieldName + ".dat", mimeType = mimeType ?? "application/octet-stream", binary = true });
-        }
-
         private bool Multipart
         {
             get { return fields.Exists(f => f.binary); }
