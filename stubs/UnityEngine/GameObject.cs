@@ -260,25 +260,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = transform; t != null; t = t.parentT)
-            {
-                if (!t.go.activeInHierarchy)
-                {
-                    continue;
-                }
-                foreach (Component c in t.go.components)
-                {
-                    if (type.IsInstanceOfType(c) && !c.destroyed)
-                    {
-                        return c;
-                    }
-                }
-            }
-            return null;
-        }
-
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             SendMessage(methodName, null, options, false);
@@ -325,24 +306,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        private void BroadcastMessage(string methodName, object value, SendMessageOptions options, bool hasValue)
-        {
-            bool received = false;
-            List<GameObject> all = new List<GameObject>();
-            Engine.CollectTree(this, all);
-            foreach (GameObject g in all)
-            {
-                if (!g.destroyed && g.activeInHierarchy && Engine.SendMessageTo(g, methodName, value, hasValue))
-                {
-                    received = true;
-                }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
             }
         }
 

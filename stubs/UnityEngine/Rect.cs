@@ -21,30 +21,6 @@ namespace UnityEngine
             set { mX = value.x; mY = value.y; }
         }
 
-        public float xMin
-        {
-            get { return mX; }
-            set { float xm = xMax; mX = value; mWidth = xm - mX; }
-        }
-
-        public float yMin
-        {
-            get { return mY; }
-            set { float ym = yMax; mY = value; mHeight = ym - mY; }
-        }
-
-        public float xMax
-        {
-            get { return mX + mWidth; }
-            set { mWidth = value - mX; }
-        }
-
-        public float yMax
-        {
-            get { return mY + mHeight; }
-            set { mHeight = value - mY; }
-        }
-
         public static bool operator ==(Rect a, Rect b)
         {
             return a.mX == b.mX && a.mY == b.mY && a.mWidth == b.mWidth && a.mHeight == b.mHeight;

@@ -189,11 +189,6 @@ namespace UnityEngine
             return new Vector3(Div(p.x, ls.x), Div(p.y, ls.y), Div(p.z, ls.z));
         }
 
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
         public IEnumerator GetEnumerator()
         {
             return children.ToArray().GetEnumerator();
