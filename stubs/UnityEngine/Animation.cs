@@ -1,11 +1,7 @@
-// Stand-in for Unity's animation components (Animation, AnimationClip, Animator): they keep their
-// settings; no clip plays (Play ends at once).
+// Stand-in for Unity's animation components (Animation, Animator): markers and settings only; no
+// clip plays.
 namespace UnityEngine
 {
-    public sealed class AnimationClip : Object
-    {
-    }
-
     public sealed class Animation : Behaviour
     {
     }

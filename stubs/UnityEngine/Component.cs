@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Component: something attached to a GameObject; forwards the
-// GameObject's lookups (GetComponent..., SendMessage, tag, name).
+// GameObject's lookups (GetComponent..., name).
 using System;
 
 namespace UnityEngine

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.Object: base of every engine object. Gives the name, Destroy (at
-// the end of the frame), DestroyImmediate, Instantiate (hierarchy clone with reference remapping),
-// DontDestroyOnLoad, FindObjectOfType(s) and Unity's "fake null" (a destroyed object == null).
+// the end of the frame), Instantiate (hierarchy clone with reference remapping),
+// DontDestroyOnLoad, FindObjectOfType and Unity's "fake null" (a destroyed object == null).
 using System;
 using System.Collections.Generic;
 

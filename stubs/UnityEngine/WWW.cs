@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.WWW: an HTTP GET (or POST of a WWWForm / raw bytes) done over real
+// Stand-in for Unity's UnityEngine.WWW: an HTTP GET (or POST of a WWWForm) done over real
 // HTTP. To keep runs repeatable the request completes (blocking, 30 s timeout) in the constructor, so
 // isDone is already true; error is set on failure or a non-2xx status. file:// URLs read the file.
 // LoadFromCacheOrDownload gives a placeholder asset bundle without any request.
