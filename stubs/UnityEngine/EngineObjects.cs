@@ -56,7 +56,7 @@ namespace UnityEngine
             return null;
         }
 
-        // FindObjectsOfType: active scene objects (GameObjects or components) of the type.
+        // FindObjectOfType: active scene objects (GameObjects or components) of the type.
         internal static IEnumerable<Object> FindObjects(Type type)
         {
             List<Object> list = new List<Object>();
