@@ -31,14 +31,6 @@ namespace UnityEngine
             Engine.Register(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         // Engine-internal: an object not yet registered in the scene (clones, placeholders).
         internal GameObject(string name, bool scene)
         {
@@ -109,11 +101,6 @@ namespace UnityEngine
             Engine.RefreshTree(this);
         }
 
-        public bool CompareTag(string tag)
-        {
-            return mTag == tag;
-        }
-
         // Unity 4 shortcut properties.
         public Collider collider
         {
@@ -158,7 +145,7 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (Type t in new Type[] { req.m_Type0 })
                 {
                     if (t != null && GetComponents(t).Length == 0)
                     {
@@ -221,18 +208,6 @@ namespace UnityEngine
             return false;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (c.GetType().Name == type && !c.destroyed)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -270,11 +245,6 @@ namespace UnityEngine
             return c == null ? default(T) : (T)(object)c;
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            return FindInChildren(this, type, false);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return GetComponentsInChildren<T>(false);
@@ -290,46 +260,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return CollectInChildren(type, includeInactive).ToArray();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            Component c = GetComponentInParent(typeof(T));
-            return c == null ? default(T) : (T)(object)c;
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = transform; t != null; t = t.parentT)
-            {
-                if (!t.go.activeInHierarchy)
-                {
-                    continue;
-                }
-                foreach (Component c in t.go.components)
-                {
-                    if (type.IsInstanceOfType(c) && !c.destroyed)
-                    {
-                        return c;
-                    }
-                }
-            }
-            return null;
-        }
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver, false);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver, true);
-        }
-
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             SendMessage(methodName, null, options, false);
@@ -338,26 +268,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             SendMessage(methodName, value, options, true);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver, false);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver, true);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options, false);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, parameter, options, true);
         }
 
         public static GameObject Find(string name)
@@ -396,24 +306,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        private void BroadcastMessage(string methodName, object value, SendMessageOptions options, bool hasValue)
-        {
-            bool received = false;
-            List<GameObject> all = new List<GameObject>();
-            Engine.CollectTree(this, all);
-            foreach (GameObject g in all)
-            {
-                if (!g.destroyed && g.activeInHierarchy && Engine.SendMessageTo(g, methodName, value, hasValue))
-                {
-                    received = true;
-                }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
             }
         }
 

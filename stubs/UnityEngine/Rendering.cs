@@ -4,14 +4,7 @@ namespace UnityEngine
 {
     public abstract class Renderer : Component
     {
-        private bool mEnabled = true;
         private Material mMaterial;
-
-        public bool enabled
-        {
-            get { return mEnabled; }
-            set { mEnabled = value; }
-        }
 
         public Material material
         {
@@ -39,12 +32,6 @@ namespace UnityEngine
 
     public sealed class Shader : Object
     {
-        public static Shader Find(string name)
-        {
-            Shader s = new Shader();
-            s.name = name;
-            return s;
-        }
     }
 
     public class Material : Object
@@ -58,25 +45,8 @@ namespace UnityEngine
             mShader = shader;
         }
 
-        public Material(Material source)
-        {
-            if (source != null)
-            {
-                mShader = source.mShader;
-                mColor = source.mColor;
-                mRenderQueue = source.mRenderQueue;
-                name = source.name;
-            }
-        }
-
         private Material()
         {
-        }
-
-        public Shader shader
-        {
-            get { return mShader; }
-            set { mShader = value; }
         }
 
         public Color color
@@ -112,12 +82,6 @@ namespace UnityEngine
         private int mWidth;
         private int mHeight;
 
-        public Texture2D(int width, int height)
-        {
-            mWidth = width;
-            mHeight = height;
-        }
-
         private Texture2D()
         {
         }
@@ -133,50 +97,15 @@ namespace UnityEngine
             get { return mHeight; }
             set { mHeight = value; }
         }
-
-        public void Apply()
-        {
-        }
     }
 
     public sealed class Camera : Behaviour
     {
         private float mOrthographicSize = 1f;
-        private float mDepth;
-        private bool mOrthographic;
-
-        public static Camera main
-        {
-            get
-            {
-                foreach (Object o in Engine.FindObjects(typeof(Camera)))
-                {
-                    Camera c = (Camera)o;
-                    if (c.enabled && c.gameObject.CompareTag("MainCamera"))
-                    {
-                        return c;
-                    }
-                }
-                return null;
-            }
-        }
-
         public float orthographicSize
         {
             get { return mOrthographicSize; }
             set { mOrthographicSize = value; }
-        }
-
-        public bool orthographic
-        {
-            get { return mOrthographic; }
-            set { mOrthographic = value; }
-        }
-
-        public float depth
-        {
-            get { return mDepth; }
-            set { mDepth = value; }
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.WWW: an HTTP GET (or POST of a WWWForm / raw bytes) done over real
+// Stand-in for Unity's UnityEngine.WWW: an HTTP GET (or POST of a WWWForm) done over real
 // HTTP. To keep runs repeatable the request completes (blocking, 30 s timeout) in the constructor, so
 // isDone is already true; error is set on failure or a non-2xx status. file:// URLs read the file.
 // LoadFromCacheOrDownload gives a placeholder asset bundle without any request.
@@ -28,18 +28,6 @@ namespace UnityEngine
         {
             this.url = url;
             Fetch(form.data, form.headers);
-        }
-
-        public WWW(string url, byte[] postData)
-        {
-            this.url = url;
-            Fetch(postData, new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } });
-        }
-
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
-        {
-            this.url = url;
-            Fetch(postData, headers);
         }
 
         private WWW(string url, AssetBundle bundle)
