@@ -53,6 +53,35 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A mine area fought from its ready screen: the shovel is spent (setMinePlayData, whose
+        /// answer the mine data keeps), the area's enemies fought to the result, and OK goes back to
+        /// the mine screen with the mine played open.
+        /// </summary>
+        [Fact]
+        public void MineBattleSpendsShovelAndReturns()
+        {
+            using (PlayerSession session = OpenLobby())
+            {
+                string ready = CENTER + "PF_ReadyToBattle2(Clone)/ReadyToBattle/";
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMission");
+                Click(session, GATE + "buttonMine");
+                Click(session, AREAS + "551102");
+                Click(session, ready + "DeckInfo/NextButton");
+                Click(session, ready + "FriendListPanel/Button/StartButton");
+                Assert.True(session.RunUntil(() => session.SceneName == "BattleScene", 600), "moved to BattleScene");
+                Assert.NotNull(session.WaitFor("BattleScene/UIRoot/AnchorRight/CardRight/Unit_p2_2", 600, 10));
+                Assert.Contains(server.Requests, r => r.StartsWith("GET page/Dungeon/setMinePlayData.aspx 200"));
+                Assert.Contains(DungeonDataManager.Ins.playerMineInfo, m => m.quest_id == 352211 && m.play_count == 2);
+
+                Assert.NotNull(session.WaitFor(TOP + "PF_BattleResult(Clone)/spriteBG/Btn_Confirm", 3000, 10));
+                Assert.Equal("게시판", Label(TOP + "PF_BattleResult(Clone)/spriteBG/labelAreaName"));
+                Click(session, TOP + "PF_BattleResult(Clone)/spriteBG/Btn_Confirm");
+                Assert.True(session.RunUntil(() => session.SceneName == "DungeonScene", 600), "back to the mines");
+                Assert.True(session.WaitFor(AREAS + "551102", 600, 10) != null, "the mine played open");
+            }
+        }
+
+        /// <summary>
         /// The second mine's shovels are all used today: its area shows the code's message and no
         /// battle ready screen.
         /// </summary>
