@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using GameServer;
 using Player;
 using UnityEngine;
@@ -55,7 +56,7 @@ namespace Game.Tests
         /// <summary>
         /// A mine area fought from its ready screen: the shovel is spent (setMinePlayData, whose
         /// answer the mine data keeps), the area's enemies fought to the result, and OK goes back to
-        /// the mine screen with the mine played open.
+        /// the mine screen with the mine played open. A mine area (planet 130198) records no story quest.
         /// </summary>
         [Fact]
         public void MineBattleSpendsShovelAndReturns()
@@ -67,6 +68,7 @@ namespace Game.Tests
                 Click(session, GATE + "buttonMine");
                 Click(session, AREAS + "551102");
                 Click(session, ready + "DeckInfo/NextButton");
+                int quests = server.Requests.Count(r => r.Contains("setPlayerQuestData"));
                 Click(session, ready + "FriendListPanel/Button/StartButton");
                 Assert.True(session.RunUntil(() => session.SceneName == "BattleScene", 600), "moved to BattleScene");
                 Assert.NotNull(session.WaitFor("BattleScene/UIRoot/AnchorRight/CardRight/Unit_p2_2", 600, 10));
@@ -78,6 +80,7 @@ namespace Game.Tests
                 Click(session, TOP + "PF_BattleResult(Clone)/spriteBG/Btn_Confirm");
                 Assert.True(session.RunUntil(() => session.SceneName == "DungeonScene", 600), "back to the mines");
                 Assert.True(session.WaitFor(AREAS + "551102", 600, 10) != null, "the mine played open");
+                Assert.Equal(quests, server.Requests.Count(r => r.Contains("setPlayerQuestData")));
             }
         }
 
