@@ -2,7 +2,7 @@
 // command line) and by tests in-process. It starts the server stand-in (or takes one already
 // running), points the game's server setting at it, gives the game a data folder, registers the
 // scene table and loads scenes; then it steps frames, finds objects by their path in the hierarchy,
-// clicks them, types into inputs and dumps the screen as text.
+// clicks them, types into inputs, picks popup list entries and dumps the screen as text.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -188,6 +188,21 @@ namespace Player
                 throw new InvalidOperationException("No input at " + aPath);
             }
             UIInput.Type(go, aText);
+        }
+
+        /// <summary>
+        /// Chooses aEntry, one of the items of the UIPopupList at aPath, as a person's pick does:
+        /// the list's value is set and its onChange runs.
+        /// </summary>
+        public void Pick(string aPath, string aEntry)
+        {
+            GameObject go = Find(aPath);
+            UIPopupList list = go != null ? go.GetComponent<UIPopupList>() : null;
+            if (list == null || !list.items.Contains(aEntry))
+            {
+                throw new InvalidOperationException("No popup list with the entry \"" + aEntry + "\" at " + aPath);
+            }
+            list.value = aEntry;
         }
 
         /// <summary>

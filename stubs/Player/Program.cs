@@ -6,6 +6,7 @@
 //                       active and the screen has settled
 //   --type PATH=TEXT    type TEXT into the UIInput at PATH and submit it
 //   --drag PATH=PATH2   drag the object at PATH and drop it on the object at PATH2 (UICamera.Drag)
+//   --pick PATH=ENTRY   choose ENTRY in the UIPopupList at PATH (its value: onChange runs)
 //   --frames N          frames to run after the last click or typing (default 300)
 //   --wait N            frames to wait at most for a click's object (default 3000)
 //   --settle N          frames to run once it is there, before the click (default 10)
@@ -51,12 +52,13 @@ namespace Player
                             break;
                         case "--type":
                         case "--drag":
+                        case "--pick":
                             string kind = args[i].Substring(2);
                             string value = args[++i];
                             int eq = value.IndexOf('=');
                             if (eq <= 0)
                             {
-                                throw new ArgumentException("--" + kind + " takes PATH=" + (kind == "type" ? "TEXT" : "PATH"));
+                                throw new ArgumentException("--" + kind + " takes PATH=" + (kind == "type" ? "TEXT" : kind == "pick" ? "ENTRY" : "PATH"));
                             }
                             actions.Add(new Action { kind = kind, path = value.Substring(0, eq), text = value.Substring(eq + 1) });
                             break;
@@ -185,6 +187,11 @@ namespace Player
                         Console.WriteLine("drag " + action.path + " to " + action.text + " (frame " + session.Frame + ")");
                         UICamera.Drag(PlayerSession.Find(action.path), PlayerSession.Find(action.text));
                     }
+                    else if (action.kind == "pick")
+                    {
+                        Console.WriteLine("pick " + action.path + " \"" + action.text + "\" (frame " + session.Frame + ")");
+                        session.Pick(action.path, action.text);
+                    }
                     else
                     {
                         Console.WriteLine("type " + action.path + " \"" + action.text + "\" (frame " + session.Frame + ")");
@@ -221,6 +228,7 @@ namespace Player
             Console.WriteLine("  --click PATH      click the object at PATH once it is active and settled");
             Console.WriteLine("  --type PATH=TEXT  type TEXT into the UIInput at PATH and submit it");
             Console.WriteLine("  --drag PATH=PATH2 drag the object at PATH and drop it on the object at PATH2");
+            Console.WriteLine("  --pick PATH=ENTRY choose ENTRY in the popup list at PATH");
             Console.WriteLine("  --frames N        frames to run after the last action (default 300)");
             Console.WriteLine("  --wait N          frames to wait at most for an action's object (default 3000)");
             Console.WriteLine("  --settle N        frames to run once it is there, before the action (default 10)");

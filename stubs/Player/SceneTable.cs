@@ -303,6 +303,17 @@ namespace Player
                 }
             },
             {
+                // The raid ranking's sort list: the player's rows, the top rows, then the cut-offs
+                // in the order RaidRankOrderPopupList reads them.
+                "RaidLobbyScene", new[]
+                {
+                    ("UIRoot/RaidRewardAndRanking/AnchorCentor/RankingPage/GameObjectForSort/RaidRankOrder", "UIPopupList", "items", (object)new List<string>
+                    {
+                        "내 순위", "상위 순위", "100위", "300위", "500위", "1000위", "2000위", "3000위", "10000위",
+                    }),
+                }
+            },
+            {
                 // The equipment screen's sort list: its items in the order its control reads them.
                 "CardInvenScene", new[]
                 {
@@ -311,6 +322,22 @@ namespace Player
                         "레어도 ▲", "레어도 ▼", "등급 ▲", "등급 ▼", "무기 순", "의복 순", "헬멧 순", "장갑 순", "반지 순", "목걸이 순",
                         "세트-광폭", "세트-의지", "세트-철벽", "세트-바람", "세트-노림수",
                     }),
+                }
+            },
+        };
+
+        /// <summary>
+        /// Inspector event lists of a scene's widgets (kept in the scene file in Unity): the path of
+        /// the widget and its class, the list field, and the path, class and method of the script
+        /// that an EventDelegate of the list calls.
+        /// </summary>
+        private static readonly Dictionary<string, (string path, string component, string field, string target, string script, string method)[]> events =
+            new Dictionary<string, (string path, string component, string field, string target, string script, string method)[]>
+        {
+            {
+                "RaidLobbyScene", new[]
+                {
+                    ("UIRoot/RaidRewardAndRanking/AnchorCentor/RankingPage/GameObjectForSort/RaidRankOrder", "UIPopupList", "onChange", "UIRoot/RaidRewardAndRanking/AnchorCentor/RankingPage/GameObjectForSort/RaidRankOrder", "RaidRankOrderPopupList", "OnPopupValueChange"),
                 }
             },
         };
@@ -441,6 +468,14 @@ namespace Player
                     Component script = Find(value.path).GetComponent(GameType(value.component));
                     script.GetType().GetField(value.field).SetValue(script, value.value);
                 }
+            }
+            events.TryGetValue(scene, out var calls);
+            foreach (var call in calls ?? new (string, string, string, string, string, string)[0])
+            {
+                Component widget = Find(call.path).GetComponent(GameType(call.component));
+                var delegates = (List<EventDelegate>)widget.GetType().GetField(call.field).GetValue(widget);
+                Component script = Find(call.target).GetComponent(GameType(call.script));
+                delegates.Add(new EventDelegate((EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), script, call.method)));
             }
         }
 

@@ -130,6 +130,25 @@ namespace Game.Tests
             }
         }
 
+        // The sort list's pick asks the server for the chosen view and rebuilds the rows from it.
+        [Fact]
+        public void RankingSortPickShowsTheTopRankers()
+        {
+            string page = "UIRoot/RaidRewardAndRanking/AnchorCentor/RankingPage/";
+            using (PlayerSession session = EnterRaidLobby())
+            {
+                Click(session, MAIN + "RaidLobbyMainButton/RankingAndRewardButton");
+                Click(session, "UIRoot/RaidRewardAndRanking/AnchorCentor/RewardPage/TabButton/Tab_RaidRanking");
+                Transform grid = GameObject.Find(page + "PanelScrollView/ScrollView/Grid").transform;
+                Assert.True(session.RunUntil(() => grid.childCount == 3, 300));
+                server.SetAnswer("page/Raid/getRaidRanking.aspx", Answer("raid-ranking-top.json"));
+                session.Pick(page + "GameObjectForSort/RaidRankOrder", "상위 순위");
+                string first = page + "PanelScrollView/ScrollView/Grid/PF_Item_RaidRanking(Clone)/UserRankAndNickName/NickName";
+                Assert.True(session.RunUntil(() => grid.childCount == 2 && Text(first) == "Rex", 300));
+                Assert.Equal("ranking_icon_gold", grid.GetChild(0).Find("RankShow/TopRankerShow/MedalSprite").GetComponent<UISprite>().spriteName);
+            }
+        }
+
         // The raid battle from the map's ready window: an area won gives raid points (a reward passed
         // opens its panel); a boss that the server says is already dead gives none.
         [Fact]
