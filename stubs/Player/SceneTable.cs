@@ -340,6 +340,12 @@ namespace Player
                     ("UIRoot/RaidRewardAndRanking/AnchorCentor/RankingPage/GameObjectForSort/RaidRankOrder", "UIPopupList", "onChange", "UIRoot/RaidRewardAndRanking/AnchorCentor/RankingPage/GameObjectForSort/RaidRankOrder", "RaidRankOrderPopupList", "OnPopupValueChange"),
                 }
             },
+            {
+                "CardInvenScene", new[]
+                {
+                    ("CardDeck/PF_EquipmentNeo/EquipmentNeoInvenPanel/GameObjectForSort/SortEquNeoList", "UIPopupList", "onChange", "CardDeck/PF_EquipmentNeo/EquipmentNeoInvenPanel/GameObjectForSort/SortEquNeoList", "EquipmentNeoListSortCtr", "OnPopupValueChange"),
+                }
+            },
         };
 
         private static int[] LevelIds(int area)

@@ -65,6 +65,21 @@ namespace Game.Tests
             }
         }
 
+        // The sort list's pick (its onChange, wired as in the scene) re-sorts the grid: the ring first.
+        [Fact]
+        public void SortPickPutsTheRingFirst()
+        {
+            using (PlayerSession session = OpenEquipment("CardSlot_1"))
+            {
+                Assert.Equal("720001", Sprite(session, GRID + "0/EquNeoSpr"));
+                session.Pick(EQ + "EquipmentNeoInvenPanel/GameObjectForSort/SortEquNeoList", "반지 순");
+                session.Step(10);
+                Assert.Equal("반지 순", Label(session, EQ + "EquipmentNeoInvenPanel/GameObjectForSort/SortEquNeoList/Label"));
+                Assert.Equal("720005", Sprite(session, GRID + "0/EquNeoSpr"));
+                Assert.Equal("720001", Sprite(session, GRID + "1/EquNeoSpr"));
+            }
+        }
+
         private PlayerSession OpenEquipment(string slot)
         {
             PlayerSession session = PlayerSession.Start(null, server);
