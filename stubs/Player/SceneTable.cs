@@ -324,6 +324,17 @@ namespace Player
                     }),
                 }
             },
+            {
+                // The guild's donation list: its entries in the order GuildLunaPopupList maps them
+                // (10000, 5000, 4000, 3000, 2000, then 1000).
+                "GuildScene", new[]
+                {
+                    ("GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildLuna/PopupList", "UIPopupList", "items", (object)new List<string>
+                    {
+                        "10000", "5000", "4000", "3000", "2000", "1000",
+                    }),
+                }
+            },
         };
 
         /// <summary>
@@ -344,6 +355,12 @@ namespace Player
                 "CardInvenScene", new[]
                 {
                     ("CardDeck/PF_EquipmentNeo/EquipmentNeoInvenPanel/GameObjectForSort/SortEquNeoList", "UIPopupList", "onChange", "CardDeck/PF_EquipmentNeo/EquipmentNeoInvenPanel/GameObjectForSort/SortEquNeoList", "EquipmentNeoListSortCtr", "OnPopupValueChange"),
+                }
+            },
+            {
+                "GuildScene", new[]
+                {
+                    ("GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildLuna/PopupList", "UIPopupList", "onChange", "GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildLuna", "GuildLunaPopupList", "OnPopupValueChange"),
                 }
             },
         };

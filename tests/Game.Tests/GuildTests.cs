@@ -129,6 +129,23 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void MemberPicksADonationAmount()
+        {
+            server.SetAnswer("page/Guild/guildFirstDataLoad.aspx", Answer("guild-member.json"));
+            using (PlayerSession session = EnterGuild())
+            {
+                string luna = CENTER + "GuildMemberPanel/GuildLuna";
+                Assert.NotNull(session.WaitFor(luna + "/PopupList", 600, 10));
+                GuildLunaPopupList donation = PlayerSession.Find(luna).GetComponent<GuildLunaPopupList>();
+                session.Pick(luna + "/PopupList", "3000");
+                Assert.Equal(3000, donation.currentLuna);
+                Assert.Equal("3000", Text(session, luna + "/PopupList/Label"));
+                session.Pick(luna + "/PopupList", "1000");
+                Assert.Equal(1000, donation.currentLuna);
+            }
+        }
+
         private PlayerSession EnterGuild()
         {
             PlayerSession session = PlayerSession.Start(null, server);
