@@ -9,7 +9,8 @@ namespace Game.Tests
     /// <summary>
     /// The operators on the server stand-in's data: the first choice of an operator (the list, an
     /// operator's info, the choice sent and the lobby again), the main
-    /// operator changed, a locked one bought (and refused over the player's lon), the active skill
+    /// operator changed, a locked one bought (and refused over the player's lon) or opened by rank and
+    /// made the main operator from its details, the active skill
     /// used from the lobby (and refused during its cool time), the mission notices.
     /// </summary>
     public class OperatorTests : IClassFixture<ServerFixture>
@@ -65,6 +66,29 @@ namespace Game.Tests
                 Click(session, TOP + "PF_OperatorBuyPopup(Clone)/Buttons/ConfirmButton");
                 Assert.Equal(Message.Ins.OPERATOR_BUY_SUCCESS, Label(session, TOP + "pfCommonPopup(Clone)/Popup/Label_Message"));
                 Assert.Equal(0, OperatorDataManager.Ins.playerOperator.Single(x => x.operator_uid == 3).is_lock);
+            }
+        }
+
+        [Fact]
+        public void RankUnlockThenMainSelectFromTheDetail()
+        {
+            server.SetAnswer("page/Operator/operatorFirstDataLoad.aspx", Answer("operator-rank-unlock.json"));
+            server.SetAnswer("page/Operator/operatorSelectUpdate.aspx", Answer("operator-select-third.json"));
+            using (PlayerSession session = OpenLobby())
+            {
+                string detail = OPERATOR + "OperatorDetailInfo/Buttons/";
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonOperator");
+                Click(session, OPERATOR + "OperatorCostumeSelect/CostumeList/ScrollView/Grid/PF_OperatorCostumeItem(Clone)#3");
+                Assert.Equal("Rank.4", Label(session, detail + "UnlockButton/Label"));
+                Click(session, detail + "UnlockButton");
+                Assert.Equal(Message.Ins.OPERATOR_SELECT_NOTICE_LV30, Label(session, TOP + "pfCommonPopup(Clone)/Popup/Label_Message"));
+                Click(session, TOP + "pfCommonPopup(Clone)/Popup/ButtonYes");
+                Assert.True(session.RunUntil(() => PlayerSession.Dump().Contains(Message.Ins.OPERATOR_OPEN_SUCCESS), 300), "opened by rank");
+                Click(session, TOP + "pfCommonPopup(Clone)/TouchPanel");
+                Click(session, detail + "MainSelectButton");
+                Click(session, TOP + "pfCommonPopup(Clone)/Popup/ButtonYes");
+                Assert.True(session.RunUntil(() => OperatorDataManager.Ins.mainOperator.operator_uid == 3, 300), "main operator chosen");
+                Assert.Equal("유나", Label(session, OPERATOR + "OperatorCostumeSelect/OperatorShow/NameLabel"));
             }
         }
 
