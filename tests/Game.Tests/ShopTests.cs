@@ -92,6 +92,30 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// A Lon pack paid by the test's own call and verified by the server's answer (the test's
+        /// too): the player data read after it has VIP 1, so the VIP level-up popup opens.
+        /// </summary>
+        [Fact]
+        public void VerifiedLonPackRaisingVipShowsTheLevelUp()
+        {
+            using (PlayerSession session = OpenShop())
+            {
+                const string OK = "{ \"data1\": [ { \"rt_type\": 1, \"rt_desc\": \"\" } ] }";
+                server.SetAnswer("page/Shop/SetInAppDataAndVerify.aspx", OK);
+                server.SetAnswer("page/Shop/BuyLon.aspx", OK);
+                server.SetAnswer("page/User/getUserData.aspx", UserData("\"vip_level\": 0", "\"vip_level\": 1"));
+                Services.Billing.AnswerNextPurchasePaid("order2", "{}", "sign");
+                Click(session, ITEM);
+
+                string panel = TOP + "PF_VIPLevelUPPopup(Clone)/Main/";
+                Assert.True(session.WaitFor(panel + "LevelUpPanel/NextLevel_Label", 600, 10) != null, "VIP level-up shown");
+                Assert.Equal("VIP0", Label(panel + "LevelUpPanel/PreviousLevel_Label"));
+                Assert.Equal("VIP1", Label(panel + "LevelUpPanel/NextLevel_Label"));
+                Assert.Equal("VIP1혜택", Label(panel + "Benefit_Panel/Title_Label"));
+            }
+        }
+
         // The guest login of StartSceneTests, then the lobby's shop button.
         private PlayerSession OpenShop()
         {
