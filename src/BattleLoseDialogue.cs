@@ -3,8 +3,9 @@ using System.Collections;
 
 /// <summary>
 /// The dialogue shown when the player's team falls (PF_BattleLoseDialogue). The player can call
-/// for support for 15 lon, which brings the whole team back (BattleDataManager.Rebirth), or give
-/// up. BattleFieldManager waits until this object is gone and then reads isRebirth.
+/// for support for 15 lon, which brings the whole team back (BattleDataManager.Rebirth), borrow a
+/// friend's deck as reinforcement (SelectReinforce), or give up. BattleFieldManager waits until this
+/// object is gone and then reads isReinforceArrive and isRebirth.
 /// </summary>
 public class BattleLoseDialogue : MonoBehaviour
 {
@@ -13,6 +14,7 @@ public class BattleLoseDialogue : MonoBehaviour
 
 	private GameObject goRebirthButton;
 	private GameObject goGiveUpButton;
+	private GameObject goReinforceButton;
 	private UILabel lonLabel;
 
 	private void Awake()
@@ -23,6 +25,8 @@ public class BattleLoseDialogue : MonoBehaviour
 
 		UIEventListener.Get(goRebirthButton).onClick = OnClickRebirth;
 		UIEventListener.Get(goGiveUpButton).onClick = OnClickGiveUp;
+		goReinforceButton = transform.FindChild("BtnReinforce").gameObject;
+		UIEventListener.Get(goReinforceButton).onClick = OnClickReinforce;
 	}
 
 	private void Start()
@@ -44,6 +48,17 @@ public class BattleLoseDialogue : MonoBehaviour
 		UserDataManager.Ins.userData.lon -= REBIRTH_LON;
 		BattleDataManager.Ins.Rebirth();
 		Destroy(gameObject);
+	}
+
+	/// <summary>
+	/// The friends' list of SelectReinforce, over this dialogue; it closes this dialogue once the
+	/// reinforcement is paid.
+	/// </summary>
+	private void OnClickReinforce(GameObject go)
+	{
+		StartCoroutine(EffectManager.Ins.ClickButton(go));
+		GameObject goSelect = NGUITools.AddChild(SceneManager.Ins.topPanel, Resources.Load("Prefab/Battle/PF_SelectReinforce") as GameObject);
+		goSelect.AddComponent<SelectReinforce>().battleLoseDialogue = this;
 	}
 
 	private void OnClickGiveUp(GameObject go)

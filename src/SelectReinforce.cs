@@ -185,7 +185,7 @@ public class SelectReinforce : MonoBehaviour
 		form.AddField("player_uid", UserDataManager.Ins.player_uid);
 		form.AddField("friend_uid", selectedFriend.player_uid);
 
-		yield return StartCoroutine(SendFriendPage("page/Friend/getReinforcementDeck.aspx", form, delegate(Dictionary<string, object> aReader)
+		yield return StartCoroutine(SendFriendPage("page/Friend/getReinforcementList.aspx", form, delegate(Dictionary<string, object> aReader)
 		{
 			IList deckList = (IList)aReader["FriendDeck"];
 			if (deckList.Count == 0)
