@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using GameServer;
 using Player;
 using UnityEngine;
@@ -114,6 +115,68 @@ namespace Game.Tests
                 Assert.Equal("VIP1", Label(panel + "LevelUpPanel/NextLevel_Label"));
                 Assert.Equal("VIP1혜택", Label(panel + "Benefit_Panel/Title_Label"));
             }
+        }
+
+        /// <summary>
+        /// A lost stage battle given up: back on the map, the popup shop offers package 501; its
+        /// goods reach the billing stand-in and stop unpaid.
+        /// </summary>
+        [Fact]
+        public void DefeatOffersThePopupShop()
+        {
+            using (PlayerSession session = LoseABattle())
+            {
+                Click(session, TOP + "PF_BattleLoseDialogue(Clone)/BtnGiveUp");
+                Click(session, TOP + "PF_BattleDefeatTip(Clone)/Button/ConfirmButton");
+                string goods = TOP + "PF_PopupShop501(Clone)/MainPanel/Goods/";
+                Assert.True(session.WaitFor(goods + "Goods2/Buy_Button", 600, 10) != null, "offer shown");
+                Assert.Equal("버닝 패키지 2시간", Label(goods + "Goods2/Name_Label"));
+                int requests = server.Requests.Count;
+                Click(session, goods + "Goods2/Buy_Button");
+                Assert.Equal(Message.Ins.LON_BUY_CANCEL, Popup(session));
+                Assert.DoesNotContain(server.Requests.Skip(requests), r => r.Contains("SetInAppDataAndVerify"));
+            }
+        }
+
+        /// <summary>
+        /// A lost battle's reinforcement: a friend of closeness 5 costs 15 Lon, which the player
+        /// with 3 Lon lacks; the code's own message, nothing paid.
+        /// </summary>
+        [Fact]
+        public void ReinforcementLoanNeedsLon()
+        {
+            server.SetAnswer("page/User/getUserData.aspx", UserData("\"lon\": 50", "\"lon\": 3"));
+            using (PlayerSession session = LoseABattle())
+            {
+                string select = TOP + "PF_SelectReinforce(Clone)/";
+                Click(session, TOP + "PF_BattleLoseDialogue(Clone)/BtnReinforce");
+                Click(session, select + "ScrollView/Grid/0001");
+                Assert.Equal("5", Label(select + "ScrollView/Grid/0001/ClosenessLabel"));
+                Click(session, select + "Buttons/ConfirmButton");
+                Assert.True(session.WaitFor(TOP + "PF_AskUseLoanDialogue(Clone)/Button/ConfirmButton", 600, 10) != null, "cost asked");
+                Assert.StartsWith("론 [FFF600]15[FFFFFF]", Label(TOP + "PF_AskUseLoanDialogue(Clone)/Label"));
+                int requests = server.Requests.Count;
+                Click(session, TOP + "PF_AskUseLoanDialogue(Clone)/Button/ConfirmButton");
+
+                Assert.Equal(Message.Ins.REINFORCE_FAIL_BY_LON, Popup(session));
+                Assert.DoesNotContain(server.Requests.Skip(requests), r => r.Contains("useLonForReinforcement"));
+            }
+        }
+
+        // The guest login, then area 341103 of the story map, whose field beats the deck.
+        private PlayerSession LoseABattle()
+        {
+            PlayerSession session = PlayerSession.Start(null, server);
+            StartSceneTests.LogIn(session);
+            string map = "MissionSelectScene/UIRoot/";
+            string ready = map + "AnchorCenter/PF_ReadyToBattle2(Clone)/ReadyToBattle/";
+            Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
+            Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
+            Click(session, TOP + "PF_Planet(Clone)/Ares");
+            Click(session, map + "AnchorTop/NORMAL310101/341103");
+            Click(session, ready + "DeckInfo/NextButton");
+            Click(session, ready + "FriendListPanel/Button/StartButton");
+            return session;
         }
 
         // The guest login of StartSceneTests, then the lobby's shop button.
