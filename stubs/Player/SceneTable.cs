@@ -211,6 +211,13 @@ namespace Player
                     ("PF_RewardStation/PageControll/PageNumber/Page", 10),
                 }
             },
+            {
+                "BattleScene", new[]
+                {
+                    // BattleFieldManager.CoRebirthAnimation: a pillar per player unit (six places).
+                    ("PF_BattleRebirthEffect/Sub2/Pillar", 6),
+                }
+            },
         };
 
         /// <summary>
