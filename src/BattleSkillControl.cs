@@ -684,7 +684,8 @@ public class BattleSkillControl : MonoBehaviour
 		RemoveSkillInStack(aSkillInfo);
 		if (aSkillInfo.skillIconBattleCtr != null)
 		{
-			StartCoroutine(aSkillInfo.skillIconBattleCtr.UseSkillIconAni());
+			// On the icon itself, so that the animation ends with the icon (a rebirth rebuilds the icons).
+			aSkillInfo.skillIconBattleCtr.StartCoroutine(aSkillInfo.skillIconBattleCtr.UseSkillIconAni());
 			StartCoroutine(UpdateSkillStackP1());
 		}
 
