@@ -52,6 +52,8 @@ public class GachaResultCtr : MonoBehaviour
 		_ref_gacha = ref_gacha;
 		_gachaRefCardList = gachaRefCardList;
 		_curCardIdx = 0;
+		// A four-star card (id under 120000, as the MC shop counts it) brings the popup shop's offer 201 after the draw.
+		GachaDataManager.Ins.get4StarCard = gachaRefCardList != null && gachaRefCardList.Exists(r => r.card_id < 120000);
 
 		gameObject.SetActive(true);
 

@@ -51,6 +51,22 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A drawn four-star card brings the popup shop's offer 201 over the result.
+        /// </summary>
+        [Fact]
+        public void FourStarDrawOffersThePopupShop()
+        {
+            server.SetAnswer("page/Gacha/BuyCard.aspx", File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "answers", "gacha-4star.json")));
+            using (PlayerSession session = OpenGacha())
+            {
+                Click(session, GACHA + "AnchorCenter/GameObjectForSideMenu/SideMenu/Grid/PF_SideMenu(Clone)");
+                Click(session, TOP + "PF_GachaConfirm(Clone)/Confirm/ButtonOk");
+                Assert.Equal("1 / 1", Label(session, TOP + "PF_GaChaResult(Clone)/Gacha/labelCardCount"));
+                Assert.True(session.WaitFor(TOP + "PF_PopupShop201(Clone)/MainPanel", 600, 10) != null, "offer 201 shown");
+            }
+        }
+
+        /// <summary>
         /// The MC shop sells its first card for 20 of the player's 30 coins.
         /// </summary>
         [Fact]
