@@ -7,7 +7,7 @@ using Mono.Data.SqliteClient;
 using Model;
 
 /// <summary>
-/// The player's card list of the card deck scene (rows under CardListTable, named by card_uid).
+/// The player's card list of the card deck scene (rows under CardListTable, named by card_uid in three digits).
 /// A tap does what the panel shown asks: a card's detail (deck), a material of the enhance, the
 /// material card of the awake or of the evolution, or a card chosen for selling (its price from ref_cardSell of the
 /// local database). Cards are dragged from it into the deck.
@@ -37,7 +37,7 @@ public class CardDeckListManager : MonoBehaviour
 	void Awake()
 	{
 		userInfo = transform.FindChild("UserInfo").gameObject;
-		scrollView = transform.FindChild("CardListPanel").FindChild("ScrollView").GetComponent<UIScrollView>();
+		scrollView = transform.FindChild("CardListPanel").GetComponent<UIScrollView>();
 		grid = scrollView.transform.FindChild("CardListTable").GetComponent<UIGrid>();
 	}
 
@@ -63,7 +63,7 @@ public class CardDeckListManager : MonoBehaviour
 			}
 
 			GameObject item = NGUITools.AddChild(grid.gameObject, PrefabManager.Ins.PF_CardListCardMini);
-			item.name = card.card_uid.ToString();
+			item.name = card.card_uid.ToString("000");
 			item.AddComponent<CardMiniInfoCtr>().UpdateCardInfo(card);
 			item.AddComponent<CardDeckListCardCtr>();
 			item.AddComponent<UIDragDropItem>();
@@ -96,10 +96,10 @@ public class CardDeckListManager : MonoBehaviour
 
 	private void RemoveSelectMark(int aCardUid)
 	{
-		Transform item = grid.transform.FindChild(aCardUid.ToString());
+		Transform item = grid.transform.FindChild(aCardUid.ToString("000"));
 		if (item != null)
 		{
-			Transform mark = item.FindChild(aCardUid + SELECT_MARK);
+			Transform mark = item.FindChild(aCardUid.ToString("000") + SELECT_MARK);
 			if (mark != null)
 			{
 				Destroy(mark.gameObject);

@@ -36,7 +36,7 @@ public class CardDeckManager : MonoBehaviour
 		Transform anchorCenter = uiRoot.FindChild("AnchorCenter");
 
 		goDeckInfo = anchorCenter.FindChild("CardDeckInfo").gameObject;
-		goCardList = anchorCenter.FindChild("CardDeckList").gameObject;
+		goCardList = anchorCenter.FindChild("PF_CardList").gameObject;
 		goSell = anchorCenter.FindChild("CardSell").gameObject;
 		goEnhance = anchorCenter.FindChild("EnhanceCard").gameObject;
 		goAwake = anchorCenter.FindChild("Awake").gameObject;

@@ -15,7 +15,8 @@ namespace Game.Tests
     public class CardsTests : IClassFixture<ServerFixture>
     {
         private const string TOP = "_SceneManager/PF_SceneManagerRoot(Clone)/AnchorCenter/TopPanel/";
-        private const string LIST = "UIRoot/AnchorCenter/CardDeckList/CardListPanel/ScrollView/CardListTable/";
+        private const string CARDS = "UIRoot/AnchorCenter/PF_CardList";
+        private const string LIST = CARDS + "/CardListPanel/CardListTable/";
         private const string DECK = "UIRoot/AnchorCenter/CardDeckInfo/";
         private const string EVOLUTION = "UIRoot/AnchorCenter/PF_FixedEvolution/";
         private const string SUPPORT = TOP + "PF_CardSupport(Clone)/AnchorCenter/Right/";
@@ -32,7 +33,7 @@ namespace Game.Tests
         {
             using (PlayerSession session = OpenCards())
             {
-                Drag(session, DECK + "CardSlot_3/pf_CardMini", LIST.TrimEnd('/'));
+                Drag(session, DECK + "CardSlot_3/pf_CardMini", CARDS);
                 Drag(session, LIST + "5006", DECK + "CardSlot_4/pf_CardMini");
                 Drag(session, LIST + "5004", DECK + "CardSlot_5/pf_CardMini");
 
@@ -206,10 +207,10 @@ namespace Game.Tests
                 Assert.True(session.WaitFor(LIST + "5001", 600, 30) != null, "card list shown");
                 Assert.Equal(State.CARDDECK_TYPE.PVP, CardDeckDataManager.Ins.cardDeckType);
 
-                Drag(session, DECK + "CardSlot_3/pf_CardMini", LIST.TrimEnd('/'));
-                Drag(session, DECK + "CardSlot_2/pf_CardMini", LIST.TrimEnd('/'));
+                Drag(session, DECK + "CardSlot_3/pf_CardMini", CARDS);
+                Drag(session, DECK + "CardSlot_2/pf_CardMini", CARDS);
                 Assert.DoesNotContain(Message.Ins.PVP_LASTONECARD.Replace("\n", "\\n"), PlayerSession.Dump());
-                Drag(session, DECK + "CardSlot_1/pf_CardMini", LIST.TrimEnd('/'));
+                Drag(session, DECK + "CardSlot_1/pf_CardMini", CARDS);
                 Assert.Contains(Message.Ins.PVP_LASTONECARD.Replace("\n", "\\n"), PlayerSession.Dump());
             }
             server.ClearAnswers();
