@@ -181,6 +181,12 @@ public class CardDeckInfoManager : MonoBehaviour
 				}
 				aCard.cardDeckInState = State.CARDDECK_LIST.INDECK;
 				isDone = true;
+				// A deck chapter of the tutorial goes on once its card has joined.
+				TutorialCardDeckCtr tutorialDeck = FindObjectOfType(typeof(TutorialCardDeckCtr)) as TutorialCardDeckCtr;
+				if (tutorialDeck != null)
+				{
+					tutorialDeck.ClickSlot();
+				}
 			}
 			break;
 

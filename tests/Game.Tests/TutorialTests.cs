@@ -16,6 +16,8 @@ namespace Game.Tests
         private const string CENTER = "UIRoot/AnchorCenter/";
         private const string TOP = "_SceneManager/PF_SceneManagerRoot(Clone)/AnchorCenter/TopPanel/";
         private const string GACHA = "GachaScene/UIRoot/";
+        private const string LIST = "UIRoot/AnchorCenter/PF_CardList/CardListPanel/CardListTable/";
+        private const string BACK_POINTER = "UIRoot/AnchorTopLeft/PF_TopInfoMain(Clone)/ButtonCardDeckBack/spriteClick";
         private const string POINTER = "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonGacha/spriteClick";
         private readonly GameServerStandIn server;
 
@@ -74,6 +76,47 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Chapter 3: the pointer leads to the card deck; the new card 002 dragged into slot 6 goes
+        /// on, and the pointer on the back button saves the deck and chapter 4.
+        /// </summary>
+        [Fact]
+        public void TutorialLeadsThroughTheCardDeckChapter()
+        {
+            using (PlayerSession session = OpenTutorial("user-tutorial-deck.json"))
+            {
+                Click(session, TOP + "tutorial_dialogue/Content");
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonCardDeck/spriteClick");
+                DragToSlot(session, "002", "CardSlot_6");
+                Assert.True(session.RunUntil(() => DialogueText() == "편성 완료. 로비로 돌아갑니다.", 600), "dialogue: " + DialogueText());
+                Click(session, BACK_POINTER);
+                Assert.True(session.RunUntil(() => session.SceneName == "MainScene", 600), "back in the lobby");
+                Assert.Equal(4, TutorialDataManager.Ins._tutorialID);
+                Assert.Equal(2, CardDeckDataManager.Ins.cardDeckInfoList[0].ps_cardUid[6]);
+            }
+        }
+
+        /// <summary>
+        /// Chapters 6 and 6_1: cards 003 and 004 dragged into slots 1 and 2, then the back pointer
+        /// saves the tutorial as done (7) and the last dialogue shows.
+        /// </summary>
+        [Fact]
+        public void TutorialEndsWithTheSecondCardDeckChapter()
+        {
+            using (PlayerSession session = OpenTutorial("user-tutorial-deck6.json"))
+            {
+                Click(session, TOP + "tutorial_dialogue/Content");
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonCardDeck/spriteClick");
+                DragToSlot(session, "003", "CardSlot_1");
+                Assert.Equal(State.TUTORIAL_CHAPTER.TUTORIAL_6_1, TutorialDataManager.Ins.currentChapter);
+                DragToSlot(session, "004", "CardSlot_2");
+                Click(session, BACK_POINTER);
+                Assert.True(session.RunUntil(() => DialogueText() == "튜토리얼을 마쳤습니다. 건투를 빕니다, 함장님.", 600), "dialogue: " + DialogueText());
+                Assert.Equal(7, TutorialDataManager.Ins._tutorialID);
+                Assert.Equal(new[] { 3, 3, 4 }, CardDeckDataManager.Ins.cardDeckInfoList[0].ps_cardUid.Take(3));
+            }
+        }
+
+        /// <summary>
         /// The tutorial's close button saves the tutorial as done (7) and removes it.
         /// </summary>
         [Fact]
@@ -106,11 +149,13 @@ namespace Game.Tests
             }
         }
 
-        // A new player in the tutorial's gacha chapter, in the lobby.
-        private PlayerSession OpenTutorial()
+        // A new player in the tutorial's chapter of the user answer (the gacha chapter by default), in the lobby.
+        private PlayerSession OpenTutorial(string aUser = "user-tutorial-gacha.json")
         {
-            string answer = Path.Combine(System.AppContext.BaseDirectory, "answers", "user-tutorial-gacha.json");
-            server.SetAnswer("page/User/getUserData.aspx", File.ReadAllText(answer));
+            string answers = Path.Combine(System.AppContext.BaseDirectory, "answers");
+            server.SetAnswer("page/User/getUserData.aspx", File.ReadAllText(Path.Combine(answers, aUser)));
+            server.SetAnswer("page/CardDeck/getPlayerCardList.aspx", File.ReadAllText(Path.Combine(answers, "cards-tutorial.json")));
+            server.SetAnswer("page/CardDeck/getNormalCardDeck.aspx", File.ReadAllText(Path.Combine(answers, "deck-tutorial.json")));
             PlayerSession session = PlayerSession.Start(null, server);
             LogIn(session);
             Assert.NotNull(session.WaitFor(TOP + "PF_TutorialButton(Clone)/buttonClose", 600, 60));
@@ -126,6 +171,19 @@ namespace Game.Tests
             Click(session, CENTER + "buttonGuest");
             Click(session, CENTER + "pfLoginWarning(Clone)/buttonOK");
             Click(session, CENTER + "pfServerSelect(Clone)/StartButton");
+        }
+
+        // Drags the highlighted list card aCard into the deck slot aSlot, as the chapter asks.
+        private static void DragToSlot(PlayerSession session, string aCard, string aSlot)
+        {
+            Assert.NotNull(session.WaitFor(LIST + aCard + "/PF_TutorialCardSelect(Clone)", 600, 10));
+            UICamera.Drag(PlayerSession.Find(LIST + aCard), PlayerSession.Find("UIRoot/AnchorCenter/CardDeckInfo/" + aSlot + "/pf_CardMini"));
+        }
+
+        private static string DialogueText()
+        {
+            GameObject go = PlayerSession.Find(TOP + "tutorial_dialogue/Content/ContentData/Label/ContentLabel");
+            return go == null ? null : go.GetComponent<UILabel>().text;
         }
 
         private static string Label(PlayerSession session, string aPath)
