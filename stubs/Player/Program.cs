@@ -148,29 +148,29 @@ namespace Player
                 foreach (Action action in actions)
                 {
                     GameObject target = null;
-                    for (int i = 0; i < wait && target == null && !Engine.QuitRequested; i++)
+                    int waited = 0;
+                    // An object that leaves while the screen settles (one being replaced) is waited for again.
+                    while (target == null)
                     {
-                        target = PlayerSession.Find(action.path);
+                        for (; waited < wait && target == null && !Engine.QuitRequested; waited++)
+                        {
+                            target = PlayerSession.Find(action.path);
+                            if (target == null)
+                            {
+                                StepOne();
+                            }
+                        }
                         if (target == null)
+                        {
+                            Console.Error.WriteLine("not found after " + wait + " frames: " + action.path);
+                            PrintScreen("screen at frame " + session.Frame);
+                            return 1;
+                        }
+                        for (int i = 0; i < settle && !Engine.QuitRequested; i++)
                         {
                             StepOne();
                         }
-                    }
-                    if (target == null)
-                    {
-                        Console.Error.WriteLine("not found after " + wait + " frames: " + action.path);
-                        PrintScreen("screen at frame " + session.Frame);
-                        return 1;
-                    }
-                    for (int i = 0; i < settle && !Engine.QuitRequested; i++)
-                    {
-                        StepOne();
-                    }
-                    if (PlayerSession.Find(action.path) == null)
-                    {
-                        Console.Error.WriteLine("gone before the click: " + action.path);
-                        PrintScreen("screen at frame " + session.Frame);
-                        return 1;
+                        target = PlayerSession.Find(action.path);
                     }
                     if (dump)
                     {

@@ -33,6 +33,8 @@ namespace Player
                     ("MainScene/mainPageManager", new[] { "csLoadMainPage" }),
                     // The full-screen notice popup sits in the scene and fetches its notices itself.
                     ("MainScene/UIRoot/AnchorCenter/NoticePopupFullScreen", new[] { "NoticePopupFullScreen" }),
+                    // The tutorial's black cover, found by name while chapter 2 loads after chapter 1.
+                    ("MainScene/UIRoot/TutorialBlackPanel", new[] { "UISprite" }),
                 }
             },
             {

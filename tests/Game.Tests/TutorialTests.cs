@@ -76,6 +76,28 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Chapters 0, 0_1 and 1: the first dialogue starts the demo battle; after its win chapter 1
+        /// is saved, the lobby's dialogue saves chapter 2 and the gacha chapter begins.
+        /// </summary>
+        [Fact]
+        public void TutorialPlaysTheDemoBattleAndComesBack()
+        {
+            using (PlayerSession session = OpenTutorial("user-tutorial-demo.json"))
+            {
+                Click(session, TOP + "tutorial_dialogue/Content");
+                Assert.True(session.RunUntil(() => session.SceneName == "BattleScene", 600), "demo battle");
+                Assert.Equal(State.BATTLE_TYPE.TUTORIAL_DEMO, BattleDataManager.Ins.battleType);
+                Assert.True(session.RunUntil(() => DialogueText() == "모의 전투 완료. 함선으로 귀환합니다.", 8000), "demo battle won");
+                Assert.Equal(1, TutorialDataManager.Ins._tutorialID);
+                Click(session, TOP + "tutorial_dialogue/Content");
+                Assert.True(session.RunUntil(() => session.SceneName == "MainScene" && DialogueText() == "함장님, 전력을 보강할 시간입니다.", 1200), "chapter 1");
+                Click(session, TOP + "tutorial_dialogue/Content");
+                Assert.True(session.RunUntil(() => DialogueText() == "카드를 뽑아 전력을 보강하세요.", 600), "chapter 2");
+                Assert.Equal(2, TutorialDataManager.Ins._tutorialID);
+            }
+        }
+
+        /// <summary>
         /// Chapter 3: the pointer leads to the card deck; the new card 002 dragged into slot 6 goes
         /// on, and the pointer on the back button saves the deck and chapter 4.
         /// </summary>
