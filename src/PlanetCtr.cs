@@ -14,7 +14,7 @@ public class PlanetCtr : MonoBehaviour
 
     void Awake()
     {
-        ares = transform.FindChild("Ares").gameObject;
+        ares = transform.FindChild("ButtonAres").gameObject;
         UIEventListener.Get(ares).onClick = ClickAres;
         UIEventListener.Get(transform.FindChild("ButtonClose").gameObject).onClick = ClickClose;
     }

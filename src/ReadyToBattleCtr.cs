@@ -7,7 +7,7 @@ using Model;
 using JsonFx.Json;
 
 /// <summary>
-/// Battle ready screen (PF_ReadyToBattle2): the deck panel, then (Next) the helper list panel
+/// Battle ready screen (PF_ReadyToBattle2): the deck panel (sliding in), then (Next) the helper list panel
 /// with a slot for the chosen helper's leader card, then Start. Helper list items call
 /// AllScrollViewItemHighlightOff, UpdateFriendLeaderPanel and SetFriendCardToSlot when one is
 /// chosen.
@@ -55,6 +55,8 @@ public class ReadyToBattleCtr : MonoBehaviour
     /// </summary>
     IEnumerator Start()
     {
+        // The deck panel slides in to its place (x -250) as the screen opens.
+        TweenPosition.Begin(goDeckInfo, 0.2f, new Vector3(-250f, goDeckInfo.transform.localPosition.y, 0f));
         WWWForm form = new WWWForm();
         form.AddField("player_uid", UserDataManager.Ins.player_uid.ToString());
         WWW www = new WWW(Define.Ins.serverPath + "page/Friend/getFriendList.aspx", form);
@@ -137,12 +139,11 @@ public class ReadyToBattleCtr : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves the deck panel aside (to x -250) and brings the helper list in (to y -30).
+    /// Brings the helper list in (to y -30).
     /// </summary>
     public void NextButton(GameObject go)
     {
         StartCoroutine(SoundManager.Instance.PlaySFX(SoundManager.SFX_STATE.SFX_EFFECT_BUTTON));
-        TweenPosition.Begin(goDeckInfo, 0.2f, new Vector3(-250f, goDeckInfo.transform.localPosition.y, 0f));
         TweenPosition.Begin(goFriendListPanel, 0.2f, new Vector3(goFriendListPanel.transform.localPosition.x, -30f, 0f));
     }
 

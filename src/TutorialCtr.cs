@@ -167,8 +167,8 @@ public class TutorialCtr : MonoBehaviour {
 	{
 		// The battle result is confirmed through its own manager so the tutorial ends the screen
 		// the same way a normal press would.
-		BattleResultManager battleResultManager = GameObject.Find("pf_BattleResult(Clone)").GetComponent<BattleResultManager>();
-		StartCoroutine(battleResultManager.CoConfirmButton(GameObject.Find("pf_BattleResult(Clone)").gameObject.transform.FindChild("spriteBG").FindChild("Btn_Confirm").gameObject));
+		BattleResultManager battleResultManager = GameObject.Find("PF_BattleResult(Clone)").GetComponent<BattleResultManager>();
+		StartCoroutine(battleResultManager.CoConfirmButton(GameObject.Find("PF_BattleResult(Clone)").gameObject.transform.FindChild("spriteBG").FindChild("Btn_Confirm").gameObject));
 		// Chapter 0_1 has no click handling here; its dialogue is shown and further progress is
 		// left to other code.
 		TutorialDataManager.Ins.currentChapter = State.TUTORIAL_CHAPTER.TUTORIAL_0_1;
@@ -329,7 +329,7 @@ public class TutorialCtr : MonoBehaviour {
 		switch(TutorialDataManager.Ins.subIndex)
 		{
 		case 1:
-			Destroy(GameObject.Find("pfPopUpMsg(Clone)").gameObject);
+			Destroy(GameObject.Find("pfCommonPopup(Clone)").gameObject);
 			spriteClick.transform.parent = GameObject.Find("buttonMainStory").gameObject.transform;
 			spriteClick.transform.localPosition = Vector3.zero;
 			spriteClick.transform.localScale = Vector3.one;
@@ -417,9 +417,9 @@ public class TutorialCtr : MonoBehaviour {
 			BattleDataManager.Ins.battleManager.battleFieldManager.ShowBattleResult(GameObject.Find("PF_ShowRewardBox(Clone)").gameObject);
 			// The confirm button is taken as ready once its x scale reaches 1, after its appear
 			// scaling.
-			while(SceneManager.Ins.topPanel.transform.FindChild("pf_BattleResult(Clone)").FindChild("spriteBG").FindChild("Btn_Confirm").gameObject.transform.localScale.x != 1)
+			while(SceneManager.Ins.topPanel.transform.FindChild("PF_BattleResult(Clone)").FindChild("spriteBG").FindChild("Btn_Confirm").gameObject.transform.localScale.x != 1)
 				yield return null;
-			spriteClick.transform.parent = GameObject.Find("pf_BattleResult(Clone)").transform.FindChild("spriteBG").FindChild("Btn_Confirm").gameObject.transform;
+			spriteClick.transform.parent = GameObject.Find("PF_BattleResult(Clone)").transform.FindChild("spriteBG").FindChild("Btn_Confirm").gameObject.transform;
 			spriteClick.transform.localPosition = Vector3.zero;
 			spriteClick.transform.localScale = Vector3.one;
 			spriteClick.gameObject.SetActive(true);
@@ -429,8 +429,8 @@ public class TutorialCtr : MonoBehaviour {
 			// Progress is saved before the battle result is confirmed, so closing the result
 			// screen cannot be reached with the old chapter still stored.
 			yield return StartCoroutine(TutorialDataManager.Ins.SetTutorial(5));
-			BattleResultManager battleResultManager = GameObject.Find("pf_BattleResult(Clone)").GetComponent<BattleResultManager>();
-			yield return StartCoroutine(battleResultManager.CoConfirmButton(GameObject.Find("pf_BattleResult(Clone)").gameObject.transform.FindChild("spriteBG").FindChild("Btn_Confirm").gameObject));
+			BattleResultManager battleResultManager = GameObject.Find("PF_BattleResult(Clone)").GetComponent<BattleResultManager>();
+			yield return StartCoroutine(battleResultManager.CoConfirmButton(GameObject.Find("PF_BattleResult(Clone)").gameObject.transform.FindChild("spriteBG").FindChild("Btn_Confirm").gameObject));
 			//-9-1 대화
 			StartCoroutine(gameObject.GetComponent<TutorialDialogueCtr>().createTutorial(InitGameManager.Ins.data_ref_tutorial_list.Where(r => r.tutorial_id == 440313).Single()));
 			// Waits for the mission select scene to be current before pointing at the home button.

@@ -530,8 +530,8 @@ public class TutorialDialogueCtr : MonoBehaviour {
 				// The popup is moved to the EFFECT layer with its collider off, so it takes no
 				// taps.
 				PopUpManager.Instance.displayerPopup_ReadyToTouch (Message.Ins.TUTORIAL_OPEN_ARES, null);
-				GameObject.Find ("pfPopUpMsg(Clone)").gameObject.layer = LayerMask.NameToLayer ("EFFECT");
-				GameObject.Find ("pfPopUpMsg(Clone)").gameObject.GetComponent<BoxCollider> ().enabled = false;
+				GameObject.Find ("pfCommonPopup(Clone)").gameObject.layer = LayerMask.NameToLayer ("EFFECT");
+				GameObject.Find ("pfCommonPopup(Clone)").gameObject.GetComponent<BoxCollider> ().enabled = false;
 			} 
 
 			if (TutorialDataManager.Ins.currentChapter == State.TUTORIAL_CHAPTER.TUTORIAL_4 && _refTutorial.tutorial_id == 440312) {

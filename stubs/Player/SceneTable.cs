@@ -133,6 +133,8 @@ namespace Player
                     ("MissionSelectScene/UIRoot/AnchorTop", new string[0]),
                     ("MissionSelectScene/UIRoot/AnchorBottom/StageInfo/StarReward", new[] { "StarRewardCtr" }),
                     ("MissionSelectScene/MissionSelectSceneManager", new[] { "MissionSelectSceneManager" }),
+                    // The map's menu (home, card deck, gacha, planet move); the tutorial points at its buttonHome.
+                    ("MissionSelectScene/UIRoot/AnchorBottomRight/MissionMenu", new[] { "MissionMenuCtr" }),
                 }
             },
             {

@@ -33,7 +33,7 @@ namespace Game.Tests
                 StartSceneTests.LogIn(session);
                 Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
                 Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
-                Click(session, TOP + "PF_Planet(Clone)/Ares");
+                Click(session, TOP + "PF_Planet(Clone)/ButtonAres");
                 Click(session, MAP + "AnchorTop/NORMAL310101/341104");
                 Click(session, READY + "DeckInfo/NextButton");
                 Click(session, READY + "FriendListPanel/ScrollView/Grid/Friend2");
@@ -69,7 +69,7 @@ namespace Game.Tests
                 StartSceneTests.LogIn(session);
                 Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
                 Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
-                Click(session, TOP + "PF_Planet(Clone)/Ares");
+                Click(session, TOP + "PF_Planet(Clone)/ButtonAres");
                 Click(session, MAP + "AnchorTop/NORMAL310101/341104");
                 Click(session, READY + "DeckInfo/NextButton");
                 Click(session, READY + "FriendListPanel/ScrollView/Grid/Recommend7");
@@ -94,7 +94,7 @@ namespace Game.Tests
                 StartSceneTests.LogIn(session);
                 Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
                 Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
-                Click(session, TOP + "PF_Planet(Clone)/Ares");
+                Click(session, TOP + "PF_Planet(Clone)/ButtonAres");
                 Assert.NotNull(session.WaitFor(MAP + "AnchorTop/NORMAL310101/341104", 600, 10));
                 // The card story's area select, as CardStoryCtr (not joined) opens it: quest 3's first area.
                 ref_area area = InitGameManager.Ins.data_ref_area_list.Single(r => r.area_id == 341301);

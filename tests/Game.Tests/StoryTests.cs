@@ -135,7 +135,7 @@ namespace Game.Tests
         {
             PlayerSession session = EnterLobby();
             Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
-            Click(session, TOP + "PF_Planet(Clone)/Ares");
+            Click(session, TOP + "PF_Planet(Clone)/ButtonAres");
             Assert.True(session.RunUntil(() => session.SceneName == "MissionSelectScene"
                 && SceneManager.Ins.smstate == State.SCENEMANAGER_TYPE.DONE, 600), "map shown");
             session.Step(10);
