@@ -18,6 +18,7 @@ namespace Game.Tests
         private const string GACHA = "GachaScene/UIRoot/";
         private const string LIST = "UIRoot/AnchorCenter/PF_CardList/CardListPanel/CardListTable/";
         private const string BACK_POINTER = "UIRoot/AnchorTopLeft/PF_TopInfoMain(Clone)/ButtonCardDeckBack/spriteClick";
+        private const string DIALOGUE = TOP + "tutorial_dialogue/Content";
         private const string POINTER = "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonGacha/spriteClick";
         private readonly GameServerStandIn server;
 
@@ -98,13 +99,40 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Chapter 4, the first mission: the pointer leads from the lobby through the planet, the
+        /// map's first area and the ready screen into the battle, then through its rewards and
+        /// result (saving chapter 5) and the map's home button back to the lobby.
+        /// </summary>
+        [Fact]
+        public void TutorialLeadsThroughTheFirstMission()
+        {
+            const string ready = "MissionSelectScene/UIRoot/AnchorCenter/PF_ReadyToBattle2(Clone)/ReadyToBattle/";
+            const string pointer = TOP + "PF_TutorialButton(Clone)/spriteClick";
+            using (PlayerSession session = OpenTutorial("user-tutorial-mission.json"))
+            {
+                foreach (string path in new[] { DIALOGUE, pointer, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory/spriteClick",
+                    TOP + "PF_Planet(Clone)/ButtonAres/spriteClick", "MissionSelectScene/UIRoot/AnchorTop/NORMAL310101/341101/spriteClick",
+                    ready + "EnemyInfoPanel/Button/NextButton/spriteClick", ready + "FriendListPanel/Button/StartButton/spriteClick", DIALOGUE,
+                    pointer, pointer, TOP + "PF_BattleResult(Clone)/spriteBG/Btn_Confirm/spriteClick" })
+                {
+                    Click(session, path);
+                }
+                Assert.True(session.RunUntil(() => DialogueText() == "승리했습니다. 로비로 돌아갑니다.", 600), "mission won");
+                Assert.Equal(5, TutorialDataManager.Ins._tutorialID);
+                Click(session, DIALOGUE);
+                Click(session, "MissionSelectScene/UIRoot/AnchorBottomRight/MissionMenu/buttonHome/spriteClick");
+                Assert.True(session.RunUntil(() => session.SceneName == "MainScene", 600), "back in the lobby");
+            }
+        }
+
+        /// <summary>
         /// Chapter 3: the pointer leads to the card deck; the new card 002 dragged into slot 6 goes
         /// on, and the pointer on the back button saves the deck and chapter 4.
         /// </summary>
         [Fact]
         public void TutorialLeadsThroughTheCardDeckChapter()
         {
-            using (PlayerSession session = OpenTutorial("user-tutorial-deck.json"))
+            using (PlayerSession session = OpenTutorial("user-tutorial-deck.json", true))
             {
                 Click(session, TOP + "tutorial_dialogue/Content");
                 Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonCardDeck/spriteClick");
@@ -124,7 +152,7 @@ namespace Game.Tests
         [Fact]
         public void TutorialEndsWithTheSecondCardDeckChapter()
         {
-            using (PlayerSession session = OpenTutorial("user-tutorial-deck6.json"))
+            using (PlayerSession session = OpenTutorial("user-tutorial-deck6.json", true))
             {
                 Click(session, TOP + "tutorial_dialogue/Content");
                 Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonCardDeck/spriteClick");
@@ -171,13 +199,17 @@ namespace Game.Tests
             }
         }
 
-        // A new player in the tutorial's chapter of the user answer (the gacha chapter by default), in the lobby.
-        private PlayerSession OpenTutorial(string aUser = "user-tutorial-gacha.json")
+        // A new player in the tutorial's chapter of the user answer (the gacha chapter by default), in the lobby;
+        // aNewCards: the new player's cards 1..4 and deck, for the card deck chapters.
+        private PlayerSession OpenTutorial(string aUser = "user-tutorial-gacha.json", bool aNewCards = false)
         {
             string answers = Path.Combine(System.AppContext.BaseDirectory, "answers");
             server.SetAnswer("page/User/getUserData.aspx", File.ReadAllText(Path.Combine(answers, aUser)));
-            server.SetAnswer("page/CardDeck/getPlayerCardList.aspx", File.ReadAllText(Path.Combine(answers, "cards-tutorial.json")));
-            server.SetAnswer("page/CardDeck/getNormalCardDeck.aspx", File.ReadAllText(Path.Combine(answers, "deck-tutorial.json")));
+            if (aNewCards)
+            {
+                server.SetAnswer("page/CardDeck/getPlayerCardList.aspx", File.ReadAllText(Path.Combine(answers, "cards-tutorial.json")));
+                server.SetAnswer("page/CardDeck/getNormalCardDeck.aspx", File.ReadAllText(Path.Combine(answers, "deck-tutorial.json")));
+            }
             PlayerSession session = PlayerSession.Start(null, server);
             LogIn(session);
             Assert.NotNull(session.WaitFor(TOP + "PF_TutorialButton(Clone)/buttonClose", 600, 60));
@@ -217,7 +249,8 @@ namespace Game.Tests
 
         private static void Click(PlayerSession session, string aPath)
         {
-            Assert.True(session.WaitFor(aPath, 3000, 60) != null, "shown: " + aPath);
+            // An object that leaves while the screen settles (one being replaced) is waited for again.
+            Assert.True(session.RunUntil(() => session.WaitFor(aPath, 8000, 60) != null, 5), "shown: " + aPath);
             session.Click(aPath);
         }
     }
