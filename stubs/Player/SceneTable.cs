@@ -33,6 +33,8 @@ namespace Player
                     ("MainScene/mainPageManager", new[] { "csLoadMainPage" }),
                     // The full-screen notice popup sits in the scene and fetches its notices itself.
                     ("MainScene/UIRoot/AnchorCenter/NoticePopupFullScreen", new[] { "NoticePopupFullScreen" }),
+                    // The tutorial's black cover, found by name while chapter 2 loads after chapter 1.
+                    ("MainScene/UIRoot/TutorialBlackPanel", new[] { "UISprite" }),
                 }
             },
             {
@@ -131,6 +133,8 @@ namespace Player
                     ("MissionSelectScene/UIRoot/AnchorTop", new string[0]),
                     ("MissionSelectScene/UIRoot/AnchorBottom/StageInfo/StarReward", new[] { "StarRewardCtr" }),
                     ("MissionSelectScene/MissionSelectSceneManager", new[] { "MissionSelectSceneManager" }),
+                    // The map's menu (home, card deck, gacha, planet move); the tutorial points at its buttonHome.
+                    ("MissionSelectScene/UIRoot/AnchorBottomRight/MissionMenu", new[] { "MissionMenuCtr" }),
                 }
             },
             {

@@ -172,7 +172,7 @@ namespace Game.Tests
             string ready = map + "AnchorCenter/PF_ReadyToBattle2(Clone)/ReadyToBattle/";
             Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
             Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
-            Click(session, TOP + "PF_Planet(Clone)/Ares");
+            Click(session, TOP + "PF_Planet(Clone)/ButtonAres");
             Click(session, map + "AnchorTop/NORMAL310101/341103");
             Click(session, ready + "DeckInfo/NextButton");
             Click(session, ready + "FriendListPanel/Button/StartButton");
