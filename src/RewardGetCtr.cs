@@ -60,7 +60,7 @@ public class RewardGetCtr : MonoBehaviour {
 
 		Debug.Log(gameObject.transform.parent.name);
 		//시설에서 팝업으로 출력 시 보상 효과 초기화 하지 않기 위해 확인
-		if (gameObject.transform.parent.name != "pf_BattleResult(Clone)")
+		if (gameObject.transform.parent.name != "PF_BattleResult(Clone)")
 		{
 			// The shared equipment reward effect state is reset only when the popup is not under
 			// the battle result, so battle result effects survive a popup opened there.

@@ -517,7 +517,7 @@ public class SceneManager : MonoBehaviour
 		yield return StartCoroutine(GetNetworkState());
 		while(isConnectNetwork == false)
 		{
-			if (GameObject.Find("pfPopUpMsg(Clone)") == null) {
+			if (GameObject.Find("pfCommonPopup(Clone)") == null) {
 				PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.CONNECT_STATUS_PROBLEM, null);
 
 				yield return StartCoroutine(GetNetworkState());
