@@ -27,6 +27,69 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The tabs list their goods (Lon first, then Luna); the VIP tab of a VIP 0 player shows the
+        /// code's message and the Luna goods stay.
+        /// </summary>
+        [Fact]
+        public void TabsListTheirGoodsAndVipZeroHasNone()
+        {
+            using (PlayerSession session = OpenShop())
+            {
+                string goods = SHOP + "AnchorCenter/GameObjectForShop/";
+                Assert.Equal("론", Label(goods + "labelShopTitle"));
+                Click(session, SHOP + "AnchorBottom/ShopMenu/buttonLuna");
+                Assert.True(session.RunUntil(() => Label(goods + "Shop/Grid/PF_ShopItem(Clone)/labelTitle") == "루나 25,000", 300), "luna goods");
+                Click(session, SHOP + "AnchorBottom/ShopMenu/buttonVIP");
+                Assert.Equal(Message.Ins.SHOP_VIP_ZERO, Popup(session));
+                Assert.Equal("루나", Label(goods + "labelShopTitle"));
+            }
+        }
+
+        /// <summary>
+        /// A VIP 1 player's benefits: its own level first, then the next level's page.
+        /// </summary>
+        [Fact]
+        public void VipBenefitsShowEachLevel()
+        {
+            server.SetAnswer("page/User/getUserData.aspx", UserData("\"vip_level\": 0", "\"vip_level\": 1"));
+            using (PlayerSession session = OpenShop())
+            {
+                string benefit = TOP + "PF_VIPBenefit(Clone)/";
+                Click(session, SHOP + "AnchorBottom/ShopMenu/buttonVIP");
+                Click(session, SHOP + "AnchorTopLeft/PF_TopInfoShop(Clone)/spriteRemainVIP");
+                Assert.True(session.RunUntil(() => Label(benefit + "spriteComment/labelMoney") == "론60개", 300), "VIP 1 benefits");
+                Click(session, benefit + "Buttons/buttonVIP2");
+                Assert.True(session.RunUntil(() => Label(benefit + "spriteComment/labelVIP") == "VIP 2", 300), "VIP 2 page");
+                Assert.Equal("론600개", Label(benefit + "spriteComment/labelMoney"));
+            }
+        }
+
+        /// <summary>
+        /// The double-double package: its bonus needs no payment and is given from the server's
+        /// answer; the package itself reaches the billing stand-in and stops unpaid.
+        /// </summary>
+        [Fact]
+        public void PackageBonusIsGivenAndThePackageStopsUnpaid()
+        {
+            PlayerSession session = PlayerSession.Start(null, server);
+            using (session)
+            {
+                StartSceneTests.LogIn(session);
+                string package = TOP + "PF_DoubleDoublePackage_Popup(Clone)/Main/";
+                Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/sideMenu/buttonDoubleDoublePack");
+                Click(session, package + "Bonus_Reward/Reward2_Button/Receive_Button");
+                Assert.Equal(Message.Ins.RECEIVE_REWARD_ON_STATION, Popup(session));
+                Click(session, TOP + "pfCommonPopup(Clone)/TouchPanel");
+                session.Step(30);
+                int requests = server.Requests.Count;
+                Click(session, package + "784404Buy_Button");
+                Assert.Equal(Message.Ins.LON_BUY_CANCEL, Popup(session));
+                Assert.DoesNotContain(server.Requests.Skip(requests), r => r.Contains("SetInAppDataAndVerify"));
+            }
+        }
+
+        /// <summary>
         /// The item tab's first goods (10 Lon) bought: the server's answer shows the success popup,
         /// and the top bar reads the currency from the player's data the server then answers.
         /// </summary>
