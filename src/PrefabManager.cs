@@ -456,6 +456,11 @@ public class PrefabManager : MonoBehaviour
                 field.SetValue(this, Engine.Placeholder(field.Name));
             }
         }
+        // The notice badge prefab carries its own wobble (NoticeIconCtr), which its clones keep.
+        if (PF_NoticeIcon.GetComponents<NoticeIconCtr>().Length == 0)
+        {
+            PF_NoticeIcon.AddComponent<NoticeIconCtr>();
+        }
     }
 
     // Each scene load takes one frame, as a bundle load would, then marks its prefabs loaded.
