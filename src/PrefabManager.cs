@@ -456,6 +456,9 @@ public class PrefabManager : MonoBehaviour
                 field.SetValue(this, Engine.Placeholder(field.Name));
             }
         }
+        // The support and notice web views' close buttons, which WebViewCSClostCtr names, carry it.
+        PF_WebViewCS.transform.Find("buttonCloseCS").gameObject.AddComponent<WebViewCSClostCtr>();
+        PF_WebViewNotice.transform.Find("buttonCloseNotice").gameObject.AddComponent<WebViewCSClostCtr>();
     }
 
     // Each scene load takes one frame, as a bundle load would, then marks its prefabs loaded.

@@ -206,6 +206,24 @@ namespace Game.Tests
             server.ClearAnswers();
         }
 
+        /// <summary>
+        /// The information tab's inquiry opens the support web view; its close button hides it.
+        /// </summary>
+        [Fact]
+        public void SupportWebViewClosesWithItsButton()
+        {
+            using (PlayerSession session = PlayerSession.Start(null, server))
+            {
+                ToLobby(session, true);
+                OpenOptions(session);
+                Click(session, OPTION + "buttonInformation");
+                Click(session, OPTION + "SetInformation/buttonQnA");
+                Click(session, TOP + "PF_WebViewCS(Clone)/buttonCloseCS");
+                session.Step(2);
+                Assert.Null(PlayerSession.Find(TOP + "PF_WebViewCS(Clone)"));
+            }
+        }
+
         // StartScene to the lobby, with the consent on a first launch, and the lobby's first popup
         // closed.
         private static void ToLobby(PlayerSession session, bool first)
