@@ -456,10 +456,13 @@ public class PrefabManager : MonoBehaviour
                 field.SetValue(this, Engine.Placeholder(field.Name));
             }
         }
-        // The notice badge prefab carries its own wobble (NoticeIconCtr), which its clones keep.
+        // Scripts the prefabs carry, kept by their clones: the notice badge's wobble (NoticeIconCtr)
+        // and the close buttons of the support and notice web views (WebViewCSClostCtr names them).
         if (PF_NoticeIcon.GetComponents<NoticeIconCtr>().Length == 0)
         {
             PF_NoticeIcon.AddComponent<NoticeIconCtr>();
+            PF_WebViewCS.transform.Find("buttonCloseCS").gameObject.AddComponent<WebViewCSClostCtr>();
+            PF_WebViewNotice.transform.Find("buttonCloseNotice").gameObject.AddComponent<WebViewCSClostCtr>();
         }
     }
 
