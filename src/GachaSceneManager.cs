@@ -268,6 +268,7 @@ public class GachaSceneManager : MonoBehaviour
 			GameObject PF_MainBanner = NGUITools.AddChild (mainBannerGrid.gameObject, PrefabManager.Ins.PF_MainBanner);
 			PF_MainBanner.transform.localPosition = Vector3.zero;
 			PF_MainBanner.transform.localScale = Vector3.one;
+			PF_MainBanner.AddComponent<GachaBannerCtr> ();
 
 			// bannerSprite must point at this banner before LoadBannerSprite runs, because that
 			// coroutine writes into the field for atlas IDs below 4. This is why each load is

@@ -172,6 +172,25 @@ namespace Game.Tests
             server.ClearAnswers();
         }
 
+        /// <summary>
+        /// A swipe of the main banner (GachaBannerCtr) moves the rotation on a page: the next slide
+        /// lights the third dot instead of the second.
+        /// </summary>
+        [Fact]
+        public void BannerSwipeMovesTheRotationOn()
+        {
+            using (PlayerSession session = OpenGacha())
+            {
+                string banner = GACHA + "AnchorCenter/GameObjectForMainBanner/MainBanner/Grid/PF_MainBanner(Clone)";
+                string dots = GACHA + "AnchorCenter/BannerOrder/BannerOrder";
+                Assert.True(session.WaitFor(banner, 300, 10) != null, "shown: " + banner);
+                GameObject first = PlayerSession.Find(dots + "1/enable");
+                UICamera.Drag(PlayerSession.Find(banner), PlayerSession.Find(banner));
+                Assert.True(session.RunUntil(() => !first.activeSelf, 600), "slid");
+                Assert.NotNull(PlayerSession.Find(dots + "3/enable"));
+            }
+        }
+
         // The start's clicks, then the lobby's gacha button; the gacha scene once it has loaded.
         private PlayerSession OpenGacha()
         {
