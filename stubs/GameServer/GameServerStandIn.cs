@@ -211,6 +211,11 @@ namespace GameServer
                 {
                     content = Encoding.ASCII.GetBytes(Convert.ToBase64String(Encoding.UTF8.GetBytes(json)));
                 }
+                else if (File.Exists(Path.Combine(pagesFolder, PageKey(path) + ".txt")))
+                {
+                    // The few pages the client reads as they come, without Base64, are kept as .txt.
+                    content = File.ReadAllBytes(Path.Combine(pagesFolder, PageKey(path) + ".txt"));
+                }
             }
             else if (path.StartsWith(DOWNLOAD_PREFIX, StringComparison.OrdinalIgnoreCase))
             {

@@ -35,6 +35,8 @@ namespace Game.Tests
         {
             using (PlayerSession session = OpenGacha())
             {
+                // The demo card notice, shown as getDemocardActiveInfo's plain answer says (rt 1).
+                Assert.NotNull(session.WaitFor(GACHA + "AnchorCenter/GameObjectForPropertyBanner/PropertyBanner/attribute_banner/DemocardInfoLabel", 300, 10));
                 Click(session, GACHA + "AnchorCenter/GameObjectForSideMenu/SideMenu/Grid/PF_SideMenu(Clone)");
                 Assert.Equal("일반 3회", Label(session, TOP + "PF_GachaConfirm(Clone)/Confirm/labelTitle"));
                 Click(session, TOP + "PF_GachaConfirm(Clone)/Confirm/ButtonOk");
