@@ -156,6 +156,37 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The lab's open sector fought from its ready screen and won: the result names the area,
+        /// no story quest is recorded (planet 130199), and OK goes back to the lab played.
+        /// </summary>
+        [Fact]
+        public void LabBattleWinsAndReturnsToLab()
+        {
+            using (PlayerSession session = OpenLobby())
+            {
+                string ready = LAB + "PF_ReadyToBattle2(Clone)/ReadyToBattle/";
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMission");
+                Click(session, GATE + "buttonLab");
+                Click(session, LAB + "GameObjectForLabList/List/Grid/353001");
+                Click(session, LAB + "GameObjectForReward/buttonStart");
+                Click(session, ready + "DeckInfo/NextButton");
+                int quests = server.Requests.Count(r => r.Contains("setPlayerQuestData"));
+                Click(session, ready + "FriendListPanel/Button/StartButton");
+                Assert.True(session.RunUntil(() => session.SceneName == "BattleScene", 600), "moved to BattleScene");
+                Assert.Equal(State.BATTLE_TYPE.LAB, BattleDataManager.Ins.battleType);
+
+                Assert.NotNull(session.WaitFor(TOP + "PF_BattleResult(Clone)/spriteBG/Btn_Confirm", 3000, 10));
+                Assert.Equal(State.BATTLE_STATE.WIN, BattleDataManager.Ins.battleState);
+                Assert.Equal("구역 1-3", Label(TOP + "PF_BattleResult(Clone)/spriteBG/labelAreaName"));
+                Click(session, TOP + "PF_BattleResult(Clone)/spriteBG/Btn_Confirm");
+                Assert.True(session.RunUntil(() => session.SceneName == "LabScene", 600), "back to the lab");
+                Assert.True(session.RunUntil(() => Label(LAB + "GameObjectForLabSector/labelLabTitle") == "제1 연구실", 300));
+                Assert.Equal(561013, LabDataManager.Ins.lastLabArea.area_id);
+                Assert.Equal(quests, server.Requests.Count(r => r.Contains("setPlayerQuestData")));
+            }
+        }
+
         private PlayerSession OpenLobby()
         {
             server.SetAnswer("page/User/getUserData.aspx", File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory,
