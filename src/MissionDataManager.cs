@@ -363,7 +363,7 @@ public class MissionDataManager : MonoBehaviour
 			break;
 		default:
 			CardDeckDataManager.Ins.mainSceneType = State.MAIN_SCENE_TYPE.MISSION_READY;
-			BattleDataManager.Ins.battleType = State.BATTLE_TYPE.PVE;
+			BattleDataManager.Ins.battleType = aRefArea.area_type == 3 ? State.BATTLE_TYPE.CARDSTORY : State.BATTLE_TYPE.PVE;
 			break;
 		}
 

@@ -9,7 +9,8 @@ using Model;
 /// areas and quests, takes the planet, the area and the stage the player is at from the quest data
 /// (the newest quest of the planet), lays the stage's main areas out (MissionStageManager), fills
 /// the stage's star rewards (StarRewardCtr) and area reward boxes (StageRewardAddCtr), and opens the
-/// popup of what the data opens new: a planet, a stage, a difficulty or a side story.
+/// popup of what the data opens new: a planet, a stage, a difficulty or a side story; coming
+/// from a card's details, it opens the card story's next area.
 /// </summary>
 public class MissionSelectSceneManager : MonoBehaviour
 {
@@ -62,6 +63,16 @@ public class MissionSelectSceneManager : MonoBehaviour
 		}
 
 		OpenNew(area);
+
+		// From a card's details (BookDetailCtr): the area select opens on the card story's next
+		// area, the one after the areas its quest has cleared (as CardStoryCtr.OnClick picks it).
+		if (mission.cardStoryFromCardDetail)
+		{
+			mission.cardStoryFromCardDetail = false;
+			int questId = mission.refQuestForCardStory.quest_id;
+			int cleared = QuestDataManager.Ins.myQuestList.Count(r => r.quest_id == questId && r.clear_count == 1);
+			StartCoroutine(mission.CreateAreaSelect(InitGameManager.Ins.data_ref_area_list.Where(r => r.quest_id == questId).OrderBy(r => r.area_id).ElementAt(cleared)));
+		}
 
 		SceneManager.Ins.CompleteToLoadScene();
 	}
