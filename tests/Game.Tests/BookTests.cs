@@ -104,6 +104,36 @@ namespace Game.Tests
             server.ClearAnswers();
         }
 
+        // From the card's details to its card story's next area (the first is cleared): the battle
+        // runs as CARDSTORY, so the quest's last area plays its dialogue before the result.
+        [Fact]
+        public void CardStoryBattleFromTheBookPlaysTheLastAreasDialogue()
+        {
+            string answers = System.IO.Path.Combine(System.AppContext.BaseDirectory, "answers");
+            server.SetAnswer("page/Quest/getPlayerQuestData.aspx", System.IO.File.ReadAllText(System.IO.Path.Combine(answers, "quest-card-story-first.json")));
+            server.SetAnswer("page/Mission/MissionStage.aspx", System.IO.File.ReadAllText(System.IO.Path.Combine(answers, "mission-card-story-first.json")));
+            using (PlayerSession session = OpenLobby())
+            {
+                string center = "MissionSelectScene/UIRoot/AnchorCenter/";
+                string ready = center + "PF_ReadyToBattle2(Clone)/ReadyToBattle/";
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/sideMenu/buttonBook");
+                Click(session, "MainScene/UIRoot/AnchorCenter/PF_Book(Clone)/spriteCardListBG/CardList/CardListTable/1100011");
+                Click(session, TOP + "PF_BookDetail(Clone)/Right/Story/spriteCardStory1/ButtonStoryGo");
+                Assert.Equal("기사의 무덤", Label(session, center + "PF_AreaSelect(Clone)/AreaInfo/labelAreaName"));
+                Click(session, center + "PF_AreaSelect(Clone)/buttonReady");
+                Click(session, ready + "DeckInfo/NextButton");
+                Click(session, ready + "FriendListPanel/ScrollView/Grid/Friend2");
+                Click(session, ready + "FriendListPanel/Button/StartButton");
+                Assert.NotNull(session.WaitFor(TOP + "PF_Dialogue(Clone)/Content/ContentData/Label/ChNameLabel", 3000, 10));
+                Assert.Equal(State.BATTLE_TYPE.CARDSTORY, BattleDataManager.Ins.battleType);
+                Assert.Equal("스승님, 이제 편히 쉬세요.", Label(session, TOP + "PF_Dialogue(Clone)/Content/ContentData/Label/ContentLabel"));
+                Click(session, TOP + "PF_Dialogue(Clone)/Content");
+                Click(session, TOP + "PF_BattleResult(Clone)/spriteBG/Btn_Confirm");
+                Assert.True(session.RunUntil(() => session.SceneName == "MissionSelectScene", 600), "back to the map");
+            }
+            server.ClearAnswers();
+        }
+
         // The start's clicks, then the lobby's last popup closed.
         private PlayerSession OpenLobby()
         {
