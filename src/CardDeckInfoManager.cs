@@ -182,7 +182,7 @@ public class CardDeckInfoManager : MonoBehaviour
 				aCard.cardDeckInState = State.CARDDECK_LIST.INDECK;
 				isDone = true;
 				// A deck chapter of the tutorial goes on once its card has joined.
-				TutorialCardDeckCtr tutorialDeck = FindObjectOfType(typeof(TutorialCardDeckCtr)) as TutorialCardDeckCtr;
+				TutorialCardDeckCtr tutorialDeck = FindObjectOfType<TutorialCardDeckCtr>();
 				if (tutorialDeck != null)
 				{
 					tutorialDeck.ClickSlot();

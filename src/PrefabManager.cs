@@ -458,12 +458,9 @@ public class PrefabManager : MonoBehaviour
         }
         // Scripts the prefabs carry, kept by their clones: the notice badge's wobble (NoticeIconCtr)
         // and the close buttons of the support and notice web views (WebViewCSClostCtr names them).
-        if (PF_NoticeIcon.GetComponents<NoticeIconCtr>().Length == 0)
-        {
-            PF_NoticeIcon.AddComponent<NoticeIconCtr>();
-            PF_WebViewCS.transform.Find("buttonCloseCS").gameObject.AddComponent<WebViewCSClostCtr>();
-            PF_WebViewNotice.transform.Find("buttonCloseNotice").gameObject.AddComponent<WebViewCSClostCtr>();
-        }
+        PF_NoticeIcon.AddComponent<NoticeIconCtr>();
+        PF_WebViewCS.transform.Find("buttonCloseCS").gameObject.AddComponent<WebViewCSClostCtr>();
+        PF_WebViewNotice.transform.Find("buttonCloseNotice").gameObject.AddComponent<WebViewCSClostCtr>();
     }
 
     // Each scene load takes one frame, as a bundle load would, then marks its prefabs loaded.

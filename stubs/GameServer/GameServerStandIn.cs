@@ -207,14 +207,15 @@ namespace GameServer
                 && path.EndsWith(PAGE_SUFFIX, StringComparison.OrdinalIgnoreCase))
             {
                 string json = PageJson(PageKey(path));
+                // The few pages the client reads as they come, without Base64, are kept as .txt.
+                string plain = Path.Combine(pagesFolder, PageKey(path) + ".txt");
                 if (json != null)
                 {
                     content = Encoding.ASCII.GetBytes(Convert.ToBase64String(Encoding.UTF8.GetBytes(json)));
                 }
-                else if (File.Exists(Path.Combine(pagesFolder, PageKey(path) + ".txt")))
+                else if (File.Exists(plain))
                 {
-                    // The few pages the client reads as they come, without Base64, are kept as .txt.
-                    content = File.ReadAllBytes(Path.Combine(pagesFolder, PageKey(path) + ".txt"));
+                    content = File.ReadAllBytes(plain);
                 }
             }
             else if (path.StartsWith(DOWNLOAD_PREFIX, StringComparison.OrdinalIgnoreCase))
