@@ -79,8 +79,7 @@ namespace Game.Tests
         [Fact]
         public void CardStoryReadsWithNextLogAndSkip()
         {
-            string answer = System.IO.Path.Combine(System.AppContext.BaseDirectory, "answers", "quest-card-story-clear.json");
-            server.SetAnswer("page/Quest/getPlayerQuestData.aspx", System.IO.File.ReadAllText(answer));
+            server.SetAnswer("page/Quest/getPlayerQuestData.aspx", Screen.Answer("quest-card-story-clear.json"));
             using (PlayerSession session = OpenLobby())
             {
                 Click(session, "MainScene/UIRoot/AnchorBottomRight/sideMenu/buttonBook");
@@ -109,9 +108,8 @@ namespace Game.Tests
         [Fact]
         public void CardStoryBattleFromTheBookPlaysTheLastAreasDialogue()
         {
-            string answers = System.IO.Path.Combine(System.AppContext.BaseDirectory, "answers");
-            server.SetAnswer("page/Quest/getPlayerQuestData.aspx", System.IO.File.ReadAllText(System.IO.Path.Combine(answers, "quest-card-story-first.json")));
-            server.SetAnswer("page/Mission/MissionStage.aspx", System.IO.File.ReadAllText(System.IO.Path.Combine(answers, "mission-card-story-first.json")));
+            server.SetAnswer("page/Quest/getPlayerQuestData.aspx", Screen.Answer("quest-card-story-first.json"));
+            server.SetAnswer("page/Mission/MissionStage.aspx", Screen.Answer("mission-card-story-first.json"));
             using (PlayerSession session = OpenLobby())
             {
                 string center = "MissionSelectScene/UIRoot/AnchorCenter/";

@@ -101,7 +101,7 @@ namespace Game.Tests
         [Fact]
         public void AwakeAsksToShopWhenLunaIsShort()
         {
-            string user = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "pages", "User", "getUserData.json"));
+            string user = Screen.Page("User", "getUserData.json");
             server.SetAnswer("page/User/getUserData.aspx", user.Replace("\"luna\": 12000", "\"luna\": 100"));
             using (PlayerSession session = OpenCards())
             {
@@ -195,7 +195,7 @@ namespace Game.Tests
         [Fact]
         public void PvpDeckKeepsALastCard()
         {
-            server.SetAnswer("page/User/getUserData.aspx", File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "answers", "user-rank16.json")));
+            server.SetAnswer("page/User/getUserData.aspx", Screen.Answer("user-rank16.json"));
             using (PlayerSession session = PlayerSession.Start(null, server))
             {
                 StartSceneTests.LogIn(session);

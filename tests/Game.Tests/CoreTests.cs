@@ -59,7 +59,7 @@ namespace Game.Tests
             Assert.Equal("1001", Common.DecryptString_AES(uid, read));
             Assert.NotEqual(uid, Common.EncryptString_AES("1001", sent.AddSeconds(1)));
 
-            string page = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "pages", "User", "getUserData.json"));
+            string page = Screen.Page("User", "getUserData.json");
             fixture.Server.SetAnswer("page/User/getUserData.aspx", page.Replace("\"luna\": 12000", "\"luna\": 4321"));
             using (PlayerSession session = PlayerSession.Start(null, fixture.Server))
             {

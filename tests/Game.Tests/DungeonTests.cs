@@ -4,6 +4,7 @@ using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Screen;
 
 namespace Game.Tests
 {
@@ -189,8 +190,7 @@ namespace Game.Tests
 
         private PlayerSession OpenLobby()
         {
-            server.SetAnswer("page/User/getUserData.aspx", File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory,
-                "pages", "User", "getUserData.json")).Replace("\"player_level\": 4", "\"player_level\": 16"));
+            server.SetAnswer("page/User/getUserData.aspx", Screen.Page("User", "getUserData.json").Replace("\"player_level\": 4", "\"player_level\": 16"));
             PlayerSession session = PlayerSession.Start(null, server);
             session.LoadScene("StartScene");
             foreach (string path in new[] { "pfPrivacyAndTerm(Clone)/CheckBoxPrivacy", "pfPrivacyAndTerm(Clone)/CheckBoxTerm",
@@ -219,12 +219,6 @@ namespace Game.Tests
         {
             GameObject go = PlayerSession.Find(path);
             return go == null ? null : go.GetComponent<UILabel>().text;
-        }
-
-        private static void Click(PlayerSession session, string path)
-        {
-            Assert.True(session.WaitFor(path, 3000, 10) != null, "shown: " + path);
-            session.Click(path);
         }
     }
 }

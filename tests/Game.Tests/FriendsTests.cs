@@ -2,6 +2,7 @@ using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Screen;
 
 namespace Game.Tests
 {
@@ -185,12 +186,6 @@ namespace Game.Tests
             Assert.True(session.RunUntil(() => session.SceneName == "FriendScene", 600));
             Assert.NotNull(session.WaitFor(F + "FriendList/MainPanel/ScrollView/Grid/PF_Item_FriendList(Clone)", 600, 10));
             return session;
-        }
-
-        // Another answer of the server stand-in, from stubs/GameServer/answers/.
-        private static string Answer(string file)
-        {
-            return System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "answers", file));
         }
 
         private static void Click(PlayerSession session, string path)

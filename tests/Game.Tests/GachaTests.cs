@@ -17,7 +17,6 @@ namespace Game.Tests
         private const string TOP = "_SceneManager/PF_SceneManagerRoot(Clone)/AnchorCenter/TopPanel/";
         private const string GACHA = "GachaScene/UIRoot/";
         private const string USER_PAGE = "page/User/getUserData.aspx";
-        private static readonly string PAGES = Path.Combine(System.AppContext.BaseDirectory, "pages");
         private readonly GameServerStandIn server;
 
         public GachaTests(ServerFixture fixture)
@@ -58,7 +57,7 @@ namespace Game.Tests
         [Fact]
         public void FourStarDrawOffersThePopupShop()
         {
-            server.SetAnswer("page/Gacha/BuyCard.aspx", File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "answers", "gacha-4star.json")));
+            server.SetAnswer("page/Gacha/BuyCard.aspx", Screen.Answer("gacha-4star.json"));
             using (PlayerSession session = OpenGacha())
             {
                 Click(session, GACHA + "AnchorCenter/GameObjectForSideMenu/SideMenu/Grid/PF_SideMenu(Clone)");
@@ -118,12 +117,12 @@ namespace Game.Tests
         [Fact]
         public void ShortMoneyAndPiecesShowTheirMessages()
         {
-            string user = File.ReadAllText(Path.Combine(PAGES, "User", "getUserData.json"))
+            string user = Screen.Page("User", "getUserData.json")
                 .Replace("\"friend_point\": 300", "\"friend_point\": 50").Replace("\"lon\": 50", "\"lon\": 10")
                 .Replace("\"master_coin\": 30", "\"master_coin\": 5").Replace("\"luna\": 12000", "\"luna\": 1000");
             server.SetAnswer(USER_PAGE, user);
             server.SetAnswer("page/Gacha/getSummonGachaInitData.aspx",
-                File.ReadAllText(Path.Combine(PAGES, "Gacha", "getSummonGachaInitData.json"))
+                Screen.Page("Gacha", "getSummonGachaInitData.json")
                     .Replace("\"piece_amount\": 25", "\"piece_amount\": 5"));
             using (PlayerSession session = OpenGacha())
             {
@@ -161,7 +160,7 @@ namespace Game.Tests
         [Fact]
         public void FullInventoryStopsTheDraw()
         {
-            server.SetAnswer(USER_PAGE, File.ReadAllText(Path.Combine(PAGES, "User", "getUserData.json"))
+            server.SetAnswer(USER_PAGE, Screen.Page("User", "getUserData.json")
                 .Replace("\"curCardCnt\": 3", "\"curCardCnt\": 50"));
             using (PlayerSession session = OpenGacha())
             {

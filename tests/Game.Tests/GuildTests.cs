@@ -2,6 +2,7 @@ using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Screen;
 
 namespace Game.Tests
 {
@@ -88,7 +89,7 @@ namespace Game.Tests
         {
             server.SetAnswer("page/Guild/guildFirstDataLoad.aspx", Answer("guild-member.json"));
             string today = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-            server.SetAnswer("page/Guild/guildInfo.aspx", Page("guildInfo.json").Replace("2020-01-01 10:00:00", today));
+            server.SetAnswer("page/Guild/guildInfo.aspx", Page("Guild", "guildInfo.json").Replace("2020-01-01 10:00:00", today));
             using (PlayerSession session = EnterGuild())
             {
                 Assert.Equal("완료", Text(session, MEMBERS + "guildMemberItem(Clone)/Buttons/GuildInfoButton/Label"));
@@ -154,23 +155,6 @@ namespace Game.Tests
             Click(session, "MainScene/UIRoot/AnchorBottomRight/sideMenu/buttonGuild");
             Assert.True(session.RunUntil(() => session.SceneName == "GuildScene", 600));
             return session;
-        }
-
-        // Another answer of the server stand-in, from stubs/GameServer/answers/.
-        private static string Answer(string file)
-        {
-            return System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "answers", file));
-        }
-
-        private static string Page(string file)
-        {
-            return System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "pages", "Guild", file));
-        }
-
-        private static void Click(PlayerSession session, string path)
-        {
-            Assert.True(session.WaitFor(path, 3000, 10) != null, "shown: " + path);
-            session.Click(path);
         }
 
         // The label's text once it is shown.

@@ -3,6 +3,7 @@ using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Screen;
 
 namespace Game.Tests
 {
@@ -203,18 +204,6 @@ namespace Game.Tests
             StartSceneTests.LogIn(session);
             Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
             return session;
-        }
-
-        // Another answer of the server stand-in, from stubs/GameServer/answers/.
-        private static string Answer(string file)
-        {
-            return System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "answers", file));
-        }
-
-        private static void Click(PlayerSession session, string path)
-        {
-            Assert.True(session.WaitFor(path, 3000, 10) != null, "shown: " + path);
-            session.Click(path);
         }
 
         private static string Text(string path)

@@ -3,6 +3,7 @@ using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Screen;
 
 namespace Game.Tests
 {
@@ -152,11 +153,6 @@ namespace Game.Tests
             Click(session, CENTER + "pfServerSelect(Clone)/StartButton");
             Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
             return session;
-        }
-
-        private static string Answer(string file)
-        {
-            return System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "answers", file));
         }
 
         private static string Label(PlayerSession session, string aPath)

@@ -3,6 +3,7 @@ using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Screen;
 
 namespace Game.Tests
 {
@@ -186,8 +187,7 @@ namespace Game.Tests
         [Fact]
         public void NicknameChecksTheEmptyNameThenSets()
         {
-            string userData = System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory,
-                "pages", "User", "getUserData.json"));
+            string userData = Screen.Page("User", "getUserData.json");
             server.SetAnswer("page/User/getUserData.aspx", userData.Replace("\"Pilot\"", "\"\""));
             using (PlayerSession session = PlayerSession.Start(null, server))
             {
@@ -268,12 +268,6 @@ namespace Game.Tests
         private static Vector3 Knob(string aPath)
         {
             return PlayerSession.Find(aPath).transform.localPosition;
-        }
-
-        private static void Click(PlayerSession session, string path)
-        {
-            Assert.True(session.WaitFor(path, 3000, 10) != null, "shown: " + path);
-            session.Click(path);
         }
     }
 }

@@ -4,6 +4,7 @@ using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Screen;
 
 namespace Game.Tests
 {
@@ -143,11 +144,6 @@ namespace Game.Tests
             return session;
         }
 
-        private static string Answer(string file)
-        {
-            return File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "answers", file));
-        }
-
         private static string Popup(PlayerSession session)
         {
             string path = TOP + "pfCommonPopup(Clone)/Popup/Label_Message";
@@ -159,12 +155,6 @@ namespace Game.Tests
         {
             GameObject go = PlayerSession.Find(path);
             return go == null ? null : go.GetComponent<UILabel>().text;
-        }
-
-        private static void Click(PlayerSession session, string path)
-        {
-            Assert.True(session.WaitFor(path, 3000, 10) != null, "shown: " + path);
-            session.Click(path);
         }
     }
 }

@@ -2,6 +2,7 @@ using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Screen;
 
 namespace Game.Tests
 {
@@ -85,7 +86,7 @@ namespace Game.Tests
         public void FoundBossIsJoinedWithItsFighters()
         {
             // The bosses were found just now: the list keeps those found less than 90 minutes ago.
-            string bosses = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "pages", "Raid", "getRaidBossData.json"));
+            string bosses = Screen.Page("Raid", "getRaidBossData.json");
             server.SetAnswer("page/Raid/getRaidBossData.aspx", bosses.Replace("2025-01-01 09:00:00", System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")).Replace("2025-01-01 09:30:00", System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
             using (PlayerSession session = EnterRaidLobby())
             {
@@ -200,18 +201,6 @@ namespace Game.Tests
             Click(session, "MainScene/UIRoot/AnchorBottomRight/buttonRaid");
             Assert.True(session.RunUntil(() => session.SceneName == "RaidLobbyScene", 600));
             return session;
-        }
-
-        // Another answer of the server stand-in, from stubs/GameServer/answers/.
-        private static string Answer(string file)
-        {
-            return System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "answers", file));
-        }
-
-        private static void Click(PlayerSession session, string path)
-        {
-            Assert.True(session.WaitFor(path, 3000, 10) != null, "shown: " + path);
-            session.Click(path);
         }
 
         private static string Text(string path)

@@ -4,6 +4,7 @@ using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Screen;
 
 namespace Game.Tests
 {
@@ -262,7 +263,7 @@ namespace Game.Tests
 
         private static string UserData(string from, string to)
         {
-            return File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "pages", "User", "getUserData.json")).Replace(from, to);
+            return Screen.Page("User", "getUserData.json").Replace(from, to);
         }
 
         private static string Popup(PlayerSession session)
@@ -275,12 +276,6 @@ namespace Game.Tests
         {
             GameObject go = PlayerSession.Find(path);
             return go == null ? null : go.GetComponent<UILabel>().text;
-        }
-
-        private static void Click(PlayerSession session, string path)
-        {
-            Assert.True(session.WaitFor(path, 3000, 10) != null, "shown: " + path);
-            session.Click(path);
         }
     }
 }

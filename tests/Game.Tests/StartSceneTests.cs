@@ -4,6 +4,7 @@ using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Screen;
 
 namespace Game.Tests
 {
@@ -97,12 +98,6 @@ namespace Game.Tests
             Click(session, CENTER + "buttonGuest");
             Click(session, CENTER + "pfLoginWarning(Clone)/buttonOK");
             Click(session, CENTER + "pfServerSelect(Clone)/StartButton");
-        }
-
-        private static void Click(PlayerSession session, string path)
-        {
-            Assert.True(session.WaitFor(path, 3000, 10) != null, "shown: " + path);
-            session.Click(path);
         }
     }
 }

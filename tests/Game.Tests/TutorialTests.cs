@@ -203,12 +203,11 @@ namespace Game.Tests
         // aNewCards: the new player's cards 1..4 and deck, for the card deck chapters.
         private PlayerSession OpenTutorial(string aUser = "user-tutorial-gacha.json", bool aNewCards = false)
         {
-            string answers = Path.Combine(System.AppContext.BaseDirectory, "answers");
-            server.SetAnswer("page/User/getUserData.aspx", File.ReadAllText(Path.Combine(answers, aUser)));
+            server.SetAnswer("page/User/getUserData.aspx", Screen.Answer(aUser));
             if (aNewCards)
             {
-                server.SetAnswer("page/CardDeck/getPlayerCardList.aspx", File.ReadAllText(Path.Combine(answers, "cards-tutorial.json")));
-                server.SetAnswer("page/CardDeck/getNormalCardDeck.aspx", File.ReadAllText(Path.Combine(answers, "deck-tutorial.json")));
+                server.SetAnswer("page/CardDeck/getPlayerCardList.aspx", Screen.Answer("cards-tutorial.json"));
+                server.SetAnswer("page/CardDeck/getNormalCardDeck.aspx", Screen.Answer("deck-tutorial.json"));
             }
             PlayerSession session = PlayerSession.Start(null, server);
             LogIn(session);
