@@ -77,25 +77,7 @@ public class ReadyToBattleCtr : MonoBehaviour
             friend.card_level = Convert.ToInt32(data["card_level"].ToString());
             friend.closeness = Convert.ToInt32(data["closeness"].ToString());
             friend.combined_force_date = DateTime.Parse(data["combined_force_date"].ToString());
-
-            Data_friendCardUid cardInfo = new Data_friendCardUid();
-            cardInfo.friend_uid = friend.player_uid;
-            ref_card refCard = InitGameManager.Ins.data_ref_card_list.SingleOrDefault(r => r.card_id == friend.delegatecard);
-            if (refCard != null)
-            {
-                cardInfo.friend_card = CardDataManager.Ins.ConvertRefCardToPlCard(refCard);
-                cardInfo.friend_card.card_level = friend.card_level;
-            }
-
-            GameObject go = Instantiate(Resources.Load(FRIEND_ITEM_PATH) as GameObject) as GameObject;
-            go.name = "Friend" + friend.player_uid;
-            go.transform.parent = goFriendGrid.transform;
-            go.transform.localScale = Vector3.one;
-            ReadyToBattleFriendListItem item = go.AddComponent<ReadyToBattleFriendListItem>();
-            item.readyToBattleCtr = this;
-            item.friendInfo = friend;
-            item.cardInfo = cardInfo;
-            item.friendType = FRIEND_TYPE.CURRENT_FRIEND;
+            AddHelperItem("Friend", friend.player_uid, friend.delegatecard, friend.card_level, FRIEND_TYPE.CURRENT_FRIEND).friendInfo = friend;
         }
 
         // Players who are not friends yet, offered as helpers too.
@@ -114,28 +96,36 @@ public class ReadyToBattleCtr : MonoBehaviour
                 reco.card_level = Convert.ToInt32(data["card_level"].ToString());
                 reco.curFriend = Convert.ToInt32(data["curFriend"].ToString());
                 reco.connect_date_time = Convert.ToDateTime(data["login_time"].ToString());
-
-                Data_friendCardUid cardInfo = new Data_friendCardUid();
-                cardInfo.friend_uid = reco.friend_uid;
-                ref_card refCard = InitGameManager.Ins.data_ref_card_list.SingleOrDefault(r => r.card_id == reco.delegateCard);
-                if (refCard != null)
-                {
-                    cardInfo.friend_card = CardDataManager.Ins.ConvertRefCardToPlCard(refCard);
-                    cardInfo.friend_card.card_level = reco.card_level;
-                }
-
-                GameObject go = Instantiate(Resources.Load(FRIEND_ITEM_PATH) as GameObject) as GameObject;
-                go.name = "Recommend" + reco.friend_uid;
-                go.transform.parent = goFriendGrid.transform;
-                go.transform.localScale = Vector3.one;
-                ReadyToBattleFriendListItem item = go.AddComponent<ReadyToBattleFriendListItem>();
-                item.readyToBattleCtr = this;
-                item.recoFriendInfo = reco;
-                item.cardInfo = cardInfo;
-                item.friendType = FRIEND_TYPE.RECOMMEND_FRIEND;
+                AddHelperItem("Recommend", reco.friend_uid, reco.delegateCard, reco.card_level, FRIEND_TYPE.RECOMMEND_FRIEND).recoFriendInfo = reco;
             }
         }
         goFriendGrid.GetComponent<UIGrid>().Reposition();
+    }
+
+    /// <summary>
+    /// A helper's row in the list (named aName + its uid), with its leader card made from the
+    /// reference card at the helper's card level.
+    /// </summary>
+    private ReadyToBattleFriendListItem AddHelperItem(string aName, int aUid, int aDelegateCard, int aCardLevel, FRIEND_TYPE aFriendType)
+    {
+        Data_friendCardUid cardInfo = new Data_friendCardUid();
+        cardInfo.friend_uid = aUid;
+        ref_card refCard = InitGameManager.Ins.data_ref_card_list.SingleOrDefault(r => r.card_id == aDelegateCard);
+        if (refCard != null)
+        {
+            cardInfo.friend_card = CardDataManager.Ins.ConvertRefCardToPlCard(refCard);
+            cardInfo.friend_card.card_level = aCardLevel;
+        }
+
+        GameObject go = Instantiate(Resources.Load(FRIEND_ITEM_PATH) as GameObject) as GameObject;
+        go.name = aName + aUid;
+        go.transform.parent = goFriendGrid.transform;
+        go.transform.localScale = Vector3.one;
+        ReadyToBattleFriendListItem item = go.AddComponent<ReadyToBattleFriendListItem>();
+        item.readyToBattleCtr = this;
+        item.cardInfo = cardInfo;
+        item.friendType = aFriendType;
+        return item;
     }
 
     /// <summary>
