@@ -461,6 +461,14 @@ public class PrefabManager : MonoBehaviour
         PF_NoticeIcon.AddComponent<NoticeIconCtr>();
         PF_WebViewCS.transform.Find("buttonCloseCS").gameObject.AddComponent<WebViewCSClostCtr>();
         PF_WebViewNotice.transform.Find("buttonCloseNotice").gameObject.AddComponent<WebViewCSClostCtr>();
+        // The card faces (CardMiniInfoCtr) in the deck slots of the PVP ready screen, deck view and result.
+        for (int i = 1; i <= 6; i++)
+        {
+            PF_PVPBattleReady_Screen.transform.Find("Main/MyPartyMember/CardSlot_" + i + "/pf_CardMini").gameObject.AddComponent<CardMiniInfoCtr>();
+            PF_PVPBattleReady_Screen.transform.Find("Main/EnemyPartyMember/CardSlot_" + i + "/pf_CardMini").gameObject.AddComponent<CardMiniInfoCtr>();
+            PF_PVPViewEnemyDeck_Popup.transform.Find("PartyMember/CardSlot_" + i + "/pf_CardMini").gameObject.AddComponent<CardMiniInfoCtr>();
+            PF_PVPBattleResult.transform.Find("VS1Result/BattleCard" + i + "/pf_CardMini").gameObject.AddComponent<CardMiniInfoCtr>();
+        }
     }
 
     // Each scene load takes one frame, as a bundle load would, then marks its prefabs loaded.

@@ -1,5 +1,5 @@
-// Stand-in for NGUI's UIInput: a text field keeping its value (shown on its label, if it has one);
-// onChange runs when the value changes, onSubmit when it is submitted. UIInput.Type is the
+// Stand-in for NGUI's UIInput: a text field keeping its value (shown on its label, if it has one,
+// and while it is empty the label's text from before the first change, the default text); onChange runs when the value changes, onSubmit when it is submitted. UIInput.Type is the
 // stand-in's way of typing into it.
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,6 +11,7 @@ public class UIInput : MonoBehaviour
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
 
     protected string mValue = "";
+    protected string mDefaultText;
 
     public string value
     {
@@ -24,7 +25,11 @@ public class UIInput : MonoBehaviour
                 UILabel l = label != null ? label : FindLabel();
                 if (l != null)
                 {
-                    l.text = v;
+                    if (mDefaultText == null)
+                    {
+                        mDefaultText = l.text;
+                    }
+                    l.text = v.Length > 0 ? v : mDefaultText;
                 }
                 EventDelegate.Execute(onChange);
             }

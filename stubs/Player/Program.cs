@@ -177,25 +177,33 @@ namespace Player
                         sceneDumpAt = -1;
                         PrintScreen("screen at frame " + session.Frame + ", before " + action.kind + " " + action.path);
                     }
-                    if (action.kind == "click")
+                    // An exception in the game's handler is logged and the run goes on, as the engine does.
+                    try
                     {
-                        Console.WriteLine("click " + action.path + " (frame " + session.Frame + ")");
-                        session.Click(action.path);
+                        if (action.kind == "click")
+                        {
+                            Console.WriteLine("click " + action.path + " (frame " + session.Frame + ")");
+                            session.Click(action.path);
+                        }
+                        else if (action.kind == "drag")
+                        {
+                            Console.WriteLine("drag " + action.path + " to " + action.text + " (frame " + session.Frame + ")");
+                            UICamera.Drag(PlayerSession.Find(action.path), PlayerSession.Find(action.text));
+                        }
+                        else if (action.kind == "pick")
+                        {
+                            Console.WriteLine("pick " + action.path + " \"" + action.text + "\" (frame " + session.Frame + ")");
+                            session.Pick(action.path, action.text);
+                        }
+                        else
+                        {
+                            Console.WriteLine("type " + action.path + " \"" + action.text + "\" (frame " + session.Frame + ")");
+                            session.Type(action.path, action.text);
+                        }
                     }
-                    else if (action.kind == "drag")
+                    catch (Exception e)
                     {
-                        Console.WriteLine("drag " + action.path + " to " + action.text + " (frame " + session.Frame + ")");
-                        UICamera.Drag(PlayerSession.Find(action.path), PlayerSession.Find(action.text));
-                    }
-                    else if (action.kind == "pick")
-                    {
-                        Console.WriteLine("pick " + action.path + " \"" + action.text + "\" (frame " + session.Frame + ")");
-                        session.Pick(action.path, action.text);
-                    }
-                    else
-                    {
-                        Console.WriteLine("type " + action.path + " \"" + action.text + "\" (frame " + session.Frame + ")");
-                        session.Type(action.path, action.text);
+                        Debug.LogException(e);
                     }
                 }
                 for (int i = 0; i < frames && !Engine.QuitRequested; i++)

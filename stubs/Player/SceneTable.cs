@@ -181,6 +181,13 @@ namespace Player
                     // PVPUIManager finds AnchorTop by name. LoadPVPScene's Awake takes PVPUIManager
                     // from UIRoot/PVPUIManager under it (made there), whose Awake takes LoadPVPScene back.
                     ("PVPScene/UIRoot/AnchorTop", new string[0]),
+                    // The PVP deck's six slots hold the card face script in the scene.
+                    ("PVPScene/UIRoot/PVPUIManager/Main_Screen/Info_Panel/DeckSelect_Tab/PartyMember/CardSlot_1/pf_CardMini", new[] { "CardMiniInfoCtr" }),
+                    ("PVPScene/UIRoot/PVPUIManager/Main_Screen/Info_Panel/DeckSelect_Tab/PartyMember/CardSlot_2/pf_CardMini", new[] { "CardMiniInfoCtr" }),
+                    ("PVPScene/UIRoot/PVPUIManager/Main_Screen/Info_Panel/DeckSelect_Tab/PartyMember/CardSlot_3/pf_CardMini", new[] { "CardMiniInfoCtr" }),
+                    ("PVPScene/UIRoot/PVPUIManager/Main_Screen/Info_Panel/DeckSelect_Tab/PartyMember/CardSlot_4/pf_CardMini", new[] { "CardMiniInfoCtr" }),
+                    ("PVPScene/UIRoot/PVPUIManager/Main_Screen/Info_Panel/DeckSelect_Tab/PartyMember/CardSlot_5/pf_CardMini", new[] { "CardMiniInfoCtr" }),
+                    ("PVPScene/UIRoot/PVPUIManager/Main_Screen/Info_Panel/DeckSelect_Tab/PartyMember/CardSlot_6/pf_CardMini", new[] { "CardMiniInfoCtr" }),
                     ("PVPScene", new[] { "LoadPVPScene" }),
                 }
             },
@@ -295,11 +302,18 @@ namespace Player
 
         /// <summary>
         /// Inspector values of a scene's scripts (kept in the scene file in Unity): the path of the
-        /// script's object and its class, the field and its value.
+        /// script's object and its class, the field (or property) and its value.
         /// </summary>
         private static readonly Dictionary<string, (string path, string component, string field, object value)[]> values =
             new Dictionary<string, (string path, string component, string field, object value)[]>
         {
+            {
+                // The find tab's nickname input shows its default text while it is empty.
+                "FriendScene", new[]
+                {
+                    ("UIRoot/AnchorCenter/FindFriend/NickNameWriteForRequest/WriteNickName/Label", "UILabel", "text", (object)"친구를 요청할 닉네임을 입력해 주세요."),
+                }
+            },
             {
                 // The raid map's areas: one area id for each raid level (3401NN is level 1's area
                 // NN, 3402NN level 2's...), the area's kind.
@@ -500,7 +514,15 @@ namespace Player
                 foreach (var value in set)
                 {
                     Component script = Find(value.path).GetComponent(GameType(value.component));
-                    script.GetType().GetField(value.field).SetValue(script, value.value);
+                    var field = script.GetType().GetField(value.field);
+                    if (field != null)
+                    {
+                        field.SetValue(script, value.value);
+                    }
+                    else
+                    {
+                        script.GetType().GetProperty(value.field).SetValue(script, value.value);
+                    }
                 }
             }
             events.TryGetValue(scene, out var calls);

@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -99,6 +100,7 @@ namespace UnityEngine
         {
             GameObject g = new GameObject(name, parent.go.inScene);
             g.placeholder = true;
+            g.madeByLookup = true;
             g.transform.parentT = parent;
             parent.children.Add(g.transform);
             Register(g);
@@ -177,6 +179,88 @@ namespace UnityEngine
             }
             concreteCache[(type, baseType)] = found;
             return found;
+        }
+
+        private static readonly Dictionary<Assembly, HashSet<Type>> addedByCode = new Dictionary<Assembly, HashSet<Type>>();
+        private static Dictionary<short, OpCode> opCodes;
+
+        // Whether the code of the type's assembly adds the component itself (AddComponent<T>() or
+        // AddComponent(typeof(T)) in a method body): such a script is never part of missing art.
+        internal static bool AddedByCode(Type type)
+        {
+            if (!addedByCode.TryGetValue(type.Assembly, out HashSet<Type> added))
+            {
+                added = new HashSet<Type>();
+                const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance
+                    | BindingFlags.Static | BindingFlags.DeclaredOnly;
+                foreach (Type t in type.Assembly.GetTypes())
+                {
+                    List<MethodBase> methods = new List<MethodBase>(t.GetMethods(all));
+                    methods.AddRange(t.GetConstructors(all));
+                    foreach (MethodBase m in methods)
+                    {
+                        byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+                        if (il != null)
+                        {
+                            ReadAddedComponents(m.Module, il, added);
+                        }
+                    }
+                }
+                addedByCode[type.Assembly] = added;
+            }
+            return added.Contains(type);
+        }
+
+        private static void ReadAddedComponents(Module module, byte[] il, HashSet<Type> added)
+        {
+            if (opCodes == null)
+            {
+                opCodes = new Dictionary<short, OpCode>();
+                foreach (FieldInfo f in typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static))
+                {
+                    OpCode code = (OpCode)f.GetValue(null);
+                    opCodes[code.Value] = code;
+                }
+            }
+            Type lastType = null;
+            for (int i = 0; i < il.Length;)
+            {
+                OpCode op = opCodes[il[i] == 0xFE ? unchecked((short)(0xFE00 | il[i + 1])) : il[i]];
+                i += op.Size;
+                int size;
+                switch (op.OperandType)
+                {
+                    case OperandType.InlineNone: size = 0; break;
+                    case OperandType.ShortInlineBrTarget:
+                    case OperandType.ShortInlineI:
+                    case OperandType.ShortInlineVar: size = 1; break;
+                    case OperandType.InlineVar: size = 2; break;
+                    case OperandType.InlineI8:
+                    case OperandType.InlineR: size = 8; break;
+                    case OperandType.InlineSwitch: size = 4 + 4 * BitConverter.ToInt32(il, i); break;
+                    default: size = 4; break;
+                }
+                try
+                {
+                    if (op.OperandType == OperandType.InlineTok || op.OperandType == OperandType.InlineType)
+                    {
+                        lastType = module.ResolveType(BitConverter.ToInt32(il, i));
+                    }
+                    else if (op.OperandType == OperandType.InlineMethod)
+                    {
+                        MethodBase called = module.ResolveMethod(BitConverter.ToInt32(il, i));
+                        if (called.Name == "AddComponent" && called.DeclaringType == typeof(GameObject))
+                        {
+                            added.Add(called.IsGenericMethod ? called.GetGenericArguments()[0] : lastType);
+                        }
+                    }
+                }
+                catch (ArgumentException)
+                {
+                    // a token of a generic context or of another kind of member
+                }
+                i += size;
+            }
         }
 
         // ----- destroying -----
@@ -324,6 +408,7 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject clone = CloneStructure(source, map);
             clone.placeholder = IsPlaceholderContext(source);
+            clone.madeByLookup = false;
             foreach (KeyValuePair<Object, Object> pair in map)
             {
                 if (pair.Key is Component from && !(from is Transform))
@@ -388,6 +473,7 @@ namespace UnityEngine
             clone.tag = source.tag;
             clone.layer = source.layer;
             clone.placeholder = source.placeholder;
+            clone.madeByLookup = source.madeByLookup;
             map[source] = clone;
             Transform st = source.transform;
             Transform ct = clone.transform;

@@ -1,7 +1,8 @@
 // Stand-in for Unity's UnityEngine.GameObject: a named node of the scene hierarchy holding
 // components; activation, component lookup, tags and layers, Find and SendMessage.
 // Placeholders (missing art, see Engine.Placeholder): GetComponent of a missing component adds it,
-// but for a script of the game's only where the game's code has put none of its own on the object.
+// but for a script of the game's only where the game's code has put none of its own on the object
+// and never one that the game's code adds itself somewhere (Unity answers null there).
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +17,8 @@ namespace UnityEngine
         [NonSerialized] internal bool selfActive = true;
         [NonSerialized] internal bool inScene;
         [NonSerialized] internal bool placeholder;
+        // Made by a lookup on a placeholder (missing art), not by the game's code.
+        [NonSerialized] internal bool madeByLookup;
         [NonSerialized] internal bool keepOnLoad;
         [NonSerialized] internal bool beingDestroyed;
         [NonSerialized] internal bool registered;
@@ -177,7 +180,8 @@ namespace UnityEngine
                     return c;
                 }
             }
-            if (Engine.IsPlaceholderContext(this) && !AssembledByGame(type))
+            if (Engine.IsPlaceholderContext(this) && !AssembledByGame(type)
+                && (type.Assembly == typeof(GameObject).Assembly || !Engine.AddedByCode(type)))
             {
                 Type concrete = Engine.ConcreteComponentType(type);
                 if (concrete != null)

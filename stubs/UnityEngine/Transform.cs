@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.Transform: the hierarchy (parent, children, Find by "a/b" path)
 // and the local and world position, rotation and scale. On placeholders, Find/FindChild of a
-// missing path makes blank placeholder children along the path.
+// missing path makes blank placeholder children along the path, but not a missing member of a
+// numbered series of children that the game's code made.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -160,7 +161,7 @@ namespace UnityEngine
                 }
                 if (next == null)
                 {
-                    if (!makeMissing || part.EndsWith("(Clone)"))
+                    if (!makeMissing || part.EndsWith("(Clone)") || t.children.Exists(c => !c.go.madeByLookup && !c.destroyed && SameSeries(c.go.name, part)))
                     {
                         return null;
                     }
@@ -169,6 +170,15 @@ namespace UnityEngine
                 t = next;
             }
             return t;
+        }
+
+        // Two names of one numbered series (Unit_p1_1, Unit_p1_4): a missing member of a series whose
+        // members the game's code made is one the game did not make, not missing art.
+        private static bool SameSeries(string a, string b)
+        {
+            char[] digits = "0123456789".ToCharArray();
+            string stem = a.TrimEnd(digits);
+            return stem.Length > 0 && stem.Length < a.Length && b.Length > stem.Length && b.TrimEnd(digits) == stem;
         }
 
         public Transform FindChild(string name)

@@ -44,6 +44,20 @@ namespace Game.Tests
             }
         }
 
+        // A list card dragged in, then a swap of two deck cards: the deck card asked for the list
+        // card's script (CardDeckListCardCtr) has none, so the swap is no second card of an origin.
+        [Fact]
+        public void DeckSwapAfterAListCardIsNoSecondOfAnOrigin()
+        {
+            using (PlayerSession session = OpenCards())
+            {
+                Drag(session, LIST + "5006", DECK + "CardSlot_3/pf_CardMini");
+                Drag(session, DECK + "CardSlot_1/pf_CardMini", DECK + "CardSlot_2/pf_CardMini");
+                Assert.DoesNotContain(Message.Ins.CARDDECK_EXCEPTION_SAME_ORIGIN, PlayerSession.Dump());
+                Assert.Equal(new[] { 5001, 5002, 5001, 5006, 0, 0, 0 }, CardDeckDataManager.Ins.cardDeckInfoList[0].ps_cardUid);
+            }
+        }
+
         [Fact]
         public void EnhanceShowsTheAnswersCardAndAsksForALevelledMaterial()
         {

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using GameServer;
@@ -122,6 +123,36 @@ namespace Game.Tests
                 Click(session, result + "ButtonSet/Confirm_Button");
                 Assert.True(session.RunUntil(() => session.SceneName == "PVPScene", 600), "back to PVPScene");
             }
+        }
+
+        /// <summary>
+        /// A lost fight (the opponents' attack raised): the defeat marks the player's own units dead,
+        /// walking Unit_p1_1.. up to the first one the battle did not make, and ends on the result
+        /// with nothing thrown.
+        /// </summary>
+        [Fact]
+        public void LostFightEndsOnTheResult()
+        {
+            server.SetAnswer("page/PVP/Load_EnemyUserInfo_List.aspx", Page("PVP", "Load_EnemyUserInfo_List.json").Replace("\"atk\": 300", "\"atk\": 30000"));
+            TextWriter error = Console.Error;
+            StringWriter log = new StringWriter();
+            Console.SetError(log);
+            try
+            {
+                using (PlayerSession session = OpenPvp())
+                {
+                    Click(session, ENEMY + "/BattleStart_Button");
+                    Click(session, TOP + "PF_PVPBattleReady_Screen(Clone)/Main/BattleStart_Button");
+                    Assert.NotNull(session.WaitFor(TOP + "PF_PVPBattleResult(Clone)/ButtonSet/Confirm_Button", 6000, 10));
+                    Assert.Equal("lose_text", PlayerSession.Find(TOP + "PF_PVPBattleResult(Clone)/ResultTitle/TitleMent_Spr").GetComponent<UISprite>().spriteName);
+                    Assert.Equal(3, PlayerSession.Find("BattleScene/UIRoot/AnchorLeft/CardLeft").transform.childCount);
+                }
+            }
+            finally
+            {
+                Console.SetError(error);
+            }
+            Assert.DoesNotContain("Exception", log.ToString());
         }
 
         // The guest login, then the lobby's mission button and the gate's PVP button.
