@@ -20,6 +20,7 @@ public class FriendListTab : MonoBehaviour {
 	GameObject allMessageButton;
 
 	List<GameObject> friendItemList = new List<GameObject>();
+	List<Data_friendList> acceptedFriends = new List<Data_friendList>();
 
 	public bool isNowFriendDelete = false;
 	public bool isNowSendFriendPoint = false;
@@ -53,18 +54,58 @@ public class FriendListTab : MonoBehaviour {
 		GameObject itemPrefab = Resources.Load(ITEM_PREFAB_PATH) as GameObject;
 		foreach (Data_friendList friend in friends)
 		{
-			GameObject go = Instantiate(itemPrefab) as GameObject;
-			go.transform.parent = grid.transform;
-			go.transform.localScale = Vector3.one;
-			go.transform.localPosition = Vector3.zero;
-
-			FriendListItem fli = go.AddComponent<FriendListItem>();
-			fli.friendListTab = this;
-			fli.friendInfo = friend;
-			friendItemList.Add(go);
+			AddItem(itemPrefab, friend);
 		}
 
 		friendCountLabel.text = friends.Count.ToString();
+		grid.GetComponent<UIGrid>().Reposition();
+		friendListScrollView.ResetPosition();
+	}
+
+	void AddItem(GameObject itemPrefab, Data_friendList friend)
+	{
+		GameObject go = Instantiate(itemPrefab) as GameObject;
+		go.transform.parent = grid.transform;
+		go.transform.localScale = Vector3.one;
+		go.transform.localPosition = Vector3.zero;
+
+		FriendListItem fli = go.AddComponent<FriendListItem>();
+		fli.friendListTab = this;
+		fli.friendInfo = friend;
+		friendItemList.Add(go);
+	}
+
+	/// <summary>
+	/// The player of an accepted request joins the list and its count (closeness 0, no friend
+	/// points given yet). The tab is hidden then, so the row is made when it shows: a row's
+	/// FriendListItem wakes only once shown, and its Awake clears what was set before.
+	/// </summary>
+	public void AddFriend(Data_FriendRequest_there request)
+	{
+		Data_friendList friend = new Data_friendList();
+		friend.player_uid = request.player_uid;
+		friend.nick_name = request.nick_name;
+		friend.player_level = request.player_level;
+		friend.delegatecard = request.delegatecard;
+		friend.card_level = request.card_level;
+		friend.login_time = request.login_time;
+		FriendDataManager.Ins.userFriend_List.Add(friend);
+		acceptedFriends.Add(friend);
+		friendCountLabel.text = FriendDataManager.Ins.userFriend_List.Count.ToString();
+	}
+
+	void OnEnable()
+	{
+		if (acceptedFriends.Count == 0)
+		{
+			return;
+		}
+		GameObject itemPrefab = Resources.Load(ITEM_PREFAB_PATH) as GameObject;
+		foreach (Data_friendList friend in acceptedFriends)
+		{
+			AddItem(itemPrefab, friend);
+		}
+		acceptedFriends.Clear();
 		grid.GetComponent<UIGrid>().Reposition();
 		friendListScrollView.ResetPosition();
 	}

@@ -72,14 +72,22 @@ public class FriendManager : MonoBehaviour
 		goTopInfo.AddComponent<TopInfoCtr>();
 		UIEventListener.Get(goTopInfo.transform.FindChild("BackButton").gameObject).onClick = ClickBackButton;
 
-		// The unread and pending counts light the tabs' badges.
 		yield return StartCoroutine(FriendDataManager.Ins.CountNotice());
-		SetNoticeIcon(goTabButtons[1], FriendDataManager.Ins.friendRequestCnt > 0);
-		SetNoticeIcon(goTabButtons[4], FriendDataManager.Ins.unreadMessageCnt > 0);
+		UpdateNoticeIcons();
 
 		SceneManager.Ins.SetScaleScreenSize(tranUIRoot.FindChild("AnchorCenter").gameObject);
 		SceneManager.Ins.SetScaleScreenSize(tranUIRoot.FindChild("AnchorTopLeft").gameObject);
 		SceneManager.Ins.CompleteToLoadScene();
+	}
+
+	/// <summary>
+	/// The pending requests and unread messages light the tabs' badges; the tabs call this again as
+	/// they are handled.
+	/// </summary>
+	public void UpdateNoticeIcons()
+	{
+		SetNoticeIcon(goTabButtons[1], FriendDataManager.Ins.friendRequestCnt > 0);
+		SetNoticeIcon(goTabButtons[4], FriendDataManager.Ins.unreadMessageCnt > 0);
 	}
 
 	private void SetNoticeIcon(GameObject aButton, bool aOn)

@@ -38,7 +38,7 @@ public class GuildInfoPanelForProfile : MonoBehaviour
         {
             return;
         }
-        emblem_Sprite.spriteName = guildInfo.guild_emblem.ToString();
+        emblem_Sprite.spriteName = "emblem" + guildInfo.guild_emblem;
         name_Label.text = guildInfo.guild_name;
         level_Label.text = "Lv." + guildInfo.guild_level;
         master_Label.text = guildInfo.guild_master_name;

@@ -8,6 +8,7 @@ using UnityEngine;
 public class GuildPrefabManager
 {
     private static GuildPrefabManager instance = null;
+    private const int EMBLEM_COUNT = 10;
 
     public static GuildPrefabManager Ins
     {
@@ -26,6 +27,7 @@ public class GuildPrefabManager
     public GameObject guildMemberItem;
     public GameObject guildMemberManagement;
     public GameObject guildHistoryItem;
+    public GameObject guildEmblemSelect;
 
     private GuildPrefabManager()
     {
@@ -34,6 +36,26 @@ public class GuildPrefabManager
         guildMemberItem = Engine.Placeholder("guildMemberItem");
         guildMemberManagement = Engine.Placeholder("guildMemberManagement");
         guildHistoryItem = Engine.Placeholder("guildHistoryItem");
+        guildEmblemSelect = Engine.Placeholder("guildEmblemSelect");
+        PlaceEmblemSelect();
+    }
+
+    /// <summary>
+    /// The emblem picker's script and its inspector arrays: the emblems (Emblem_1 to Emblem_10 in
+    /// its grid, named as its OnClickEmblem reads them) and the highlight sprite of each.
+    /// </summary>
+    private void PlaceEmblemSelect()
+    {
+        GuildEmblemSelect emblemSelect = guildEmblemSelect.AddComponent<GuildEmblemSelect>();
+        Transform grid = guildEmblemSelect.transform.Find("GuildEmblemTable/ScrollViewPanel/Grid");
+        emblemSelect.goEmblemArray = new GameObject[EMBLEM_COUNT];
+        emblemSelect.selectSpriteArray = new UISprite[EMBLEM_COUNT];
+        for (int i = 0; i < EMBLEM_COUNT; i++)
+        {
+            Transform emblem = grid.Find("Emblem_" + (i + 1));
+            emblemSelect.goEmblemArray[i] = emblem.gameObject;
+            emblemSelect.selectSpriteArray[i] = emblem.Find("Select").gameObject.AddComponent<UISprite>();
+        }
     }
 
     /// <summary>

@@ -18,6 +18,7 @@ public class GuildSearch : MonoBehaviour
     private UIScrollView scrollView;
     private GameObject grid;
     private List<GameObject> itemList = new List<GameObject>();
+    private List<player_guild_list> guildList = new List<player_guild_list>();
 
     void Awake()
     {
@@ -61,6 +62,7 @@ public class GuildSearch : MonoBehaviour
             Destroy(old);
         }
         itemList.Clear();
+        guildList.Clear();
 
         GameObject itemPrefab = Resources.Load(ITEM_PREFAB_PATH) as GameObject;
         foreach (IDictionary data in (IList)reader["player_guild_list"])
@@ -85,9 +87,10 @@ public class GuildSearch : MonoBehaviour
             go.transform.FindChild("GuildName_Label").GetComponent<UILabel>().text = guild.guild_name;
             go.transform.FindChild("GuildLevel_Label").GetComponent<UILabel>().text = "Lv." + guild.guild_level;
             go.transform.FindChild("GuildMember_Label").GetComponent<UILabel>().text = guild.guild_member_count.ToString();
-            go.transform.FindChild("GuildEmblem_Spr").GetComponent<UISprite>().spriteName = guild.guild_emblem.ToString();
+            go.transform.FindChild("GuildEmblem_Spr").GetComponent<UISprite>().spriteName = "emblem" + guild.guild_emblem;
             UIEventListener.Get(go).onClick = (item) => OpenGuildInfo(guild);
             itemList.Add(go);
+            guildList.Add(guild);
         }
 
         grid.GetComponent<UIGrid>().Reposition();
@@ -103,9 +106,27 @@ public class GuildSearch : MonoBehaviour
         panel.AddComponent<GuildInfoPanel>().InitGuildJoinPanel(guild);
     }
 
+    /// <summary>
+    /// Asks first, as the guild takes members: at once (guild_join_open 1) or by its approval; Yes
+    /// sends the request, No sends nothing.
+    /// </summary>
     public void GuildJoinRequest(int guild_uid, GameObject listItem)
     {
-        StartCoroutine(CoGuildJoinRequest(guild_uid, listItem));
+        player_guild_list guild = guildList.Find(x => x.guild_uid == guild_uid);
+        string message = guild.guild_join_open == 1 ? Message.Ins.GUILD_JOIN_INFO : Message.Ins.GUILD_JOIN_REQUEST_INFO;
+        PopUpManager.Instance.PopUp_YesORNo(guild.guild_name + message, (yes) =>
+        {
+            Destroy(yes.transform.parent.parent.gameObject);
+            StartCoroutine(CoGuildJoinRequest(guild_uid, listItem));
+        }, (no) => EnableListItem(listItem));
+    }
+
+    void EnableListItem(GameObject listItem)
+    {
+        if (listItem != null)
+        {
+            listItem.collider.enabled = true;
+        }
     }
 
     /// <summary>
@@ -147,9 +168,6 @@ public class GuildSearch : MonoBehaviour
                 PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.GUILD_TARGET_GUILD_NOT_EXIST, null);
                 break;
         }
-        if (listItem != null)
-        {
-            listItem.collider.enabled = true;
-        }
+        EnableListItem(listItem);
     }
 }

@@ -50,7 +50,7 @@ public class MessageItem : MonoBehaviour {
 		go.GetComponent<BoxCollider>().enabled = false;
 		StartCoroutine(EffectManager.Ins.ClickButton(go));
 
-		messageInfo.read_check = true;
+		messageTab.MarkRead(messageInfo);
 		newIcon.SetActive(false);
 
 		FriendDataManager.Ins.friendManager.goDialoguePanel.SetActive(true);

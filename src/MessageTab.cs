@@ -93,6 +93,7 @@ public class MessageTab : MonoBehaviour {
 			messageItemList.Add(go);
 		}
 		FriendDataManager.Ins.unreadMessageCnt = unread;
+		FriendDataManager.Ins.friendManager.UpdateNoticeIcons();
 
 		grid.GetComponent<UIGrid>().Reposition();
 		messageScrollView.ResetPosition();
@@ -134,9 +135,23 @@ public class MessageTab : MonoBehaviour {
 		if (www.error != null)
 			yield break;
 
+		MarkRead(sendGameObject.GetComponent<MessageItem>().messageInfo);
 		messageItemList.Remove(sendGameObject);
 		Destroy(sendGameObject);
 		grid.GetComponent<UIGrid>().repositionNow = true;
+	}
+
+	/// <summary>
+	/// A message read or deleted is no longer unread; the tab's badge follows the unread left.
+	/// </summary>
+	public void MarkRead(Data_friendMessage message)
+	{
+		if (!message.read_check)
+		{
+			message.read_check = true;
+			FriendDataManager.Ins.unreadMessageCnt--;
+		}
+		FriendDataManager.Ins.friendManager.UpdateNoticeIcons();
 	}
 
 	public IEnumerator DeleteAllMessage()
@@ -155,6 +170,7 @@ public class MessageTab : MonoBehaviour {
 		}
 		messageItemList.Clear();
 		FriendDataManager.Ins.unreadMessageCnt = 0;
+		FriendDataManager.Ins.friendManager.UpdateNoticeIcons();
 		messageScrollView.ResetPosition();
 	}
 }

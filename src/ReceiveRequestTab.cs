@@ -69,6 +69,9 @@ public class ReceiveRequestTab : MonoBehaviour {
 			itemList.Add(go);
 		}
 
+		FriendDataManager.Ins.friendRequestCnt = itemList.Count;
+		FriendDataManager.Ins.friendManager.UpdateNoticeIcons();
+
 		grid.GetComponent<UIGrid>().Reposition();
 		receiveRequestScrollView.ResetPosition();
 	}
@@ -135,7 +138,7 @@ public class ReceiveRequestTab : MonoBehaviour {
 			case 0:
 				PopUpManager.Instance.displayerPopup_ReadyToTouch("[FFFF00]" + friendInfo.nick_name + "[FFFFFF]" + Message.Ins.FRIEND_SUCCESS, null);
 				RemoveItem(sendGameObject);
-				FriendDataManager.Ins.friendRequestCnt = Mathf.Max(0, FriendDataManager.Ins.friendRequestCnt - 1);
+				FriendDataManager.Ins.friendManager.goFriendList.GetComponent<FriendListTab>().AddFriend(friendInfo);
 				break;
 			case 1:
 				PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.FRIEND_MAX_NOTICES, null);
@@ -168,13 +171,17 @@ public class ReceiveRequestTab : MonoBehaviour {
 			yield break;
 
 		RemoveItem(sendGameObject);
-		FriendDataManager.Ins.friendRequestCnt = Mathf.Max(0, FriendDataManager.Ins.friendRequestCnt - 1);
 	}
 
+	/// <summary>
+	/// A handled request's row goes away, and the tab's badge follows the requests left.
+	/// </summary>
 	void RemoveItem(GameObject item)
 	{
 		itemList.Remove(item);
 		Destroy(item);
 		grid.GetComponent<UIGrid>().repositionNow = true;
+		FriendDataManager.Ins.friendRequestCnt = itemList.Count;
+		FriendDataManager.Ins.friendManager.UpdateNoticeIcons();
 	}
 }

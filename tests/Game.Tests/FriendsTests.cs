@@ -116,7 +116,10 @@ namespace Game.Tests
                 Assert.Equal("[FFFF00]노을[FFFFFF] 님의 친구요청을 거절하시겠습니까?", Text(TOP + "PF_Dialogue_Common2(Clone)/NoticeLabel/NoticeText"));
                 Click(session, confirm);
                 Assert.True(session.RunUntil(() => PlayerSession.Find(received) == null, 300));
-                Assert.Equal(0, FriendDataManager.Ins.friendRequestCnt);
+                Assert.Null(PlayerSession.Find(F + "TabButtons/ReceiveRequestButton/PF_NoticeIcon"));
+                Click(session, F + "TabButtons/FriendListButton");
+                Assert.Equal("3", Text(F + "FriendList/FriendCount/Label"));
+                Assert.Equal("구름", Text(F + "FriendList/MainPanel/ScrollView/Grid/PF_Item_FriendList(Clone)#3/RankAndNickName/NIckNameLabel"));
             }
         }
 
@@ -131,6 +134,7 @@ namespace Game.Tests
                 Click(session, F + "TabButtons/MessageButton");
                 Click(session, item + "/ReadButton");
                 Assert.Equal("오늘 같이 레이드 가요!", Text(TOP + "PF_Dialogue_Common2(Clone)/ShowText/ShowTextField"));
+                Assert.Null(PlayerSession.Find(F + "TabButtons/MessageButton/PF_NoticeIcon"));
                 Click(session, TOP + "PF_Dialogue_Common2(Clone)/Button/ReplyButton");
                 Assert.NotNull(session.WaitFor(reply, 300, 10));
                 Assert.Equal("[FFFF00]한별[FFFFFF] 에게", Text(reply + "NameLabel/SimpleLabel"));

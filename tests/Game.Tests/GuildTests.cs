@@ -1,3 +1,4 @@
+using System.Linq;
 using GameServer;
 using Player;
 using UnityEngine;
@@ -26,7 +27,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PlayerWithoutGuildSearchesViewsAsksAndCreates()
+        public void PlayerWithoutGuildSearchesViewsAndCreates()
         {
             using (PlayerSession session = EnterGuild())
             {
@@ -41,13 +42,53 @@ namespace Game.Tests
                 string panel = TOP + "guildInfoPanel(Clone)/RightPanel/";
                 Assert.Equal("Lyra", Text(session, panel + "ScrollView/Grid/guildMemberItem(Clone)#2/TextField/NickName"));
                 Assert.Equal("15", Text(session, panel + "GuildMemberCount/MaxCount"));
-                Click(session, panel + "RequestButton");
-                Assert.Equal("길드에 가입 신청 되었습니다.", Text(session, POPUP));
-                Click(session, TOP + "pfCommonPopup(Clone)/TouchPanel");
+                Click(session, panel + "CloseButton");
                 string create = CENTER + "NormalUserPanel/GuildCreate/";
+                Click(session, create + "Emblem");
+                Click(session, TOP + "guildEmblemSelect(Clone)/GuildEmblemTable/ScrollViewPanel/Grid/Emblem_3");
+                Click(session, TOP + "guildEmblemSelect(Clone)/Buttons/SelectButton");
+                Assert.True(session.RunUntil(() => PlayerSession.Find(create + "Emblem").GetComponent<UISprite>().spriteName == "emblem3", 100));
                 session.Type(create + "GuildName/Input", "북두칠성");
                 Click(session, create + "CreateButton");
                 Assert.Equal("길드가 창설되었습니다.", Text(session, POPUP));
+            }
+        }
+
+        [Fact]
+        public void CreationIsCheckedBeforeSending()
+        {
+            server.SetAnswer("page/Guild/guildFirstDataLoad.aspx", Answer("guild-create-needs-more.json"));
+            using (PlayerSession session = EnterGuild())
+            {
+                int requests = server.Requests.Count;
+                Assert.Equal("길드 이름에는 띄워쓰기와 특수 문자를 사용 할 수 없습니다.", Create(session, "운영자 길드 입니다!!"));
+                Assert.Equal("한글2~8자 또는 영문2~16자 이내로 입력해 주세요.", Create(session, "은하수길드에오신것을환영"));
+                Assert.Equal("길드를 창설할수 없습니다.\n루나가 부족하거나 플레이어의 레벨이 낮습니다.", Create(session, "북두칠성"));
+                Assert.DoesNotContain(server.Requests.Skip(requests), r => r.Contains("page/Guild/guildCreate.aspx"));
+            }
+        }
+
+        [Fact]
+        public void JoiningAsksAsTheGuildTakesMembers()
+        {
+            using (PlayerSession session = EnterGuild())
+            {
+                string search = CENTER + "NormalUserPanel/GuildSearch/";
+                string request = TOP + "guildInfoPanel(Clone)/RightPanel/RequestButton";
+                Assert.NotNull(session.WaitFor(search + "SearchInput", 600, 10));
+                session.Type(search + "SearchInput", "은하");
+                Click(session, search + "SearchButton");
+                Click(session, search + "ScrollView/Grid/PF_Item_GuildSearch(Clone)");
+                int requests = server.Requests.Count;
+                Click(session, request);
+                Assert.Equal("은하수 길드에 가입하시겠습니까? \n [FFFF00]해당 길드는 승인 없이 즉시 가입됩니다.[-]", Text(session, POPUP));
+                Click(session, TOP + "pfCommonPopup(Clone)/Popup/ButtonNo");
+                Click(session, search + "ScrollView/Grid/PF_Item_GuildSearch(Clone)#2");
+                Click(session, request);
+                Assert.Equal("은하철도 길드에 가입 신청하시겠습니까? \n [FFFF00]신청 후 3일간 응답이 없는 경우 자동 취소 됩니다.[-]", Text(session, POPUP));
+                Assert.DoesNotContain(server.Requests.Skip(requests), r => r.Contains("page/Guild/guildJoinRequest.aspx"));
+                Click(session, TOP + "pfCommonPopup(Clone)/Popup/ButtonYes");
+                Assert.Equal("길드에 가입 신청 되었습니다.", Text(session, POPUP));
             }
         }
 
@@ -155,6 +196,17 @@ namespace Game.Tests
             Click(session, "MainScene/UIRoot/AnchorBottomRight/sideMenu/buttonGuild");
             Assert.True(session.RunUntil(() => session.SceneName == "GuildScene", 600));
             return session;
+        }
+
+        // Types the guild's name, asks to create it and gives the popup's message (then closes it).
+        private static string Create(PlayerSession session, string name)
+        {
+            Assert.NotNull(session.WaitFor(CENTER + "NormalUserPanel/GuildCreate/GuildName/Input", 600, 10));
+            session.Type(CENTER + "NormalUserPanel/GuildCreate/GuildName/Input", name);
+            Click(session, CENTER + "NormalUserPanel/GuildCreate/CreateButton");
+            string message = Text(session, POPUP);
+            Click(session, TOP + "pfCommonPopup(Clone)/TouchPanel");
+            return message;
         }
 
         // The label's text once it is shown.
