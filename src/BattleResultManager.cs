@@ -34,7 +34,7 @@ public class BattleResultManager : MonoBehaviour
 	private UILabel labelCoin;
 	private UILabel labelExp;
 	private UILabel labelClearTime;
-	private GameObject[] goStars = new GameObject[3];
+	private StarSystemCtr starSystem;
 	private GameObject goConfirmButton;
 	private GameObject goReplayButton;
 	private GameObject goNextButton;
@@ -46,10 +46,7 @@ public class BattleResultManager : MonoBehaviour
 		labelCoin = spriteBG.FindChild("labelCoin").GetComponent<UILabel>();
 		labelExp = spriteBG.FindChild("labelExp").GetComponent<UILabel>();
 		labelClearTime = spriteBG.FindChild("labelClearTime").GetComponent<UILabel>();
-		for (int i = 0; i < goStars.Length; i++)
-		{
-			goStars[i] = spriteBG.FindChild("Stars").FindChild("star" + (i + 1)).gameObject;
-		}
+		starSystem = spriteBG.FindChild("Stars").GetComponent<StarSystemCtr>();
 
 		goConfirmButton = spriteBG.FindChild("Btn_Confirm").gameObject;
 		goReplayButton = spriteBG.FindChild("Btn_Replay").gameObject;
@@ -71,9 +68,9 @@ public class BattleResultManager : MonoBehaviour
 		labelCoin.text = BattleDataManager.Ins.battleGetCoin.ToString("N0");
 		labelExp.text = (refArea != null ? refArea.area_capsule : 0).ToString("N0");
 		labelClearTime.text = TimeSpan.FromSeconds(BattleDataManager.Ins.clearTime).ToString(@"mm\:ss");
-		goStars[0].SetActive(BattleDataManager.Ins.star_victory > 0);
-		goStars[1].SetActive(BattleDataManager.Ins.star_my_friend > 0);
-		goStars[2].SetActive(BattleDataManager.Ins.star_all_live > 0);
+		// The stars won now, over the area's earlier ones (its PlayerAreaInfo before this result).
+		starSystem.playerAreaInfo = MissionDataManager.Ins.playerAreaInfo.FirstOrDefault(r => r.area_id == MissionDataManager.Ins.selectMissonInfo.area_id) ?? new PlayerAreaInfo();
+		StartCoroutine(starSystem.GetStar(BattleDataManager.Ins.star_victory, BattleDataManager.Ins.star_my_friend, BattleDataManager.Ins.star_all_live));
 
 		yield return StartCoroutine(SendBattleResult());
 

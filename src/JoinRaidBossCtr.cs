@@ -214,17 +214,27 @@ public class JoinRaidBossCtr : MonoBehaviour
 		raidTryUserInfo = raidTryUserInfo.OrderByDescending(value => value.totalDamage).ToList();
 	}
 
-	/// <summary>
-	/// Opens the preparation window on the boss's area: the tenth area of its level for a main
-	/// boss, the fifth for a sub boss.
-	/// </summary>
 	void JoinButtonClick(GameObject go)
 	{
 		go.GetComponent<BoxCollider>().enabled = false;
 		StartCoroutine(SoundManager.Instance.PlaySFX(SoundManager.SFX_STATE.SFX_EFFECT_BUTTON));
+		StartCoroutine(CoJoinButtonClick(go));
+	}
 
-		RAID_AREA_TYPE areaType = raidBossData.isMain ? RAID_AREA_TYPE.MAIN_BOSS : RAID_AREA_TYPE.SUB_BOSS;
-		int[] areaArray = raidBossData.isMain ? RaidAreaInfoClass.Ins.raid_10thAreaArray : RaidAreaInfoClass.Ins.raid_5thAreaArray;
+	/// <summary>
+	/// Opens the preparation window on the boss's area: the tenth area of its level for a main
+	/// boss, the fifth for a sub boss, told apart by the active boss list's is_main as RaidAreaCtr
+	/// does.
+	/// </summary>
+	IEnumerator CoJoinButtonClick(GameObject go)
+	{
+		// GetActiveRaidBossInfo adds to the list: it is emptied first.
+		RaidMapDataManager.Ins.activeRaidBossData.Clear();
+		yield return StartCoroutine(RaidMapDataManager.Ins.GetActiveRaidBossInfo());
+		bool isMain = RaidMapDataManager.Ins.activeRaidBossData.Exists(boss => boss.raid_boss_uid == raidBossData.raid_boss_uid && boss.is_main == 1);
+
+		RAID_AREA_TYPE areaType = isMain ? RAID_AREA_TYPE.MAIN_BOSS : RAID_AREA_TYPE.SUB_BOSS;
+		int[] areaArray = isMain ? RaidAreaInfoClass.Ins.raid_10thAreaArray : RaidAreaInfoClass.Ins.raid_5thAreaArray;
 		// Levels outside 1 to 9 take the nearest table entry.
 		int areaIndex = Math.Max(0, Math.Min(areaArray.Length - 1, raidBossData.bossLevel - 1));
 		int areaId = areaArray[areaIndex];

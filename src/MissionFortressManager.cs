@@ -4,11 +4,14 @@ using System.Linq;
 using Model;
 
 /// <summary>
-/// The area select panel of a fortress (PF_AreaSelect): the chosen area's name, its rewards and the
-/// stars the player won there, and the button that opens the battle ready screen for it.
+/// The area select panel of a fortress (PF_AreaSelect): the fortress's areas open to the player
+/// (AreaList, a tap shows one), the chosen area's name, its rewards and the stars the player won
+/// there, and the button that opens the battle ready screen for it.
 /// </summary>
 public class MissionFortressManager : MonoBehaviour
 {
+	private const string AREA_ITEM_PATH = "Prefab/Mission/PF_AreaSelectItem";
+
 	/// <summary>
 	/// The area the ready button starts; null until UpdateArea shows one.
 	/// </summary>
@@ -26,6 +29,8 @@ public class MissionFortressManager : MonoBehaviour
 	private GameObject[] spriteStar = new GameObject[3];
 	private GameObject buttonReady;
 	private GameObject buttonClose;
+	private UIGrid areaGrid;
+	private int listedFortressId;
 
 	void Awake()
 	{
@@ -47,6 +52,7 @@ public class MissionFortressManager : MonoBehaviour
 			spriteStar[i] = stars.FindChild("star" + (i + 1)).gameObject;
 		}
 
+		areaGrid = transform.FindChild("AreaList").FindChild("Grid").GetComponent<UIGrid>();
 		buttonReady = transform.FindChild("buttonReady").gameObject;
 		buttonClose = transform.FindChild("buttonClose").gameObject;
 
@@ -92,6 +98,33 @@ public class MissionFortressManager : MonoBehaviour
 		spriteStar[2].SetActive(playerArea != null && playerArea.star_all_live > 0);
 
 		buttonReady.GetComponent<BoxCollider>().enabled = true;
+		ListFortressAreas(aRefArea.fortress_id);
+	}
+
+	/// <summary>
+	/// Lists the areas of fortress aFortressId open to the player, once: its main areas, and a side
+	/// story whose opening area (area_level) the player has cleared. A tap on one shows it.
+	/// </summary>
+	private void ListFortressAreas(int aFortressId)
+	{
+		if (aFortressId == 0 || aFortressId == listedFortressId)
+		{
+			return;
+		}
+		listedFortressId = aFortressId;
+
+		foreach (ref_area area in InitGameManager.Ins.data_ref_area_list.Where(r => r.fortress_id == aFortressId && r.quest_id == 0
+			&& (r.area_type == (int)State.STORY_TYPE.MAIN || MissionDataManager.Ins.playerAreaInfo.Exists(x => x.area_id == r.area_level))).OrderBy(r => r.area_id))
+		{
+			GameObject item = Instantiate(Resources.Load(AREA_ITEM_PATH) as GameObject) as GameObject;
+			item.name = area.area_id.ToString();
+			item.transform.parent = areaGrid.transform;
+			item.transform.localScale = Vector3.one;
+			item.transform.FindChild("labelAreaName").GetComponent<UILabel>().text = area.area_name;
+			ref_area itemArea = area;
+			UIEventListener.Get(item).onClick = delegate(GameObject go) { UpdateArea(itemArea); };
+		}
+		areaGrid.Reposition();
 	}
 
 	private void ClickReady(GameObject go)

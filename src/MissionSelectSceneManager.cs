@@ -10,7 +10,8 @@ using Model;
 /// (the newest quest of the planet), lays the stage's main areas out (MissionStageManager), fills
 /// the stage's star rewards (StarRewardCtr) and area reward boxes (StageRewardAddCtr), and opens the
 /// popup of what the data opens new: a planet, a stage, a difficulty or a side story; coming
-/// from a card's details, it opens the card story's next area.
+/// from a card's details, it opens the card story's next area, and from a battle result's Replay
+/// or Next, that area's ready screen.
 /// </summary>
 public class MissionSelectSceneManager : MonoBehaviour
 {
@@ -74,7 +75,18 @@ public class MissionSelectSceneManager : MonoBehaviour
 			StartCoroutine(mission.CreateAreaSelect(InitGameManager.Ins.data_ref_area_list.Where(r => r.quest_id == questId).OrderBy(r => r.area_id).ElementAt(cleared)));
 		}
 
+		// Replay and Next of a battle result open the ready screen of their area (nextAreaID).
+		if (mission.replayFromBattleResult || mission.nextFromBattleResult)
+		{
+			StartCoroutine(mission.CoCreateMissionReady(InitGameManager.Ins.data_ref_area_list.SingleOrDefault(r => r.area_id == mission.nextAreaID)));
+		}
+
 		SceneManager.Ins.CompleteToLoadScene();
+
+		// The popups opened above read the flags in their Start; then they are used.
+		yield return null;
+		mission.replayFromBattleResult = false;
+		mission.nextFromBattleResult = false;
 	}
 
 	/// <summary>

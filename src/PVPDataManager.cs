@@ -344,11 +344,6 @@ public class PVPDataManager : MonoBehaviour
 			{
 				rematchAble_Time = Convert.ToDateTime(rematch["rematch_time"].ToString());
 			}
-
-			if (aIsRematch == 1)
-			{
-				PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.PVP_REMATCHING_COMPLETE, null);
-			}
 		}));
 	}
 

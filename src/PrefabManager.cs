@@ -461,6 +461,15 @@ public class PrefabManager : MonoBehaviour
         PF_NoticeIcon.AddComponent<NoticeIconCtr>();
         PF_WebViewCS.transform.Find("buttonCloseCS").gameObject.AddComponent<WebViewCSClostCtr>();
         PF_WebViewNotice.transform.Find("buttonCloseNotice").gameObject.AddComponent<WebViewCSClostCtr>();
+        // The battle result's stars panel (StarSystemCtr), whose stars show their getStar and
+        // getEffect only when drawn.
+        Transform stars = PF_BattleResult.transform.Find("spriteBG/Stars");
+        stars.gameObject.AddComponent<StarSystemCtr>();
+        for (int i = 0; i < 3; i++)
+        {
+            stars.Find("star" + i + "/getStar").gameObject.SetActive(false);
+            stars.Find("star" + i + "/getEffect").gameObject.SetActive(false);
+        }
     }
 
     // Each scene load takes one frame, as a bundle load would, then marks its prefabs loaded.

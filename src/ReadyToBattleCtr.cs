@@ -138,10 +138,17 @@ public class ReadyToBattleCtr : MonoBehaviour
     }
 
     /// <summary>
-    /// Hands the chosen helper to the battle data and loads the battle.
+    /// Hands the chosen helper to the battle data and loads the battle; too few power capsules for
+    /// the area offer the shop's capsules instead.
     /// </summary>
     public void BattleStartButton(GameObject go)
     {
+        ref_area area = MissionDataManager.Ins.refAreaForReadyToBattle;
+        if (area != null && UserDataManager.Ins.userData.curPowerCapsule < area.area_capsule)
+        {
+            PopUpManager.Instance.PopUp_YesORNo(Message.Ins.CAPSULE_ALERT, ShopDataManager.Ins.LoadShopForPowerCapsule);
+            return;
+        }
         go.GetComponent<BoxCollider>().enabled = false;
         StartCoroutine(SoundManager.Instance.PlaySFX(SoundManager.SFX_STATE.SFX_EFFECT_BUTTON));
         BattleDataManager.Ins.friendCard = selectedFriendCard;

@@ -100,8 +100,8 @@ public class ReadyToRaidCtr : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The player's own boss of this area's kind at this level, or null when there is none yet (a
-	/// normal area, or a boss the battle is still to call up).
+	/// The live boss of this area's kind at this level, told apart by the active boss list's is_main
+	/// as RaidAreaCtr does, or null when there is none (a normal area, or no such boss).
 	/// </summary>
 	Data_RaidBossData FindMapRaidBoss()
 	{
@@ -110,20 +110,13 @@ public class ReadyToRaidCtr : MonoBehaviour
 			return null;
 		}
 
-		if (raidAreaType == RAID_AREA_TYPE.MAIN_BOSS)
+		int isMain = raidAreaType == RAID_AREA_TYPE.MAIN_BOSS ? 1 : 0;
+		Data_active_raidboss_list activeBoss = RaidMapDataManager.Ins.activeRaidBossData.SingleOrDefault(boss => boss.is_main == isMain);
+		if (activeBoss == null || activeBoss.boss_level != raidLevel)
 		{
-			if (RaidMapDataManager.Ins.mainRaidBossData.Count >= raidLevel)
-			{
-				return RaidMapDataManager.Ins.mainRaidBossData[raidLevel - 1];
-			}
 			return null;
 		}
-
-		return RaidMapDataManager.Ins.allRaidBossDataWithFriend.FirstOrDefault(boss => boss.owner_player_uid == UserDataManager.Ins.player_uid
-		                                                                             && boss.isDiscovered
-		                                                                             && boss.bossLevel == raidLevel
-		                                                                             && boss.bossHp > 0
-		                                                                             && boss != RaidMapDataManager.Ins.mainRaidBossData.ElementAtOrDefault(raidLevel - 1));
+		return RaidMapDataManager.Ins.allRaidBossDataWithFriend.FirstOrDefault(boss => boss.raid_boss_uid == activeBoss.raid_boss_uid);
 	}
 
 	void UpdatePanel()

@@ -30,14 +30,7 @@ namespace Game.Tests
         {
             using (PlayerSession session = PlayerSession.Start(null, server))
             {
-                StartSceneTests.LogIn(session);
-                Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
-                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
-                Click(session, TOP + "PF_Planet(Clone)/ButtonAres");
-                Click(session, MAP + "AnchorTop/NORMAL310101/341104");
-                Click(session, READY + "DeckInfo/NextButton");
-                Click(session, READY + "FriendListPanel/ScrollView/Grid/Friend2");
-                Click(session, READY + "FriendListPanel/Button/StartButton");
+                StartBattle(session, "Friend2");
 
                 // The area's two rewards drop as boxes; a touch on them opens the result.
                 Assert.NotNull(session.WaitFor("BattleScene/UIRoot/PF_ShowRewardBox(Clone)", 3000, 10));
@@ -60,20 +53,30 @@ namespace Game.Tests
             }
         }
 
+        // Replay on the result goes back to the map with the same area's ready screen open.
+        [Fact]
+        public void ReplayOnTheResultOpensTheAreasReadyScreen()
+        {
+            using (PlayerSession session = PlayerSession.Start(null, server))
+            {
+                StartBattle(session, null);
+
+                Assert.NotNull(session.WaitFor("BattleScene/UIRoot/PF_ShowRewardBox(Clone)", 3000, 60));
+                Click(session, "BattleScene/UIRoot/PF_ShowRewardBox(Clone)");
+                Click(session, TOP + "PF_BattleResult(Clone)/spriteBG/Btn_Replay");
+                Assert.True(session.RunUntil(() => session.SceneName == "MissionSelectScene", 600), "back to the map");
+                Assert.NotNull(session.WaitFor(READY + "DeckInfo/NextButton", 600, 10));
+                Assert.Equal(341104, MissionDataManager.Ins.refAreaForReadyToBattle.area_id);
+            }
+        }
+
         // A helper who is not a friend yet is offered as a friend after the battle; Confirm sends the request.
         [Fact]
         public void ARecommendedHelperIsOfferedAsAFriendAfterTheBattle()
         {
             using (PlayerSession session = PlayerSession.Start(null, server))
             {
-                StartSceneTests.LogIn(session);
-                Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
-                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
-                Click(session, TOP + "PF_Planet(Clone)/ButtonAres");
-                Click(session, MAP + "AnchorTop/NORMAL310101/341104");
-                Click(session, READY + "DeckInfo/NextButton");
-                Click(session, READY + "FriendListPanel/ScrollView/Grid/Recommend7");
-                Click(session, READY + "FriendListPanel/Button/StartButton");
+                StartBattle(session, "Recommend7");
 
                 Assert.NotNull(session.WaitFor("BattleScene/UIRoot/PF_ShowRewardBox(Clone)", 3000, 60));
                 Click(session, "BattleScene/UIRoot/PF_ShowRewardBox(Clone)");
@@ -110,6 +113,22 @@ namespace Game.Tests
                 Assert.True(session.RunUntil(() => QuestDataManager.Ins.myQuestList.Any(q => q.quest_id == 3 && q.area_id == 341301 && q.clear_count == 1), 300), "quest progress");
                 Assert.Equal(sent + 1, server.Requests.Count(r => r.StartsWith("POST page/Quest/setPlayerQuestData.aspx 200")));
             }
+        }
+
+        // From the login to the Start of area 341104's ready screen, with the helper list's row aHelper (none when null).
+        private static void StartBattle(PlayerSession session, string aHelper)
+        {
+            StartSceneTests.LogIn(session);
+            Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
+            Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
+            Click(session, TOP + "PF_Planet(Clone)/ButtonAres");
+            Click(session, MAP + "AnchorTop/NORMAL310101/341104");
+            Click(session, READY + "DeckInfo/NextButton");
+            if (aHelper != null)
+            {
+                Click(session, READY + "FriendListPanel/ScrollView/Grid/" + aHelper);
+            }
+            Click(session, READY + "FriendListPanel/Button/StartButton");
         }
 
         private static void Click(PlayerSession session, string path)

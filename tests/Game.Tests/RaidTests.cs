@@ -82,8 +82,9 @@ namespace Game.Tests
             }
         }
 
+        // A found sub boss (the active list's is_main 0) is joined in its level's sub-boss area and fought there.
         [Fact]
-        public void FoundBossIsJoinedWithItsFighters()
+        public void FoundSubBossIsJoinedWithItsFightersAndFoughtInItsArea()
         {
             // The bosses were found just now: the list keeps those found less than 90 minutes ago.
             string bosses = Screen.Page("Raid", "getRaidBossData.json");
@@ -104,6 +105,11 @@ namespace Game.Tests
                 Assert.NotNull(session.WaitFor(TOP + "PF_ReadyToRaid(Clone)/BossInfo/BossName", 300, 10));
                 Assert.Equal("엘리먼트 가디언", Text(TOP + "PF_ReadyToRaid(Clone)/BossInfo/BossName"));
                 Assert.Equal("5,000 / 8,000", Text(TOP + "PF_ReadyToRaid(Clone)/BossInfo/BossLifeBar/HitPoint"));
+                Assert.Equal("기억의 요새", Text(TOP + "PF_ReadyToRaid(Clone)/Title/AreaName"));
+                Click(session, TOP + "PF_ReadyToRaid(Clone)/Buttons/StartButton");
+                Assert.NotNull(session.WaitFor("BattleScene/UIRoot/AnchorRight/CardRight/Unit_RaidBoss", 600, 10));
+                Assert.Equal(State.RAID_AREA_TYPE.SUB_BOSS, BattleDataManager.Ins.raidAreaType);
+                Assert.Equal(340205, MissionDataManager.Ins.selectMissonInfo.area_id);
             }
         }
 

@@ -97,6 +97,23 @@ namespace Game.Tests
             server.ClearAnswers();
         }
 
+        // Too few power capsules for the area: Start offers the shop's capsules instead of the battle.
+        [Fact]
+        public void ReadyScreenRefusesTheBattleWithTooFewCapsules()
+        {
+            server.SetAnswer("page/User/getUserData.aspx", Screen.Page("User", "getUserData.json").Replace("\"curPowerCapsule\": 33", "\"curPowerCapsule\": 0"));
+            using (PlayerSession session = EnterMap())
+            {
+                Click(session, MAP + "AnchorTop/NORMAL310101/341104");
+                Click(session, MAP + "AnchorCenter/PF_ReadyToBattle2(Clone)/ReadyToBattle/DeckInfo/NextButton");
+                Click(session, READY + "Button/StartButton");
+                Assert.NotNull(session.WaitFor(TOP + "pfCommonPopup(Clone)/Popup/ButtonYes", 200, 5));
+                Assert.Equal(Message.Ins.CAPSULE_ALERT, Text(TOP + "pfCommonPopup(Clone)/Popup/Label_Message"));
+                Assert.Equal("MissionSelectScene", session.SceneName);
+            }
+            server.ClearAnswers();
+        }
+
         [Fact]
         public void StoryReplayPlaysOnlyAReadChapter()
         {
