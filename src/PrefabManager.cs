@@ -469,6 +469,15 @@ public class PrefabManager : MonoBehaviour
             PF_PVPViewEnemyDeck_Popup.transform.Find("PartyMember/CardSlot_" + i + "/pf_CardMini").gameObject.AddComponent<CardMiniInfoCtr>();
             PF_PVPBattleResult.transform.Find("VS1Result/BattleCard" + i + "/pf_CardMini").gameObject.AddComponent<CardMiniInfoCtr>();
         }
+        // The battle result's stars panel (StarSystemCtr), whose stars show their getStar and
+        // getEffect only when drawn.
+        Transform stars = PF_BattleResult.transform.Find("spriteBG/Stars");
+        stars.gameObject.AddComponent<StarSystemCtr>();
+        for (int i = 0; i < 3; i++)
+        {
+            stars.Find("star" + i + "/getStar").gameObject.SetActive(false);
+            stars.Find("star" + i + "/getEffect").gameObject.SetActive(false);
+        }
     }
 
     // Each scene load takes one frame, as a bundle load would, then marks its prefabs loaded.
