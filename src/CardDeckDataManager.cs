@@ -209,11 +209,12 @@ public class CardDeckDataManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Saves the decks in use without waiting (aDeckType 0: normal decks, 1: PVP decks).
+	/// Saves the decks in use without waiting (aDeckType 0: normal decks, 1: PVP decks); aOnFinish
+	/// (may be null) runs once they are saved.
 	/// </summary>
-	public void SaveCardDeck(int aDeckType)
+	public void SaveCardDeck(int aDeckType, Action aOnFinish = null)
 	{
-		StartCoroutine(SaveCardDeckInfo(aDeckType, null));
+		StartCoroutine(SaveCardDeckInfo(aDeckType, aOnFinish));
 	}
 
 	/// <summary>

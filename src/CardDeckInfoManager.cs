@@ -273,7 +273,7 @@ public class CardDeckInfoManager : MonoBehaviour
 	private void DeckChanged()
 	{
 		UpdateDeck();
-		CardDeckDataManager.Ins.SaveCardDeck(CardDeckDataManager.Ins.isPVPDeck);
+		CardDeckDataManager.Ins.SaveCardDeck(CardDeckDataManager.Ins.isPVPDeck, UpdateDeck);
 		CardDeckDataManager.Ins.cardDeckManager.cardDeckListManager.UpdateCardList();
 	}
 

@@ -227,7 +227,8 @@ public class CardDeckListManager : MonoBehaviour
 		{
 			if (aCard.cardDeckInState != State.CARDDECK_LIST.NONE)
 			{
-				PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.PVP_DECK_USE, null);
+				bool isNomalDeck = CardDeckDataManager.Ins.nomalCardDeckList.Exists(r => r.ps_cardUid.Contains(aCard.card_uid));
+				PopUpManager.Instance.displayerPopup_ReadyToTouch(isNomalDeck ? Message.Ins.NOMAL_DECK_USE : Message.Ins.PVP_DECK_USE, null);
 				return;
 			}
 

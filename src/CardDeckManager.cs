@@ -90,8 +90,8 @@ public class CardDeckManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// aOn: back to the deck and the card list (the card panels hidden); off: the deck hidden for
-	/// a card panel.
+	/// aOn: back to the deck and the card list (the card panels hidden, the choices of sale and
+	/// enhance undone); off: the deck hidden for a card panel.
 	/// </summary>
 	public void MainDeckOn(bool aOn)
 	{
@@ -107,6 +107,13 @@ public class CardDeckManager : MonoBehaviour
 			CardDeckDataManager.Ins.selectedCardListInfoState = State.CARDDECK_INFO_LIST_TYPE.CARDDECK;
 			cardDeckInfoManager._cardDeckSetState = State.CARDDECK_IN_SET_TYPE.IDLE;
 			cardDeckListManager.InitCardStateForSell();
+			// The enhance's card and materials are free again.
+			if (cardDeckListManager.baseCardFromEnhance != null)
+			{
+				cardDeckListManager.InitEnhance();
+				cardDeckListManager.InitCardState(cardDeckListManager.baseCardFromEnhance.card_uid);
+				cardDeckListManager.baseCardFromEnhance = null;
+			}
 			cardDeckListManager.UpdateCardList();
 		}
 	}

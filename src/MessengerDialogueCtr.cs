@@ -4,7 +4,8 @@ using Model;
 
 /// <summary>
 /// Speech balloon in the lobby for the messenger note the player has not answered yet: the
-/// sender's name and note over the lobby, shown until tapped. The coroutine ends when it closes.
+/// sender's name and note over the lobby, shown until tapped. Closed, the note's rank-up reward is
+/// taken (the server answers the missions again); the coroutine ends once it is.
 /// </summary>
 public class MessengerDialogueCtr : MonoBehaviour
 {
@@ -28,6 +29,7 @@ public class MessengerDialogueCtr : MonoBehaviour
         }
 
         Destroy(balloon);
+        yield return StartCoroutine(MessengerDataManager.Ins.GiveMessengerRankUpReward(messengerInfo.messenger_id));
         Destroy(gameObject);
     }
 }

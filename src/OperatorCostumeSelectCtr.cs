@@ -116,8 +116,6 @@ public class OperatorCostumeSelectCtr : MonoBehaviour
 	/// </summary>
 	public void SelectCostumeUpdateFinish()
 	{
-		OperatorDataManager.Ins.mainOperator = OperatorDataManager.Ins.playerOperator.SingleOrDefault(x => x.is_select == 1);
-
 		// A list never shown has not been built yet; its Start builds it from the fresh rows.
 		if (costumeGrid == null)
 		{

@@ -86,7 +86,35 @@ public class OperatorDataManager : MonoBehaviour
 		get { return initRefOperatorMainDialogue; }
 	}
 
-	public List<player_operator> playerOperator = new List<player_operator>();
+	private List<player_operator> _playerOperator = new List<player_operator>();
+
+	/// <summary>
+	/// The player's operators. The main one (mainOperator) and the panel the operator scene opens
+	/// on follow the list given: the first choice while none is chosen, else the detail of the
+	/// operator just unlocked (unlockOperator) or the costume choice.
+	/// </summary>
+	public List<player_operator> playerOperator
+	{
+		get { return _playerOperator; }
+		set
+		{
+			_playerOperator = value;
+			mainOperator = value.SingleOrDefault(x => x.is_select == 1);
+			if (mainOperator == null)
+			{
+				playerOperatorState = PLAYER_OPERATOR_STATE.FIRST_OPERATOR_SELECT;
+			}
+			else if (unlockOperator != null)
+			{
+				playerOperatorState = PLAYER_OPERATOR_STATE.OPERATOR_UNLOCK;
+			}
+			else
+			{
+				playerOperatorState = PLAYER_OPERATOR_STATE.OPERATOR_COSTUME_SELECT;
+			}
+		}
+	}
+
 	public player_operator mainOperator;
 	public player_operator unlockOperator;
 
@@ -190,8 +218,6 @@ public class OperatorDataManager : MonoBehaviour
 		refOperatorActiveSkill = activeSkillList;
 		refOperatorPassiveSkill = passiveSkillList;
 		refOperatorNeedExp = needExpList;
-		playerOperator = playerOperatorList;
-		mainOperator = playerOperatorList.SingleOrDefault(x => x.is_select == 1);
 		unlockOperator = null;
 
 		if (rt == 2)
@@ -200,19 +226,7 @@ public class OperatorDataManager : MonoBehaviour
 			unlockOperator = playerOperatorList.SingleOrDefault(x => x.operator_uid == unlockOperatorUid);
 		}
 
-		if (mainOperator == null)
-		{
-			playerOperatorState = PLAYER_OPERATOR_STATE.FIRST_OPERATOR_SELECT;
-		}
-		else if (unlockOperator != null)
-		{
-			playerOperatorState = PLAYER_OPERATOR_STATE.OPERATOR_UNLOCK;
-		}
-		else
-		{
-			playerOperatorState = PLAYER_OPERATOR_STATE.OPERATOR_COSTUME_SELECT;
-		}
-
+		playerOperator = playerOperatorList;
 		isFirstDataLoad = true;
 	}
 

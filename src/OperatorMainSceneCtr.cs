@@ -52,7 +52,6 @@ public class OperatorMainSceneCtr : MonoBehaviour
 		goSkillUseNoticeIcon = aSkillUseNoticeIcon;
 		loadMainPage = aLoadMainPage;
 
-		ReadSkillCoolTime();
 		StartCoroutine(SkillCoolTimeCounter());
 	}
 
@@ -207,6 +206,13 @@ public class OperatorMainSceneCtr : MonoBehaviour
 	/// </summary>
 	IEnumerator SkillCoolTimeCounter()
 	{
+		// The first lobby loads the operator data after Init.
+		while (!OperatorDataManager.Ins.isFirstDataLoad)
+		{
+			yield return null;
+		}
+		ReadSkillCoolTime();
+
 		while (true)
 		{
 			int remain = RemainSkillCoolTime();
@@ -325,7 +331,6 @@ public class OperatorMainSceneCtr : MonoBehaviour
 		}
 
 		OperatorDataManager.Ins.playerOperator = playerOperatorList;
-		OperatorDataManager.Ins.mainOperator = playerOperatorList.SingleOrDefault(x => x.is_select == 1);
 
 		ReadSkillCoolTime();
 

@@ -7,7 +7,9 @@ using State;
 /// One goods entry of the shop list: its picture, name, what it gives and its price. Goods sold
 /// for game currency open the purchase confirmation; Lon packs are real-money goods and go straight
 /// to the purchase, which the store's billing answers. A first purchase takes the first-purchase
-/// discount when the goods have one.
+/// discount when the goods have one. A VIP good shows what is left of its weekly limit at the
+/// player's VIP level (ref_vip_benefit, less what getVIPBuy counts bought); with none left it is
+/// refused.
 /// </summary>
 public class ShopItemCtr : MonoBehaviour
 {
@@ -22,6 +24,7 @@ public class ShopItemCtr : MonoBehaviour
 	public ref_shop refShop { get; set; }
 
 	bool isBuyFirst;
+	int vipRemain;
 	int finalMoneyType;
 	int finalMoneyAmount;
 
@@ -65,6 +68,10 @@ public class ShopItemCtr : MonoBehaviour
 			break;
 		case ITEM_TYPE.LON:
 			labelBonus.text = BonusText(refShop.lon_bonus);
+			break;
+		case ITEM_TYPE.VIP:
+			vipRemain = VIPRemain();
+			labelBonus.text = vipRemain + "개 구입 가능";
 			break;
 		default:
 			labelBonus.text = string.Empty;
@@ -112,6 +119,32 @@ public class ShopItemCtr : MonoBehaviour
 		return (aBonus > 0) ? "+" + aBonus.ToString("N0") : string.Empty;
 	}
 
+	/// <summary>
+	/// A tier's VIP goods are numbered (item id's last two digits) in the order the VIP benefits
+	/// list their weekly limits: the premium ticket, the ★2, ★3 and ★4 enhance sets, Luna, the
+	/// secret memory.
+	/// </summary>
+	int VIPRemain()
+	{
+		ref_vip_benefit benefit = InitGameManager.Ins.data_ref_vip_benefit.Single(x => x.vip_level == UserDataManager.Ins.userData.vip_level);
+		player_vip_buy bought = ShopDataManager.Ins.playerVIPBuy.First();
+		switch (refShop.item_id % 100)
+		{
+		case 1:
+			return benefit.premium_ticket - bought.premium_ticket;
+		case 2:
+			return benefit.enhcard2 - bought.two_enhance_set;
+		case 3:
+			return benefit.enhcard3 - bought.three_enhance_set;
+		case 4:
+			return benefit.enhcard4 - bought.four_enhance_set;
+		case 5:
+			return benefit.luna - bought.luna_sell;
+		default:
+			return benefit.secret_memory - bought.secret_memory;
+		}
+	}
+
 	void ClickButtonBuy(GameObject go)
 	{
 		go.GetComponent<BoxCollider>().enabled = false;
@@ -120,6 +153,13 @@ public class ShopItemCtr : MonoBehaviour
 		if ((ITEM_TYPE)refShop.shop_type == ITEM_TYPE.LON)
 		{
 			ShopDataManager.Ins.BuyItem(refShop, finalMoneyType, isBuyFirst);
+			go.GetComponent<BoxCollider>().enabled = true;
+			return;
+		}
+
+		if ((ITEM_TYPE)refShop.shop_type == ITEM_TYPE.VIP && vipRemain <= 0)
+		{
+			PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.NO_MORE_VIP_ITEM, null);
 			go.GetComponent<BoxCollider>().enabled = true;
 			return;
 		}

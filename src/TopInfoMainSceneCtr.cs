@@ -61,7 +61,7 @@ public class TopInfoMainSceneCtr : MonoBehaviour {
 
     void Start()
     {
-        FillLabels();
+        UpdateTopInfo();
     }
 
     void Update()

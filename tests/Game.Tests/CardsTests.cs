@@ -168,7 +168,7 @@ namespace Game.Tests
 
                 Assert.Equal(new[] { 5001, 5002, 5003, 5005, 5007 }, CardDataManager.Ins.cardInfoList.Select(c => c.card_uid).OrderBy(u => u));
                 Assert.Null(PlayerSession.Find(LIST + "5004"));
-                Assert.Contains(Message.Ins.PVP_DECK_USE, PlayerSession.Dump());
+                Assert.Contains(Message.Ins.NOMAL_DECK_USE, PlayerSession.Dump());
             }
         }
 

@@ -9,7 +9,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The operators on the server stand-in's data: the first choice of an operator (the list, an
-    /// operator's info, the choice sent and the lobby again), the main
+    /// operator's info, the choice sent, the lobby and the operator scene with it), the main
     /// operator changed, a locked one bought (and refused over the player's lon) or opened by rank and
     /// made the main operator from its details, the active skill
     /// used from the lobby (and refused during its cool time), the mission notices.
@@ -31,6 +31,7 @@ namespace Game.Tests
         public void FirstOperatorIsChosen()
         {
             server.SetAnswer("page/Operator/operatorFirstDataLoad.aspx", Answer("operator-first-select.json"));
+            server.SetAnswer("page/Operator/operatorSelectUpdate.aspx", Answer("operator-first-selected.json"));
             using (PlayerSession session = OpenLobby())
             {
                 Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonOperator");
@@ -44,6 +45,11 @@ namespace Game.Tests
                 Assert.True(session.RunUntil(() => session.SceneName == "MainScene", 600), "MainScene loaded");
                 Assert.Equal(1, server.Requests.Count(r => r.Contains("operatorSelectUpdate")));
                 Assert.Equal(2, OperatorDataManager.Ins.playerOperator.Single(x => x.is_select == 1).operator_uid);
+                string picture = "MainScene/UIRoot/AnchorBottomLeft/PF_MainOperatorInfo/Body/Spr_Operator";
+                Assert.True(session.RunUntil(() => PlayerSession.Find(picture)?.GetComponent<UISprite>().spriteName == "2", 600), "the chosen operator in the lobby");
+                session.Step(60);
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonOperator");
+                Assert.Equal("리나", Label(session, OPERATOR + "OperatorCostumeSelect/OperatorShow/NameLabel"));
             }
         }
 

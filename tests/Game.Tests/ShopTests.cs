@@ -66,6 +66,30 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A VIP 1 player who bought the week's one premium ticket: the ticket shows none left and is
+        /// refused with the code's message, with nothing sent; the ★2 set shows what is left.
+        /// </summary>
+        [Fact]
+        public void VipGoodWithNoneLeftIsRefused()
+        {
+            server.SetAnswer("page/User/getUserData.aspx", UserData("\"vip_level\": 0", "\"vip_level\": 1"));
+            server.SetAnswer("page/Shop/getVIPBuy.aspx", Screen.Page("Shop", "getVIPBuy.json").Replace("\"premium_ticket\": 0", "\"premium_ticket\": 1"));
+            using (PlayerSession session = OpenShop())
+            {
+                string goods = SHOP + "AnchorCenter/GameObjectForShop/Shop/Grid/PF_ShopItem(Clone)";
+                Click(session, SHOP + "AnchorBottom/ShopMenu/buttonVIP");
+                Assert.True(session.RunUntil(() => Label(goods + "/labelTitle") == "VIP 프리미엄 티켓", 300), "VIP goods");
+                Assert.Equal("0개 구입 가능", Label(goods + "/labelBonus"));
+                Assert.Equal("2개 구입 가능", Label(goods + "#2/labelBonus"));
+                Click(session, ITEM);
+
+                Assert.Equal(Message.Ins.NO_MORE_VIP_ITEM, Popup(session));
+                Assert.Null(PlayerSession.Find(TOP + "PF_Confirm(Clone)"));
+                Assert.DoesNotContain(server.Requests, r => r.Contains("BuyVIP"));
+            }
+        }
+
+        /// <summary>
         /// The double-double package: its bonus needs no payment and is given from the server's
         /// answer; the package itself reaches the billing stand-in and stops unpaid.
         /// </summary>

@@ -127,7 +127,8 @@ namespace Game.Tests
 
         /// <summary>
         /// Chapter 3: the pointer leads to the card deck; the new card 002 dragged into slot 6 goes
-        /// on, and the pointer on the back button saves the deck and chapter 4.
+        /// on, and the pointer on the back button saves the deck and chapter 4, which the lobby,
+        /// reading the player's data again, then plays.
         /// </summary>
         [Fact]
         public void TutorialLeadsThroughTheCardDeckChapter()
@@ -138,10 +139,13 @@ namespace Game.Tests
                 Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonCardDeck/spriteClick");
                 DragToSlot(session, "002", "CardSlot_6");
                 Assert.True(session.RunUntil(() => DialogueText() == "편성 완료. 로비로 돌아갑니다.", 600), "dialogue: " + DialogueText());
+                // The server keeps the chapter saved: the player's data now has chapter 4.
+                server.SetAnswer("page/User/getUserData.aspx", Screen.Answer("user-tutorial-mission.json"));
                 Click(session, BACK_POINTER);
                 Assert.True(session.RunUntil(() => session.SceneName == "MainScene", 600), "back in the lobby");
                 Assert.Equal(4, TutorialDataManager.Ins._tutorialID);
                 Assert.Equal(2, CardDeckDataManager.Ins.cardDeckInfoList[0].ps_cardUid[6]);
+                Assert.True(session.RunUntil(() => DialogueText() == "아레스 행성으로 출격합니다.", 600), "chapter 4: " + DialogueText());
             }
         }
 
