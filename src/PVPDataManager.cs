@@ -562,9 +562,9 @@ public class PVPDataManager : MonoBehaviour
 		}
 
 		ref_pvptier reached = tierList
-			.Where(r => r.need_score <= aScore && (r.need_ranking == 0 || (0 < aRanking && aRanking <= r.need_ranking)))
+			.Where(r => r.need_score <= aScore && (999999 <= r.need_ranking || (0 < aRanking && aRanking <= r.need_ranking)))
 			.OrderByDescending(r => r.need_score)
-			.ThenBy(r => r.need_ranking == 0 ? int.MaxValue : r.need_ranking)
+			.ThenBy(r => r.need_ranking)
 			.FirstOrDefault();
 
 		if (reached == null)

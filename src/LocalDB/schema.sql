@@ -203,3 +203,13 @@ CREATE TABLE ref_cardSell (
     luna INTEGER NOT NULL,
     mc INTEGER NOT NULL
 );
+
+-- Per-level growth of a card's base stats, one row a rarity (growth_id is ref_card.rare_type).
+CREATE TABLE ref_growth_rate (
+    growth_id INTEGER PRIMARY KEY,
+    atk REAL NOT NULL,
+    def REAL NOT NULL,
+    hp REAL NOT NULL,
+    speed REAL NOT NULL,
+    cri REAL NOT NULL
+);

@@ -28,17 +28,8 @@ namespace Game.Tests
         [Fact]
         public void AStageBattleIsFoughtToTheEndAndWonBackToTheMap()
         {
-            using (PlayerSession session = PlayerSession.Start(null, server))
+            using (PlayerSession session = StartTheBattleOf341104("Friend2"))
             {
-                StartSceneTests.LogIn(session);
-                Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
-                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
-                Click(session, TOP + "PF_Planet(Clone)/ButtonAres");
-                Click(session, MAP + "AnchorTop/NORMAL310101/341104");
-                Click(session, READY + "DeckInfo/NextButton");
-                Click(session, READY + "FriendListPanel/ScrollView/Grid/Friend2");
-                Click(session, READY + "FriendListPanel/Button/StartButton");
-
                 // The area's two rewards drop as boxes; a touch on them opens the result.
                 Assert.NotNull(session.WaitFor("BattleScene/UIRoot/PF_ShowRewardBox(Clone)", 3000, 10));
                 Assert.Equal(2, RewardDataManager.Ins.boxCount);
@@ -49,7 +40,7 @@ namespace Game.Tests
                 BattleUnitCtr[] units = BattleDataManager.Ins.all_Unit_List.Select(go => go.GetComponent<BattleUnitCtr>()).ToArray();
                 BattleUnitCtr[] enemies = units.Where(u => u.unitTeam == UNIT_TEAM.P2).ToArray();
                 BattleUnitCtr[] players = units.Where(u => u.unitTeam == UNIT_TEAM.P1).ToArray();
-                Assert.Equal(new[] { 1000011, 1000021 }, enemies.Select(u => u._cardInfo.card_id));
+                Assert.Equal(new[] { 1110011, 1110021 }, enemies.Select(u => u._cardInfo.card_id));
                 Assert.All(enemies, u => Assert.Equal(UNIT_LIFE.DEAD, u.unitLife));
                 Assert.Equal(3, players.Length); // two deck cards and the helper in slot 3
                 Assert.Contains(players, u => u._cardInfo.curhp < u._cardInfo.hp); // the enemies hit back
@@ -64,17 +55,8 @@ namespace Game.Tests
         [Fact]
         public void ARecommendedHelperIsOfferedAsAFriendAfterTheBattle()
         {
-            using (PlayerSession session = PlayerSession.Start(null, server))
+            using (PlayerSession session = StartTheBattleOf341104("Recommend7"))
             {
-                StartSceneTests.LogIn(session);
-                Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
-                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
-                Click(session, TOP + "PF_Planet(Clone)/ButtonAres");
-                Click(session, MAP + "AnchorTop/NORMAL310101/341104");
-                Click(session, READY + "DeckInfo/NextButton");
-                Click(session, READY + "FriendListPanel/ScrollView/Grid/Recommend7");
-                Click(session, READY + "FriendListPanel/Button/StartButton");
-
                 Assert.NotNull(session.WaitFor("BattleScene/UIRoot/PF_ShowRewardBox(Clone)", 3000, 60));
                 Click(session, "BattleScene/UIRoot/PF_ShowRewardBox(Clone)");
                 string offer = TOP + "PF_BattleResultFriend(Clone)/RightPanel/";
@@ -82,6 +64,23 @@ namespace Game.Tests
                 Assert.Equal("Rank.14", PlayerSession.Find(offer + "PlayerInfo/RankLabel").GetComponent<UILabel>().text);
                 Click(session, offer + "Buttons/ConfirmButton");
                 Assert.True(session.RunUntil(() => server.Requests.Any(r => r.StartsWith("POST page/Friend/requestFriend.aspx 200")), 100), "request sent");
+            }
+        }
+
+        // A win whose result raises the rank (user_level_up) shows the rank-up with the two ranks' reference rows.
+        [Fact]
+        public void AWinThatRaisesARank16PlayersRankShowsTheRankUp()
+        {
+            server.SetAnswer("page/User/getUserData.aspx", Screen.Answer("user-rank16.json"));
+            server.SetAnswer("page/BattleResult/BattleResultNpc.aspx", Screen.Page("BattleResult", "BattleResultNpc.json").Replace("\"user_level_up\": 0", "\"user_level_up\": 1"));
+            using (PlayerSession session = StartTheBattleOf341104("Friend2"))
+            {
+                Assert.NotNull(session.WaitFor("BattleScene/UIRoot/PF_ShowRewardBox(Clone)", 3000, 60));
+                Click(session, "BattleScene/UIRoot/PF_ShowRewardBox(Clone)");
+                string info = TOP + "PF_UserLevelUp(Clone)/spriteBG/spriteInfo/";
+                Assert.NotNull(session.WaitFor(info + "labelNextFriend", 600, 10));
+                Assert.Equal(new[] { "16", "17", "45", "46", "27", "28" }, new[] { "CurrentRank", "NextRank", "CurrentPowerCapsule", "NextPowerCapsule", "CurrentFriend", "NextFriend" }
+                    .Select(l => PlayerSession.Find(info + "label" + l).GetComponent<UILabel>().text));
             }
         }
 
@@ -110,6 +109,21 @@ namespace Game.Tests
                 Assert.True(session.RunUntil(() => QuestDataManager.Ins.myQuestList.Any(q => q.quest_id == 3 && q.area_id == 341301 && q.clear_count == 1), 300), "quest progress");
                 Assert.Equal(sent + 1, server.Requests.Count(r => r.StartsWith("POST page/Quest/setPlayerQuestData.aspx 200")));
             }
+        }
+
+        // The guest login, then area 341104 of the story map from its ready screen with the helper HELPER.
+        private PlayerSession StartTheBattleOf341104(string helper)
+        {
+            PlayerSession session = PlayerSession.Start(null, server);
+            StartSceneTests.LogIn(session);
+            Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
+            Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
+            Click(session, TOP + "PF_Planet(Clone)/ButtonAres");
+            Click(session, MAP + "AnchorTop/NORMAL310101/341104");
+            Click(session, READY + "DeckInfo/NextButton");
+            Click(session, READY + "FriendListPanel/ScrollView/Grid/" + helper);
+            Click(session, READY + "FriendListPanel/Button/StartButton");
+            return session;
         }
 
         private static void Click(PlayerSession session, string path)

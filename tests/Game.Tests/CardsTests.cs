@@ -153,6 +153,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EvolutionOfACannonCardShowsItsRecipes()
+        {
+            using (PlayerSession session = OpenCards())
+            {
+                OpenFromDetail(session, "CardSlot_3", "EvolutionButton");
+                Assert.Equal("35/10", Label(session, EVOLUTION + "EvolutionRecipe/labelRecipe1"));
+                Assert.Equal("6/5", Label(session, EVOLUTION + "EvolutionRecipe/labelRecipe2"));
+            }
+        }
+
+        [Fact]
         public void SellRemovesTheChosenCardsButNotADeckCard()
         {
             using (PlayerSession session = OpenCards())
@@ -183,7 +194,7 @@ namespace Game.Tests
 
                 EquipFirstSupport(session, "CardSlot_2");
                 session.Step(60);
-                Assert.Equal(1000031, CardDataManager.Ins.cardInfoList.Single(c => c.card_uid == 5002).support_card);
+                Assert.Equal(1110031, CardDataManager.Ins.cardInfoList.Single(c => c.card_uid == 5002).support_card);
                 Assert.Equal("Atk,Def,Hp +1%", Label(session, SUPPORT + "Support/Right/Label_Value"));
             }
         }

@@ -117,7 +117,7 @@ namespace Game.Tests
                 string result = TOP + "PF_PVPBattleResult(Clone)/";
                 Assert.NotNull(session.WaitFor(result + "ButtonSet/Confirm_Button", 6000, 10));
                 Assert.Equal(State.BATTLE_TYPE.PVP, BattleDataManager.Ins.battleType);
-                Assert.Equal(new[] { "1000021_S", "1000031_S" }, new[] { 0, 1 }.Select(i => PlayerSession.Find("BattleScene/UIRoot/AnchorRight/CardRight/Unit_p2_" + i + "/CardMini/Spr_Card").GetComponent<UISprite>().spriteName));
+                Assert.Equal(new[] { "1110021_S", "1110031_S" }, new[] { 0, 1 }.Select(i => PlayerSession.Find("BattleScene/UIRoot/AnchorRight/CardRight/Unit_p2_" + i + "/CardMini/Spr_Card").GetComponent<UISprite>().spriteName));
                 Assert.True(session.RunUntil(() => Label(result + "ResultInfo/Score_dynLabel") == "1,270점 (+20점 상승)", 600), "score counted up");
                 Click(session, result + "ButtonSet/Confirm_Button");
                 Assert.True(session.RunUntil(() => session.SceneName == "PVPScene", 600), "back to PVPScene");

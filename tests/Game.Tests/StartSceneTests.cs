@@ -53,7 +53,7 @@ namespace Game.Tests
                 Assert.True(session.RunUntil(() => session.SceneName == "MainScene", 3000), "moved to MainScene");
                 string db = Path.Combine(Engine.DataPath, "GAIA5_LocalDB.sqlite");
                 Assert.True(File.Exists(db) && new FileInfo(db).Length >= 278528, "local database installed");
-                Assert.Contains(InitGameManager.Ins.data_ref_card_list, c => c.card_id == 1000011);
+                Assert.Contains(InitGameManager.Ins.data_ref_card_list, c => c.card_id == 1110011);
                 Assert.Equal(1001, UserDataManager.Ins.player_uid);
                 Assert.Equal("Pilot", UserDataManager.Ins.userData.player_nickName);
                 Assert.Equal(1, PlayerPrefs.GetInt("privacy_and_term"));

@@ -78,7 +78,7 @@ namespace Game.Tests
         {
             string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             server.SetAnswer("page/Friend/getFriendList.aspx", "{ \"FriendList\": ["
-                + Friend(2, "7ZWc67OE", 1000011, 45, now) + ", " + Friend(3, "7Jyg66as", 1000021, 5, "2024-01-01 00:00:00") + "] }");
+                + Friend(2, "7ZWc67OE", 1110011, 45, now) + ", " + Friend(3, "7Jyg66as", 1110021, 5, "2024-01-01 00:00:00") + "] }");
             using (PlayerSession session = EnterMap())
             {
                 Click(session, MAP + "AnchorTop/NORMAL310101/341104");
@@ -92,7 +92,7 @@ namespace Game.Tests
                 Assert.Equal("유리", Text(READY + "FriendLeaderPanel/NickNameLabel"));
                 Click(session, READY + "Button/StartButton");
                 Assert.True(session.RunUntil(() => session.SceneName == "BattleScene", 600), "BattleScene loaded");
-                Assert.Equal(1000021, BattleDataManager.Ins.friendCard.card_id);
+                Assert.Equal(1110021, BattleDataManager.Ins.friendCard.card_id);
             }
             server.ClearAnswers();
         }
