@@ -42,7 +42,7 @@ namespace Game.Tests
                 BattleUnitCtr[] units = BattleDataManager.Ins.all_Unit_List.Select(go => go.GetComponent<BattleUnitCtr>()).ToArray();
                 BattleUnitCtr[] enemies = units.Where(u => u.unitTeam == UNIT_TEAM.P2).ToArray();
                 BattleUnitCtr[] players = units.Where(u => u.unitTeam == UNIT_TEAM.P1).ToArray();
-                Assert.Equal(new[] { 1000011, 1000021 }, enemies.Select(u => u._cardInfo.card_id));
+                Assert.Equal(new[] { 1110011, 1110021 }, enemies.Select(u => u._cardInfo.card_id));
                 Assert.All(enemies, u => Assert.Equal(UNIT_LIFE.DEAD, u.unitLife));
                 Assert.Equal(3, players.Length); // two deck cards and the helper in slot 3
                 Assert.Contains(players, u => u._cardInfo.curhp < u._cardInfo.hp); // the enemies hit back
@@ -85,6 +85,24 @@ namespace Game.Tests
                 Assert.Equal("Rank.14", PlayerSession.Find(offer + "PlayerInfo/RankLabel").GetComponent<UILabel>().text);
                 Click(session, offer + "Buttons/ConfirmButton");
                 Assert.True(session.RunUntil(() => server.Requests.Any(r => r.StartsWith("POST page/Friend/requestFriend.aspx 200")), 100), "request sent");
+            }
+        }
+
+        // A win whose result raises the rank (user_level_up) shows the rank-up with the two ranks' reference rows.
+        [Fact]
+        public void AWinThatRaisesARank16PlayersRankShowsTheRankUp()
+        {
+            server.SetAnswer("page/User/getUserData.aspx", Screen.Answer("user-rank16.json"));
+            server.SetAnswer("page/BattleResult/BattleResultNpc.aspx", Screen.Page("BattleResult", "BattleResultNpc.json").Replace("\"user_level_up\": 0", "\"user_level_up\": 1"));
+            using (PlayerSession session = PlayerSession.Start(null, server))
+            {
+                StartBattle(session, "Friend2");
+                Assert.NotNull(session.WaitFor("BattleScene/UIRoot/PF_ShowRewardBox(Clone)", 3000, 60));
+                Click(session, "BattleScene/UIRoot/PF_ShowRewardBox(Clone)");
+                string info = TOP + "PF_UserLevelUp(Clone)/spriteBG/spriteInfo/";
+                Assert.NotNull(session.WaitFor(info + "labelNextFriend", 600, 10));
+                Assert.Equal(new[] { "16", "17", "45", "46", "27", "28" }, new[] { "CurrentRank", "NextRank", "CurrentPowerCapsule", "NextPowerCapsule", "CurrentFriend", "NextFriend" }
+                    .Select(l => PlayerSession.Find(info + "label" + l).GetComponent<UILabel>().text));
             }
         }
 
