@@ -1130,12 +1130,6 @@ public class BattleFieldManager : MonoBehaviour
 				go.transform.parent = GameObject.Find("UIRoot").transform;
 				go.transform.localPosition = Vector3.zero;
 				go.transform.localScale = Vector3.one;
-				// The prefab's own script, with its sprites by name (the prefab's inspector references).
-				go.SetActive(false);
-				RaidBossCutScene cut = go.AddComponent<RaidBossCutScene>();
-				cut.panel = go.GetComponent<UIPanel>();
-				foreach(var f in typeof(RaidBossCutScene).GetFields()) { if(f.FieldType == typeof(UISprite)) f.SetValue(cut, go.transform.Find(f.Name).GetComponent<UISprite>()); }
-				go.SetActive(true);
 				
 				while(go != null)
 				{

@@ -446,6 +446,16 @@ public class PrefabManager : MonoBehaviour
     public GameObject PF_Withdraw;
     public GameObject PF_WithdrawConfirm;
 
+    // Children that the prefabs hold hidden: the code only ever shows them, when they are due.
+    private static readonly string[] hiddenParts =
+    {
+        "PF_TaskList/spriteBlackBG", "PF_TaskList/spriteTaskIcon/spriteEvent",
+        "PF_AttendanceCheck/spriteBlackBG", "PF_AttendanceCheck/spriteAttendance",
+    };
+
+    // Buttons whose collider starts off: the code only ever turns it on, once the reward is earned.
+    private static readonly string[] buttonsOff = { "PF_Star_Reward/buttonGet", "PF_Stage_Reward_Add_Info/buttonGet" };
+
     // Gives every GameObject field that is still empty its placeholder.
     private void PlacePrefabs()
     {
@@ -456,6 +466,42 @@ public class PrefabManager : MonoBehaviour
                 field.SetValue(this, Engine.Placeholder(field.Name));
             }
         }
+        foreach (string path in hiddenParts)
+        {
+            Part(path).SetActive(false);
+        }
+        foreach (string path in buttonsOff)
+        {
+            Part(path).GetComponent<BoxCollider>().enabled = false;
+        }
+        // The raid boss cut scene's own script, with its panel and its sprites (children named after the fields).
+        RaidBossCutScene cutScene = PF_RaidBossCutScene.AddComponent<RaidBossCutScene>();
+        cutScene.panel = PF_RaidBossCutScene.GetComponent<UIPanel>();
+        foreach (FieldInfo field in typeof(RaidBossCutScene).GetFields())
+        {
+            if (field.FieldType == typeof(UISprite))
+            {
+                field.SetValue(cutScene, PF_RaidBossCutScene.transform.Find(field.Name).GetComponent<UISprite>());
+            }
+        }
+        // The PVP ranking's sort list: its entries in the order PVPRankingList_SortCtr reads them, and
+        // its change calling the list's script.
+        Transform sort = PF_PVPRanking_Popup.transform.Find("GameObjectForSort/SortPVPRankList");
+        UIPopupList sortList = sort.GetComponent<UIPopupList>();
+        sortList.items.AddRange(new[] { "내 순위", "상위 순위", "100위", "300위", "1000위", "2000위", "3000위", "5000위", "10000위", "20000위", "30000위" });
+        sortList.onChange.Add(new EventDelegate(sort.gameObject.AddComponent<PVPRankingList_SortCtr>(), "OnPopupValueChange"));
+        // The close buttons of the terms and privacy web views (WebViewCloseCtr destroys the view).
+        PF_WebViewTerm.transform.Find("buttonCloseTerm").gameObject.AddComponent<WebViewCloseCtr>();
+        PF_WebViewPrivacy.transform.Find("buttonClosePrivacy").gameObject.AddComponent<WebViewCloseCtr>();
+        // The rank-up (loaded from Resources by the battle result) fades out after its effect (the
+        // image's second and the burst's) and ends itself (GameObjectAutoDestroy).
+        GameObject rankUp = Resources.Load<GameObject>("Prefab/Battle/PF_UserLevelUp");
+        rankUp.AddComponent<UIPanel>();
+        TweenAlpha fade = rankUp.AddComponent<TweenAlpha>();
+        fade.to = 0f;
+        fade.delay = 2f;
+        fade.duration = 0.5f;
+        fade.onFinished.Add(new EventDelegate(rankUp.AddComponent<GameObjectAutoDestroy>(), "DestroyTime"));
         // Scripts the prefabs carry, kept by their clones: the notice badge's wobble (NoticeIconCtr)
         // and the close buttons of the support and notice web views (WebViewCSClostCtr names them).
         PF_NoticeIcon.AddComponent<NoticeIconCtr>();
@@ -469,6 +515,15 @@ public class PrefabManager : MonoBehaviour
             PF_PVPViewEnemyDeck_Popup.transform.Find("PartyMember/CardSlot_" + i + "/pf_CardMini").gameObject.AddComponent<CardMiniInfoCtr>();
             PF_PVPBattleResult.transform.Find("VS1Result/BattleCard" + i + "/pf_CardMini").gameObject.AddComponent<CardMiniInfoCtr>();
         }
+    }
+
+    // A part of a prefab by its path, "PF_Name/child/...".
+    private GameObject Part(string path)
+    {
+        int slash = path.IndexOf('/');
+        GameObject prefab = (GameObject)typeof(PrefabManager).GetField(path.Substring(0, slash)).GetValue(this);
+        // Find on a placeholder makes the missing path.
+        return prefab.transform.Find(path.Substring(slash + 1)).gameObject;
     }
 
     // Each scene load takes one frame, as a bundle load would, then marks its prefabs loaded.

@@ -1,6 +1,10 @@
 // Stand-in for NGUI's EventDelegate: a callback kept in the event lists of buttons, toggles,
-// popup lists, inputs, sliders and tweens; a C# delegate.
+// popup lists, inputs, sliders and tweens; a C# delegate, or (as a prefab keeps it) a script and
+// the name of its method, which a clone calls on its own copy of the script.
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
 
 [System.Serializable]
 public class EventDelegate
@@ -8,18 +12,37 @@ public class EventDelegate
     public delegate void Callback();
 
     Callback mCallback;
+    MonoBehaviour mTarget;
+    string mMethodName;
 
     public EventDelegate(Callback call)
     {
         mCallback = call;
     }
 
-    // Calls the callback; false if there is nothing to call.
+    public EventDelegate(MonoBehaviour target, string methodName)
+    {
+        mTarget = target;
+        mMethodName = methodName;
+    }
+
+    // Calls the callback; false if there is nothing to call. A method by name gets the default of
+    // each parameter, and one that returns IEnumerator runs as a coroutine of its script.
     public bool Execute()
     {
         if (mCallback != null)
         {
             mCallback();
+            return true;
+        }
+        if (mTarget != null && mMethodName != null)
+        {
+            MethodInfo method = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            object result = method.Invoke(mTarget, new object[method.GetParameters().Length]);
+            if (result is IEnumerator routine)
+            {
+                mTarget.StartCoroutine(routine);
+            }
             return true;
         }
         return false;

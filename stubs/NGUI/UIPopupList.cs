@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UIPopupList: a drop-down list keeping its items and selected value;
-// onChange runs when the value changes.
+// onChange runs when the value changes, and at Start, which chooses the first item (or the value
+// already set) as NGUI's does.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,6 +10,23 @@ public class UIPopupList : MonoBehaviour
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     protected string mSelectedItem;
+
+    void Start()
+    {
+        if (string.IsNullOrEmpty(mSelectedItem))
+        {
+            if (items.Count > 0)
+            {
+                value = items[0];
+            }
+        }
+        else
+        {
+            string selected = mSelectedItem;
+            mSelectedItem = null;
+            value = selected;
+        }
+    }
 
     public string value
     {

@@ -33,6 +33,10 @@ namespace Player
                     ("MainScene/mainPageManager", new[] { "csLoadMainPage" }),
                     // The full-screen notice popup sits in the scene and fetches its notices itself.
                     ("MainScene/UIRoot/AnchorCenter/NoticePopupFullScreen", new[] { "NoticePopupFullScreen" }),
+                    // Its web pages, one a notice in order (it takes each child of WebViewList as one).
+                    ("MainScene/UIRoot/AnchorCenter/NoticePopupFullScreen/WebViewList/WebView1", new[] { "UniWebView" }),
+                    ("MainScene/UIRoot/AnchorCenter/NoticePopupFullScreen/WebViewList/WebView2", new[] { "UniWebView" }),
+                    ("MainScene/UIRoot/AnchorCenter/NoticePopupFullScreen/WebViewList/WebView3", new[] { "UniWebView" }),
                     // The tutorial's black cover, found by name while chapter 2 loads after chapter 1.
                     ("MainScene/UIRoot/TutorialBlackPanel", new[] { "UISprite" }),
                 }
@@ -156,6 +160,8 @@ namespace Player
                     ("BattleScene/UIRoot/AnchorTop/BoxSlot1", new string[0]),
                     ("BattleScene/UIRoot/AnchorTop/BoxSlot2", new string[0]),
                     ("BattleScene/UIRoot/AnchorTop/BoxSlot3", new string[0]),
+                    // The coins taken in the battle (BattleCoinAndBoxManager registers itself with BattleManager).
+                    ("BattleScene/UIRoot/AnchorTop/CoinAndBox", new[] { "BattleCoinAndBoxManager" }),
                     ("BattleScene/GameCamera/MainCamera", new[] { "ShakeCamera", "CameraLookAndScaleControll" }),
                     ("BattleScene/PF_SkillActiveAnimation", new string[0]),
                     ("BattleScene/BattleManager", new[] { "BattleManager", "BattleTimeManager" }),
@@ -229,6 +235,14 @@ namespace Player
                     ("PF_BattleRebirthEffect/Sub2/Pillar", 6),
                 }
             },
+            {
+                "GachaScene", new[]
+                {
+                    // SummongachaRotationInfo: the card slots of the next two weeks' rotations.
+                    ("PF_CardRotation_Summon/RotationInfoPanel/NextRotation/CardList/Card", 3),
+                    ("PF_CardRotation_Summon/RotationInfoPanel/2WeekLaterRotation/CardList/Card", 3),
+                }
+            },
         };
 
         /// <summary>
@@ -270,6 +284,12 @@ namespace Player
                     ("GuildScene/GuildManager", "GuildManager", "goNoticeIcon", "GuildScene/UI Root/AnchorTopLeft/NoticeIcon"),
                     ("GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildLuna", "GuildLunaPopupList", "popupList", "GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildLuna/PopupList"),
                     ("GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildLuna", "GuildLunaPopupList", "lunaShowLabel", "GuildScene/UI Root/AnchorCenter/GuildMemberPanel/GuildLuna/PopupList/Label"),
+                }
+            },
+            {
+                "BattleScene", new[]
+                {
+                    ("BattleScene/UIRoot/AnchorTop/CoinAndBox", "BattleCoinAndBoxManager", "coinLabel", "BattleScene/UIRoot/AnchorTop/CoinAndBox/labelCoin"),
                 }
             },
             {

@@ -30,14 +30,7 @@ namespace Game.Tests
         {
             using (PlayerSession session = PlayerSession.Start(null, server))
             {
-                StartSceneTests.LogIn(session);
-                Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
-                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
-                Click(session, TOP + "PF_Planet(Clone)/ButtonAres");
-                Click(session, MAP + "AnchorTop/NORMAL310101/341104");
-                Click(session, READY + "DeckInfo/NextButton");
-                Click(session, READY + "FriendListPanel/ScrollView/Grid/Friend2");
-                Click(session, READY + "FriendListPanel/Button/StartButton");
+                StartBattle(session, "Friend2");
 
                 // The area's two rewards drop as boxes; a touch on them opens the result.
                 Assert.NotNull(session.WaitFor("BattleScene/UIRoot/PF_ShowRewardBox(Clone)", 3000, 10));
@@ -60,20 +53,34 @@ namespace Game.Tests
             }
         }
 
+        // Each enemy felled gives its level in coins (BattleCoinAndBoxManager in the scene); the result shows and sends them.
+        // The deck fights alone here (no helper).
+        [Fact]
+        public void AWonBattleCountsTheCoinsOfTheFallenEnemies()
+        {
+            using (PlayerSession session = PlayerSession.Start(null, server))
+            {
+                StartBattle(session, null);
+
+                Assert.NotNull(session.WaitFor("BattleScene/UIRoot/PF_ShowRewardBox(Clone)", 3000, 60));
+                int coins = BattleDataManager.Ins.all_Unit_List.Select(go => go.GetComponent<BattleUnitCtr>())
+                    .Where(u => u.unitTeam == UNIT_TEAM.P2).Sum(u => u._cardInfo.card_level);
+                Assert.True(coins > 0);
+                Assert.Equal(coins.ToString("N0"), PlayerSession.Find("BattleScene/UIRoot/AnchorTop/CoinAndBox/labelCoin").GetComponent<UILabel>().text);
+                Click(session, "BattleScene/UIRoot/PF_ShowRewardBox(Clone)");
+                Assert.NotNull(session.WaitFor(TOP + "PF_BattleResult(Clone)/spriteBG/labelCoin", 600, 10));
+                Assert.Equal(coins, BattleDataManager.Ins.battleGetCoin); // the result's "co"
+                Assert.Equal(coins.ToString("N0"), PlayerSession.Find(TOP + "PF_BattleResult(Clone)/spriteBG/labelCoin").GetComponent<UILabel>().text);
+            }
+        }
+
         // A helper who is not a friend yet is offered as a friend after the battle; Confirm sends the request.
         [Fact]
         public void ARecommendedHelperIsOfferedAsAFriendAfterTheBattle()
         {
             using (PlayerSession session = PlayerSession.Start(null, server))
             {
-                StartSceneTests.LogIn(session);
-                Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
-                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
-                Click(session, TOP + "PF_Planet(Clone)/ButtonAres");
-                Click(session, MAP + "AnchorTop/NORMAL310101/341104");
-                Click(session, READY + "DeckInfo/NextButton");
-                Click(session, READY + "FriendListPanel/ScrollView/Grid/Recommend7");
-                Click(session, READY + "FriendListPanel/Button/StartButton");
+                StartBattle(session, "Recommend7");
 
                 Assert.NotNull(session.WaitFor("BattleScene/UIRoot/PF_ShowRewardBox(Clone)", 3000, 60));
                 Click(session, "BattleScene/UIRoot/PF_ShowRewardBox(Clone)");
@@ -110,6 +117,22 @@ namespace Game.Tests
                 Assert.True(session.RunUntil(() => QuestDataManager.Ins.myQuestList.Any(q => q.quest_id == 3 && q.area_id == 341301 && q.clear_count == 1), 300), "quest progress");
                 Assert.Equal(sent + 1, server.Requests.Count(r => r.StartsWith("POST page/Quest/setPlayerQuestData.aspx 200")));
             }
+        }
+
+        // From the lobby to area 341104's ready screen; Start with the helper of the friend list's HELPER (null: none).
+        private static void StartBattle(PlayerSession session, string aHelper)
+        {
+            StartSceneTests.LogIn(session);
+            Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
+            Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMainStory");
+            Click(session, TOP + "PF_Planet(Clone)/ButtonAres");
+            Click(session, MAP + "AnchorTop/NORMAL310101/341104");
+            Click(session, READY + "DeckInfo/NextButton");
+            if (aHelper != null)
+            {
+                Click(session, READY + "FriendListPanel/ScrollView/Grid/" + aHelper);
+            }
+            Click(session, READY + "FriendListPanel/Button/StartButton");
         }
 
         private static void Click(PlayerSession session, string path)

@@ -73,6 +73,26 @@ namespace Game.Tests
             }
         }
 
+        // With the first area alone played (3 stars, no star row, the next area not cleared), the
+        // second star box and the first area's box are not earned: their Get sends nothing.
+        [Fact]
+        public void UnearnedStarAndAreaRewardsCannotBeClaimed()
+        {
+            server.SetAnswer("page/Mission/MissionStage.aspx", Screen.Answer("mission-first-area.json"));
+            using (PlayerSession session = EnterMap())
+            {
+                Click(session, MAP + "AnchorBottom/StageInfo/StarReward/rewardBox1");
+                Click(session, TOP + "PF_Star_Reward(Clone)/buttonGet");
+                Click(session, TOP + "PF_Star_Reward(Clone)/buttonClose");
+                Click(session, MAP + "AnchorTop/NORMAL310101/RewardAdd341101");
+                Click(session, TOP + "PF_Stage_Reward_Add_Info(Clone)/buttonGet");
+                session.Step(30);
+                Assert.DoesNotContain(server.Requests, r => r.Contains("setStarReward") || r.Contains("setStageRewardAdd"));
+                Assert.Null(PlayerSession.Find(TOP + "pfCommonPopup(Clone)"));
+            }
+            server.ClearAnswers();
+        }
+
         [Fact]
         public void ReadyScreenTakesAHelperOffCooldownAndLoadsTheBattle()
         {
