@@ -70,6 +70,27 @@ namespace Game.Tests
             }
         }
 
+        // Each enemy felled gives its level in coins (BattleCoinAndBoxManager in the scene); the result shows and sends them.
+        // The deck fights alone here (no helper).
+        [Fact]
+        public void AWonBattleCountsTheCoinsOfTheFallenEnemies()
+        {
+            using (PlayerSession session = PlayerSession.Start(null, server))
+            {
+                StartBattle(session, null);
+
+                Assert.NotNull(session.WaitFor("BattleScene/UIRoot/PF_ShowRewardBox(Clone)", 3000, 60));
+                int coins = BattleDataManager.Ins.all_Unit_List.Select(go => go.GetComponent<BattleUnitCtr>())
+                    .Where(u => u.unitTeam == UNIT_TEAM.P2).Sum(u => u._cardInfo.card_level);
+                Assert.True(coins > 0);
+                Assert.Equal(coins.ToString("N0"), PlayerSession.Find("BattleScene/UIRoot/AnchorTop/CoinAndBox/labelCoin").GetComponent<UILabel>().text);
+                Click(session, "BattleScene/UIRoot/PF_ShowRewardBox(Clone)");
+                Assert.NotNull(session.WaitFor(TOP + "PF_BattleResult(Clone)/spriteBG/labelCoin", 600, 10));
+                Assert.Equal(coins, BattleDataManager.Ins.battleGetCoin); // the result's "co"
+                Assert.Equal(coins.ToString("N0"), PlayerSession.Find(TOP + "PF_BattleResult(Clone)/spriteBG/labelCoin").GetComponent<UILabel>().text);
+            }
+        }
+
         // A helper who is not a friend yet is offered as a friend after the battle; Confirm sends the request.
         [Fact]
         public void ARecommendedHelperIsOfferedAsAFriendAfterTheBattle()
