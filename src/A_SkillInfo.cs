@@ -204,7 +204,8 @@ public class A_SkillInfo : MonoBehaviour
 			battleManager.battleSkillControl.RemoveSkillInStack(this);
 		}
 		stateStackState = SKILL_STACK_STATE.IDLE;
-		if (skillIconBattleCtr != null && skillIconBattleCtr.labelCoolTime != null)
+		// A hidden icon (its unit's slot put away) plays no animation.
+		if (skillIconBattleCtr != null && skillIconBattleCtr.labelCoolTime != null && gameObject.activeInHierarchy)
 		{
 			StartCoroutine(skillIconBattleCtr.SleepSkillIconAni());
 		}
