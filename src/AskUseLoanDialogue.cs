@@ -119,6 +119,7 @@ public class AskUseLoanDialogue : MonoBehaviour {
     void ConfirmButton(GameObject go)
     {
         go.GetComponent<BoxCollider>().enabled = false;
+        goCancelButton.GetComponent<BoxCollider>().enabled = false;
         StartCoroutine(EffectManager.Ins.ClickButton(go));
 
         StartCoroutine(CoConfirm());
