@@ -12,6 +12,8 @@ public class AutoReplayEffectCtr : MonoBehaviour
 	//	连续动画播放的点
 	public Transform[] movePoint;
 
+	Sequence seq;
+
 	void Awake()
 	{
 		goEffect.SetActive(false);
@@ -22,8 +24,7 @@ public class AutoReplayEffectCtr : MonoBehaviour
 		// 连续播放钩子动画
 		goEffect.transform.position = movePoint[0].transform.position;
 
-		// The sequence is held only in a local, so OnDisable here cannot reach it to kill it.
-		Sequence seq;
+		// The sequence is held in a field so OnDisable can kill it.
 
 		SequenceParms parms = new SequenceParms();
 		parms.Loops(-1);
@@ -35,5 +36,14 @@ public class AutoReplayEffectCtr : MonoBehaviour
 		seq.Append(HOTween.To(goEffect.transform, 0.3f, new TweenParms().Prop("position", movePoint[0].position).Ease(EaseType.Linear)));
 		goEffect.SetActive(true);
 		seq.Play();
+	}
+
+	void OnDisable()
+	{
+		if (seq != null)
+		{
+			seq.Kill();
+			seq = null;
+		}
 	}
 }
