@@ -304,8 +304,9 @@ public class AwakeConfirmCtr : MonoBehaviour
 
         if (www.error != null)
         {
-            // On a network error this returns at once: there is no failure call as in
-            // RequestAwakeCard, and the dialog stays open.
+            // On a network error the same failure call as in RequestAwakeCard is made before
+            // returning.
+			SceneManager.Ins.FailToLoadData();
             yield break;
         }
 
