@@ -1039,10 +1039,10 @@ public class BattleManager : MonoBehaviour {
 		string send_url = Define.Ins.serverPath + "page/Battle/GetBattleDataNpcForRaid.aspx";
 		WWW www = new WWW(send_url, form);
 		yield return www;
-		// A failed raid request exits silently, leaving data_ref_field_list as it was. The
-		// non-raid version reports the failure through FailToLoadData.
+		// A failed raid request is reported through FailToLoadData, as in the non-raid version.
 		if (www.error != null)
 		{
+			SceneManager.Ins.FailToLoadData();
 			yield break;
 		}
 		/// Base64 방식으로 받은 스트링을 다시 캐릭터셋 유니코드로 바꾼다.
