@@ -17,6 +17,8 @@ public class BattlePauseCtr : MonoBehaviour
 
     private GameObject go_ButtonCancel;
 
+    private bool isExiting = false;
+
     void Awake()
     {
         blackBgSprite = transform.FindChild("BlackBackGround").FindChild("Sprite").GetComponent<UISprite>();
@@ -40,13 +42,16 @@ public class BattlePauseCtr : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs on every destroy, including after ClickExitYes, so battle state and time scale are
-    /// restored there too before the scene load takes over.
+    /// Runs on every destroy, including after ClickExitYes; battle state and time scale are
+    /// restored only when the battle continues, so the exit keeps normal time for the scene load.
     /// </summary>
     void OnDisable()
     {
         go_ButtonCancel.GetComponent<BoxCollider>().enabled = false;
         StartCoroutine(EffectManager.Ins.ClickCancelButton(go_ButtonCancel));
+
+        if (isExiting)
+            return;
 
         HOTween.Play();
         BattleDataManager.Ins.battleState = State.BATTLE_STATE.GAMEPLAY;
@@ -75,6 +80,7 @@ public class BattlePauseCtr : MonoBehaviour
     {
         // Scene loads and menu tweens need normal time, and killing all tweens drops the paused
         // battle animations.
+        isExiting = true;
         Time.timeScale = 1.0f;
         HOTween.Kill();
 
