@@ -104,9 +104,13 @@ public class BattleRecordTap : MonoBehaviour
         if (isTop)
         {
             //아이템 재정비
+            int firstNum = int.Parse(scrollViewItemList[0].name);
             for (int i = 0; i < 4; i++)
             {
                 int offsetNum = (mPageNum - 3) * 4 + i;
+
+                if (offsetNum >= firstNum)
+                    break;
 
                 Data_PlayerRaidRecord targetData = playerRaidRecordInfoList[offsetNum];
                 GameObject go = Instantiate(PrefabManager.Ins.PF_Item_BattleRecord) as GameObject;
