@@ -289,6 +289,12 @@ public class BattleUnitAttackObj : MonoBehaviour
 			yield return null;
 		}
 		
+		if (isRaidboss)
+		{
+			goExplo.GetComponent<HTSpriteSheet>().sizeEnd /= 2.0f;
+			goExplo.GetComponent<HTSpriteSheet>().sizeStart /= 2.0f;
+		}
+
 		// Deactivated and returned to the attacker at its position so the object can be shown
 		// again later.
 		gameObject.SetActive(false);
