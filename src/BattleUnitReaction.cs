@@ -81,9 +81,12 @@ public class BattleUnitReaction : MonoBehaviour {
         while (_unitDamageSequence != null && !_unitDamageSequence.isComplete) yield return null;
 
         // A null here means UnitAnimaitionStop ran while waiting, usually from another reaction.
-        // This run then exits without touching isDamage.
+        // This run then clears isDamage and exits.
         if (_unitDamageSequence == null)
+        {
+            isDamage = false;
             yield break;
+        }
 
         isDamage = false;
     }
