@@ -218,11 +218,14 @@ public class BattleUserRecordCtr : MonoBehaviour
 		WWW www = new WWW( send_url, form );
 		yield return www;
 
-		// A failed request is only logged; parsing still runs on the response text.
+		// A failed request is logged and shown as an empty list; the response text is not parsed.
 		if( www.error != null )
 		{
 			Debug.Log( send_url );
 			Debug.LogError( "Webload sequence failded! " + www.error );
+			raidTryUserInfo = new List<Model.Data_RaidBossTryCounter>();
+			UpdateBossAttackPlayerList();
+			yield break;
 		}
 
 		// The response body is Base64 JSON with a "RaidBossTryCnt" array; the player names inside
