@@ -103,6 +103,7 @@ public class BlazBlueCollaborPackageBonusButton_Ctr : MonoBehaviour {
 				if(3 <= reconnect_Count)
 				{
 					PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.PVP_CONNECTION_ERROR, null);
+					SceneManager.Ins.WaitSpr_On_Off(false);
 					yield break;
 				}
 			}
@@ -129,13 +130,14 @@ public class BlazBlueCollaborPackageBonusButton_Ctr : MonoBehaviour {
 		case 1:
 
 			PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.ALREADY_BUY_ITEM, null);
+			SceneManager.Ins.WaitSpr_On_Off(false);
 			
 			yield break;
 		}
 		//다시 정보를 갱신해줌
 		yield return StartCoroutine(GameObject.Find("PF_BlazBlueCollaborPackage_Popup(Clone)").GetComponent<BlazBlueCollaborPackagePopup_Ctr>().Get_BlazBlueCollaborPackage_PlayerInfo());
 		
-		// The wait sprite turned on at the start is turned off only on this path.
+		// The wait sprite turned on at the start is turned off here after refreshing.
 		SceneManager.Ins.WaitSpr_On_Off(false);
 	}
 }
