@@ -155,6 +155,8 @@ public class CardCollectionCardBox_Ctr : MonoBehaviour
                 //재접속 횟수가 3회가 된다면 재접속 실패
                 if (3 <= reconnect_Count)
                 {
+                    SceneManager.Ins.WaitSpr_On_Off(false);
+                    go.collider.enabled = true;
                     PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.PVP_CONNECTION_ERROR, null);
                     yield break;
                 }
