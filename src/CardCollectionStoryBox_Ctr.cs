@@ -194,6 +194,8 @@ public class CardCollectionStoryBox_Ctr : MonoBehaviour {
 		while (true)
 		{
 			if (reconnect_Count >= 3) {	
+				SceneManager.Ins.WaitSpr_On_Off (false);
+				go.collider.enabled = true;
 				PopUpManager.Instance.displayerPopup_ReadyToTouch (Message.Ins.PVP_CONNECTION_ERROR, null);
 				yield break;
 			}
@@ -225,14 +227,20 @@ public class CardCollectionStoryBox_Ctr : MonoBehaviour {
 			Debug.Log (collection_Story.quest_id);
 			break;
 		case 1:
-			// Error results end the coroutine without turning off the wait sprite or re-enabling
-			// the button.
+			// Error results turn off the wait sprite and re-enable the button before ending the
+			// coroutine.
+			SceneManager.Ins.WaitSpr_On_Off (false);
+			go.collider.enabled = true;
 			PopUpManager.Instance.displayerPopupForChatting_ReadyToTouch (Message.Ins.NO_COLLECT_CARD, null);
 			yield break;
 		case 2 :
+			SceneManager.Ins.WaitSpr_On_Off (false);
+			go.collider.enabled = true;
 			PopUpManager.Instance.displayerPopupForChatting_ReadyToTouch (Message.Ins.NO_RESIST_CARD_IN_COLLECTION, null);
 			yield break;
 		case 3:
+			SceneManager.Ins.WaitSpr_On_Off (false);
+			go.collider.enabled = true;
 			PopUpManager.Instance.displayerPopupForChatting_ReadyToTouch (Message.Ins.ALREADY_RECEIVE_REWARD, null);
 			yield break;
 		}
