@@ -94,8 +94,12 @@ public class CardDeckDialogueCtr : MonoBehaviour
         goNextIcon.SetActive(false);
         chapterLabel = PF_Dialogue.transform.FindChild("Title").FindChild("TitleData").FindChild("ChapterLabel").GetComponent<UILabel>();
         chapterTitleLabel = PF_Dialogue.transform.FindChild("Title").FindChild("TitleData").FindChild("ChapterTitleLabel").GetComponent<UILabel>();
-        // The chapter title comes from the first dialogue only, so at least one dialogue must have
-        // been found.
+        // The chapter title comes from the first dialogue only; with no dialogue found the
+        // cutscene stops here.
+        if (dialogueData.Count == 0)
+        {
+            yield break;
+        }
         chapterLabel.text = dialogueData[0].dialogue_chapter.ToString();
         chapterTitleLabel.text = dialogueData[0].dialogue_title;
         skipButton = PF_Dialogue.transform.FindChild("Content").FindChild("ContentData").FindChild("SkipButton").gameObject;
