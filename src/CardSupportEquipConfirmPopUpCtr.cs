@@ -54,12 +54,12 @@ public class CardSupportEquipConfirmPopUpCtr : MonoBehaviour
         PF_CardFront.AddComponent<BoxCollider>().size = new Vector3(330f, 500f, 1f);
 
 
-        // The Where lambda writes skill1_level into every ref_skill row it tests, so shared
-        // reference data changes as a side effect; Single throws unless exactly one row matches
-        // skill1_id.
+        // Single throws unless exactly one row matches skill1_id; only that row gets
+        // skill1_level written into it.
         Model.ref_skill skillInfo = InitGameManager.Ins.data_ref_skill
-                                                    .Where(r => { r.skill_lv = _cardInfo.skill1_level; return r.skill_id == _cardInfo.skill1_id; })
+                                                    .Where(r => r.skill_id == _cardInfo.skill1_id)
                                                     .Single();
+        skillInfo.skill_lv = _cardInfo.skill1_level;
 
         go_Label_SkillName.GetComponent<UILabel>().text = skillInfo.skill_name;
         go_Label_SkillDesc.GetComponent<UILabel>().text = Common.GetSkillExplanation(skillInfo);
