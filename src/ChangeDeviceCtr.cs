@@ -108,9 +108,13 @@ public class ChangeDeviceCtr : MonoBehaviour {
 
         WWW www = new WWW(send_url, form);
         yield return www;
-        // On a network error the coroutine just stops, with no popup, and the change button stays
-        // disabled.
-        if (www.error != null) { yield break; }
+        // On a network error the coroutine shows the error in a popup and re-enables the change button.
+        if (www.error != null)
+        {
+            PopUpManager.Instance.displayerPopup_ReadyToTouch(www.error);
+            buttonChangeDevice.GetComponent<BoxCollider>().enabled = true;
+            yield break;
+        }
 
         Debug.Log(send_url);
 
@@ -133,6 +137,7 @@ public class ChangeDeviceCtr : MonoBehaviour {
 
         // Every handled code shows a popup and closes the form; any code outside -5..1 matches no
         // case and leaves the form open with the button disabled.
+        if (rs.rt_type >= -5 && rs.rt_type <= 0) { buttonChangeDeviceFromStartScene.SetActive(true); }
         switch (rs.rt_type)
         {
             case -5: //새로운 기기에서 계정 생성 전
