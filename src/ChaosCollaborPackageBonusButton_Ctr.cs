@@ -102,6 +102,8 @@ public class ChaosCollaborPackageBonusButton_Ctr : MonoBehaviour {
 
                 if (reconnect_Count >= 3) {
                     PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.PVP_CONNECTION_ERROR, null);
+                    SceneManager.Ins.WaitSpr_On_Off(false);
+                    go.collider.enabled = true;
                     yield break;
                 }
             }
@@ -129,6 +131,7 @@ public class ChaosCollaborPackageBonusButton_Ctr : MonoBehaviour {
 
             case (1) :
                 PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.ALREADY_BUY_ITEM, null);
+                SceneManager.Ins.WaitSpr_On_Off(false);
                 yield break;
         }
 
