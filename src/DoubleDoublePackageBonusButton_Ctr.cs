@@ -145,6 +145,7 @@ public class DoubleDoublePackageBonusButton_Ctr : MonoBehaviour
 
 		case 1:
 			PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.ALREADY_BUY_ITEM, null);
+			SceneManager.Ins.WaitSpr_On_Off(false);
 			yield break;
 		}
 
