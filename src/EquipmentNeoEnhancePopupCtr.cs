@@ -359,8 +359,8 @@ public class EquipmentNeoEnhancePopupCtr : MonoBehaviour
 		form.AddField("equipment_uid", this.enhancedEquNeo.equipment_uid);
 		WWW www = new WWW(send_url, form);
 		yield return www;
-		// When the request fails, nothing below runs, so the buttons, colliders and back key stay
-		// disabled.
+		// When the request fails, the else branch below restores the buttons, colliders and back
+		// key.
 		if (www.error == null)
 		{
 			// The top info is refreshed before the luna label is read, so the label shows the
@@ -439,6 +439,16 @@ public class EquipmentNeoEnhancePopupCtr : MonoBehaviour
 			{
 				this.enhanceStartButton_Spr.gameObject.SetActive(false);
 			}
+			this.closeButton.SetActive(true);
+			this.closeButton.collider.enabled = true;
+			go.collider.enabled = true;
+			InitGameManager.Ins.backKeyWork = true;
+		}
+		else
+		{
+			this.enhanceEffect.SetActive(false);
+			PopUpManager.Instance.displayerPopup_ReadyToTouch("네트워크 에러", null);
+			this.enhanceStartButton_Spr.gameObject.SetActive(true);
 			this.closeButton.SetActive(true);
 			this.closeButton.collider.enabled = true;
 			go.collider.enabled = true;
