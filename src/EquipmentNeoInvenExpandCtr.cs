@@ -61,11 +61,11 @@ public class EquipmentNeoInvenExpandCtr : MonoBehaviour
 		WWWForm form = new WWWForm();
 		form.AddField("player_uid", player_uid);
 		WWW www = new WWW(send_url, form);
-		// An error response ends the coroutine before the Destroy call, so the popup stays open
-		// with both buttons still disabled.
+		// An error response closes the popup and ends the coroutine.
 		yield return www;
 		if (www.error != null)
 		{
+			UnityEngine.Object.Destroy(base.gameObject);
 			yield break;
 		}
 		string serializeString = Common.Base64Decode(www.text);
