@@ -37,8 +37,7 @@ public class EquipmentNeoListSortCtr : MonoBehaviour {
 		firstOpen = true;
 		
 		// GetInt returns 0 when the key is absent, so the sort used on first run is whichever enum
-		// member has value 0. Saved set sorts (items 10 to 14) have no case here, so the popup
-		// keeps its current value for them.
+		// member has value 0. Saved set sorts map to items 10 to 14.
 		switch((State.EQUIPMENTNEO_SORT_TYPE)(PlayerPrefs.GetInt("EquipNeoSort"))){
 			case State.EQUIPMENTNEO_SORT_TYPE.RARE_DESCENDING:
 				equipmentNeoSortType.value = equipmentNeoSortType.items[0];
@@ -66,6 +65,21 @@ public class EquipmentNeoListSortCtr : MonoBehaviour {
 				break;
 			case State.EQUIPMENTNEO_SORT_TYPE.RING:
 				equipmentNeoSortType.value = equipmentNeoSortType.items[8];
+				break;
+			case State.EQUIPMENTNEO_SORT_TYPE.SET_767001:
+				equipmentNeoSortType.value = equipmentNeoSortType.items[10];
+				break;
+			case State.EQUIPMENTNEO_SORT_TYPE.SET_767002:
+				equipmentNeoSortType.value = equipmentNeoSortType.items[11];
+				break;
+			case State.EQUIPMENTNEO_SORT_TYPE.SET_767003:
+				equipmentNeoSortType.value = equipmentNeoSortType.items[12];
+				break;
+			case State.EQUIPMENTNEO_SORT_TYPE.SET_767004:
+				equipmentNeoSortType.value = equipmentNeoSortType.items[13];
+				break;
+			case State.EQUIPMENTNEO_SORT_TYPE.SET_767005:
+				equipmentNeoSortType.value = equipmentNeoSortType.items[14];
 				break;
 			case State.EQUIPMENTNEO_SORT_TYPE.PENDANT:
 				equipmentNeoSortType.value = equipmentNeoSortType.items[9];
