@@ -108,10 +108,12 @@ public class EquipmentNeoReinforceCtr : MonoBehaviour {
 			
 			WWW www = new WWW(send_url, form);
 			yield return www;
-			// On a network error the coroutine ends here, leaving the buttons disabled, the popup
-			// open and the wait sprite on.
-			if(www.error != null) 
+			// On a network error the popup closes and the wait sprite is turned off.
+			if(www.error != null) {
+				Destroy(gameObject);
+				SceneManager.Ins.WaitSpr_On_Off(false);
 				yield break;
+			}
 			else{
 				string serializeString = Common.Base64Decode(www.text);
 				Dictionary<string,object> reader = JsonReader.Deserialize<Dictionary<string,object>>(serializeString);
