@@ -158,9 +158,12 @@ public class EquipmentNeoSellCtr : MonoBehaviour {
 			
 			WWW www = new WWW(send_url, form);
 			yield return www;
-			// A network error exits without destroying the popup, leaving both buttons disabled.
-			if(www.error != null) 
+			// A network error shows the error and closes the popup.
+			if(www.error != null){
+				PopUpManager.Instance.displayerPopup_ReadyToTouch(www.error, null);
+				Destroy(gameObject);
 				yield break;
+			}
 			else{
 				string serializeString = Common.Base64Decode(www.text);
 				Dictionary<string,object> reader = JsonReader.Deserialize<Dictionary<string,object>>(serializeString);
