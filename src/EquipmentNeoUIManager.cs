@@ -959,6 +959,10 @@ public class EquipmentNeoUIManager : MonoBehaviour {
         Init_ListSort();
         Init_InvenPage(1);
         nowPagenum = 1;
+        page_LeftButton.GetComponent<UISprite>().color = new Color(0.5f, 0.5f, 0.5f);
+        page_LeftButton.collider.enabled = false;
+        page_RightButton.GetComponent<UISprite>().color = new Color(1f, 1f, 1f);
+        page_RightButton.collider.enabled = true;
     }
 
     //인벤목록 > 페이지넘김 버튼 - 왼쪽(이전 페이지)
