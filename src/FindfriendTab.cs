@@ -307,6 +307,7 @@ public class FindfriendTab : MonoBehaviour {
 		yield return www;
 
 		if(www.error != null) {
+			isWebLoadFinish = true;
 			yield break;
 		}
 
