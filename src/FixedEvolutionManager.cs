@@ -245,15 +245,19 @@ public class FixedEvolutionManager : MonoBehaviour
 		
 		// SingleOrDefault gives 0 for a recipe the player does not own, and throws if the id
 		// appears twice in myRecipeList.
-		myRecipe1_Count = EvolutionDataManager.Ins.myRecipeList.Where( r =>r.recipe_id == recipeConditon.recipe1_id).Select( r=> r.recipe_count).SingleOrDefault();
-		myRecipe2_Count = EvolutionDataManager.Ins.myRecipeList.Where( r =>r.recipe_id == recipeConditon.recipe2_id).Select( r=> r.recipe_count).SingleOrDefault();
-		myRecipe3_Count = EvolutionDataManager.Ins.myRecipeList.Where( r =>r.recipe_id == recipeConditon.recipe3_id).Select( r=> r.recipe_count).SingleOrDefault();
-		myRecipe4_Count = EvolutionDataManager.Ins.myRecipeList.Where( r =>r.recipe_id == recipeConditon.recipe4_id).Select( r=> r.recipe_count).SingleOrDefault();
+		myRecipe1_Count = EvolutionDataManager.Ins.myRecipeList.Where( r =>recipeConditon != null && r.recipe_id == recipeConditon.recipe1_id).Select( r=> r.recipe_count).SingleOrDefault();
+		myRecipe2_Count = EvolutionDataManager.Ins.myRecipeList.Where( r =>recipeConditon != null && r.recipe_id == recipeConditon.recipe2_id).Select( r=> r.recipe_count).SingleOrDefault();
+		myRecipe3_Count = EvolutionDataManager.Ins.myRecipeList.Where( r =>recipeConditon != null && r.recipe_id == recipeConditon.recipe3_id).Select( r=> r.recipe_count).SingleOrDefault();
+		myRecipe4_Count = EvolutionDataManager.Ins.myRecipeList.Where( r =>recipeConditon != null && r.recipe_id == recipeConditon.recipe4_id).Select( r=> r.recipe_count).SingleOrDefault();
 		
 		// A recipe id of 0 marks an unused slot, and its label is hidden through alpha. Each icon
 		// is the sprite named after the recipe id, dimmed grey while owned is below required.
 		if (recipeConditon != null)
 		{
+			evolutionRecipe1.alpha = labelEvolutionRecipe1.alpha = recipeConditon.recipe1_id != 0 ? 1f : 0f;
+			evolutionRecipe2.alpha = labelEvolutionRecipe2.alpha = recipeConditon.recipe2_id != 0 ? 1f : 0f;
+			evolutionRecipe3.alpha = labelEvolutionRecipe3.alpha = recipeConditon.recipe3_id != 0 ? 1f : 0f;
+			evolutionRecipe4.alpha = labelEvolutionRecipe4.alpha = recipeConditon.recipe4_id != 0 ? 1f : 0f;
 			if(recipeConditon.recipe1_id != 0 )
 			{
 				evolutionRecipe1.spriteName = recipeConditon.recipe1_id.ToString();
@@ -443,10 +447,10 @@ public class FixedEvolutionManager : MonoBehaviour
 		// This reuses recipeConditon from the last base card set through UpdateBaseCardInfo. The
 		// counts are read again from myRecipeList, which GetRecipeData refreshes on the synthesis
 		// tab.
-		myRecipe1_Count = EvolutionDataManager.Ins.myRecipeList.Where( r =>r.recipe_id == recipeConditon.recipe1_id).Select( r=> r.recipe_count).SingleOrDefault();
-		myRecipe2_Count = EvolutionDataManager.Ins.myRecipeList.Where( r =>r.recipe_id == recipeConditon.recipe2_id).Select( r=> r.recipe_count).SingleOrDefault();
-		myRecipe3_Count = EvolutionDataManager.Ins.myRecipeList.Where( r =>r.recipe_id == recipeConditon.recipe3_id).Select( r=> r.recipe_count).SingleOrDefault();
-		myRecipe4_Count = EvolutionDataManager.Ins.myRecipeList.Where( r =>r.recipe_id == recipeConditon.recipe4_id).Select( r=> r.recipe_count).SingleOrDefault();
+		myRecipe1_Count = EvolutionDataManager.Ins.myRecipeList.Where( r =>recipeConditon != null && r.recipe_id == recipeConditon.recipe1_id).Select( r=> r.recipe_count).SingleOrDefault();
+		myRecipe2_Count = EvolutionDataManager.Ins.myRecipeList.Where( r =>recipeConditon != null && r.recipe_id == recipeConditon.recipe2_id).Select( r=> r.recipe_count).SingleOrDefault();
+		myRecipe3_Count = EvolutionDataManager.Ins.myRecipeList.Where( r =>recipeConditon != null && r.recipe_id == recipeConditon.recipe3_id).Select( r=> r.recipe_count).SingleOrDefault();
+		myRecipe4_Count = EvolutionDataManager.Ins.myRecipeList.Where( r =>recipeConditon != null && r.recipe_id == recipeConditon.recipe4_id).Select( r=> r.recipe_count).SingleOrDefault();
 		
 		if (recipeConditon != null)
 		{
