@@ -136,7 +136,7 @@ public class FriendDataManager : MonoBehaviour
 
 
 	/// <summary>
-	/// Appends to dataFriendList, which is never cleared, so repeated calls can duplicate names in
+	/// Rebuilds dataFriendList from each successful reply, so repeated calls do not duplicate names in
 	/// friendListForChatting.
 	/// </summary>
 	public IEnumerator FriendListDataLoadFromWebForChatting()
@@ -158,6 +158,7 @@ public class FriendDataManager : MonoBehaviour
 		string serializeString = Common.Base64Decode(www.text);
 		
 		Dictionary<string, object> reader = JsonReader.Deserialize<Dictionary<string, object>>(serializeString);
+		dataFriendList.Clear();
 
 		IList friendList = (IList)reader["FriendList"]; 
 		foreach(IDictionary data in friendList)
