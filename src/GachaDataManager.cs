@@ -244,6 +244,8 @@ public class GachaDataManager : MonoBehaviour {
         yield return www;
         
 		if (www.error != null) {
+            SceneManager.Ins.WaitSpr_On_Off(false);
+            SceneManager.Ins.FailToLoadData();
             yield break;
 		}
 		
@@ -321,7 +323,7 @@ public class GachaDataManager : MonoBehaviour {
         gachaCardList = FromWeb.GetPlCardInfoFromIlist((IList)reader["data2"]);
         gachaRefCardList = FromWeb.GetRefCardInfoFromIList((IList)reader["data3"]);
 
-        for (int i = 1; i < gachaCardList.Count; ++i)
+        for (int i = 0; i < gachaCardList.Count; ++i)
         {
             CardDataManager.Ins.AddCardInfoData(gachaCardList[i]);
         }
@@ -408,6 +410,9 @@ public class GachaDataManager : MonoBehaviour {
         {
             MessengerDataManager.Ins.GiveMessengerMissionClearReward(3);
         }
+		if (Ins.returnStatus.rt_type != 1) {
+			SceneManager.Ins.WaitSpr_On_Off(false);
+		}
 		switch (Ins.returnStatus.rt_type) {
 		case -1:
 				
