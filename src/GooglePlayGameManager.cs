@@ -39,12 +39,13 @@ public class GooglePlayGameManager : MonoBehaviour
 	public void InitializeGPGS()
 	{
 		bLogin = false;
-		// Authenticate reports back through the callback; bLogin is not set on success on this
+		// Authenticate reports back through the callback; bLogin is set on success on this
 		// path.
 		Social.localUser.Authenticate((bool success) => {
 			if (success)
 			{
 				Debug.Log("Sign in Success");
+				bLogin = true;
 				if(OptionDataManager.Ins.isGoogleSync)
 				{
 					// The wait sprite turns off right after the coroutine starts; CheckAccount
