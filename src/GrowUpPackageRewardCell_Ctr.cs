@@ -145,8 +145,10 @@ public class GrowUpPackageRewardCell_Ctr : MonoBehaviour
                 if (3 <= reconnect_Count)
                 {
                     PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.PVP_CONNECTION_ERROR, null);
-                    // Leaving here skips the steps below, so the wait sprite stays on and the
-                    // button collider stays disabled.
+                    // Leaving here skips the steps below, so the wait sprite and the button
+                    // collider are restored first so the player can retry.
+                    SceneManager.Ins.WaitSpr_On_Off(false);
+                    go.collider.enabled = true;
                     yield break;
                 }
             }
@@ -168,8 +170,9 @@ public class GrowUpPackageRewardCell_Ctr : MonoBehaviour
                 break;
             case 1:
                 PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.ALREADY_BUY_ITEM, null);
-                // This exit also leaves the wait sprite on and the button disabled.
-                yield break;
+                // The received list is reloaded so the refresh below shows this rank as claimed.
+                yield return StartCoroutine(ShopDataManager.Ins.Get_PlayerInfo_GrowupPackage());
+                break;
         }
         // Other return types skip both popups but still refresh the cell and restore the button.
         Init_Cell(reward_Info, true);
