@@ -101,6 +101,11 @@ public class InviteUserDlg : MonoBehaviour
 		
 		if(www.error != null)
 		{
+			PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.PVP_CONNECTION_ERROR, null);
+			if(inviteListControl != null)
+			{
+				inviteListControl.isNowRequestFriend = false;
+			}
 			yield break;
 		}
 		string serializeString = Common.Base64Decode(www.text);
