@@ -257,9 +257,11 @@ public class LabSceneManager :MonoBehaviour
 				
 				
 				
-				AdjustScrollView(_TempItem2);
+				if(_TempItem2 != null)
+					AdjustScrollView(_TempItem2);
 				
-				StartCoroutine( _TempItem2.GetComponent<LabListCtr>().CoClickList(_TempItem2) );
+				if(_TempItem2 != null)
+					StartCoroutine( _TempItem2.GetComponent<LabListCtr>().CoClickList(_TempItem2) );
 
 			}
 		}
