@@ -129,9 +129,19 @@ public class LoadAssetManager : MonoBehaviour {
             LoadAssetBundleList.Add(assetInfoList[i]);
         }
 
-        isLoadingAsset = true;
+        if (!isLoadingAsset)
+        {
+            isLoadingAsset = true;
 
-        yield return StartCoroutine(LoadingAssetBundle());
+            yield return StartCoroutine(LoadingAssetBundle());
+        }
+        else
+        {
+            while (isLoadingAsset)
+            {
+                yield return null;
+            }
+        }
 
         
     }
@@ -424,9 +434,9 @@ public class LoadAssetManager : MonoBehaviour {
             return;
         }
 
-        // Unload(true) also destroys objects already loaded from this bundle; its entry stays in
-        // the map.
-        temp.Unload(true);
+        // Unload(true) also destroys objects already loaded from this bundle; its entry is removed
+        // from the map.
+        Unload(dba, true);
     }
 
     public GameObject GetSkillFromAssetBundle(bl_assetbundle dba, string skillID)
