@@ -179,10 +179,12 @@ public class OperatorManager : MonoBehaviour
 		WWW www = new WWW( send_url, form );
 		yield return www;
 
-		// On a network error the coroutine ends here: the wait sprite stays on, the flag stays
-		// true and no finish callback runs.
+		// On a network error the coroutine ends here: the wait sprite is hidden, the flag is
+		// cleared and no finish callback runs.
 		if( www.error != null )
 		{
+			SceneManager.Ins.WaitSpr_On_Off( false );
+			_isOperatorSelectUpdate = false;
 			yield break;
 		}
 
@@ -264,6 +266,8 @@ public class OperatorManager : MonoBehaviour
 
 		if( www.error != null )
 		{
+			SceneManager.Ins.WaitSpr_On_Off( false );
+			_isOperatorSelectUpdate = false;
 			yield break;
 		}
 
