@@ -94,7 +94,11 @@ public class PVPBattleReady_ScreenCtr : MonoBehaviour
         enemyState = deckOwner;
 
         //리더 썸네일 정보 넣어주기
-        Init_C_Image((from r in CardDataManager.Ins.cardInfoList where r.card_uid == myPVPDeck.ps_cardUid[0] select r).Single().card_id, myLeader_C_Card);
+        var myLeaderCard = (from r in CardDataManager.Ins.cardInfoList where r.card_uid == myPVPDeck.ps_cardUid[0] select r).SingleOrDefault();
+        if (myLeaderCard != null)
+        {
+            Init_C_Image(myLeaderCard.card_id, myLeader_C_Card);
+        }
 
         // A normal opponent's cards come from pvpEnemyCard_List and a revenge opponent's from
         // pvpEnemyAttack_CardList; any other state leaves the enemy leader image and slots
