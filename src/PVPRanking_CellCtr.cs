@@ -196,6 +196,7 @@ public class PVPRanking_CellCtr : MonoBehaviour
 				if( reconnect_Count >= 3)
 				{
 					PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.PVP_CONNECTION_ERROR, null);
+					SceneManager.Ins.WaitSpr_On_Off(false);
 					yield break;
 				}
 			}
