@@ -220,6 +220,7 @@ public class PVPStoreItem_CellCtr : MonoBehaviour
 				if(3<= reconnect_Count)
 				{
 					PopUpManager.Instance.displayerPopup_ReadyToTouch((string) Message.Ins.PVP_CONNECTION_ERROR, null);
+					SceneManager.Ins.WaitSpr_On_Off(false);
 					yield break;
 				}
 			}
