@@ -391,6 +391,13 @@ public class ProfilePopup_Ctr : MonoBehaviour
         // 길드정보 가져오기
         yield return StartCoroutine(Get_Guild_Info());
 
+        if (!connectionSuccess)
+        {
+            SceneManager.Ins.WaitSpr_On_Off(false);
+            go.collider.enabled = true;
+            yield break;
+        }
+
         GuildPrefabManager.Ins.Load_GuildInfoPanel_Prefab();
         GameObject goPanel = Instantiate(GuildPrefabManager.Ins.guildInfoPanel) as GameObject;
         goPanel.transform.parent = SceneManager.Ins.topPanel.transform;
@@ -398,8 +405,8 @@ public class ProfilePopup_Ctr : MonoBehaviour
         goPanel.transform.localPosition = Vector3.zero;
         // Depth 21 draws the guild panel in front of this popup.
         goPanel.GetComponent<UIPanel>().depth = 21;
-        // Init_Popup gets guild_info as filled by Get_Guild_Info. If that request failed,
-        // guild_info keeps its earlier value or stays null.
+        // Init_Popup gets guild_info as filled by Get_Guild_Info. The panel is only created when
+        // that request succeeded.
         goPanel.AddComponent<GuildInfoPanelForProfile>().Init_Popup(guild_info);
         if (userProfile_Data.player_uid == UserDataManager.Ins.player_uid)
         {
