@@ -114,6 +114,8 @@ public class RaidLobbyManager : MonoBehaviour
 
         if (www.error != null)
         {
+            Debug.Log(www.error);
+            yield break;
         }
 
 
