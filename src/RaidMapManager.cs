@@ -602,6 +602,8 @@ public class RaidMapManager : MonoBehaviour {
 
         if(www.error != null)
         {
+            isWebDataLoadComplete = true;
+            yield break;
         }
 
         // This response is Base64 encoded JSON. The dialogue response below is parsed as plain
@@ -653,6 +655,8 @@ public class RaidMapManager : MonoBehaviour {
 
         if(www2.error != null)
         {
+            isWebDataLoadComplete = true;
+            yield break;
         }
 
         Dictionary<string, object> reader2 = JsonReader.Deserialize<Dictionary<string, object>>(Common.Base64Decode(www2.text));
