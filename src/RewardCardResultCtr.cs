@@ -67,9 +67,13 @@ public class RewardCardResultCtr : MonoBehaviour {
 		PF_RewardCard.GetComponent<CardFrontInfoCtr>().UpdateCardInfo(cardInfo);
 		TweenAlpha.Begin(go_WhiteBackGround, .5f, 0f);
 		StartCoroutine(QuestDataManager.Ins.FindQuestForPlayerCard(cardInfo));
-		// The counter is never reset, so only the first card missing from playerCardHistory
-		// reaches the count of 1 that shows the new badge; later new cards in the same popup get
-		// none.
+		if (PF_CardNew != null)
+				Destroy(PF_CardNew);
+		if (PF_CardNewComment != null)
+				Destroy(PF_CardNewComment);
+		// The counter is reset for each card, so every card missing from playerCardHistory
+		// reaches the count of 1 that shows the new badge.
+		existedCardCheck = 0;
 		if(UserDataManager.Ins.playerCardHistory.Exists(r=> cardInfo.card_id == r.card_id && cardInfo.origin_id == r.origin_id) == false)
 		{
 			existedCardCheck++;
