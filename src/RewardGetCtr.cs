@@ -451,9 +451,9 @@ public class RewardGetCtr : MonoBehaviour {
 		case "vip_day_reward":
 			{
 				itemGetCase.text = "VIP 보너스 상자";
-				// With box type 0 Start ends here, so the OK listener, the comment text and the
-				// halo are never set up.
-				if(vip_DayReward_BoxType == 0) yield break;
+				// With box type 0 Start ends here after attaching the OK listener, so the comment
+				// text and the halo are never set up.
+				if(vip_DayReward_BoxType == 0) { UIEventListener.Get(buttonClose).onClick = ClickOK; yield break; }
 				//VIP 데이터베이스 불러옴
 				//VIP 리스트를 얻는다
 				List<Model.ref_vip_bonusbox> tmp_List = InitGameManager.Ins.data_ref_vip_bonusbox.Where(x => x.box_id == vip_DayReward_BoxType).ToList();
@@ -476,7 +476,7 @@ public class RewardGetCtr : MonoBehaviour {
 
 		//======================================================
 
-		if(playerStationReward != null && playerStationReward.reward_id.ToString().Substring(0,2) == "75")
+		if(playerStationReward != null && (playerStationReward.reward_id.ToString().Substring(0,2) == "75" || playerStationReward.reward_id == 710124 || playerStationReward.reward_id == 710125))
 			yield return StartCoroutine(EquipmentDataManager.Ins.GetPlayerEquipmentNeoData());
 
 		// The mission list is refreshed after every reward type, not only missions.
