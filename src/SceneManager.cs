@@ -894,7 +894,7 @@ public class SceneManager : MonoBehaviour
 
 							if (atlas == null) {
 								dba = LoadAssetManager.Ins.assetInfoList.Where (r => r.assetbundle_no == bundleNumber + 20).Where (r => r.assetbundle_name == "Card_Add_02").SingleOrDefault ();
-								atlas = LoadAssetManager.Ins.GetUIAtlasFromAssetBundle (dba, spriteName + "LAtlas");
+								atlas = LoadAssetManager.Ins.GetUIAtlasFromAssetBundle (dba, spriteName + "_LAtlas");
 							}
 						}
 					}
