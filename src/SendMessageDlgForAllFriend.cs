@@ -58,7 +58,7 @@ public class SendMessageDlgForAllFriend : MonoBehaviour {
 		cancelButton.GetComponent<BoxCollider>().enabled = false;
 		
 		string sendMessageText = messageText.text;
-		sendMessageText.Replace(" ", string.Empty);
+		sendMessageText = sendMessageText.Replace(" ", string.Empty);
 
 		// Any entry of the banned-word table found inside the text refuses the whole message, and
 		// the popup names the first match in table order.
@@ -84,7 +84,7 @@ public class SendMessageDlgForAllFriend : MonoBehaviour {
 
 		// Empty text, or text still equal to the placeholder, is refused with a popup instead of
 		// being sent.
-		if (sendMessageText.Length > 0 && defaultString != sendMessageText)
+		if (sendMessageText.Length > 0 && defaultString.Replace(" ", string.Empty) != sendMessageText)
 		{
 			StartCoroutine(CoMessageSend());
 		}
