@@ -137,6 +137,8 @@ public class SendMessageDlgForInviteUser : MonoBehaviour {
 		yield return www;       
 		if( www.error != null )
 		{                       
+			Debug.LogError(www.error);
+			inviteListControl.isNowSendMessage = false;
 			yield break;
 		}  
 		string serializeString = Common.Base64Decode(www.text);
