@@ -321,7 +321,10 @@ public class SendRequestTab : MonoBehaviour {
 		yield return www;
 		
 		if(www.error != null)
+		{
+			isWebLoadFinish = true;
 			yield break;
+		}
 		
 		
 		string serializeString = Common.Base64Decode(www.text);
@@ -405,6 +408,8 @@ public class SendRequestTab : MonoBehaviour {
 
 	IEnumerator RefrashSendRequestList()
 	{
+		pageNum = 1;
+
 		StartCoroutine(SendRequestDataLoadFromWeb());
 
 		while(!isWebLoadFinish)
