@@ -120,8 +120,8 @@ public class ServerSelecter : MonoBehaviour
             currentSelectServerNumber = 1;
         }
 
-        // The saved server is highlighted even when its state is no longer SMOOTH, and ClickStart
-        // would still use it.
+        // The saved server is highlighted even when its state is no longer SMOOTH, but ClickStart
+        // only proceeds with a SMOOTH server.
         switch(currentSelectServerNumber)
         {
             case 1:                
@@ -147,10 +147,25 @@ public class ServerSelecter : MonoBehaviour
         StartCoroutine(SoundManager.Instance.PlaySFX(SoundManager.SFX_STATE.SFX_EFFECT_BUTTON));
         // The chosen number is applied and saved only on Start; clicking a server only changes the
         // highlight and the label.
+        if (!IsSmooth(currentSelectServerNumber))
+        {
+            return;
+        }
         Define.Ins.SetServer(currentSelectServerNumber);        
         PlayerPrefs.SetInt("SavedServerNumber", currentSelectServerNumber);
         csStartManager.GetComponent<csStartSceneManager>().serverName.text = currentSelectServerNumber + "서버";
         csStartManager.OnClickLoginBtn(go, csStartManager.GetComponent<csStartSceneManager>().loginType);
+    }
+
+    private bool IsSmooth(int serverNumber)
+    {
+        switch (serverNumber)
+        {
+            case 1: return Define.Ins.serverState1 == (int)Define.ServerState.SMOOTH;
+            case 2: return Define.Ins.serverState2 == (int)Define.ServerState.SMOOTH;
+            case 3: return Define.Ins.serverState3 == (int)Define.ServerState.SMOOTH;
+            default: return false;
+        }
     }
     
     void ClickClose(GameObject go)
