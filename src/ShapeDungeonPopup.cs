@@ -238,7 +238,7 @@ public class ShapeDungeonPopup : MonoBehaviour {
 	/// </summary>
 	private IEnumerator CoItemBuy(int aRewradType)
 	{
-		// The wait sprite is only turned off on success; on a web error it stays on.
+		// The wait sprite is turned off once the server answers or the request fails.
 		SceneManager.Ins.WaitSpr_On_Off(true);
 		//	서버에 보낼 현재 시간
 		DateTime sendTime = DateTime.UtcNow;
@@ -349,6 +349,11 @@ public class ShapeDungeonPopup : MonoBehaviour {
 			//	로딩 끝
 			ReflashPanel();
 			SceneManager.Ins.WaitSpr_On_Off(false);
+		}
+		else
+		{
+			SceneManager.Ins.WaitSpr_On_Off(false);
+			PopUpManager.Instance.displayerPopup_ReadyToTouch(www.error, null);
 		}
 	}
 
