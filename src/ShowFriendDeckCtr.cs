@@ -86,7 +86,8 @@ public class ShowFriendDeckCtr : MonoBehaviour {
 			yield return null;
 		}
 		
-		UpdateCarddeck(dataFriendCardDeck[0], dataFriendCard);
+		if(dataFriendCardDeck.Count > 0)
+			UpdateCarddeck(dataFriendCardDeck[0], dataFriendCard);
 	}
 
 	IEnumerator LoadToFriendListAndFriendCard()
