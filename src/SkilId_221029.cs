@@ -147,7 +147,7 @@ public class SkilId_221029 : I_SkillInfo {
 			if (targetBuc.unitTeam == State.UNIT_TEAM.P1) {
 				skillList = BattleDataManager.Ins.battleManager.battleSkillControl.goActiveSkillInfoListP1;
 			} else {
-				skillList = BattleDataManager.Ins.battleManager.battleSkillControl.goActiveSkillInfoListP1;
+				skillList = BattleDataManager.Ins.battleManager.battleSkillControl.goActiveSkillInfoListP2;
 			}
 			// Any queued active skill owned by the stunned unit is put into the stun state and
 			// taken off its stack.
