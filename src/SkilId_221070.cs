@@ -74,8 +74,8 @@ public class SkilId_221070 : I_SkillInfo {
 
 		GameObject go = Instantiate(	PrefabManager.Ins.PF_Skill_A_221070) as GameObject;
 		go.transform.parent = go_Attacker.transform;
-		go.transform.localPosition = Vector3.one;
-		go.transform.localScale = Vector3.zero;
+		go.transform.localPosition = Vector3.zero;
+		go.transform.localScale = Vector3.one;
 
 		go.AddComponent<Skill_A_221070>().attackObjectInfoList = attackInfoList;
 
