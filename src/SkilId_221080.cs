@@ -113,7 +113,9 @@ public class SkilId_221080 : I_SkillInfo
 		for(int i = 0; i < go_Target_List.Count; i++)
 		{
 			GameObject go_Target = go_Target_List[i];
+			if(go_Target == null) continue;
 			BattleUnitCtr buc = go_Target.GetComponent<BattleUnitCtr>();
+			if(buc.unitLife == State.UNIT_LIFE.DEAD) continue;
 			
 			// Raid bosses never bleed and only show an immunity message.
 			if(buc.unitType == State.UNIT_TYPE.RAID_BOSS)
