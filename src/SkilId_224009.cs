@@ -96,7 +96,9 @@ public class SkilId_224009 : I_SkillInfo {
 		int skillLevel = 1;
 		for(int i=0; i<go_Target_List.Count; i++){
 			GameObject go_Target = go_Target_List[i];
+			if(go_Target == null) continue;
 			BattleUnitCtr targetBUC = go_Target.GetComponent<BattleUnitCtr>();
+			if(targetBUC.unitLife == State.UNIT_LIFE.DEAD) continue;
 			// Immunity takes priority over the roll, so an immune target never reaches the random
 			// check.
 			if(targetBUC.NotifyDebuffImunity()){
