@@ -61,8 +61,8 @@ public class SkilId_242001 : I_SkillInfo
             Skill_A_O_242001 sa = go.AddComponent<Skill_A_O_242001>();
 
             Model.AttackObjectInfo attackInfo = new Model.AttackObjectInfo();
-            // value1 is scaled by 100 here; skill_lv is 1-based, so level 1 reads entry 0.
-            attackInfo.atk = atk * (skillInfo.skillLevelInfo[skillLevel - 1].value1 * 100f );
+            // value1 is a percent here; skill_lv is 1-based, so level 1 reads entry 0.
+            attackInfo.atk = atk * (skillInfo.skillLevelInfo[skillLevel - 1].value1 / 100f );
             attackInfo.shot_cnt = 1;
             attackInfo.attackType = State.ATTACK_TYPE.JOINT_ATTACK_SKILL;
 
