@@ -102,6 +102,13 @@ public class Skill_A_224012 : MonoBehaviour
 		while (!t.isComplete)
 			yield return null;
 		
+		if (aoi.go_Target == null)
+		{
+			targetChain.SetActive (false);
+			finishCnt++;
+			yield break;
+		}
+
 		// Switching pivot to Right lets the width shrink toward the target end, so the chain
 		// retracts onto the hit point.
 		chain.pivot = UIWidget.Pivot.Right;
