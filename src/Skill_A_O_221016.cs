@@ -35,6 +35,11 @@ public class Skill_A_O_221016 : MonoBehaviour {
         transform.parent = tranUIRoot;
 
         //弾丸オブジェクトの方向をターゲットに合わせる
+        if (attackObjectInfo.go_Target == null)
+        {
+            Destroy(gameObject);
+            yield break;
+        }
         float angle = Common.ContAngle2(transform.position, attackObjectInfo.go_Target.transform.position);
         Vector3 rndPos = new Vector3(Random.Range(-100.0f, 100.0f), Random.Range(-100.0f, 100.0f), 0);
         sprBullet.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, angle));
@@ -49,7 +54,10 @@ public class Skill_A_O_221016 : MonoBehaviour {
         }
         //弾丸移動完了後の処理
         sprBullet.alpha = 0;
-        attackObjectInfo.go_Target.GetComponent<BattleUnitCtr>().AttackObjectReceived(attackObjectInfo);
+        if (attackObjectInfo.go_Target != null)
+        {
+            attackObjectInfo.go_Target.GetComponent<BattleUnitCtr>().AttackObjectReceived(attackObjectInfo);
+        }
         // The jitter of up to 100 local units moves only the explosion; the hit point and stored
         // info are unchanged.
         goExplo.transform.localPosition += rndPos;
