@@ -49,6 +49,11 @@ public class Skill_A_O_221017 : MonoBehaviour
 	        // A random offset of up to ±0.1 by ±0.2 spreads the hits, and it is stored on the info
 	        // so the receiver sees the same spot.
 	        Vector3 rndPos = new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(-0.2f, 0.2f), 0);
+	        if (attackObjectInfo.go_Target == null)
+	        {
+		        Destroy(gameObject);
+		        yield break;
+	        }
 	        Vector3 targetPos = attackObjectInfo.go_Target.transform.position + rndPos;
 	        attackObjectInfo.tfAttackRandPos = rndPos;
 
