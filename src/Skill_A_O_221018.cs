@@ -62,7 +62,7 @@ public class Skill_A_O_221018 : MonoBehaviour
         goSequence2.SetActive(true);
 
         // 타격
-        BattleUnitCtr buc = attackObjectInfo.go_Target.GetComponent<BattleUnitCtr>();
+        BattleUnitCtr buc = attackObjectInfo.go_Target != null ? attackObjectInfo.go_Target.GetComponent<BattleUnitCtr>() : null;
         if (buc != null)
         {
             buc.AttackObjectReceived(attackObjectInfo);
