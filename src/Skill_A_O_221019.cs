@@ -42,9 +42,8 @@ public class Skill_A_O_221019 : MonoBehaviour
 
         goShootObj.SetActive(false);
         goExplosionObj.SetActive(true);
-        // Throws if the target was destroyed before the shot landed, because go_Target is not
-        // checked.
-        BattleUnitCtr buc = attackObjectInfo.go_Target.GetComponent<BattleUnitCtr>();
+        // The target may have been destroyed before the shot landed.
+        BattleUnitCtr buc = attackObjectInfo.go_Target != null ? attackObjectInfo.go_Target.GetComponent<BattleUnitCtr>() : null;
 
         if (buc != null)
         {
