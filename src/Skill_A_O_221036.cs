@@ -109,6 +109,7 @@ public class Skill_A_O_221036 : MonoBehaviour
             yield return new WaitForSeconds(0.15f);
         }
 
+        bool damageApplied = false;
         while (true)
         {
             if (BattleDataManager.Ins.battleState != State.BATTLE_STATE.GAMEPLAY)
@@ -123,10 +124,11 @@ public class Skill_A_O_221036 : MonoBehaviour
                 break;
             }
 
-            // Damage is applied on frames where exactly two explosions have finished, and only
-            // while the target still exists.
-            if (_exploCnt == 2 && attackObjectInfo.go_Target != null)
+            // Damage is applied once, on the first frame where exactly two explosions have finished,
+            // and only while the target still exists.
+            if (!damageApplied && _exploCnt == 2 && attackObjectInfo.go_Target != null)
             {
+                damageApplied = true;
                 attackObjectInfo.go_Target.GetComponent<BattleUnitCtr>().AttackObjectReceived(attackObjectInfo);
             }
 
