@@ -54,7 +54,7 @@ public class Skill_A_O_221042 : MonoBehaviour
 
 		while(!tweener.isComplete) yield return null;
 
-		if( attackObjectInfo != null )
+		if( attackObjectInfo != null && targetBuc != null )
 			targetBuc.AttackObjectReceived(attackObjectInfo);
 
 		// Only the main gun shakes the camera, so other turrets' hits stay quiet.
