@@ -42,7 +42,7 @@ public class Skill_A_O_221044 : MonoBehaviour
 		while( attackObjectInfo == null ) { // 초기화 될때 까지 기다림
 			yield return null;
 		}
-		if(BattleDataManager.Ins.battleState != State.BATTLE_STATE.GAMEPLAY) {
+		if(BattleDataManager.Ins.battleState != State.BATTLE_STATE.GAMEPLAY || attackObjectInfo.go_Target == null) {
 			Destroy( gameObject );
 			yield break;
 		}
