@@ -81,6 +81,11 @@ public class Skill_A_O_221048 : MonoBehaviour
 		// Offset of up to ±0.1 in x and ±0.2 in y, also stored on the info so the hit can use the
 		// same spot.
 		Vector3 rndPos = new Vector3(UnityEngine.Random.Range(-0.1f, 0.1f),UnityEngine.Random.Range(-0.2f, 0.2f), 0);
+		if(attackObjectInfo.go_Target == null)
+		{
+			Destroy(gameObject);
+			yield break;
+		}
 		Vector3 targetPos = attackObjectInfo.go_Target.transform.position + rndPos;
 		
 		attackObjectInfo.tfAttackRandPos = rndPos;
