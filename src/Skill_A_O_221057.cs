@@ -54,9 +54,9 @@ public class Skill_A_O_221057 : MonoBehaviour {
 		}
 		
 		goExplo.SetActive (true);
-		// targetBuc was fetched before the waits; if the target was destroyed meanwhile this call
-		// fails.
-		targetBuc.AttackObjectReceived (attackObjectInfo);
+		// targetBuc was fetched before the waits; if the target was destroyed meanwhile the hit
+		// is skipped.
+		if (targetBuc != null) targetBuc.AttackObjectReceived (attackObjectInfo);
 		
 		while (goExplo != null) {
 			yield return null;
