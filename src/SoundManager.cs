@@ -1033,8 +1033,12 @@ public class SoundManager : MonoBehaviour
         }
         #endregion
 
-        // Has no null check, unlike the other methods. A value outside OPERATOR_STATE, or a clip
-        // missing from the bundle, reaches this call and the next line with a null clip.
+        // A value outside OPERATOR_STATE, or a clip missing from the bundle, leaves the clip null.
+        // In that case nothing is played and 0 is returned.
+        if (audioSource.audio.clip == null)
+        {
+            return 0f;
+        }
         audioSource.PlayOneShot(audioSource.audio.clip);
         return audioSource.audio.clip.length;
     }
