@@ -49,13 +49,15 @@ public class StageRewardAddInfoCtr : MonoBehaviour {
 		}else{
 			
 			//스테이지 단위 보상
-			if(MissionDataManager.Ins.playerAreaInfo.Where(r=>r.stage_id == refRewardAdd.stage_id+1).SingleOrDefault() != null){
+			if(MissionDataManager.Ins.playerAreaInfo.Any(r=>r.stage_id == refRewardAdd.stage_id+1) &&
+			   !MissionDataManager.Ins.playerStageRewardAddList.Any(r=>r.area_id == refRewardAdd.area_id)){
 				buttonGet.GetComponent<UISprite>().spriteName = "item_get_btn";	
 				buttonGet.collider.enabled = true;
 			}else{
 				
 				//섬 단위 보상
-				if(MissionDataManager.Ins.playerAreaInfo.Where(r=>r.planet_id == refRewardAdd.planet_id+1).SingleOrDefault() != null){
+				if(MissionDataManager.Ins.playerAreaInfo.Any(r=>r.planet_id == refRewardAdd.planet_id+1) &&
+				   !MissionDataManager.Ins.playerStageRewardAddList.Any(r=>r.area_id == refRewardAdd.area_id)){
 					buttonGet.GetComponent<UISprite>().spriteName = "item_get_btn";	
 					buttonGet.collider.enabled = true;
 				}else{
