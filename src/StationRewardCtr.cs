@@ -241,17 +241,12 @@ public class StationRewardCtr : MonoBehaviour
 			List<player_station_reward> stationRewardList = StationDataManager.Ins.playerStationRewardList;
 			int startIndex = (currentSelectPageNumber - 1) * 6;
 
-			if (startIndex == stationRewardList.Count)
+			if (startIndex >= stationRewardList.Count)
 			{
 				if (currentSelectPageNumber != 1)
 				{
-					currentSelectPageNumber--;
-					if (currentSelectPageNumber == 30)
-						currentNumberListPage = 3;
-					else if (currentSelectPageNumber == 20)
-						currentNumberListPage = 2;
-					else if (currentSelectPageNumber == 10)
-						currentNumberListPage = 1;
+					currentSelectPageNumber = Mathf.Max(1, (stationRewardList.Count + 5) / 6);
+					currentNumberListPage = (currentSelectPageNumber - 1) / 10 + 1;
 				}
 				InitNumberAndOrder();
 				UpdateItemTable();
@@ -273,17 +268,12 @@ public class StationRewardCtr : MonoBehaviour
 			List<player_station_point> stationRewardList = StationDataManager.Ins.playerStationPointList;
 			int startIndex = (currentSelectPageNumber - 1) * 6;
 
-			if (startIndex == stationRewardList.Count)
+			if (startIndex >= stationRewardList.Count)
 			{
 				if (currentSelectPageNumber != 1)
 				{
-					currentSelectPageNumber--;
-					if (currentSelectPageNumber == 30)
-						currentNumberListPage = 3;
-					else if (currentSelectPageNumber == 20)
-						currentNumberListPage = 2;
-					else if (currentSelectPageNumber == 10)
-						currentNumberListPage = 1;
+					currentSelectPageNumber = Mathf.Max(1, (stationRewardList.Count + 5) / 6);
+					currentNumberListPage = (currentSelectPageNumber - 1) / 10 + 1;
 				}
 				InitNumberAndOrder();
 				UpdateItemTable();
