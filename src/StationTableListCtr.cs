@@ -574,8 +574,8 @@ public class StationTableListCtr : MonoBehaviour
 		yield return StartCoroutine (SceneManager.Ins.VerifyNetworkState ());
 		
 		bool isGacha = false;
-		// If another claim is already running, the grant step is skipped. This coroutine still
-		// waits for isDoneRewardGet below and then marks this entry.
+		// If another claim is already running, the grant step is skipped. This coroutine then
+		// turns the button back on and stops without marking this entry.
 		if (!StationDataManager.Ins.isGettingReward)
 		{
 			if (this.stationListType == STATION_TYPE.REWARD)
@@ -775,6 +775,14 @@ public class StationTableListCtr : MonoBehaviour
 			}
 			
 			SceneManager.Ins.WaitSpr_On_Off(false);
+		}
+		
+		else
+		{
+			go.SetActive(true);
+			go.GetComponent<BoxCollider>().enabled = true;
+			SceneManager.Ins.WaitSpr_On_Off(false);
+			yield break;
 		}
 		
 		// This polls once a frame until the grant flow reports that it is done. If isDoneRewardGet
