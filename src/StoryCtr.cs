@@ -124,6 +124,7 @@ public class StoryCtr : MonoBehaviour {
 		storyListTable.transform.parent.gameObject.GetComponent<UIPanel>().clipOffset = new Vector2(0f, -25f);
 		
 		refDialogueList = null;
+		outDialogueName = null;
 		refDialogueList = InitGameManager.Ins.data_ref_dialogue_list.Where(r => r.planet_id == planetID).ToList();
 		foreach(Model.ref_dialogue temp in refDialogueList){
 			if(temp.dialogue_chapter == storyType){
@@ -176,10 +177,11 @@ public class StoryCtr : MonoBehaviour {
 		string send_url = Define.Ins.serverPath + "page/Dialogue/getPlayerDialogueData.aspx";
 		WWW www = new WWW(send_url, form);
 		yield return www;
-		// A network error is only logged; parsing still runs on the response text.
+		// A network error is logged; parsing is skipped and the records already held are kept.
 		if (www.error != null) {
 			Debug.Log (send_url);
 			Debug.LogError ("Player DialogueData Lode sequence failded! " + www.error);
+			yield break;
 		}
 		Dictionary<string, object> reader = JsonReader.Deserialize<Dictionary<string, object>>(Common.Base64Decode(www.text));
 		MissionDataManager.Ins.playerDialogueInfo = new List<pl_dialogue>();
