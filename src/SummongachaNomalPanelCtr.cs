@@ -221,7 +221,7 @@ public class SummongachaNomalPanelCtr : MonoBehaviour
 		while (true)
 		{
 			// The poll interval shrinks as rotation nears: hourly above a day left, each minute
-			// above an hour, then every second.
+			// above an hour, then one wait to the last second of Sunday.
 			float waitTimeTerm = 0;
 			
 			int remainDay = 0;
@@ -266,7 +266,7 @@ public class SummongachaNomalPanelCtr : MonoBehaviour
 			
 			float totalRemainSecond = (float)remainTime.TotalSeconds;
 			
-			// The remaining time reaches zero only in the last second of Sunday, which ends the
+			// In the last hour the wait runs to the last second of Sunday, which ends the
 			// loop.
 			if (totalRemainSecond > 0)
 			{
@@ -282,10 +282,15 @@ public class SummongachaNomalPanelCtr : MonoBehaviour
 				
 				else
 				{
-					waitTimeTerm = 1;
+					waitTimeTerm = totalRemainSecond;
 				}
 				
 				yield return new WaitForSeconds(waitTimeTerm);
+				
+				if (totalRemainSecond <= 60 * 60)
+				{
+					break;
+				}
 			}
 			
 			else
