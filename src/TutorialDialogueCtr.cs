@@ -421,8 +421,8 @@ public class TutorialDialogueCtr : MonoBehaviour {
 	{
 		yield return new WaitForSeconds (0.05f);
 		while (typeWriter != null) {
-			if (typeWriter.GetComponent<TypeWriterEffect> ().mOffset >= typeWriter.GetComponent<TypeWriterEffect> ().mText.Length) {
-				yield break;
+			if (!DialogueEffectManager.Ins.isDelayDlg && typeWriter.GetComponent<TypeWriterEffect> ().mOffset >= typeWriter.GetComponent<TypeWriterEffect> ().mText.Length) {
+				break;
 			}
 			yield return null;
 		}
