@@ -49,12 +49,13 @@ public class UserLevelUpCtr : MonoBehaviour
 		//전자는 현재레벨의 후자는 다음레벨의 니는...
 		labelCurrentPowerCapsule.text = InitGameManager.Ins.data_ref_user_data_list.Where(r => r.user_level == UserDataManager.Ins.userData.player_level).Single ().max_powerCapsule.ToString();
 		
-		labelNextPowerCapsule.text = InitGameManager.Ins.data_ref_user_data_list.Where(r => r.user_level == UserDataManager.Ins.userData.player_level + 1).Single ().max_powerCapsule.ToString();
+		bool hasNextLevel = InitGameManager.Ins.data_ref_user_data_list.Any(r => r.user_level == UserDataManager.Ins.userData.player_level + 1);
+		labelNextPowerCapsule.text = hasNextLevel ? InitGameManager.Ins.data_ref_user_data_list.Where(r => r.user_level == UserDataManager.Ins.userData.player_level + 1).Single ().max_powerCapsule.ToString() : labelCurrentPowerCapsule.text;
 		
 		//similar
 		labelCurrentFriend.text = InitGameManager.Ins.data_ref_user_data_list.Where(r => r.user_level == UserDataManager.Ins.userData.player_level).Single ().max_friend.ToString();
 		
-		labelNextFriend.text = InitGameManager.Ins.data_ref_user_data_list.Where(r => r.user_level == UserDataManager.Ins.userData.player_level + 1).Single ().max_friend.ToString();
+		labelNextFriend.text = hasNextLevel ? InitGameManager.Ins.data_ref_user_data_list.Where(r => r.user_level == UserDataManager.Ins.userData.player_level + 1).Single ().max_friend.ToString() : labelCurrentFriend.text;
 		
 		// From() starts the image at 2.5 times its scale and shrinks it to its set scale over one
 		// second, then starts the burst effect.
