@@ -57,7 +57,7 @@ public class Skill_A_223027 : MonoBehaviour {
 			buffList.Add(go);
 		}
 		
-		while (buffList.Count(buff => buff == null) != 0) {
+		while (buffList.Count(buff => buff != null) != 0) {
 			if (BattleDataManager.Ins.battleState != BATTLE_STATE.GAMEPLAY) {
 				break;
 			}

@@ -56,9 +56,8 @@ public class Skill_A_223031 : MonoBehaviour {
             buffList.Add(go);
         }
 
-        // The condition counts null entries, so it ends on the first frame after any one effect is
-        // destroyed, or at once if the list is empty.
-        while (buffList.Count(buff => buff == null) != 0) {
+        // Waits until every effect has destroyed itself, or ends at once if the list is empty.
+        while (buffList.Count(buff => buff != null) != 0) {
             if (BattleDataManager.Ins.battleState != State.BATTLE_STATE.GAMEPLAY) {
                 break;
             }
