@@ -117,8 +117,9 @@ public class CardSupportManager : MonoBehaviour
             if (i == 0)
             {
                 skillInfo = InitGameManager.Ins.data_ref_skill
-                                                    .Where(r => { r.skill_lv = _baseCardInfo.skill1_level; return r.skill_id == _baseCardInfo.skill1_id; })
+                                                    .Where(r => r.skill_id == _baseCardInfo.skill1_id)
                                                     .Single();
+                skillInfo.skill_lv = _baseCardInfo.skill1_level;
             }
             else
             {
