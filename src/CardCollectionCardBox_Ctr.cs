@@ -191,6 +191,8 @@ public class CardCollectionCardBox_Ctr : MonoBehaviour
                 //보유하지 않은 카드
             case 1:
                 {
+                    SceneManager.Ins.WaitSpr_On_Off(false);
+                    go.collider.enabled = true;
                     PopUpManager.Instance.displayerPopupForChatting_ReadyToTouch(Message.Ins.NO_COLLECT_CARD, null);
                     yield break;
                 }
@@ -198,6 +200,8 @@ public class CardCollectionCardBox_Ctr : MonoBehaviour
                 //카운터 소유하지 않음
             case 2:
                 {
+                    SceneManager.Ins.WaitSpr_On_Off(false);
+                    go.collider.enabled = true;
                     PopUpManager.Instance.displayerPopupForChatting_ReadyToTouch(Message.Ins.NO_RESIST_CARD_IN_COLLECTION, null);
                     yield break;
                 }
@@ -205,6 +209,8 @@ public class CardCollectionCardBox_Ctr : MonoBehaviour
                 //이미 보상 수령
             case 3:
                 {
+                    SceneManager.Ins.WaitSpr_On_Off(false);
+                    go.collider.enabled = true;
                     PopUpManager.Instance.displayerPopupForChatting_ReadyToTouch(Message.Ins.ALREADY_RECEIVE_REWARD, null);
                     yield break;
                 }
