@@ -707,6 +707,7 @@ public class ShopDataManager : MonoBehaviour {
 				if(3 <= reconnect_Count)
 				{
 					PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.PVP_CONNECTION_ERROR, null);
+					SceneManager.Ins.WaitSpr_On_Off(false);
 					yield break;
 				}
 			}
