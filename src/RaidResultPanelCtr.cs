@@ -305,6 +305,7 @@ public class RaidResultPanelCtr : MonoBehaviour {
     if (www.error != null) {
       Debug.Log(send_url);
       Debug.LogError("Webload sequence failded! " + www.error);
+      yield break;
     }
 
     var serializeString = Common.Base64Decode(www.text);
