@@ -106,7 +106,8 @@ public class RaidMapDataManager : MonoBehaviour {
 
         if(www.error != null)
         {
-            
+            isGetRiadAreaData = true;
+            yield break;
         }
 
         string serializeString = Common.Base64Decode(www.text);
@@ -151,7 +152,8 @@ public class RaidMapDataManager : MonoBehaviour {
 
         if (www.error != null)
         {
-
+            isGetActiveRaidBossData = true;
+            yield break;
         }
 
         // Base64 encoded JSON, as every other reply.
@@ -206,6 +208,8 @@ public class RaidMapDataManager : MonoBehaviour {
         {
             Debug.Log(send_url);
             Debug.LogError("레이드 보스 생성로직 실패! " + www.error);    
+            isGetRaidBossData = true;
+            yield break;
         }
 
         string serializeString = Common.Base64Decode(www.text);
