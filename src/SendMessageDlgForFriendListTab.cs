@@ -122,7 +122,7 @@ public class SendMessageDlgForFriendListTab : MonoBehaviour {
 		cancelButton.GetComponent<BoxCollider>().enabled = false;		
 		
 		string sendMessageText = messageText.text;
-		sendMessageText.Replace(" ", string.Empty);
+		sendMessageText = sendMessageText.Replace(" ", string.Empty);
 		
 		// Any banned-word table entry inside the text refuses the message; the popup names the
 		// first match in table order.
@@ -147,7 +147,7 @@ public class SendMessageDlgForFriendListTab : MonoBehaviour {
 		}
 
 		// Empty text, or text still equal to the placeholder, is refused with a popup.
-		if (sendMessageText.Length > 0 && defaultString != sendMessageText)
+		if (sendMessageText.Length > 0 && defaultString.Replace(" ", string.Empty) != sendMessageText)
 		{
 			StartCoroutine(CoMessageSend());
 		}

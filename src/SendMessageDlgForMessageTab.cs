@@ -84,7 +84,7 @@ public class SendMessageDlgForMessageTab : MonoBehaviour {
 		StartCoroutine(EffectManager.Ins.ClickButton(go));
 		
 		string sendMessageText = messageText.text;
-		sendMessageText.Replace(" ", string.Empty);
+		sendMessageText = sendMessageText.Replace(" ", string.Empty);
 		
 		// Any banned-word table entry inside the text refuses the message, naming the first match
 		// in table order.

@@ -83,11 +83,11 @@ public class SendMessageDlgForProfile : MonoBehaviour {
 		cancelButton.GetComponent<BoxCollider>().enabled = false;
 		
 		string sendMessageText = messageText.text;
-		sendMessageText.Replace(" ", string.Empty);
+		sendMessageText = sendMessageText.Replace(" ", string.Empty);
 		
 		// No client-side banned-word check here; the server's rt result decides, and an rt of 0
 		// shows the banned-word popup.
-		if (sendMessageText.Length > 0 && defaultString != sendMessageText) 
+		if (sendMessageText.Length > 0 && defaultString.Replace(" ", string.Empty) != sendMessageText) 
 		{
 			// The wait sprite stays on until the request coroutine returns, including when it ends
 			// early on a network error.
