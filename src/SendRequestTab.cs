@@ -283,7 +283,10 @@ public class SendRequestTab : MonoBehaviour {
 		yield return www;
 		
 		if(www.error != null)
+		{
+			isNowSendMessage = false;
 			yield break;
+		}
 		
 		string serializeString = Common.Base64Decode(www.text);
 		var reader = JsonFx.Json.JsonReader.Deserialize<Dictionary<string, object>>(serializeString);
@@ -372,7 +375,10 @@ public class SendRequestTab : MonoBehaviour {
 
 		yield return www;
 		if(www.error != null)
+		{
+			isNowSendRequestCancel = false;
 			yield break;
+		}
 
 		string serializeString = Common.Base64Decode(www.text);
 		var reader = JsonFx.Json.JsonReader.Deserialize<Dictionary<string, object>>(serializeString);
