@@ -54,7 +54,7 @@ public class Skill_A_O_221012 : MonoBehaviour {
         //弾丸オブジェクトの方向を調整する
         sprBullet.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, angle));
         //エフェクトの方向を調整する
-        parEffect.startRotation = 1.0f * 0.017453292f * (365 - angle);
+        parEffect.startRotation = Mathf.Deg2Rad * (365 - angle);
         //目標位置に弾丸オブジェクトを飛ばす
         Holoville.HOTween.TweenParms parms = new Holoville.HOTween.TweenParms();
         parms.Prop("position", targetPos);

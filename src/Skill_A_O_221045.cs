@@ -58,9 +58,9 @@ public class Skill_A_O_221045 : MonoBehaviour
 		float angle = Common.ContAngle( transform.position, posTarget );
 		sprBullet.transform.localRotation = Quaternion.Euler( new Vector3( 0f, 0f, angle ) );
 
-		// Degrees are turned into radians (0.017453292 per degree); for angle 45 the rotation is
+		// Degrees are turned into radians (Mathf.Deg2Rad per degree); for angle 45 the rotation is
 		// 320 degrees, about 5.585.
-		parEffect.startRotation = 0.017453292f * ( 365f - angle );
+		parEffect.startRotation = Mathf.Deg2Rad * ( 365f - angle );
 		
 		TweenParms parms = new TweenParms();
 		parms.Prop( "position", posTarget );

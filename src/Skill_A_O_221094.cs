@@ -54,7 +54,7 @@ public class Skill_A_O_221094 : MonoBehaviour
         var angle = Common.ContAngle2(transform.position, targetPos);
         // Converts degrees to radians so the bullet particles face the target. For example, 90
         // degrees gives about 1.5708.
-        goBullet.particleSystem.startRotation = -angle * 0.017453292f;
+        goBullet.particleSystem.startRotation = -angle * Mathf.Deg2Rad;
 
         goBullet.SetActive(true);
         goEffect.SetActive(true);

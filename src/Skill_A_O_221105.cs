@@ -36,9 +36,9 @@ public class Skill_A_O_221105 : MonoBehaviour {
 		attackObjectInfo.tfAttackRandPos = rndPos;
 		float angle = Common.ContAngle(gameObject.transform.position, targetPos);
 		sprBullet.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, angle));
-		// 0.017453292 converts degrees to radians; startRotation is in radians while the sprite
+		// Mathf.Deg2Rad converts degrees to radians; startRotation is in radians while the sprite
 		// uses degrees.
-		bulletTail.startRotation = 0.017453292f * (365 - angle);
+		bulletTail.startRotation = Mathf.Deg2Rad * (365 - angle);
 		TweenParms parms = new TweenParms();
 		
 		parms.Prop("position",targetPos);
