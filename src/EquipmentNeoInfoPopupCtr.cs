@@ -492,9 +492,9 @@ public class EquipmentNeoInfoPopupCtr : MonoBehaviour {
 		// size rounds to 0 and shows the plain value with no arrow. The same rule is used for the
 		// other four stats.
 		if (0.0f <= diffStat.atk) {
-			tmp = (int)((float)diffStat.atk + 0.5f);
+			tmp = (int)(diffStat.atk + 0.5f);
 		} else if (diffStat.atk < 0.0f) {
-			tmp = (int)((float)diffStat.atk - 0.5f);
+			tmp = (int)(diffStat.atk - 0.5f);
 		}
 
 		if (tmp != 0) {

@@ -129,8 +129,8 @@ public class TopInfoMainSceneCtr : MonoBehaviour {
 
     private void SetCapsuleGauge()
     {
-        float max = (float)UserDataManager.Ins.userData.maxPowerCapsule;
-        float gaugeLength = max > 0f ? (float)UserDataManager.Ins.userData.curPowerCapsule / max : 0f;
+        float max = UserDataManager.Ins.userData.maxPowerCapsule;
+        float gaugeLength = max > 0f ? UserDataManager.Ins.userData.curPowerCapsule / max : 0f;
         gauge.transform.localScale = new Vector3(Mathf.Clamp01(gaugeLength), 1f, 1f);
     }
 
