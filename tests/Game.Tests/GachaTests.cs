@@ -68,6 +68,24 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A draw the server refuses (rt 0) shows its message and takes the wait sprite away.
+        /// </summary>
+        [Fact]
+        public void RefusedDrawShowsItsMessageAndFreesTheScreen()
+        {
+            server.SetAnswer("page/Gacha/BuyCard.aspx", Screen.Page("Gacha", "BuyCard.json")
+                .Replace("\"rt_type\": 1, \"rt_desc\": \"\"", "\"rt_type\": 0, \"rt_desc\": \"sold out\""));
+            using (PlayerSession session = OpenGacha())
+            {
+                Click(session, GACHA + "AnchorCenter/GameObjectForSideMenu/SideMenu/Grid/PF_SideMenu(Clone)");
+                Click(session, TOP + "PF_GachaConfirm(Clone)/Confirm/ButtonOk");
+                ShowsMessage(session, "sold out");
+                Assert.Equal(1200f, SceneManager.Ins.connectionWait.transform.localPosition.y);
+            }
+            server.ClearAnswers();
+        }
+
+        /// <summary>
         /// The MC shop sells its first card for 20 of the player's 30 coins.
         /// </summary>
         [Fact]
