@@ -80,6 +80,22 @@ namespace Game.Tests
             }
         }
 
+        // A sort picked on page 2 returns to page 1, where the left page button is off.
+        [Fact]
+        public void SortPickOnPageTwoLeavesNoPageBeforeTheFirst()
+        {
+            using (PlayerSession session = OpenEquipment("CardSlot_1"))
+            {
+                Click(session, EQ + "EquipmentNeoInvenPanel/PageControl/Right_Button");
+                Assert.Equal("2 / 5", Label(session, EQ + "EquipmentNeoInvenPanel/PageControl/Page_Label"));
+                session.Pick(EQ + "EquipmentNeoInvenPanel/GameObjectForSort/SortEquNeoList", "반지 순");
+                session.Step(10);
+                Click(session, EQ + "EquipmentNeoInvenPanel/PageControl/Left_Button");
+                Assert.Equal("1 / 5", Label(session, EQ + "EquipmentNeoInvenPanel/PageControl/Page_Label"));
+                Assert.Equal("720005", Sprite(session, GRID + "0/EquNeoSpr"));
+            }
+        }
+
         private PlayerSession OpenEquipment(string slot)
         {
             PlayerSession session = PlayerSession.Start(null, server);
