@@ -158,6 +158,23 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A player whose highest lab is the last one listed still gets the lab scene set up, its top bar shown.
+        /// </summary>
+        [Fact]
+        public void TheLabSceneSetsUpForAPlayerAtTheLastLab()
+        {
+            server.SetAnswer("page/Lab/getPlayerLabData.aspx", Screen.Page("Lab", "getPlayerLabData.json").Replace("\"player_lab\": []",
+                "\"player_lab\": [{ \"player_uid\": 1001, \"lab_id\": 353002, \"lab_type\": 1, \"final_reward_type\": 0, \"get_date\": \"2026-05-01 00:00:00\" }]"));
+            using (PlayerSession session = OpenLobby())
+            {
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/mainMenu/buttonMission");
+                Click(session, GATE + "buttonLab");
+                Assert.True(session.WaitFor("LabScene/UIRoot/AnchorTopLeft/PF_TopInfoDungeon(Clone)", 600, 10) != null, "top bar shown");
+                Assert.Equal(353002, LabDataManager.Ins.playerLabInfo.Single().lab_id);
+            }
+        }
+
+        /// <summary>
         /// The lab's open sector fought from its ready screen and won: the result names the area,
         /// no story quest is recorded (planet 130199), and OK goes back to the lab played.
         /// </summary>
