@@ -82,6 +82,20 @@ namespace Game.Tests
             }
         }
 
+        // The map still loads on its level when its stage request fails.
+        [Fact]
+        public void RaidMapLoadsWhenItsStageRequestFails()
+        {
+            using (PlayerSession session = EnterRaidLobby())
+            {
+                Assert.True(session.RunUntil(() => PlayerSession.Find(MAIN + "RaidLobbyMainButton/EnterRaidMapButton").GetComponent<BoxCollider>().enabled, 300));
+                server.SetAnswer("page/Mission/MissionStage.aspx", null);
+                Click(session, MAIN + "RaidLobbyMainButton/EnterRaidMapButton");
+                Assert.True(session.RunUntil(() => SceneManager.Ins.s_currentScene == "RaidMapScene", 600));
+                Assert.Equal("Lv 2", Text("UIRoot/AnchorTopLeft/RaidLevelSelecter3/PopupButton/LevelCounterLabel"));
+            }
+        }
+
         // A found sub boss (the active list's is_main 0) is joined in its level's sub-boss area and fought there.
         [Fact]
         public void FoundSubBossIsJoinedWithItsFightersAndFoughtInItsArea()
