@@ -178,6 +178,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EvolutionTabsSwitchForABaseCardOfARarityWithoutRecipes()
+        {
+            string cards = Screen.Page("CardDeck", "getPlayerCardList.json");
+            server.SetAnswer("page/CardDeck/getPlayerCardList.aspx", cards.Replace("\"rare_type\": 1, \"attribute\": 130301", "\"rare_type\": 2, \"attribute\": 130301"));
+            using (PlayerSession session = OpenCards())
+            {
+                OpenFromDetail(session, "CardSlot_1", "EvolutionButton");
+                Click(session, EVOLUTION + "ButtonMaterialSynthesize");
+                Click(session, EVOLUTION + "ButtonFixedEvolution");
+                Assert.Equal("진화하기", Label(session, EVOLUTION + "EvolutionConfirm_Button/Label"));
+                Assert.NotNull(PlayerSession.Find(EVOLUTION + "EvolutionCard/BaseCard/PF_CardMini(Clone)/CardMini/Star/Star1"));
+            }
+            server.ClearAnswers();
+        }
+
+        [Fact]
         public void SellRemovesTheChosenCardsButNotADeckCard()
         {
             using (PlayerSession session = OpenCards())
