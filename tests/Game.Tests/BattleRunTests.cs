@@ -109,11 +109,29 @@ namespace Game.Tests
             }
         }
 
-        // A win whose result raises the rank (user_level_up) shows the rank-up with the two ranks' reference rows.
+        // Leaving a paused stage battle (pause, exit, yes) gives the map normal time again.
         [Fact]
-        public void AWinThatRaisesARank16PlayersRankShowsTheRankUp()
+        public void LeavingAPausedBattleGivesTheMapNormalTime()
         {
-            server.SetAnswer("page/User/getUserData.aspx", Screen.Answer("user-rank16.json"));
+            using (PlayerSession session = PlayerSession.Start(null, server))
+            {
+                StartBattle(session, "Friend2");
+                Click(session, "BattleScene/UIRoot/AnchorTopRight/Btn_Pause");
+                Click(session, TOP + "PF_Confirm(Clone)/Confirm/ButtonOk");
+                Click(session, TOP + "PF_Confirm(Clone)#2/Confirm/ButtonOk");
+                Assert.True(session.RunUntil(() => session.SceneName == "MissionSelectScene", 600), "back to the map");
+                Assert.Equal(1f, Time.timeScale);
+            }
+        }
+
+        // A win whose result raises the rank (user_level_up) shows the rank-up with the two ranks' reference rows;
+        // from the table's highest rank (41) the next rows are the current ones.
+        [Theory]
+        [InlineData(16, "16 17 45 46 27 28")]
+        [InlineData(41, "41 42 70 70 40 40")]
+        public void AWinThatRaisesThePlayersRankShowsTheRankUp(int rank, string labels)
+        {
+            server.SetAnswer("page/User/getUserData.aspx", Screen.Answer("user-rank16.json").Replace("\"player_level\": 16", "\"player_level\": " + rank));
             server.SetAnswer("page/BattleResult/BattleResultNpc.aspx", Screen.Page("BattleResult", "BattleResultNpc.json").Replace("\"user_level_up\": 0", "\"user_level_up\": 1"));
             using (PlayerSession session = PlayerSession.Start(null, server))
             {
@@ -122,7 +140,7 @@ namespace Game.Tests
                 Click(session, "BattleScene/UIRoot/PF_ShowRewardBox(Clone)");
                 string info = TOP + "PF_UserLevelUp(Clone)/spriteBG/spriteInfo/";
                 Assert.NotNull(session.WaitFor(info + "labelNextFriend", 600, 10));
-                Assert.Equal(new[] { "16", "17", "45", "46", "27", "28" }, new[] { "CurrentRank", "NextRank", "CurrentPowerCapsule", "NextPowerCapsule", "CurrentFriend", "NextFriend" }
+                Assert.Equal(labels.Split(' '), new[] { "CurrentRank", "NextRank", "CurrentPowerCapsule", "NextPowerCapsule", "CurrentFriend", "NextFriend" }
                     .Select(l => PlayerSession.Find(info + "label" + l).GetComponent<UILabel>().text));
             }
         }
