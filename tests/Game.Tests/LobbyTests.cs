@@ -182,6 +182,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StationRowClaimAfterAFailedAllClaimGivesItsButtonBack()
+        {
+            server.SetAnswer("page/Station/setAllStationForResult.aspx", "{ \"data1\": [ { \"rt_type\": -1, \"rt_desc\": \"fail\" } ] }");
+            using (PlayerSession session = EnterLobby())
+            {
+                string station = TOP + "PF_RewardStation(Clone)/";
+                Click(session, MENU + "buttonStation");
+                Click(session, station + "AllItemGetButton");
+                Click(session, TOP + "pfCommonPopup(Clone)/Popup/ButtonYes");
+                Assert.True(session.RunUntil(() => PlayerSession.Find(POPUP) != null, 300));
+                Click(session, TOP + "pfCommonPopup(Clone)/TouchPanel");
+                Click(session, station + "ItemTable/Row1/buttonReward");
+                session.Step(30);
+                Assert.NotNull(PlayerSession.Find(station + "ItemTable/Row1/buttonReward"));
+                Assert.NotEqual(Vector3.zero, SceneManager.Ins.connectionWait.transform.localPosition);
+            }
+        }
+
+        [Fact]
         public void StationRefusesTheClaimWithAFullCardInventory()
         {
             server.SetAnswer("page/User/getUserData.aspx", Answer("user-card-inventory-full.json"));

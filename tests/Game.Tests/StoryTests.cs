@@ -152,6 +152,20 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void StoryReplayReloadsTheSameChapters()
+        {
+            using (PlayerSession session = EnterLobby())
+            {
+                Click(session, "MainScene/UIRoot/AnchorBottomRight/sideMenu/buttonStory");
+                Click(session, STORY + "buttonSubStory");
+                Assert.NotNull(session.WaitFor(STORY + "spriteBG/storyList/storyTable/151", 100, 5));
+                Click(session, STORY + "buttonSubStory");
+                session.Step(5);
+                Assert.NotNull(PlayerSession.Find(STORY + "spriteBG/storyList/storyTable/151"));
+            }
+        }
+
         private static string Friend(int aUid, string aNickName, int aCard, int aCloseness, string aCalled)
         {
             return "{ \"player_uid\": " + aUid + ", \"nick_name\": \"" + aNickName + "\", \"player_level\": 8, \"delegatecard\": " + aCard
