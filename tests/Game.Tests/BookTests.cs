@@ -3,6 +3,7 @@ using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Screen;
 
 namespace Game.Tests
 {
@@ -145,19 +146,6 @@ namespace Game.Tests
             Click(session, CENTER + "pfServerSelect(Clone)/StartButton");
             Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
             return session;
-        }
-
-        private static string Label(PlayerSession session, string aPath)
-        {
-            GameObject go = session.WaitFor(aPath, 600, 10);
-            Assert.True(go != null, "shown: " + aPath);
-            return go.GetComponent<UILabel>().text;
-        }
-
-        private static void Click(PlayerSession session, string aPath)
-        {
-            Assert.True(session.WaitFor(aPath, 3000, 10) != null, "shown: " + aPath);
-            session.Click(aPath);
         }
     }
 }

@@ -4,6 +4,7 @@ using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Screen;
 
 namespace Game.Tests
 {
@@ -231,19 +232,6 @@ namespace Game.Tests
         private static void ShowsMessage(PlayerSession session, string aMessage)
         {
             Assert.True(session.RunUntil(() => PlayerSession.Dump().Contains(aMessage.Replace("\n", "\\n")), 300), "shown: " + aMessage);
-        }
-
-        private static string Label(PlayerSession session, string aPath)
-        {
-            GameObject go = session.WaitFor(aPath, 600, 10);
-            Assert.True(go != null, "shown: " + aPath);
-            return go.GetComponent<UILabel>().text;
-        }
-
-        private static void Click(PlayerSession session, string aPath)
-        {
-            Assert.True(session.WaitFor(aPath, 3000, 10) != null, "shown: " + aPath);
-            session.Click(aPath);
         }
     }
 }

@@ -33,15 +33,15 @@ namespace Game.Tests
             {
                 string search = CENTER + "NormalUserPanel/GuildSearch/";
                 Click(session, search + "SearchButton");
-                Assert.Equal("검색할 길드명을 입력해 주세요.", Text(session, POPUP));
+                Assert.Equal("검색할 길드명을 입력해 주세요.", Label(session, POPUP));
                 Click(session, TOP + "pfCommonPopup(Clone)/TouchPanel");
                 session.Type(search + "SearchInput", "은하");
                 Click(session, search + "SearchButton");
-                Assert.Equal("은하철도", Text(session, search + "ScrollView/Grid/PF_Item_GuildSearch(Clone)#2/GuildName_Label"));
+                Assert.Equal("은하철도", Label(session, search + "ScrollView/Grid/PF_Item_GuildSearch(Clone)#2/GuildName_Label"));
                 Click(session, search + "ScrollView/Grid/PF_Item_GuildSearch(Clone)");
                 string panel = TOP + "guildInfoPanel(Clone)/RightPanel/";
-                Assert.Equal("Lyra", Text(session, panel + "ScrollView/Grid/guildMemberItem(Clone)#2/TextField/NickName"));
-                Assert.Equal("15", Text(session, panel + "GuildMemberCount/MaxCount"));
+                Assert.Equal("Lyra", Label(session, panel + "ScrollView/Grid/guildMemberItem(Clone)#2/TextField/NickName"));
+                Assert.Equal("15", Label(session, panel + "GuildMemberCount/MaxCount"));
                 Click(session, panel + "CloseButton");
                 string create = CENTER + "NormalUserPanel/GuildCreate/";
                 Click(session, create + "Emblem");
@@ -50,7 +50,7 @@ namespace Game.Tests
                 Assert.True(session.RunUntil(() => PlayerSession.Find(create + "Emblem").GetComponent<UISprite>().spriteName == "emblem3", 100));
                 session.Type(create + "GuildName/Input", "북두칠성");
                 Click(session, create + "CreateButton");
-                Assert.Equal("길드가 창설되었습니다.", Text(session, POPUP));
+                Assert.Equal("길드가 창설되었습니다.", Label(session, POPUP));
             }
         }
 
@@ -81,14 +81,14 @@ namespace Game.Tests
                 Click(session, search + "ScrollView/Grid/PF_Item_GuildSearch(Clone)");
                 int requests = server.Requests.Count;
                 Click(session, request);
-                Assert.Equal("은하수 길드에 가입하시겠습니까? \n [FFFF00]해당 길드는 승인 없이 즉시 가입됩니다.[-]", Text(session, POPUP));
+                Assert.Equal("은하수 길드에 가입하시겠습니까? \n [FFFF00]해당 길드는 승인 없이 즉시 가입됩니다.[-]", Label(session, POPUP));
                 Click(session, TOP + "pfCommonPopup(Clone)/Popup/ButtonNo");
                 Click(session, search + "ScrollView/Grid/PF_Item_GuildSearch(Clone)#2");
                 Click(session, request);
-                Assert.Equal("은하철도 길드에 가입 신청하시겠습니까? \n [FFFF00]신청 후 3일간 응답이 없는 경우 자동 취소 됩니다.[-]", Text(session, POPUP));
+                Assert.Equal("은하철도 길드에 가입 신청하시겠습니까? \n [FFFF00]신청 후 3일간 응답이 없는 경우 자동 취소 됩니다.[-]", Label(session, POPUP));
                 Assert.DoesNotContain(server.Requests.Skip(requests), r => r.Contains("page/Guild/guildJoinRequest.aspx"));
                 Click(session, TOP + "pfCommonPopup(Clone)/Popup/ButtonYes");
-                Assert.Equal("길드에 가입 신청 되었습니다.", Text(session, POPUP));
+                Assert.Equal("길드에 가입 신청 되었습니다.", Label(session, POPUP));
             }
         }
 
@@ -115,13 +115,13 @@ namespace Game.Tests
             using (PlayerSession session = EnterGuild())
             {
                 Assert.Equal("[FFFF00]Lyra[-]님이\n30000루나를 기부하였습니다.",
-                    Text(session, CENTER + "GuildMemberPanel/GuildHistory/ScrollViewPanel/Grid/guildHistoryItem(Clone)/EventText"));
+                    Label(session, CENTER + "GuildMemberPanel/GuildHistory/ScrollViewPanel/Grid/guildHistoryItem(Clone)/EventText"));
                 Click(session, MEMBERS + "guildMemberItem(Clone)/Buttons/GuildInfoButton");
-                Assert.Equal("길드 출석을 하였습니다.\n보상으로 파워캡슐 5개가 지급되었습니다.", Text(session, POPUP));
+                Assert.Equal("길드 출석을 하였습니다.\n보상으로 파워캡슐 5개가 지급되었습니다.", Label(session, POPUP));
                 Click(session, TOP + "pfCommonPopup(Clone)/TouchPanel");
                 server.SetAnswer("page/Guild/guildBuyItem.aspx", Answer("guild-buy-not-enough-points.json"));
                 Click(session, CENTER + "GuildMemberPanel/GuildShop/ScrollView/Grid/PF_Item_GuildShop(Clone)#2/BuyButton");
-                Assert.Equal("G포인트가 부족합니다.", Text(session, POPUP));
+                Assert.Equal("G포인트가 부족합니다.", Label(session, POPUP));
             }
         }
 
@@ -133,7 +133,7 @@ namespace Game.Tests
             server.SetAnswer("page/Guild/guildInfo.aspx", Page("Guild", "guildInfo.json").Replace("2020-01-01 10:00:00", today));
             using (PlayerSession session = EnterGuild())
             {
-                Assert.Equal("완료", Text(session, MEMBERS + "guildMemberItem(Clone)/Buttons/GuildInfoButton/Label"));
+                Assert.Equal("완료", Label(session, MEMBERS + "guildMemberItem(Clone)/Buttons/GuildInfoButton/Label"));
                 Assert.False(PlayerSession.Find(MEMBERS + "guildMemberItem(Clone)/Buttons/GuildInfoButton").collider.enabled);
             }
         }
@@ -146,12 +146,12 @@ namespace Game.Tests
             {
                 Click(session, MEMBERS + "guildMemberItem(Clone)#3/Buttons/GuildMenageButton");
                 Click(session, MANAGE + "GuildViceMasterAppointButton");
-                Assert.Equal("Deneb 님을 \n부길드 마스터로 승급하시겠습니까?", Text(session, POPUP));
+                Assert.Equal("Deneb 님을 \n부길드 마스터로 승급하시겠습니까?", Label(session, POPUP));
                 Click(session, TOP + "pfCommonPopup(Clone)/Popup/ButtonYes");
-                Assert.Equal("부길드 마스터 임명이 성공했습니다.", Text(session, POPUP));
+                Assert.Equal("부길드 마스터 임명이 성공했습니다.", Label(session, POPUP));
                 Click(session, TOP + "pfCommonPopup(Clone)/TouchPanel");
                 Click(session, CENTER + "GuildMemberPanel/GuildReciveRequest/ScrollView/Grid/PF_Item_GuildReciveRequest(Clone)/AcceptButton");
-                Assert.Equal("Altair님이 길드에 가입되었습니다.", Text(session, POPUP));
+                Assert.Equal("Altair님이 길드에 가입되었습니다.", Label(session, POPUP));
             }
         }
 
@@ -167,7 +167,7 @@ namespace Game.Tests
                 Assert.False(PlayerSession.Find(MANAGE + "GuildMasterDelegateButton").collider.enabled);
                 Assert.False(PlayerSession.Find(MANAGE + "GuildViceMasterAppointButton").collider.enabled);
                 Click(session, MANAGE + "GuildMemberExileButton");
-                Assert.Equal("Deneb 님을 \n추방하시겠습니까?", Text(session, POPUP));
+                Assert.Equal("Deneb 님을 \n추방하시겠습니까?", Label(session, POPUP));
             }
         }
 
@@ -182,7 +182,7 @@ namespace Game.Tests
                 GuildLunaPopupList donation = PlayerSession.Find(luna).GetComponent<GuildLunaPopupList>();
                 session.Pick(luna + "/PopupList", "3000");
                 Assert.Equal(3000, donation.currentLuna);
-                Assert.Equal("3000", Text(session, luna + "/PopupList/Label"));
+                Assert.Equal("3000", Label(session, luna + "/PopupList/Label"));
                 session.Pick(luna + "/PopupList", "1000");
                 Assert.Equal(1000, donation.currentLuna);
             }
@@ -204,17 +204,9 @@ namespace Game.Tests
             Assert.NotNull(session.WaitFor(CENTER + "NormalUserPanel/GuildCreate/GuildName/Input", 600, 10));
             session.Type(CENTER + "NormalUserPanel/GuildCreate/GuildName/Input", name);
             Click(session, CENTER + "NormalUserPanel/GuildCreate/CreateButton");
-            string message = Text(session, POPUP);
+            string message = Label(session, POPUP);
             Click(session, TOP + "pfCommonPopup(Clone)/TouchPanel");
             return message;
-        }
-
-        // The label's text once it is shown.
-        private static string Text(PlayerSession session, string path)
-        {
-            GameObject go = session.WaitFor(path, 600, 10);
-            Assert.True(go != null, "shown: " + path);
-            return go.GetComponent<UILabel>().text;
         }
     }
 }

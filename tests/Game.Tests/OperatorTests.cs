@@ -160,18 +160,5 @@ namespace Game.Tests
             Click(session, TOP + "PF_GrowUpPackage_Popup(Clone)/Main/Close_Button");
             return session;
         }
-
-        private static string Label(PlayerSession session, string aPath)
-        {
-            GameObject go = session.WaitFor(aPath, 600, 10);
-            Assert.True(go != null, "shown: " + aPath);
-            return go.GetComponent<UILabel>().text;
-        }
-
-        private static void Click(PlayerSession session, string aPath)
-        {
-            Assert.True(session.WaitFor(aPath, 3000, 10) != null, "shown: " + aPath);
-            session.Click(aPath);
-        }
     }
 }

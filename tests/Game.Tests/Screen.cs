@@ -16,6 +16,14 @@ namespace Game.Tests
             session.Click(path);
         }
 
+        /// <summary>The text of the label at PATH once it is shown.</summary>
+        public static string Label(PlayerSession session, string path)
+        {
+            UnityEngine.GameObject go = session.WaitFor(path, 600, 10);
+            Assert.True(go != null, "shown: " + path);
+            return go.GetComponent<UILabel>().text;
+        }
+
         /// <summary>The JSON of a file of stubs/GameServer/answers.</summary>
         public static string Answer(string file)
         {
