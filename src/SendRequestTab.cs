@@ -283,7 +283,10 @@ public class SendRequestTab : MonoBehaviour {
 		yield return www;
 		
 		if(www.error != null)
+		{
+			isNowSendMessage = false;
 			yield break;
+		}
 		
 		string serializeString = Common.Base64Decode(www.text);
 		var reader = JsonFx.Json.JsonReader.Deserialize<Dictionary<string, object>>(serializeString);
@@ -321,7 +324,10 @@ public class SendRequestTab : MonoBehaviour {
 		yield return www;
 		
 		if(www.error != null)
+		{
+			isWebLoadFinish = true;
 			yield break;
+		}
 		
 		
 		string serializeString = Common.Base64Decode(www.text);
@@ -369,7 +375,10 @@ public class SendRequestTab : MonoBehaviour {
 
 		yield return www;
 		if(www.error != null)
+		{
+			isNowSendRequestCancel = false;
 			yield break;
+		}
 
 		string serializeString = Common.Base64Decode(www.text);
 		var reader = JsonFx.Json.JsonReader.Deserialize<Dictionary<string, object>>(serializeString);
@@ -405,6 +414,8 @@ public class SendRequestTab : MonoBehaviour {
 
 	IEnumerator RefrashSendRequestList()
 	{
+		pageNum = 1;
+
 		StartCoroutine(SendRequestDataLoadFromWeb());
 
 		while(!isWebLoadFinish)

@@ -4,6 +4,7 @@ using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Screen;
 
 namespace Game.Tests
 {
@@ -65,6 +66,24 @@ namespace Game.Tests
                 Assert.Equal("1 / 1", Label(session, TOP + "PF_GaChaResult(Clone)/Gacha/labelCardCount"));
                 Assert.True(session.WaitFor(TOP + "PF_PopupShop201(Clone)/MainPanel", 600, 10) != null, "offer 201 shown");
             }
+        }
+
+        /// <summary>
+        /// A draw the server refuses (rt 0) shows its message and takes the wait sprite away.
+        /// </summary>
+        [Fact]
+        public void RefusedDrawShowsItsMessageAndFreesTheScreen()
+        {
+            server.SetAnswer("page/Gacha/BuyCard.aspx", Screen.Page("Gacha", "BuyCard.json")
+                .Replace("\"rt_type\": 1, \"rt_desc\": \"\"", "\"rt_type\": 0, \"rt_desc\": \"sold out\""));
+            using (PlayerSession session = OpenGacha())
+            {
+                Click(session, GACHA + "AnchorCenter/GameObjectForSideMenu/SideMenu/Grid/PF_SideMenu(Clone)");
+                Click(session, TOP + "PF_GachaConfirm(Clone)/Confirm/ButtonOk");
+                ShowsMessage(session, "sold out");
+                Assert.Equal(1200f, SceneManager.Ins.connectionWait.transform.localPosition.y);
+            }
+            server.ClearAnswers();
         }
 
         /// <summary>
@@ -213,19 +232,6 @@ namespace Game.Tests
         private static void ShowsMessage(PlayerSession session, string aMessage)
         {
             Assert.True(session.RunUntil(() => PlayerSession.Dump().Contains(aMessage.Replace("\n", "\\n")), 300), "shown: " + aMessage);
-        }
-
-        private static string Label(PlayerSession session, string aPath)
-        {
-            GameObject go = session.WaitFor(aPath, 600, 10);
-            Assert.True(go != null, "shown: " + aPath);
-            return go.GetComponent<UILabel>().text;
-        }
-
-        private static void Click(PlayerSession session, string aPath)
-        {
-            Assert.True(session.WaitFor(aPath, 3000, 10) != null, "shown: " + aPath);
-            session.Click(aPath);
         }
     }
 }
