@@ -776,7 +776,6 @@ public class StationTableListCtr : MonoBehaviour
 			
 			SceneManager.Ins.WaitSpr_On_Off(false);
 		}
-		
 		else
 		{
 			go.SetActive(true);
