@@ -220,6 +220,7 @@ public class AwakeManager : MonoBehaviour
         if (UserDataManager.Ins.userData.luna < needAwakeLuna)
         {
             PopUpManager.Instance.PopUp_YesORNo(Message.Ins.SHOP_NO_LUNA, ShopDataManager.Ins.LoadShopForLuna);
+            go.collider.enabled = true;
         }
         else
         {
@@ -273,6 +274,7 @@ public class AwakeManager : MonoBehaviour
         if (UserDataManager.Ins.userData.lon < refAwakePoint.point - _plCard.awake_point)
         {
             PopUpManager.Instance.PopUp_YesORNo(Message.Ins.AWAKE_NORON, ShopDataManager.Ins.LoadShopForLon);
+            go.collider.enabled = true;
         }
         else
         {

@@ -346,9 +346,15 @@ public class CardSupportManager : MonoBehaviour
 
         WWW www = new WWW(send_url, form);
         yield return www;
-        // On a network error the coroutine stops before the loading panel is turned off and before
-        // _materialCardInfo is cleared.
-        if (www.error != null) yield break;
+        // On a network error the loading panel goes off and the pending choice is cleared, as after
+        // an answer.
+        if (www.error != null)
+        {
+            SceneManager.Ins.FailToLoadData();
+            yield return SceneManager.Ins.LoadPanelOnOff(false);
+            _materialCardInfo = null;
+            yield break;
+        }
 
         // The response body is Base64 text wrapping JSON with a data1 status list and a data2 card
         // list.

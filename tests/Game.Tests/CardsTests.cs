@@ -112,8 +112,10 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void AwakeAsksToShopWhenLunaIsShort()
+        [Theory]
+        [InlineData("ConfirmCardButton")]
+        [InlineData("ConfirmPointButton")]
+        public void AwakeAsksToShopWhenLunaIsShort(string button)
         {
             string user = Screen.Page("User", "getUserData.json");
             server.SetAnswer("page/User/getUserData.aspx", user.Replace("\"luna\": 12000", "\"luna\": 100"));
@@ -121,9 +123,10 @@ namespace Game.Tests
             {
                 OpenFromDetail(session, "CardSlot_1", "AwakeButton");
                 Click(session, LIST + "5004");
-                Click(session, "UIRoot/AnchorCenter/Awake/ConfirmCardButton");
+                Click(session, "UIRoot/AnchorCenter/Awake/" + button);
                 Assert.Contains(Message.Ins.SHOP_NO_LUNA.Replace("\n", "\\n"), PlayerSession.Dump());
                 Assert.Null(PlayerSession.Find(TOP + "PF_AwakeConfirm(Clone)"));
+                Assert.True(PlayerSession.Find("UIRoot/AnchorCenter/Awake/" + button).GetComponent<BoxCollider>().enabled);
             }
             server.ClearAnswers();
         }
@@ -227,6 +230,19 @@ namespace Game.Tests
                 Assert.Equal(1110031, CardDataManager.Ins.cardInfoList.Single(c => c.card_uid == 5002).support_card);
                 Assert.Equal("Atk,Def,Hp +1%", Label(session, SUPPORT + "Support/Right/Label_Value"));
             }
+        }
+
+        [Fact]
+        public void SupportEquipThatFailsToReachTheServerFreesTheScreen()
+        {
+            server.SetAnswer("page/Support/RequestAddSupportCard.aspx", null);
+            using (PlayerSession session = OpenCards())
+            {
+                EquipFirstSupport(session, "CardSlot_2");
+                Assert.True(session.RunUntil(() => PlayerSession.Dump().Contains(Message.Ins.SERVER_STATUS_PROBLEM.Replace("\n", "\\n")), 300), "error shown");
+                Assert.True(session.RunUntil(() => !PlayerSession.Find("_SceneManager/PF_SceneManagerRoot(Clone)/AnchorCenter/LoadPanel").GetComponent<BoxCollider>().enabled, 300), "loading panel off");
+            }
+            server.ClearAnswers();
         }
 
         /// <summary>
