@@ -49,9 +49,9 @@ public class FindRaidBossTap : MonoBehaviour
 		{
 			TimeSpan CalcTime = DateTime.Now - item.discoveredTime;
 
-			// Keeps only discovered bosses with non-zero bossHp that were found under 90 minutes
-			// ago; the health test reads bossHp even for awakened bosses.
-			if( item.isDiscovered && item.bossHp != 0 && CalcTime.TotalMinutes < 90 )
+			// Keeps only discovered bosses with health left that were found under 90 minutes ago;
+			// an awakened boss's health is its wake_boss_hp.
+			if( item.isDiscovered && (item.is_wake ? item.wake_boss_hp : item.bossHp) != 0 && CalcTime.TotalMinutes < 90 )
 			{
 			
 				print( "메인인가?" + item.isMain );

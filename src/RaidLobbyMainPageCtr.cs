@@ -160,7 +160,7 @@ public class RaidLobbyMainPageCtr : MonoBehaviour
                                                                                            // Local time is used, so discoveredTime must be
                                                                                            // local as well for the 90-minute window to hold.
                                                                                            TimeSpan time = DateTime.Now -  bossData.discoveredTime;
-                                                                                           return (true == bossData.isDiscovered && time.TotalMinutes < 90 && bossData.bossHp > 0);
+                                                                                           return (true == bossData.isDiscovered && time.TotalMinutes < 90 && (bossData.is_wake ? bossData.wake_boss_hp : bossData.bossHp) > 0);
                                                                                        }).Count();
 
         // The badge is hidden at zero instead of showing "0".

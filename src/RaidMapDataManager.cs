@@ -308,7 +308,8 @@ public class RaidMapDataManager : MonoBehaviour {
 
         if (www.error != null)
         {
-
+            isBattleStartEnable = false;
+            yield break;
         }
 
         string serializeString = Common.Base64Decode(www.text);

@@ -2324,7 +2324,7 @@ public class csLoadMainPage : MonoBehaviour {
 				
 				// A boss counts as active only when it is discovered, was found less than 90
 				// minutes ago, and still has HP above zero.
-				return bossData.isDiscovered && currentTime.TotalMinutes < 90 && bossData.bossHp > 0;
+				return bossData.isDiscovered && currentTime.TotalMinutes < 90 && (bossData.is_wake ? bossData.wake_boss_hp : bossData.bossHp) > 0;
 			});
 			
 			if(raidBossCount != 0)

@@ -127,6 +127,35 @@ namespace Game.Tests
             }
         }
 
+        // An awakened boss is listed by its wake health, so a live one is offered and a dead one is
+        // not; joining it when the server's check before the battle fails starts no battle.
+        [Fact]
+        public void AwakenedBossIsListedByItsWakeHealthAndNotFoughtWhenTheCheckFails()
+        {
+            string now = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            string bosses = Screen.Page("Raid", "getRaidBossData.json").Replace("2025-01-01 09:00:00", now).Replace("2025-01-01 09:30:00", now).Replace("\"boss_hp\": 5000", "\"boss_hp\": 0");
+            var wake = new System.Text.RegularExpressions.Regex("\"is_wake\": 0, \"wake_card_id\": 0, \"wake_boss_hp\": 0");
+            bosses = wake.Replace(bosses, "\"is_wake\": 1, \"wake_card_id\": 174081, \"wake_boss_hp\": 4000", 1);
+            bosses = wake.Replace(bosses, "\"is_wake\": 1, \"wake_card_id\": 174081, \"wake_boss_hp\": 0", 1);
+            server.SetAnswer("page/Raid/getRaidBossData.aspx", bosses);
+            server.SetAnswer("page/Raid/chechRaidBossBeforeBattle.aspx", null);
+            using (PlayerSession session = EnterRaidLobby())
+            {
+                string list = "UIRoot/RaidBossList/AnchorCentor/FindRaidBossPage/FindRaidBossScrollView/ScrollView/Grid";
+                Assert.True(session.RunUntil(() => PlayerSession.Find(MAIN + "RaidLobbyMainButton/RaidBossListButton").GetComponent<BoxCollider>().enabled, 300));
+                Click(session, MAIN + "RaidLobbyMainButton/RaidBossListButton");
+                Assert.NotNull(session.WaitFor(list + "/PF_Item_FindRaidBoss(Clone)/JoinButton", 300, 10));
+                Assert.Equal(1, PlayerSession.Find(list).transform.childCount);
+                Assert.Equal(31, PlayerSession.Find(list + "/PF_Item_FindRaidBoss(Clone)").GetComponent<FindRaidBossScrollViewItem>().raidBossData.raid_boss_uid);
+                Click(session, list + "/PF_Item_FindRaidBoss(Clone)/JoinButton");
+                Click(session, "UIRoot/JoinRaidBoss/AnchorCenter/RaidBossInfoPanel/JoinButton");
+                Click(session, TOP + "PF_ReadyToRaid(Clone)/Buttons/StartButton");
+                Assert.NotNull(session.WaitFor(POPUP, 300, 1));
+                Assert.Equal(Message.Ins.RAID_BOSS_BATTLE_START_FAIL, Text(POPUP));
+                Assert.NotEqual("BattleScene", session.SceneName);
+            }
+        }
+
         [Fact]
         public void RankingListsTheRankersAndTellsAnUnrankedPlayer()
         {
