@@ -47,8 +47,7 @@ public class SkilId_221003 : I_SkillInfo {
         attackInfo.atk = atk * (aSkillInfo._skillInfo.skillLevelInfo[skillLevel - 1].value1 * 0.01f);
         attackInfo.atk += attackInfo.atk * aSkillInfo._battleUnitCtr.battleUnitBuff.bufAttackPercentage;
         attackInfo.defencePierce = aSkillInfo._battleUnitCtr.battleUnitBuff.bufDeffencePierceRatio;
-        // No cri is set here, unlike the sibling attack skills, so it keeps the AttackObjectInfo
-        // default.
+        attackInfo.cri = aSkillInfo._battleUnitCtr._cardInfo.cri;
         attackInfo.shot_cnt = 1;
         attackInfo.attackType = State.ATTACK_TYPE.ATTACK_SKILL;
         attackInfo.tfAttackRandPos = Vector3.zero; 

@@ -177,6 +177,7 @@ public class SkilId_221030 : I_SkillInfo
                 attackInfo.defencePierce = aSkillInfo._battleUnitCtr.battleUnitBuff.bufDeffencePierceRatio;
                 attackInfo.cri = aSkillInfo._battleUnitCtr._cardInfo.cri;
                 attackInfo.shot_cnt = 1;
+                attackInfo.attackType = ATTACK_TYPE.ATTACK_SKILL;
 
                 attackInfo.tfAttackRandPos = Vector3.zero;
                 attackInfo.go_Target = mainTarget;
@@ -196,6 +197,7 @@ public class SkilId_221030 : I_SkillInfo
                 attackInfo.defencePierce = aSkillInfo._battleUnitCtr.battleUnitBuff.bufDeffencePierceRatio;
                 attackInfo.cri = aSkillInfo._battleUnitCtr._cardInfo.cri;
                 attackInfo.shot_cnt = 1;
+                attackInfo.attackType = ATTACK_TYPE.ATTACK_SKILL;
 
 
                 attackInfo.tfAttackRandPos = Vector3.zero;

@@ -9,8 +9,7 @@ using Model;
 public class SkilId_223009 : I_SkillInfo {
 
     /// <summary>
-    /// Unlike the other heals, dead allies are not filtered out here, so they also receive a heal
-    /// entry.
+    /// As in the other heals, dead allies are left out.
     /// </summary>
     public override List<GameObject> GetTarget (GameObject go)
     {
@@ -27,7 +26,7 @@ public class SkilId_223009 : I_SkillInfo {
         {
             GameObject go_Target = BattleDataManager.Ins.all_Unit_List[i];
             BattleUnitCtr bucTarget = go_Target.GetComponent<BattleUnitCtr>();
-            if (bucTarget.unitTeam == goCenterBuc.unitTeam)
+            if (bucTarget.unitTeam == goCenterBuc.unitTeam && bucTarget.unitLife != State.UNIT_LIFE.DEAD)
             {
                 goTargetList.Add(go_Target);
             }

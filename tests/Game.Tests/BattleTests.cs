@@ -104,10 +104,7 @@ namespace Game.Tests
         [Fact]
         public void ASkillCastRunsToItsEndAndItsHitsLand()
         {
-            ref_skill_level level = new ref_skill_level { skillId = 221001, skillLevel = 1, value1 = 150, coolTime = 10 };
-            ref_skill skill = new ref_skill { skill_id = 221001, max_Skill_lv = 1, skillLevelInfo = new[] { level } };
-            A_SkillInfo aSkillInfo = new GameObject("SkillIcon_221001").AddComponent<A_SkillInfo>();
-            aSkillInfo.Init(attacker, skill, 1);
+            A_SkillInfo aSkillInfo = Skill(221001);
             Assert.IsType<SkilId_221001>(aSkillInfo.iSkillInfo);
 
             attacker.CastSkill(aSkillInfo);
@@ -118,6 +115,42 @@ namespace Game.Tests
             Assert.Equal(5000f - 3 * 433f, target._cardInfo.curhp);
             Assert.Equal(SKILL_STATE.COOLTIME, aSkillInfo.stateSkillCast);
             Assert.Equal(UNIT_BEHAVIOR_STATE.IDLE, attacker.unitBehaviorState);
+        }
+
+        // An attack skill hits with the caster's critical rate (SkilID_221003: 1500 x 1.5 - 200), and
+        // its hits are skill attacks (those SkilId_221030 hands its effect).
+        [Fact]
+        public void SkillHitsTakeTheCastersCriticalRateAndAreSkillAttacks()
+        {
+            attacker._cardInfo.cri = 100f;
+            A_SkillInfo critical = Skill(221003);
+            attacker.CastSkill(critical);
+            Assert.True(Engine.RunUntil(() => critical.stateSkillCast != SKILL_STATE.SKILLCAST, 120), "the cast ended");
+            Assert.Equal(5000f - 2050f, target._cardInfo.curhp);
+
+            attacker.CastSkill(Skill(221030));
+            Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<Skill_A_221030>() != null, 60), "the effect started");
+            Assert.All(Object.FindObjectOfType<Skill_A_221030>().attackObjectInfoList, aoi => Assert.Equal(ATTACK_TYPE.ATTACK_SKILL, aoi.attackType));
+        }
+
+        // A heal skill chooses no dead ally (SkilId_223009).
+        [Fact]
+        public void AHealChoosesNoDeadAlly()
+        {
+            BattleUnitCtr dead = Unit(UNIT_TEAM.P1, 0f, 0f, 5000f, ATTRIBUTE_TYPE.NEUTRAL);
+            dead.unitLife = UNIT_LIFE.DEAD;
+            List<GameObject> targets = Skill(223009).iSkillInfo.GetTarget(attacker.gameObject);
+            Assert.Equal(new[] { attacker.gameObject }, targets);
+        }
+
+        // value2 -1: SkilID_221003's gauge cut, a chance of value2 %, never comes (the bare units have no gauge).
+        private A_SkillInfo Skill(int skillId)
+        {
+            ref_skill_level level = new ref_skill_level { skillId = skillId, skillLevel = 1, value1 = 150, value2 = -1, coolTime = 10 };
+            ref_skill skill = new ref_skill { skill_id = skillId, max_Skill_lv = 1, skillLevelInfo = new[] { level } };
+            A_SkillInfo aSkillInfo = new GameObject("SkillIcon_" + skillId).AddComponent<A_SkillInfo>();
+            aSkillInfo.Init(attacker, skill, 1);
+            return aSkillInfo;
         }
     }
 }
