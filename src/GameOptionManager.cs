@@ -250,6 +250,17 @@ public class GameOptionManager : MonoBehaviour
 			indexVibration = 1;
 		}
 		
+		if(PlayerPrefs.GetInt("notice") == 0)
+		{
+			buttonPushNotice.transform.FindChild("spriteSwitch").transform.localPosition = new Vector3(101f, 0f, 0f);
+			indexNotice = 0;
+		}
+		else if(PlayerPrefs.GetInt("notice") == 1)
+		{
+			buttonPushNotice.transform.FindChild("spriteSwitch").transform.localPosition = new Vector3(37f, 0f, 0f);
+			indexNotice = 1;
+		}
+		
 		// The cutscene switch uses the opposite sense: stored 0 means indexBattleCutScene true
 		// with the knob at x +32, anything else, including a missing key, means false at x -32.
 		if(PlayerPrefs.GetInt("Battle_CutScene") == 0)
@@ -450,8 +461,8 @@ public class GameOptionManager : MonoBehaviour
 			return;
 		}
 			
-		// On success SetAccount destroys the panel; on any other result the collider stays off
-		// until the panel is reopened.
+		// On success SetAccount destroys the panel; a refusal or a network error turns the collider
+		// back on, any other result leaves it off until the panel is reopened.
 		StartCoroutine(SetAccount(tempEmailString, tempPasswardString));
 	}
 	
@@ -525,11 +536,13 @@ public class GameOptionManager : MonoBehaviour
 		string send_url = Define.Ins.serverPath + "page/LoginPage/resetAccount.aspx?player_uid=" + UserDataManager.Ins.player_uid;
 		WWW www = new WWW(send_url);
 		yield return www;
-		// On a network error the wait sprite stays on and no popup is shown.
+		// On a network error the wait sprite goes off and the server error is shown.
 		if (www.error != null)
 		{
 			Debug.Log(send_url);
 			Debug.Log(www.error);
+			SceneManager.Ins.WaitSpr_On_Off(false);
+			SceneManager.Ins.FailToLoadData();
 			yield break;
 		}
 		
@@ -680,8 +693,6 @@ public class GameOptionManager : MonoBehaviour
 		
 		StartCoroutine(SoundManager.Instance.PlaySFX(SoundManager.SFX_STATE.SFX_EFFECT_BUTTON));
 		
-		// indexNotice is never loaded in Start, so the first press always writes 1 whatever the
-		// stored notice value is.
 		indexNotice++;
 		
 		if(indexNotice % 2 == 1)
@@ -943,9 +954,13 @@ public class GameOptionManager : MonoBehaviour
 		
 		yield return www;
 		
-		// On a network error nothing is shown and the register button stays disabled.
+		// On a network error the server error is shown and the register button can be pressed again.
 		if (www.error != null)
+		{
+			SceneManager.Ins.FailToLoadData();
+			buttonSetAccount.GetComponent<BoxCollider>().enabled = true;
 			yield break;
+		}
 			
 		Debug.Log(send_url);
 		
@@ -963,11 +978,13 @@ public class GameOptionManager : MonoBehaviour
 			rs.rt_desc = data["rt_desc"].ToString();
 		}
 
-		// A result other than -1 or 1 shows nothing and also leaves the register button disabled.
+		// A result other than -1 or 1 shows nothing and leaves the register button disabled.
 		switch(rs.rt_type)
 		{
 			case -1:
 				print("계정 설정 실패");
+				PopUpManager.Instance.displayerPopup_ReadyToTouch(rs.rt_desc);
+				buttonSetAccount.GetComponent<BoxCollider>().enabled = true;
 				break;
 			case 1:
 				PopUpManager.Instance.displayerPopup_ReadyToTouch(Message.Ins.ACCOUNT_SET_COMPLETED);

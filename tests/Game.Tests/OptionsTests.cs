@@ -25,8 +25,9 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Music off and the battle cut-scenes off are stored; after a restart the lobby plays no
-        /// music and the panel's switches stand where the stored values put them.
+        /// Music off, the battle cut-scenes off and the notices on are stored; after a restart the
+        /// lobby plays no music, the panel's switches stand where the stored values put them, and
+        /// the notice switch turns from the stored state.
         /// </summary>
         [Fact]
         public void SwitchesAreKeptAfterARestart()
@@ -39,7 +40,9 @@ namespace Game.Tests
                 OpenOptions(session);
                 Click(session, OPTION + "SetOption/buttonBGM");
                 Click(session, OPTION + "SetOption/BattleOption/CutScean/Button");
+                Click(session, OPTION + "SetOption/buttonNotice");
                 session.Step(5);
+                Assert.Equal(1, PlayerPrefs.GetInt("notice"));
                 Assert.Equal(1, PlayerPrefs.GetInt("sound_bgm"));
                 Assert.Equal(1, PlayerPrefs.GetInt("Battle_CutScene"));
                 Assert.Null(GameObject.Find("PLAY_BGM"));
@@ -52,12 +55,17 @@ namespace Game.Tests
                 Assert.Equal(37f, Knob(OPTION + "SetOption/buttonBGM/spriteSwitch").x);
                 Assert.Equal(101f, Knob(OPTION + "SetOption/buttonSFX/spriteSwitch").x);
                 Assert.Equal(-32f, Knob(OPTION + "SetOption/BattleOption/CutScean/Button/spriteSwitch").x);
+                Assert.Equal(37f, Knob(OPTION + "SetOption/buttonNotice/spriteSwitch").x);
+                Click(session, OPTION + "SetOption/buttonNotice");
+                session.Step(5);
+                Assert.Equal(0, PlayerPrefs.GetInt("notice"));
             }
         }
 
         /// <summary>
         /// Setting an account: a password typed twice differently is refused by the code's own
-        /// check; the same password twice is sent and the server's answer closes the panel.
+        /// check; the same password twice is sent, a refusal shows the server's reason and leaves
+        /// the button working, and the server's success closes the panel.
         /// </summary>
         [Fact]
         public void SetAccountChecksThePasswordThenRegisters()
@@ -75,6 +83,12 @@ namespace Game.Tests
                 Click(session, TOP + "pfCommonPopup(Clone)/TouchPanel");
 
                 session.Type(OPTION + "SetAccount/InputRePW", "abc123");
+                server.SetAnswer("page/LoginPage/setAccount.aspx", "{ \"data1\": [ { \"rt_type\": -1, \"rt_desc\": \"taken\" } ] }");
+                Click(session, OPTION + "SetAccount/buttonSetAccount");
+                Assert.Equal("taken", PopupMessage(session));
+                Click(session, TOP + "pfCommonPopup(Clone)/TouchPanel");
+
+                server.ClearAnswers();
                 Click(session, OPTION + "SetAccount/buttonSetAccount");
                 Assert.Equal(Message.Ins.ACCOUNT_SET_COMPLETED, PopupMessage(session));
                 Assert.Contains(server.Requests, r => r.StartsWith("POST page/LoginPage/setAccount.aspx 200"));
@@ -83,12 +97,16 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Resetting the account asks twice; a guild master is refused with the code's message.
+        /// Resetting the account asks twice; a guild master is refused with the code's message, a
+        /// request that does not reach the server shows the server error, and neither leaves the
+        /// wait sprite up.
         /// </summary>
-        [Fact]
-        public void ResetAccountRefusesAGuildMaster()
+        [Theory]
+        [InlineData("{ \"data1\": [ { \"rt_type\": -2, \"rt_desc\": \"\" } ] }", "ACCOUNT_RESET_FAIL_BY_GUILD_MASTER")]
+        [InlineData(null, "SERVER_STATUS_PROBLEM")]
+        public void ResetAccountRefusesAGuildMaster(string answer, string message)
         {
-            server.SetAnswer("page/LoginPage/resetAccount.aspx", "{ \"data1\": [ { \"rt_type\": -2, \"rt_desc\": \"\" } ] }");
+            server.SetAnswer("page/LoginPage/resetAccount.aspx", answer);
             using (PlayerSession session = PlayerSession.Start(null, server))
             {
                 ToLobby(session, true);
@@ -99,7 +117,9 @@ namespace Game.Tests
                 Click(session, TOP + "pfCommonPopup(Clone)/Popup/ButtonYes");
                 Assert.True(session.RunUntil(() => Text(TOP + "pfCommonPopup(Clone)/Popup/Label_Message") == Message.Ins.DO_YOU_WANT_REALLY_ACCOUNT_RESET, 300));
                 Click(session, TOP + "pfCommonPopup(Clone)/Popup/ButtonYes");
-                Assert.True(session.RunUntil(() => Text(TOP + "pfCommonPopup(Clone)/Popup/Label_Message") == Message.Ins.ACCOUNT_RESET_FAIL_BY_GUILD_MASTER, 300));
+                string expected = ((string)typeof(Message).GetField(message).GetValue(Message.Ins)).Replace("\n", "\\n");
+                Assert.True(session.RunUntil(() => PlayerSession.Dump().Contains(expected), 300), "shown: " + message);
+                Assert.Equal(1200f, Knob("_SceneManager/PF_SceneManagerRoot(Clone)/AnchorCenter/ConnectionWait").y);
                 Assert.False(Engine.QuitRequested);
             }
             server.ClearAnswers();
