@@ -595,6 +595,7 @@ public class SceneManager : MonoBehaviour
 		yield return www;
 
 		if(www.error != null) {
+			minor_version = Define.Ins.client_minor_version;
 			yield break;
 		}
 

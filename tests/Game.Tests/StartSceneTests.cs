@@ -87,6 +87,22 @@ namespace Game.Tests
             server.ClearAnswers();
         }
 
+        /// <summary>
+        /// A version check that does not reach the server is no new version: the game still moves
+        /// to the lobby.
+        /// </summary>
+        [Fact]
+        public void FailedVersionCheckStillReachesTheLobby()
+        {
+            server.SetAnswer("page/Start/getClientVersion.aspx", null);
+            using (PlayerSession session = PlayerSession.Start(null, server))
+            {
+                LogIn(session);
+                Assert.True(session.RunUntil(() => session.SceneName == "MainScene", 3000), "moved to MainScene");
+            }
+            server.ClearAnswers();
+        }
+
         // StartScene with the clicks of a first launch: consent, guest login, its warning, and the
         // start button of the server select dialog.
         internal static void LogIn(PlayerSession session)
