@@ -104,7 +104,7 @@ namespace Game.Tests
         [Theory]
         [InlineData("{ \"data1\": [ { \"rt_type\": -2, \"rt_desc\": \"\" } ] }", "ACCOUNT_RESET_FAIL_BY_GUILD_MASTER")]
         [InlineData(null, "SERVER_STATUS_PROBLEM")]
-        public void ResetAccountRefusesAGuildMaster(string answer, string message)
+        public void ResetAccountShowsWhyItFailed(string answer, string message)
         {
             server.SetAnswer("page/LoginPage/resetAccount.aspx", answer);
             using (PlayerSession session = PlayerSession.Start(null, server))
